@@ -1,7 +1,5 @@
 using UnityEngine;
-using OneM.Debugger;
 using System.Collections.Generic;
-using Net.HttpHelper;
 using Net;
 using tf;
 using CodeStage.AntiCheat.ObscuredTypes;

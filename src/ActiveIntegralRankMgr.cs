@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using tf;
-using Net.HttpHelper;
+using Net;
 public class ActiveIntegralRankMgr
 {
     static ActiveIntegralRankMgr instance;

@@ -4,7 +4,7 @@ using UnityEngine;
 using tf;
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
-using GoodsFactory;
+using static GoodsFactory;
 
 /// <summary>
 /// Daily check-in screen: shows one "receive" button per day and grants the next entry of

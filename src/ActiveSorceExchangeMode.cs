@@ -1,7 +1,6 @@
-using GoodsFactory;
+using static GoodsFactory;
 using UnityEngine;
 using tf;
-using TableObject;
 
 /// <summary>
 /// Points activity screen with two tabs: tasks earn points and the points are exchanged for

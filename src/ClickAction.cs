@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LuaInterface;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class ClickAction : GuideBaseAction
 {

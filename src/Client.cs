@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The game's start: sits on the kept "Client" object (with the "UI Root" under it), creates the systems and
-/// loads the Main scene; runs the game's coroutines for classes that are not MonoBehaviours.
+/// loads the Main scene; ticks the systems each frame and runs the game's coroutines for classes that are not
+/// MonoBehaviours.
 /// </summary>
 public class Client : MonoBehaviour
 {
@@ -19,7 +20,21 @@ public class Client : MonoBehaviour
             uiRoot.AddComponent<UIRoot>();
             uiRoot.transform.SetParent(transform, false);
         }
+        DataCenter.Instance.GetType();
+        new OperateCenter();
+        new HallSys();
+        new LevelSys();
         SceneMgr.Instance.LoadLevel("Main");
+    }
+
+    void Update()
+    {
+        Net.HttpHelper.HH.Update();
+        Timer.Instance.Update();
+        if (LevelSys.Instance != null && LevelSys.Instance.IsActive())
+        {
+            LevelSys.Instance.Update();
+        }
     }
 
     public static Coroutine StartMonoCoroutine(IEnumerator routine)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using System.Linq;
 using DG.Tweening;
 using CodeStage.AntiCheat.ObscuredTypes;

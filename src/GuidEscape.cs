@@ -119,7 +119,7 @@ public class GuidEscape
 			}
 			else if (mini == 7)
 			{
-				BattleMgr.Ins.uiBattle.OnAutoFireSwitch(active: true);
+				BattleMgr.Ins.uiBattle.OnAutoFireSwitch(isOn: true);
 			}
 			else if (mini == 8)
 			{

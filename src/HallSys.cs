@@ -1,12 +1,9 @@
 using DG.Tweening;
-using Game;
-using JSONClass;
 using LuaInterface;
 using Net;
 using System;
 using tf;
 using UnityEngine;
-using UnityEngine.UI;
 using ProtoBuf;
 
 /// <summary>
@@ -60,7 +57,7 @@ public class HallSys
         if (m_type == 1)
             UIShopMgr.Instance.LoadUI();
         else if (m_type == 2)
-            StorageMgr.Instance.LoadUI();
+            StorageMgr.Instance.LoadUI(null);
         else if (m_type == 3)
             UIRoleMgr.Instance.LoadUI(new Action(() => 
             {

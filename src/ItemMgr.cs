@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GoodsFactory;
+using static GoodsFactory;
 using LuaInterface;
 using Net;
 using tf;

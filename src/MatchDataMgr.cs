@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Net.HttpHelper;
+using static Net.HttpHelper;
 
 /// <summary>
 /// Singleton holding the chosen match type, level, player list and the locally stored per-mode

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Peltara.Local;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 /// <summary>
@@ -43,7 +42,7 @@ public class OperateCenter
     {
         // curTimeStamp is 0 until GetServerTime succeeds or an active-center or active-info
         // response sets it.
-        return Peltara.UnGfx.ConvertIntDateTime(curTimeStamp);
+        return UnGfx.ConvertIntDateTime(curTimeStamp);
     }
 
     //获取服务器时间

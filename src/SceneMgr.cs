@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Loads scenes and enters the system of the scene once it has loaded.
+/// Loads scenes and enters the system of the scene once it has loaded: the hall on Main, the level driver on a
+/// level scene.
 /// </summary>
 public class SceneMgr
 {
@@ -20,8 +21,29 @@ public class SceneMgr
         }
     }
 
+    SceneMgr()
+    {
+        SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
     public void LoadLevel(string sceneName)
     {
         SceneManager.LoadScene(sceneName);
+    }
+
+    void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        if (scene.name == "Main")
+        {
+            if (LevelSys.Instance.IsActive())
+            {
+                LevelSys.Instance.Exit();
+            }
+            HallSys.Instance.Init();
+        }
+        else
+        {
+            LevelSys.Instance.Enter();
+        }
     }
 }

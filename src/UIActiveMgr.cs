@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using tf;
-using Game;
-using Game.UI;
 using System;
-using Config;
 
 //活动中心管理
 public class UIActiveMgr{
@@ -327,7 +324,7 @@ public class UIActiveMgr{
     void IntActiveData(tf.CSGetActiveInfoRes res, uint serverTime)
     {
         curActiveInfo = res;
-        Config.OperateCenter.Instance.SetActiveInfo(res, serverTime);
+        OperateCenter.Instance.SetActiveInfo(res, serverTime);
         //切换对应模式加载不同UI界面
         LoadActiveInfoUI(curActiveInfo);
     }
@@ -418,7 +415,7 @@ public class UIActiveMgr{
         UIHelper.AddClickCallbackSelf(phoneWindow.btnClose.transform, OnClickClose);
     }
 
-    public void UploadPhone(string title, onCommitCallBack commitCall, Action cancelCall)
+    public void UploadPhone(string title, onCommitCallBack commitCall, Action cancelCall = null)
     {
         onCommit = commitCall;
         onCancel = cancelCall;
@@ -483,7 +480,7 @@ public class UIActiveMgr{
 
         // phone and addr are captured in locals so they survive the window closing. onCommit runs
         // before ClosePhoneWindow nulls it.
-        Config.Timer.Instance.Add(2, 1, ()=> {
+        Timer.Instance.Add(2, 1, ()=> {
 
             if (onCommit != null)
             {
@@ -624,11 +621,11 @@ public class UIActiveMgr{
             if (drawRes != null && drawRes.status == (int)CSRetCode.E_SUCCESS)
             {
                 // m_DrawInfo is set before the callback fires so the callback can read the
-                // jackpot. The callback is deferred through Config.Timer rather than called
+                // jackpot. The callback is deferred through Timer rather than called
                 // inline.
                 m_DrawInfo = drawRes.jockpot;
                 //开启宝箱弹窗
-                Config.Timer.Instance.Add(Time.deltaTime, 1, () =>
+                Timer.Instance.Add(Time.deltaTime, 1, () =>
                 {
                     m_callBack(ActiveNetStatus.S1_Successful);
                 });

@@ -247,8 +247,8 @@ public class UILevelCommonMgr
     {
         curLevel = levelID;
         common.RefreshPVPTask(curLevel);
-        // Rewards are refreshed only when the match type is neither Normal nor Master.
-        if (MatchDataMgr.Instance.GetMatchType() != MatchDataMgr.MatchType.Normal &&
+        // Rewards are refreshed only when the match type is neither Robot nor Master.
+        if (MatchDataMgr.Instance.GetMatchType() != MatchDataMgr.MatchType.Robot &&
            MatchDataMgr.Instance.GetMatchType() != MatchDataMgr.MatchType.Master)
         {
             common.RefreshRewardInfo(curLevel);

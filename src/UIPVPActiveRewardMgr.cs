@@ -73,8 +73,8 @@ public class UIPVPActiveRewardMgr
         var itemNum = activeRewardRes.reward_list.Count;
         for (int i = 0; i < itemNum; i++)
         {
-            var obj = NGUITools.AddChild(uiPVPActiveReward.Grid.gameObject, uiPVPActiveReward.itemPrefab.gameObject);
-            var item = obj.GetComponent<UIAwardItem>();
+            var itemObj = NGUITools.AddChild(uiPVPActiveReward.Grid.gameObject, uiPVPActiveReward.itemPrefab.gameObject);
+            var item = itemObj.GetComponent<UIAwardItem>();
             var goods = new GoodsFactory.GoodsStandard();
             goods.GoodsID = activeRewardRes.reward_list[i].goods_id;
             goods.GoodsType = (GoodsFactory.Types)activeRewardRes.reward_list[i].goods_type;

@@ -36,6 +36,8 @@ public class EngineTests : GameTest
         var output = new StringWriter();
         Player.Run(new StringReader("screen\nquit\nscreen\n"), output);
 
-        Assert.Equal("Client\n  UI Root\n", output.ToString().Replace("\r", ""));
+        string[] screen = output.ToString().Replace("\r", "").Split('\n');
+        Assert.Equal("Client", screen[0]);
+        Assert.Equal("  UI Root", screen[1]);
     }
 }

@@ -43,6 +43,11 @@ public class UIPanel : UIRect
 {
     public int depth;
     public int sortingOrder;
+
+    // The game's UIPanel (a project fork of NGUI's) shows and hides a panel by its object.
+    public void Show() { gameObject.SetActive(true); }
+
+    public void Hide() { gameObject.SetActive(false); }
 }
 
 public class UIProgressBar : UIWidget
@@ -55,6 +60,25 @@ public class UISlider : UIProgressBar { }
 public class UIInput : MonoBehaviour
 {
     public string value = "";
+}
+
+// Text list: keeps its lines and shows them, one a line, in textLabel.
+public class UITextList : MonoBehaviour
+{
+    public UILabel textLabel;
+    public System.Collections.Generic.List<string> lines = new System.Collections.Generic.List<string>();
+
+    public void Clear()
+    {
+        lines.Clear();
+        if (textLabel != null) textLabel.text = "";
+    }
+
+    public void Add(string text)
+    {
+        lines.Add(text);
+        if (textLabel != null) textLabel.text = string.Join("\n", lines);
+    }
 }
 
 public class UIRoot : MonoBehaviour { }

@@ -1,0 +1,13 @@
+/// <summary>
+/// Row of config table BossChallengeConfig: Boss of a boss-challenge level (bossType = level id) at one difficulty (subType).
+/// </summary>
+public class BossChallengeConfig
+{
+    public const string tableName = "BossChallengeConfig";
+
+    public int id;
+    public int bossType;
+    public int subType;
+    public int enemyId;
+    public string iconName;
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// Row of config table EnemyAttr: Enemy model attributes.
+/// </summary>
+public class EnemyAttr
+{
+    public const string tableName = "EnemyAttr";
+
+    public int id;
+    public string name;
+    public int modelId;
+    public int boss;
+    public int dropId;
+    public int hp;
+    public string pic;
+}

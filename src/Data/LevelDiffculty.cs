@@ -1,0 +1,7 @@
+/// <summary>
+/// Difficulty of a story level.
+/// </summary>
+public enum LevelDiffculty
+{
+    Level_Normal = 1,
+}

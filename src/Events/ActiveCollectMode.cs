@@ -1,0 +1,109 @@
+using UnityEngine;
+using tf;
+
+/// <summary>
+/// Collect event: each exchange of colle_active_info costs its collected elements and gives the goods of the Reward row with the exchange's id, once; states are OperateCenter's mission records.
+/// </summary>
+public class ActiveCollectMode : IActiveMode
+{
+    UIBase m_window;
+    CSGetActiveInfoRes m_activeData;
+    UILabel m_lblTime;
+    UILabel m_lblInfo;
+    GameObject m_btnGet;
+
+    public void Show(CSGetActiveInfoRes activeData)
+    {
+        m_activeData = activeData;
+        if (m_window != null)
+        {
+            m_window.gameObject.SetActive(true);
+            RefreshUI(activeData);
+        }
+        else
+        {
+            UIManager.Instance.LoadUI("UI/Prefab/ActiveCollectInfo", OnLoadInfo);
+        }
+    }
+
+    void OnLoadInfo(UIBase obj)
+    {
+        m_window = obj;
+        m_lblTime = m_window.transform.Find("LblTime").GetComponent<UILabel>();
+        m_lblInfo = m_window.transform.Find("LblInfo").GetComponent<UILabel>();
+        m_btnGet = m_window.transform.Find("BtnGet").gameObject;
+        UIEventListener.Get(m_btnGet).onClick = OnClickGet;
+        RefreshUI(m_activeData);
+    }
+
+    public void Hide()
+    {
+        if (m_window != null)
+        {
+            m_window.gameObject.SetActive(false);
+        }
+        m_activeData = null;
+    }
+
+    public void Close()
+    {
+        if (m_window != null)
+        {
+            m_window.Close(20f);
+            m_window = null;
+        }
+    }
+
+    public void RefreshUI(CSGetActiveInfoRes activeData)
+    {
+        m_activeData = activeData;
+        CSGetActiveCenterRes.ActiveInfo act = OperateCenter.Instance.GetDuringActive((EnmActiveType)activeData.active_type);
+        m_lblTime.text = UnGfx.ConvertIntDateTime(act.start_timestamp).ToString("yyyy/MM/dd") + "-" + UnGfx.ConvertIntDateTime(act.end_timestamp).ToString("yyyy/MM/dd");
+        OperateCenter.Instance.SetSaveDataByActiveInfo(activeData);
+        ColleActiveInfo info = activeData.colle_active_info;
+        string text = string.Empty;
+        bool canGet = false;
+        for (int i = 0; i < info.exchange_info.Count; i++)
+        {
+            int state = OperateCenter.Instance.GetActiveInfoSaveMissionState(info.active_id, info.exchange_info[i].id);
+            string stateText = "未集齐";
+            if (state == (int)StorageLevelRewardActionModel.MissionState.HaveGeted)
+            {
+                stateText = "已兑换";
+            }
+            else if (state == (int)StorageLevelRewardActionModel.MissionState.CanGet)
+            {
+                stateText = "可兑换";
+                canGet = true;
+            }
+            text += (i + 1) + ". " + stateText + "\n";
+        }
+        m_lblInfo.text = text;
+        m_btnGet.SetActive(canGet);
+    }
+
+    /// <summary>
+    /// Exchanges the first exchange that can be made.
+    /// </summary>
+    void OnClickGet(GameObject go)
+    {
+        ColleActiveInfo info = m_activeData.colle_active_info;
+        for (int i = 0; i < info.exchange_info.Count; i++)
+        {
+            ExchangeInfo ex = info.exchange_info[i];
+            if (OperateCenter.Instance.GetActiveInfoSaveMissionState(info.active_id, ex.id) != (int)StorageLevelRewardActionModel.MissionState.CanGet)
+            {
+                continue;
+            }
+            for (int j = 0; j < ex.cost_element_list.Count; j++)
+            {
+                GoodsFactory.CostGoods((GoodsFactory.Types)ex.cost_element_list[j].goods_type, ex.cost_element_list[j].goods_id, ex.cost_element_list[j].goods_num);
+            }
+            GoodsFactory.AddRewardGoods(ex.id);
+            OperateCenter.Instance.SetActiveInfoSaveMissionState(info.active_id, m_activeData.state, ex.id, StorageLevelRewardActionModel.MissionState.HaveGeted);
+            UIRewardMgr.Instance.LoadUIByReward(GoodsFactory.RewardConvertGoodsList(ex.id).ToArray(), null, true, "兑换成功", UIRewardMgr.ShowState.Get);
+            break;
+        }
+        RefreshUI(m_activeData);
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A row made by BasicItemViewMag; its owner sets upData to redraw it.
+/// </summary>
+public class BasicItemView : LoopBaseItem
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The kind of reward action screen LevelRewardActionMgr opens.
+/// </summary>
+public enum ActionType
+{
+    LevelAction,
+}

@@ -1,0 +1,96 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Manager of the daily sign-in screen, opened over the main menu. The screen itself is not part
+/// of this build: LoadUI opens its view ("UI/Prefab/Sign"). Its btnSign signs today in, which is
+/// kept in local storage (TFire_SignTime, the short date pattern "d" of today, as the main menu
+/// compares it); its return button closes it and shows the main menu again.
+/// </summary>
+public class SignMgr
+{
+    private static SignMgr instance;
+    private UIBase sign;
+    private bool isExist = false;
+    private StorageModel signTime;
+
+    /// <summary>
+    /// Today as the server gave it.
+    /// </summary>
+    private DateTime today = DateTime.Today;
+
+    public SignMgr()
+    {
+        signTime = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_SignTime);
+    }
+
+    public static SignMgr Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = new SignMgr();
+            }
+            return instance;
+        }
+    }
+
+    /// <summary>
+    /// True while today is not signed in yet.
+    /// </summary>
+    public bool isShow
+    {
+        get { return !string.Equals(signTime.SaveValue, DateTime.Today.ToString("d")); }
+    }
+
+    public void SetToday(DateTime date)
+    {
+        today = date;
+    }
+
+    public void LoadUI()
+    {
+        if (isExist)
+        {
+            return;
+        }
+        isExist = true;
+        UIManager.Instance.LoadUI("UI/Prefab/Sign", OnLoadSign);
+    }
+
+    void OnLoadSign(UIBase obj)
+    {
+        sign = obj;
+        UIEventListener.Get(sign.transform.Find("btnReturn").gameObject).onClick = OnClickReturn;
+        UIEventListener.Get(sign.transform.Find("btnSign").gameObject).onClick = OnClickSign;
+        sign.transform.Find("btnSign").gameObject.SetActive(isShow);
+        sign.transform.Find("lblDate").GetComponent<UILabel>().text = today.ToString("yyyy-MM-dd");
+    }
+
+    void OnClickSign(GameObject go)
+    {
+        signTime.SaveValue = DateTime.Today.ToString("d");
+        signTime.Save();
+        go.SetActive(false);
+    }
+
+    void OnClickReturn(GameObject go)
+    {
+        Close();
+    }
+
+    /// <summary>
+    /// Closes the screen and shows the main menu again.
+    /// </summary>
+    private void Close()
+    {
+        if (sign != null)
+        {
+            sign.Close(20);
+            sign = null;
+        }
+        isExist = false;
+        HallSys.Instance.ShowMainUI(true);
+    }
+}

@@ -1,0 +1,129 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Story-level clearance: counts the level's time (LevelAttr.lifeTimeInS) once the battle screen
+/// is up, keeps the side missions, and ends the level as a win when the victory condition is met
+/// or as a loss when the hero dies or time runs out first; then opens the clearance screen.
+/// </summary>
+public class NormalClearanceComp : ModeCompBase
+{
+    public TimeElapse elapse;
+    public List<LevelMissionCondition> missions = new List<LevelMissionCondition>();
+    private bool m_over;
+    private bool m_timeOver;
+    private UIClearance m_clearUI;
+
+    public NormalClearanceComp() { }
+
+    public override void Initialize()
+    {
+        base.Initialize();
+        m_type = ModeComponentType.COMP_CLEARANCE;
+        m_over = false;
+        m_timeOver = false;
+        elapse = new TimeElapse();
+        missions.Clear();
+        LevelDataInfo info = LevelBatchDataCenter.CreateLevelObjectWithFile(LevelSys.Instance.GetCurLevelAttr().levelDataName);
+        if (info != null && info.missions != null)
+        {
+            for (int i = 0; i < info.missions.Length; i++)
+            {
+                LevelMissionCondition mission = new LevelMissionCondition(info.missions[i].id, info.missions[i].finishNum);
+                mission.Init();
+                missions.Add(mission);
+            }
+        }
+        Messenger.AddListener("MSG_BATTLEUI_INITED", OnBattleUIInited);
+        Messenger.AddListener<Agent, AgentActionDeath>("MSG_PLAYER_DEATH", onMSG_PLAYER_DEATH);
+    }
+
+    public override void Uninitialize()
+    {
+        base.Uninitialize();
+        Messenger.RemoveListener("MSG_BATTLEUI_INITED", OnBattleUIInited);
+        Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_PLAYER_DEATH", onMSG_PLAYER_DEATH);
+        elapse.End();
+        for (int i = 0; i < missions.Count; i++)
+        {
+            missions[i].UnInit();
+        }
+        if (m_clearUI != null)
+        {
+            m_clearUI.Close();
+            m_clearUI = null;
+        }
+    }
+
+    public override void Update()
+    {
+        base.Update();
+        if (m_over)
+        {
+            return;
+        }
+        for (int i = 0; i < missions.Count; i++)
+        {
+            missions[i].Update();
+        }
+        CustomVictoryComp victory = LevelSys.Instance.GetPlayMode().GetComponent<CustomVictoryComp>(ModeComponentType.COMP_VICTORY);
+        if (victory != null && victory.IsVictory())
+        {
+            Finish(true);
+        }
+        else if (m_timeOver)
+        {
+            Finish(false);
+        }
+    }
+
+    private void OnBattleUIInited()
+    {
+        int lifeTime = (int)LevelSys.Instance.GetCurLevelAttr().lifeTimeInS;
+        if (lifeTime > 0)
+        {
+            elapse.Begin(lifeTime, OnTimeOver, true);
+        }
+    }
+
+    private void OnTimeOver()
+    {
+        // A TimeOver victory condition is met by this broadcast; any other condition loses here.
+        m_timeOver = true;
+        Messenger.Broadcast("MSG_BATTLE_TIMEOVER");
+    }
+
+    private void onMSG_PLAYER_DEATH(Agent player, AgentActionDeath info)
+    {
+        if (!m_over && player != null && player.IsOwner)
+        {
+            Finish(false);
+        }
+    }
+
+    private void Finish(bool bSucc)
+    {
+        m_over = true;
+        elapse.End();
+        AISystem.Instance.PauseAllAI();
+        LevelSys levelSys = LevelSys.Instance;
+        if (bSucc)
+        {
+            Messenger.Broadcast<LevelType, int>("MSG_BATTLE_VICTORY", levelSys.GetLevelType(), levelSys.GetCurLevelID());
+        }
+        Messenger.Broadcast<bool>("MSG_LEVEL_CLEARANCE", bSucc);
+        UIManager.Instance.LoadUI("UI/Prefab/LevelClearance", (UIBase ui) =>
+        {
+            m_clearUI = ui as UIClearance;
+            if (m_clearUI == null)
+            {
+                return;
+            }
+            m_clearUI.levelType = levelSys.GetLevelType();
+            m_clearUI.endlessTitle.SetActive(false);
+            m_clearUI.normalTitle.SetActive(true);
+            BattleMgr.Ins.Show(false);
+            m_clearUI.Show(bSucc);
+        });
+    }
+}

@@ -1,0 +1,12 @@
+using ProtoBuf;
+
+namespace tf
+{
+    /// <summary>
+    /// Asks for the melee daily boxes.
+    /// </summary>
+    [ProtoContract]
+    public class CSQueryScuffleBoxReq
+    {
+    }
+}

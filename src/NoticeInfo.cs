@@ -1,0 +1,6 @@
+/// <summary>
+/// The hall's notice, kept by HallSys.
+/// </summary>
+public class NoticeInfo
+{
+}

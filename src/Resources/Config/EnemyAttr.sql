@@ -1,0 +1,16 @@
+CREATE TABLE EnemyAttr (id INTEGER PRIMARY KEY, "name" TEXT, "modelId" INTEGER, "boss" INTEGER, "dropId" INTEGER, "hp" INTEGER, "pic" TEXT);
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (100001, '匪徒', 100001, 0, 0, 200, 'enemy_100001');
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (100002, '重甲兵', 100002, 0, 0, 500, 'enemy_100002');
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (100003, '狙击手', 100003, 0, 0, 150, 'enemy_100003');
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (100101, '首领1', 100101, 1, 1, 5000, 'boss_1');
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (100102, '首领2', 100102, 1, 1, 10000, 'boss_2');
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (100103, '首领3', 100103, 1, 1, 15000, 'boss_3');
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (100104, '首领4', 100104, 1, 1, 20000, 'boss_4');
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (200000, '警察1', 200000, 0, 0, 1000, 'pvp_200000');
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (200001, '警察2', 200001, 0, 0, 1000, 'pvp_200001');
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (200002, '警察3', 200002, 0, 0, 1000, 'pvp_200002');
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (200003, '警察4', 200003, 0, 0, 1000, 'pvp_200003');
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (200004, '劫匪1', 200004, 0, 0, 1000, 'pvp_200004');
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (200005, '劫匪2', 200005, 0, 0, 1000, 'pvp_200005');
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (200006, '劫匪3', 200006, 0, 0, 1000, 'pvp_200006');
+INSERT INTO EnemyAttr (id, "name", "modelId", "boss", "dropId", "hp", "pic") VALUES (200007, '劫匪4', 200007, 0, 0, 1000, 'pvp_200007');

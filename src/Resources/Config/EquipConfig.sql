@@ -1,0 +1,5 @@
+CREATE TABLE EquipConfig (id INTEGER PRIMARY KEY, "type" INTEGER, "level" INTEGER);
+INSERT INTO EquipConfig (id, "type", "level") VALUES (1, 1, 1);
+INSERT INTO EquipConfig (id, "type", "level") VALUES (2, 1, 2);
+INSERT INTO EquipConfig (id, "type", "level") VALUES (3, 2, 1);
+INSERT INTO EquipConfig (id, "type", "level") VALUES (4, 2, 2);

@@ -1,0 +1,1 @@
+CREATE TABLE GuideAttr (id INTEGER PRIMARY KEY, "guideStep" INTEGER, "guideSubStep" INTEGER, "actionType" TEXT, "actionParam" TEXT, "preActionType" TEXT, "preActionParam" TEXT, "postActionType" TEXT, "postActionParam" TEXT, "save" INTEGER, "voice" TEXT, "maskType" INTEGER, "angle" INTEGER);

@@ -1,0 +1,7 @@
+CREATE TABLE LevelEndless (id INTEGER PRIMARY KEY, "levelId" INTEGER, "wave" INTEGER, "round" INTEGER, "enemyNumber" INTEGER, "enemy" TEXT, "birthPoint" INTEGER, "spawnDelay" REAL);
+INSERT INTO LevelEndless (id, "levelId", "wave", "round", "enemyNumber", "enemy", "birthPoint", "spawnDelay") VALUES (1, 210301, 1, 1, 2, '100001,100002,100003', 1, 0.0);
+INSERT INTO LevelEndless (id, "levelId", "wave", "round", "enemyNumber", "enemy", "birthPoint", "spawnDelay") VALUES (2, 210301, 1, 2, 2, '100001,100002,100003', 2, 1.0);
+INSERT INTO LevelEndless (id, "levelId", "wave", "round", "enemyNumber", "enemy", "birthPoint", "spawnDelay") VALUES (3, 210301, 2, 1, 2, '100001,100002,100003', 1, 0.0);
+INSERT INTO LevelEndless (id, "levelId", "wave", "round", "enemyNumber", "enemy", "birthPoint", "spawnDelay") VALUES (4, 210301, 2, 2, 2, '100001,100002,100003', 2, 1.0);
+INSERT INTO LevelEndless (id, "levelId", "wave", "round", "enemyNumber", "enemy", "birthPoint", "spawnDelay") VALUES (5, 210301, 3, 1, 2, '100001,100002,100003', 1, 0.0);
+INSERT INTO LevelEndless (id, "levelId", "wave", "round", "enemyNumber", "enemy", "birthPoint", "spawnDelay") VALUES (6, 210301, 3, 2, 2, '100001,100002,100003', 2, 1.0);

@@ -1,0 +1,12 @@
+CREATE TABLE ModelRes (id INTEGER PRIMARY KEY, "pic_pvp" TEXT);
+INSERT INTO ModelRes (id, "pic_pvp") VALUES (200000, 'pvp_icon_200000');
+INSERT INTO ModelRes (id, "pic_pvp") VALUES (200001, 'pvp_icon_200001');
+INSERT INTO ModelRes (id, "pic_pvp") VALUES (200002, 'pvp_icon_200002');
+INSERT INTO ModelRes (id, "pic_pvp") VALUES (200003, 'pvp_icon_200003');
+INSERT INTO ModelRes (id, "pic_pvp") VALUES (200004, 'pvp_icon_200004');
+INSERT INTO ModelRes (id, "pic_pvp") VALUES (200005, 'pvp_icon_200005');
+INSERT INTO ModelRes (id, "pic_pvp") VALUES (200006, 'pvp_icon_200006');
+INSERT INTO ModelRes (id, "pic_pvp") VALUES (200007, 'pvp_icon_200007');
+INSERT INTO ModelRes (id, "pic_pvp") VALUES (1001, 'pvp_icon_1001');
+INSERT INTO ModelRes (id, "pic_pvp") VALUES (1002, 'pvp_icon_1002');
+INSERT INTO ModelRes (id, "pic_pvp") VALUES (1003, 'pvp_icon_1003');

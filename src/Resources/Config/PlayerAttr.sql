@@ -1,0 +1,4 @@
+CREATE TABLE PlayerAttr (id INTEGER PRIMARY KEY, "heroName" TEXT, "heroModel" INTEGER, "heroHp" INTEGER, "hpExtra" INTEGER, "goods_id" INTEGER, "pic" TEXT, "pic_pvp" TEXT, "pic_dikuang" TEXT);
+INSERT INTO PlayerAttr (id, "heroName", "heroModel", "heroHp", "hpExtra", "goods_id", "pic", "pic_pvp", "pic_dikuang") VALUES (1001, '杰克', 1001, 500, 20, 4001, 'role_1001', 'pvp_icon_1001', 'dikuang_1');
+INSERT INTO PlayerAttr (id, "heroName", "heroModel", "heroHp", "hpExtra", "goods_id", "pic", "pic_pvp", "pic_dikuang") VALUES (1002, '莉莉', 1002, 550, 22, 4002, 'role_1002', 'pvp_icon_1002', 'dikuang_2');
+INSERT INTO PlayerAttr (id, "heroName", "heroModel", "heroHp", "hpExtra", "goods_id", "pic", "pic_pvp", "pic_dikuang") VALUES (1003, '雷恩', 1003, 600, 25, 4003, 'role_1003', 'pvp_icon_1003', 'dikuang_3');

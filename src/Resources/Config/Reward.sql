@@ -1,0 +1,12 @@
+CREATE TABLE Reward (id INTEGER PRIMARY KEY, "type1" INTEGER, "id1" INTEGER, "num1" INTEGER, "type2" INTEGER, "id2" INTEGER, "num2" INTEGER, "type3" INTEGER, "id3" INTEGER, "num3" INTEGER, "type4" INTEGER, "id4" INTEGER, "num4" INTEGER);
+INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (191001, 1, 2222, 500, 8, 0, 100, 4, 3002, 1, 0, 0, 0);
+INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (191002, 1, 2222, 1000, 8, 0, 200, 4, 3002, 2, 0, 0, 0);
+INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (191003, 1, 2222, 1500, 8, 0, 300, 4, 3002, 3, 0, 0, 0);
+INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (191004, 1, 2222, 2000, 8, 0, 400, 4, 3002, 4, 0, 0, 0);
+INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (191005, 1, 2222, 2500, 8, 0, 500, 4, 3002, 5, 0, 0, 0);
+INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (191006, 1, 2222, 3000, 8, 0, 600, 4, 3002, 6, 0, 0, 0);
+INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (192001, 2, 8888, 300, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (192002, 2, 8888, 100, 1, 2222, 1000, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (193001, 1, 2222, 1000, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (193002, 4, 3002, 5, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (193003, 3, 1201, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0);

@@ -1,0 +1,5 @@
+CREATE TABLE WeaponDataEnemy (id INTEGER PRIMARY KEY);
+INSERT INTO WeaponDataEnemy (id) VALUES (1101001);
+INSERT INTO WeaponDataEnemy (id) VALUES (1201001);
+INSERT INTO WeaponDataEnemy (id) VALUES (1301001);
+INSERT INTO WeaponDataEnemy (id) VALUES (1401001);

@@ -1,0 +1,16 @@
+CREATE TABLE WeaponInitial (id INTEGER PRIMARY KEY, "weaponId" INTEGER);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (1, 1101);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (2, 1102);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (3, 1103);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (4, 1104);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (5, 1105);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (6, 1106);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (7, 1201);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (8, 1202);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (9, 1203);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (10, 1301);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (11, 1302);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (12, 1303);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (13, 1401);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (14, 1402);
+INSERT INTO WeaponInitial (id, "weaponId") VALUES (15, 1403);

@@ -1,0 +1,6 @@
+/// <summary>
+/// Record of the score-exchange activity, kept as SaveValue.
+/// </summary>
+public class StorageSorceExchangeRecordModel : StorageModel
+{
+}
