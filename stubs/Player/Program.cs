@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 
 public static class Player
@@ -18,7 +19,7 @@ public static class Player
     {
         var client = new GameObject("Client");
         client.AddComponent<Client>();
-        Engine.Run(1f);
+        RunFrames(1f);
         string line;
         while ((line = input.ReadLine()) != null)
         {
@@ -36,13 +37,13 @@ public static class Player
                         break;
                     }
                     target.SendMessage("OnClick");
-                    Engine.Run(0.5f);
+                    RunFrames(0.5f);
                     break;
                 case "wait":
-                    Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+                    RunFrames(float.Parse(arg, CultureInfo.InvariantCulture));
                     break;
                 case "screen":
-                    foreach (GameObject root in Engine.ActiveRoots()) Print(root.transform, 0, output);
+                    PrintScreen(output);
                     break;
                 case "quit":
                     return;
@@ -53,6 +54,22 @@ public static class Player
                     break;
             }
         }
+    }
+
+    // Frames at the game's pace, so that the server's replies arrive as they would in play.
+    static void RunFrames(float seconds)
+    {
+        for (float t = 0; t < seconds; t += Time.fixedStep)
+        {
+            Engine.Tick();
+            Thread.Sleep((int)(Time.fixedStep * 1000));
+        }
+    }
+
+    // The active hierarchy, one object a line, indented by depth, with each label's text.
+    public static void PrintScreen(TextWriter output)
+    {
+        foreach (GameObject root in Engine.ActiveRoots()) Print(root.transform, 0, output);
     }
 
     static void Print(Transform t, int depth, TextWriter output)

@@ -1,27 +1,99 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Base of the tests: the engine stand-in is one static world, so each test starts it afresh over its own
-/// PlayerPrefs folder.
+/// Base of the tests: the engine stand-in and the game's singletons are one static world, so each test starts them
+/// afresh over its own PlayerPrefs folder; StartGame does what the Player does.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
     protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+    protected GameServer server;
 
     protected GameTest()
     {
-        Engine.Reset();
+        ResetWorld();
         Application.persistentDataPath = dataDir;
+    }
+
+    // As a new process would have it: the engine emptied and every static of the game's classes cleared.
+    static void ResetWorld()
+    {
+        Engine.Reset();
+        foreach (Type type in typeof(Client).Assembly.GetTypes())
+        {
+            if (type.IsGenericTypeDefinition) continue;
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsLiteral) continue;
+                if (!f.IsInitOnly) f.SetValue(null, null);
+                else if (f.GetValue(null) is IDictionary d) d.Clear();
+                else if (f.GetValue(null) is IList l && !l.IsFixedSize) l.Clear();
+            }
+        }
+    }
+
+    protected void StartServer()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        server = new GameServer(Path.Combine(AppContext.BaseDirectory, "ServerData.json"));
+        server.Start(port);
+    }
+
+    // Starts the game as the Player does: the start class on a kept object, then a second of frames.
+    protected void StartGame()
+    {
+        ResetWorld();
+        if (server != null) Net.HttpHelper.HH.Url = "http://127.0.0.1:" + server.Port + "/";
+        new GameObject("Client").AddComponent<Client>();
+        Run(1f);
+    }
+
+    protected static void Run(float seconds) { Engine.Run(seconds); }
+
+    // Runs frames until the condition holds, giving the server's replies time to arrive.
+    protected static void RunUntil(Func<bool> condition, float maxSeconds = 10f)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(maxSeconds);
+        while (!condition())
+        {
+            Assert.True(DateTime.UtcNow < end, "timed out");
+            Engine.Tick();
+            Thread.Sleep(2);
+        }
+    }
+
+    protected static void Click(string path)
+    {
+        GameObject target = GameObject.Find(path);
+        Assert.True(target != null, "no active object " + path);
+        target.SendMessage("OnClick");
+        Run(0.5f);
+    }
+
+    protected static string Screen()
+    {
+        var output = new StringWriter();
+        Player.PrintScreen(output);
+        return output.ToString().Replace("\r", "");
     }
 
     public virtual void Dispose()
     {
-        Engine.Reset();
+        server?.Dispose();
+        ResetWorld();
         if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
     }
 }

@@ -40,7 +40,7 @@ namespace UnityEngine.SceneManagement
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
 
-        internal static void ResetScene() { active = default(Scene); }
+        internal static void ResetScene() { active = default(Scene); sceneLoaded = null; }
     }
 }
 
