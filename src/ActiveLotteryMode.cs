@@ -205,29 +205,25 @@ public class ActiveLotteryMode : IActiveMode
     void ResponseBTreasureBox(GameObject go)
     {
         int rewardId = 191001 + (int)m_EndAwardNum;
+        // Once the box rewards run out, every tap says so, on the tip and on the label.
         if (!DataCenter.Instance.RewardDB.QueryAll().ContainsKey(rewardId))
+        {
+            TipMgr.Instance.setTipInfo("领取完了", 22);
+            m_window.m_lReceive.gameObject.SetActive(true);
+            m_window.m_lReceive.text = "领取完了";
             return;
+        }
         GoodsFactory.GoodsStandard[] goods = GoodsFactory.RewardConvertGoods(DataCenter.Instance.RewardDB[rewardId]);
         // Outside a claimable cycle the button only previews the next box's contents; it grants
         // nothing.
         if ((int)m_LuckyDraw / (int)m_AwardNum - (int)m_EndAwardNum > 0)
         {
-            // This repeats the lookup at the top of the method, which has already returned when
-            // the id is missing, so this branch always holds here.
-            if (DataCenter.Instance.RewardDB.QueryAll().ContainsKey(rewardId))
-            {
-                // The box counter is advanced and saved before the goods are added, so a reopen
-                // cannot claim the same reward id twice.
-                AddEndAwardNum();
-                GoodsFactory.AddGoods(goods);
-                UIRewardMgr.Instance.LoadUIByReward(goods, null, true, "宝箱奖品", UIRewardMgr.ShowState.Get);
-                RefreshUI(m_activeData);
-            }
-            else
-            {
-                TipMgr.Instance.setTipInfo("领取完了", 22);
-                m_window.m_lReceive.text = "领取完了";
-            }
+            // The box counter is advanced and saved before the goods are added, so a reopen
+            // cannot claim the same reward id twice.
+            AddEndAwardNum();
+            GoodsFactory.AddGoods(goods);
+            UIRewardMgr.Instance.LoadUIByReward(goods, null, true, "宝箱奖品", UIRewardMgr.ShowState.Get);
+            RefreshUI(m_activeData);
         }
         else
         {

@@ -161,12 +161,11 @@ public class ActiveSignInDrawMode : IActiveMode
 
     private void OnTime()
     {
-        // Server time is fetched first and the claim is granted only inside the activity window,
-        // so the button alone does not decide the grant.
-        if (isRule())
+        // Server time is fetched first and the claim is granted only inside the activity window
+        // and while a claim is open, so a second reply of a double tap grants nothing.
+        if (isRule() && isShowBtn())
         {
-            // Indexes with the current count; this relies on isShowBtn having run in RefreshUI
-            // with the same count, so it stays below the list length.
+            // Indexes with the current count, which isShowBtn has just kept below the list length.
             CheckinGoodsInfo tem = m_activeData.checkin_info.checkin_goods_info_list[m_SignInDrawNum];
             GoodsStandard[] goods = new GoodsStandard[tem.goods_info_list.Count];
 

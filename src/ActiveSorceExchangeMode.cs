@@ -22,9 +22,8 @@ public class ActiveSorceExchangeMode : IActiveMode
         if (m_window != null)
         {
             m_window.gameObject.SetActive(true);
-            // Re-running Init on a reused window rebuilds the item lists and attaches another
-            // anonymous click handler per item; those handlers are never removed, not even by
-            // RemoveListener.
+            // Re-running Init on a reused window rebuilds the item lists and sets each item's
+            // click handler afresh.
             Init();
             RefreshUI(activeData);
         }
@@ -96,7 +95,7 @@ public class ActiveSorceExchangeMode : IActiveMode
             // The id is copied into a local for each pass, so every closure keeps its own item's
             // id.
             int x = m_window.m_lisIntegralItem[i].m_id;
-            UIEventListener.Get(m_window.m_lisIntegralItem[i].m_bIntegral).onClick += delegate (GameObject go) { ResponseIntegral(go, x); };
+            UIEventListener.Get(m_window.m_lisIntegralItem[i].m_bIntegral).onClick = delegate (GameObject go) { ResponseIntegral(go, x); };
         }
     }
 
@@ -107,7 +106,7 @@ public class ActiveSorceExchangeMode : IActiveMode
         for (int i = 0; i < m_window.m_lisTaskItem.Count; i++)
         {
             int x = m_window.m_lisTaskItem[i].m_id;
-            UIEventListener.Get(m_window.m_lisTaskItem[i].m_bReceive).onClick += delegate (GameObject go) { ResponseReceive(go, x); };
+            UIEventListener.Get(m_window.m_lisTaskItem[i].m_bReceive).onClick = delegate (GameObject go) { ResponseReceive(go, x); };
         }
     }
 

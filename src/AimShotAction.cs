@@ -28,6 +28,7 @@ public class AimShotAction : GuideBaseAction
 		AgentBlackBoard nowBlackActor = BattleMgr.Ins.GetNowBlackActor();
 		if (nowBlackActor != null && nowBlackActor.DangerousEnemy != null)
 		{
+			GuideActionMgr.Instance.DealPostAction(guideAttr);
 			GuideMgr.Instance.on_Trigger_SubStep_Finish(guideAttr.guideStep, guideAttr.guideSubStep);
 		}
 		else

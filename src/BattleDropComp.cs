@@ -119,7 +119,7 @@ public class BattleDropComp : ModeCompBase
                     {
                         goods = new GoodsFactory.GoodsStandard();
                         goods.GoodsID = id;
-                        goods.goType = drop.type;
+                        goods.GoodsType = (GoodsFactory.Types)drop.type;
                         DropCacheID.Add(goods);
                     }
                 }
@@ -162,6 +162,7 @@ public class BattleDropComp : ModeCompBase
     /// </summary>
     public void Uninit()
     {
+        Messenger.RemoveListener<LevelType, int>("MSG_BATTLE_VICTORY", StopReborn);
         if (LevelSys.Instance.CanDropItem())
         {
             Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", OnEnemyDeath);
@@ -258,7 +259,7 @@ public class BattleDropComp : ModeCompBase
             });
             return;
         }
-        goods.goType = drop.type;
+        goods.GoodsType = (GoodsFactory.Types)drop.type;
         goods.Number = Number;
         data = new BattleDropMgr.DropItemData();
         data.addSpeed = 0.1f;
@@ -291,9 +292,8 @@ public class BattleDropComp : ModeCompBase
 
     private void OnEnemyDeath(Agent agent, AgentActionDeath agentActionDeath)
     {
-        // Uses <=, so one drop beyond MaxDrop can exist: with MaxDrop 5, a sixth spawns when five
-        // are present.
-        if (BattleDropMgr.Ins.UsePonl.transform.childCount <= MaxDrop)
+        // At most MaxDrop drops lie in the field: with MaxDrop 5, none spawns while five are present.
+        if (BattleDropMgr.Ins.UsePonl.transform.childCount < MaxDrop)
         {
             // The dropped weapon carries the dead enemy's current ammo count and appears half a
             // unit above its position.

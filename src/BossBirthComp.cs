@@ -25,7 +25,7 @@ public class BossBirthComp : ModeCompBase
         levelDataInfo = LevelBatchDataCenter.CreateLevelObjectWithFile(curAttr.levelDataName);
 
         challengeDataModel = LocalStorageMgr.Instance.GetLocalData<StorageChallengeDataModel>(GoodsFactory.Types.TFire_ChallengeData);
-        bossData = challengeDataModel.GetLocalData(curAttr.id);
+        bossData = challengeDataModel.GetLocalData(UIBossChallengeMgr.Instance.curBossId);
         // The boss config is chosen by the level id stored in challenge data and the current
         // difficulty; the first row is used, and no matching row throws.
         string sql = LuaInterface.StringBuilderCache.GetStringAndRelease(LuaInterface.StringBuilderCache.Acquire(256).Append("select * from ").Append(BossChallengeConfig.tableName)

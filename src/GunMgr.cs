@@ -161,12 +161,8 @@ public class GunMgr
     public void InitEquipGun()
     {
         EquipGun = new Dictionary<int, GunData>();    
-        for (int i = 0; i < EquipBagCon[m_curEquipBagId].Count; i++)
+        foreach (GunData gd in EquipBagCon[m_curEquipBagId].Values)
         {
-            // The indexer throws if a slot key is absent, so this loop relies on the current
-            // backpack holding keys 0..Count-1. A backpack with only a sub gun has one entry keyed
-            // E_SubgroupGun, and looking up E_MinaGun there throws.
-            GunData gd = EquipBagCon[m_curEquipBagId][(GunpLace)i];
             if (gd != null &&gd.WeaponConfig!=null)
                 EquipGun.Add(gd.WeaponConfig.weaponType, gd);
         }    
@@ -266,8 +262,8 @@ public class GunMgr
             if (AllPlayerGun.TryGetValue(weaponID, out gd))
             {
                 // Crafting sets changeType to Combinegun just before calling here, so a crafted
-                // gun skips the buy statistics and the buy-count guide record. The flag is not
-                // reset here.
+                // gun skips the buy statistics and the buy-count guide record. The flag is reset
+                // here once used.
                 if (DataStatistics.changeType!=ChangeType.Combinegun)
                 {
                         int highestlevel = 0;
@@ -278,6 +274,8 @@ public class GunMgr
                         DataStatistics.StatisticsBuyGun(gd.WeaponConfig.weaponName,highestlevel,GunBag.Count);
                         GuideRecordMgr.Instance.AddBuyGunTimes(1);
                 }
+                else
+                        DataStatistics.changeType = ChangeType.None;
                 // Relies on AddLocalData appending the new entry last, which is what gives it its
                 // unique id.
                 StorageGunData gundata = LocalModel.Datas[LocalModel.Datas.Count - 1];
@@ -684,9 +682,9 @@ public class GunMgr
             DataStatistics.StatisticsStrengthGun(gd.WeaponConfig.weaponName, gd.WeaponMaxLv, StrenghtType.OneKeyRmb);
             GuideRecordMgr.Instance.AddStrenghtTimes(1); 
             LocalModel.SetLocalData(uniqueID, gd.WeaponMaxLv, gd.WeaponQuality, gd.WeaponQualityGrade);
-            // The level count is taken as 40 minus the current level before Init raises it; for
-            // example, level 12 gives 28.
-            Messenger.Broadcast<int, GunData, int>("MSG_STRENGTHEN_WEAPON", 1, gd, (40-gd.WeaponLv));
+            // The level count is the gun's max level less its current level, taken before Init
+            // raises it.
+            Messenger.Broadcast<int, GunData, int>("MSG_STRENGTHEN_WEAPON", 1, gd, (gd.WeaponMaxLv-gd.WeaponLv));
             gd.Init(gd.WeaponID, gd.WeaponMaxLv, gd.WeaponQuality, gd.WeaponQualityGrade);
         }
     }
@@ -754,9 +752,9 @@ public class GunMgr
             DataStatistics.StatisticsUpstartGun(gd.WeaponConfig.weaponName, gd.WeaponMaxQualityGrade, StrenghtType.OneKeyRmb);
             GuideRecordMgr.Instance.AddRisingGunTimes(1); 
             LocalModel.SetLocalData(uniqueID, gd.WeaponLv,gd.WeaponQuality,gd.WeaponMaxQualityGrade);
+            int gained = gd.WeaponMaxQualityGrade - gd.WeaponQualityGrade;
             gd.Init(gd.WeaponID, gd.WeaponLv, gd.WeaponQuality, gd.WeaponMaxQualityGrade);
-            // The broadcast count is computed after Init and uses WeaponQuality, not the grade.
-            Messenger.Broadcast<int, GunData, int>("MSG_STRENGTHEN_WEAPON", 2, gd,(40 -gd.WeaponQuality));
+            Messenger.Broadcast<int, GunData, int>("MSG_STRENGTHEN_WEAPON", 2, gd,gained);
         }
     }
     public bool CanUpgradeGun(int uniqueID)

@@ -230,6 +230,8 @@ public class HallSys
                 }
                 else
                 {
+                    MatchDataMgr.Instance.ServerTime = msg.Head.timestamp;
+                    MatchDataMgr.Instance.SetNetBoard(response);
                     MatchDataMgr.Instance.SetMatchType(MatchDataMgr.MatchType.PVP);
                     UIPVPMgr.Instance.LoadUI(null, UIPVPMgr.UIPVPType.PVP);
                 }
@@ -359,8 +361,6 @@ public class HallSys
         if (msg != null)
         {
             CSQueryScuffleBoxRes response = msg.Body<CSQueryScuffleBoxRes>();
-            // A reply whose body is null opens no screen and no main menu, unlike the other
-            // handlers.
             if (response != null)
             {
                 if (response.RetCode == 0)
@@ -374,6 +374,10 @@ public class HallSys
                     TipMgr.Instance.SetNetTipInfo(response.RetCode);
                     ShowMainUI(false);
                 }
+            }
+            else
+            {
+                ShowMainUI(false);
             }
         }
         else

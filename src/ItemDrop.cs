@@ -76,7 +76,7 @@ public class ItemDrop : MonoBehaviour
         }
 
         // Exercise drops only credit the owner, who gets the item message here in escape levels.
-        // The broadcast below covers every other level type, whichever agent touched the drop.
+        // The broadcast below covers every other level type, for the owner only.
         if (data.isExercise)
         {
             if (agent.IsOwner)
@@ -92,7 +92,7 @@ public class ItemDrop : MonoBehaviour
 
             TipMgr.Instance.setTipTextInfo("空投被拾取!!", 24, new Vector3(0, -152), new Color32(255, 0, 0, 255), false, 1.0f);
         }
-        if (LevelSys.Instance.GetLevelType() != LevelType.Level_Escape_Type)
+        if (agent.IsOwner && LevelSys.Instance.GetLevelType() != LevelType.Level_Escape_Type)
         {
             Messenger.Broadcast<GoodsFactory.GoodsStandard>("MSG_GetBattleItem", data.m_Attribute);
         }
@@ -109,6 +109,7 @@ public class ItemDrop : MonoBehaviour
                 {
                     UIMasterWeaponMgr.Instance.Close();
                     UIMasterWeaponMgr.Instance.LoadUI((int)data.m_Attribute.GoodsID);
+                    UIMasterWeaponMgr.Instance.ClickChange -= ClickChange;
                     UIMasterWeaponMgr.Instance.ClickChange += ClickChange;
                     Recycle();
                 }
@@ -156,7 +157,7 @@ public class ItemDrop : MonoBehaviour
 
     }
 
-    private void ClickChange(int gunId)
+    private static void ClickChange(int gunId)
     {
         LevelSys.Instance.SwitchPlayerGun(gunId, 0);
         UIMasterWeaponMgr.Instance.Close();

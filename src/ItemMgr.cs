@@ -214,16 +214,7 @@ public class ItemMgr
         if (ItemBag.ContainsKey(itemID))
         {
             ItemData item = ItemBag[itemID];
-            if (item.Number <= 0)
-            {
-                // A count of zero or below is added as is, a positive count is subtracted; for
-                // example, 5 adds -5 and -2 adds -2.
-                LocalModel.AddLocalData(itemID, item.Number);
-            }
-            else
-            {
-                LocalModel.AddLocalData(itemID, -item.Number);
-            }
+            LocalModel.AddLocalData(itemID, -item.Number);
             item.Number = 0;//0就表示本金已经为0
 
             if (item.Number <= 0)
@@ -253,7 +244,7 @@ public class ItemMgr
     }
 
     /// <summary>
-    /// After this the battle bag is null, so AddBattleItem needs InitBattleItemBag to run first.
+    /// After this the battle bag is null until InitBattleItemBag or AddBattleItem makes a new one.
     /// </summary>
     public void ClearBattleItemBag()
     {
@@ -263,6 +254,8 @@ public class ItemMgr
 
     public void AddBattleItem(int itemId)
     {
+        if (BattleItemBag == null)
+            InitBattleItemBag();
         if (BattleItemBag != null && BattleItemBag.ContainsKey(itemId))
         {
             BattleItemBag[itemId]++;

@@ -271,9 +271,9 @@ public class LevelMissionCondition
 
     void ProccessSuccessInTime(LevelType arg1, int arg2)
     {
-        // Only normal levels qualify; the value compared is level lifetime minus time left, i.e.
-        // seconds already spent.
-        if (arg1 == LevelType.Level_Normal_Type && LevelSys.Instance.GetCurLevelAttr().lifeTimeInS - LevelSys.Instance.GetPlayMode().GetComponent<NormalClearanceComp>(ModeComponentType.COMP_CLEARANCE).elapse.GetLeftTime() >= this.finishNumber)
+        // Only normal levels qualify; the seconds already spent (level lifetime minus time left)
+        // must be at most finishNumber.
+        if (arg1 == LevelType.Level_Normal_Type && LevelSys.Instance.GetCurLevelAttr().lifeTimeInS - LevelSys.Instance.GetPlayMode().GetComponent<NormalClearanceComp>(ModeComponentType.COMP_CLEARANCE).elapse.GetLeftTime() <= this.finishNumber)
         {
             this.number = this.finishNumber;
         }
@@ -292,15 +292,15 @@ public class LevelMissionCondition
 
     void ProccessUseItem(int arg1)
     {
+        if (this.number >= this.finishNumber)
+        {
+            return;
+        }
+
         // Only item id 1001 counts toward this mission.
         if (arg1 == 1001)
         {
             this.number += 1;
-        }
-
-        if (this.number >= this.finishNumber)
-        {
-            return;
         }
     }
 

@@ -31,7 +31,7 @@ public class EndlessClearanceComp : ModeCompBase
         Messenger.AddListener<Agent, AgentActionDeath>("MSG_PLAYER_DEATH", onMSG_PLAYER_DEATH);
         Messenger.AddListener<bool>("MSG_LEVEL_BEGIN_CLEARANCE", onMSG_LEVEL_BEGIN_CLEARANCE);
         Messenger.AddListener("MSG_BATTLEUI_INITED", onMSG_BATTLEUI_INITED);
-        HttpHelper.HH.AddListener(CSCmdType.CS_GET_SCORE_REWARD_RES, GetUploadScoreBack);
+        HttpHelper.HH.AddListener(CSCmdType.CS_UPLOAD_SCORE_RES, GetUploadScoreBack);
 
         elapse = new TimeElapse();
 
@@ -69,7 +69,7 @@ public class EndlessClearanceComp : ModeCompBase
         Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_PLAYER_DEATH", onMSG_PLAYER_DEATH);
         Messenger.RemoveListener<bool>("MSG_LEVEL_BEGIN_CLEARANCE", onMSG_LEVEL_BEGIN_CLEARANCE);
         Messenger.RemoveListener("MSG_BATTLEUI_INITED", onMSG_BATTLEUI_INITED);
-        HttpHelper.HH.RemoveListener(CSCmdType.CS_GET_SCORE_REWARD_RES, GetUploadScoreBack);
+        HttpHelper.HH.RemoveListener(CSCmdType.CS_UPLOAD_SCORE_RES, GetUploadScoreBack);
 
         if (elapse != null)
         {
@@ -487,9 +487,9 @@ public class EndlessEnemyMgrComp : ModeCompBase
             int index = 0;
             if (enemys.Count > 1)
             {
-                // Random.Range with ints excludes the upper bound, so the last listed enemy id is
-                // never picked when there are two or more.
-                index = UnityEngine.Random.Range(0, enemys.Count - 1);
+                // Random.Range with ints excludes the upper bound, so any listed enemy id can be
+                // picked.
+                index = UnityEngine.Random.Range(0, enemys.Count);
             }
             pointIdx = waveLessConfigs[startIdx].birthPoint;
             if (pointIdx != lastPoint)
@@ -552,15 +552,14 @@ public class EndlessEnemyMgrComp : ModeCompBase
     private void CreateEnemy(int enemyId, int pointIdx)
     {
         // A birth point of -1 means a random point. Up to birthPoints.Count tries are made to find
-        // one at least MinDist from the hero, and the last try is used if none qualifies. The
-        // distance check uses a jittered position, but the spawn uses the unjittered one.
+        // one at least MinDist from the hero, and the last try is used if none qualifies.
         if (pointIdx == -1)
         {
             for (int i = 0; i < birthPoints.Count; i++)
             {
-                pointIdx = UnityEngine.Random.Range(0, birthPoints.Count - 1);
+                pointIdx = UnityEngine.Random.Range(0, birthPoints.Count);
                 Vector3 hero_pos = levelSys.GetHero().Transform.localPosition;
-                if (Vector3.Distance(hero_pos, RandomPos(birthPoints[pointIdx].Position)) >= MinDist)
+                if (Vector3.Distance(hero_pos, birthPoints[pointIdx].Position) >= MinDist)
                 {
                     break;
                 }

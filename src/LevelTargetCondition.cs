@@ -52,6 +52,9 @@ public class LevelTargetCondition
             case LevelTargetConditionType.KillWaveEnemy://完成指定波次的敌人
                 Messenger.AddListener<int, int>("MSG_LEVEL_BATCH_OVER", onWaveOver);
                 break;
+            case LevelTargetConditionType.TimeOver:
+                Messenger.AddListener("MSG_BATTLE_TIMEOVER", onMSG_BATTLE_TIMEOVER);
+                break;
         }
     }
 
@@ -64,6 +67,9 @@ public class LevelTargetCondition
                 break;
             case LevelTargetConditionType.KillWaveEnemy:
                 Messenger.RemoveListener<int, int>("MSG_LEVEL_BATCH_OVER", onWaveOver);
+                break;
+            case LevelTargetConditionType.TimeOver:
+                Messenger.RemoveListener("MSG_BATTLE_TIMEOVER", onMSG_BATTLE_TIMEOVER);
                 break;
         }
     }

@@ -331,6 +331,7 @@ public class MatchDataMgr
         // The callback must be stored before GenerateData, because local modes invoke it
         // synchronously inside that call.
         GenerateFinish = onFinish;
+        SetMatchType(matchType);
         SetLevelID(levelID);
         GenerateData();
     }
@@ -354,8 +355,8 @@ public class MatchDataMgr
     }
 
     /// <summary>
-    /// Any reply ends the wait. An error code shows a tip and returns without running the finish
-    /// callback. A null message or body still calls GenerateFinish and leaves the list as it was.
+    /// Any reply ends the wait. An error code shows a tip, and it or a null message or body returns
+    /// without running the finish callback.
     /// </summary>
     void OnMatchRes(Net.Message msg)
     {
@@ -435,13 +436,13 @@ public class MatchDataMgr
                 if (res != null)
                 {
                     TipMgr.Instance.SetNetTipInfo(res.RetCode);
-                    HH.RemoveListener(tf.CSCmdType.CS_MATCH_RES, OnMatchRes);
-                    return;
                 }
+                HH.RemoveListener(tf.CSCmdType.CS_MATCH_RES, OnMatchRes);
+                return;
             }
         }
         HH.RemoveListener(tf.CSCmdType.CS_MATCH_RES, OnMatchRes);
-        if (GenerateFinish != null)
+        if (msg != null && GenerateFinish != null)
         {
             GenerateFinish();
         }
@@ -578,15 +579,13 @@ public class MatchDataMgr
         }
         for (int i = 0; i < 40; i++)
         {
-            // The upper bound is exclusive, so index never reaches the last element. The last slot
-            // moves only when curIndex lands on it.
-            int index = UnityEngine.Random.Range(0, robotName.Length-1);
+            int index = UnityEngine.Random.Range(0, robotName.Length);
             // Name swaps cycle through the first createRobotCount slots, the ones handed to bots.
             int curIndex = i % createRobotCount;
             string temp = nameArray[curIndex];
             nameArray[curIndex] = nameArray[index];
             nameArray[index] = temp;
-            index = UnityEngine.Random.Range(0, teamArray.Length - 1);
+            index = UnityEngine.Random.Range(0, teamArray.Length);
             curIndex = i % 10;
             TeamType teamTemp = teamArray[curIndex];
             teamArray[curIndex] = teamArray[index];
@@ -594,22 +593,22 @@ public class MatchDataMgr
         }
 
         int curLevel = ExpLevelMgr.Instance.GetLevel();
-        // Picks the row where lvDowm <= level < lvUp. If no row matches, indexMate keeps the level
-        // value itself, and the clamp below caps it to the last row.
-        int indexMate = curLevel;
+        // Picks the first row where lvDowm <= level < lvUp. If no row matches, the last row is used.
+        int indexMate = copyList.Count - 1;
         for (int i = 0; i < copyList.Count; i++)
         {
-            if (indexMate >= copyList[i].lvDowm && indexMate < copyList[i].lvUp)
+            if (curLevel >= copyList[i].lvDowm && curLevel < copyList[i].lvUp)
             { 
                 indexMate = i;
+                break;
             }
         }
 
         for (int i = 0; i < createRobotCount; i++)
         {
-            // The offset is -2 to 1 because the upper bound is exclusive. A negative index is
+            // The offset is -2 to 2 (the upper bound is exclusive). A negative index is
             // mirrored, so row 0 - 2 becomes 2, and anything past the end becomes the last row.
-            int curIndex = indexMate + UnityEngine.Random.Range(-2, 2);
+            int curIndex = indexMate + UnityEngine.Random.Range(-2, 3);
             curIndex = curIndex >= 0 ? curIndex : UnityEngine.Mathf.Abs(curIndex);
             curIndex = curIndex < copyList.Count ? curIndex : copyList.Count - 1;
             mate = copyList[curIndex];

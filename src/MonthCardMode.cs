@@ -19,7 +19,6 @@ public class MonthCardMode
     public void Show()
     {
         m_Mag = MonthCardMag.Instance;
-        m_itemList = new List<MonthCardItem>();
 
         // An existing window gets its enable hooks back before SetActive(true), so OnEnable
         // re-adds the listeners.
@@ -53,6 +52,7 @@ public class MonthCardMode
     private void OnLoadRechargeInfo(UIBase obj)
     {
         m_window = obj as UIMonthCard;
+        m_itemList = new List<MonthCardItem>();
         m_window.onEnable = onEnable;
         m_window.onDisable = onDisable;
         RefreshUI();
@@ -160,7 +160,7 @@ public class MonthCardMode
                 m_window.m_receive.SetActive(true);
                 m_window.m_lblRemindT.gameObject.SetActive(true);
                 m_window.m_prize.gameObject.SetActive(false);
-                m_window.m_btnYesLabelT.text = "确定";
+                m_window.m_receiveBtnT.text = "确定";
                 m_window.m_LblRemindT.text = m_Mag.remindCon;
                 break;
             case GoUi.receive:

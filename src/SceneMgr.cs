@@ -43,6 +43,7 @@ public class SceneMgr
         }
         else
         {
+            HallSys.Instance.UnInit();
             LevelSys.Instance.Enter();
         }
     }

@@ -126,9 +126,6 @@ public class UIBagCommonItem : MonoBehaviour
 		}
         
 		btnBuy.SetActive(!b);
-        // This runs after the ownership branch, so sprMax always ends hidden for heroes even when
-        // the talent cannot go higher.
-        sprMax.SetActive(false);
 
 		
 		if (b)

@@ -1404,7 +1404,8 @@ public class UIBattle : UIBase
     private IEnumerator playGoldAddAnim(int count1, int count2)
     {
         int goldCount = count1;
-        // The loop ends after 2 seconds whether or not goldCount has reached count2.
+        // The count runs for 2 seconds; the label is then set to count2, so it ends on the total
+        // at any frame rate.
         float timer = 2f;
         while (timer > 0f)
         {
@@ -1431,6 +1432,7 @@ public class UIBattle : UIBase
             }
             yield return null;
         }
+        gold.GetComponentInChildren<UILabel>().text = count2.ToString("D4");
     }
 
     /*
@@ -1823,8 +1825,8 @@ public class UIBattle : UIBase
         // running until upEscapeTime is nulled.
         upEscapeTime = Timer.Instance.Add(1f, 1, UpEscapeTime);
         int count = m_drop.GetParadropTime();
-        // Minutes and seconds come from integer division and remainder, so 125 gives "2:5".
-        highTitle.text = string.Format("空投倒计时:[FF0000]{0}:{1}", count / 60, count % 60);
+        // Minutes and seconds come from integer division and remainder, so 125 gives "2:05".
+        highTitle.text = string.Format("空投倒计时:[FF0000]{0}:{1:D2}", count / 60, count % 60);
     }
     #endregion
 }

@@ -247,10 +247,10 @@ public class UIMainMenu : UIBase
         levelAction.SetActive(LevelRewardActionMgr.Instance.isConnect);
         athLockGo.SetActive(!LevelTypeMgr.IsModeUnLock(LevelType.Level_Endless_Type, false));
         pvpLockGo.SetActive(!LevelTypeMgr.IsModeUnLock(LevelType.Level_PVP_Type, false));
-        chaLockGo.SetActive(!LevelTypeMgr.IsModeUnLock(LevelType.Level_Escape_Type, false));
+        chaLockGo.SetActive(!LevelTypeMgr.IsModeUnLock(LevelType.Level_Treasure_Type, false));
         athAnim.SetActive(LevelTypeMgr.IsModeUnLock(LevelType.Level_Endless_Type, false));
         pvpAnim.SetActive(LevelTypeMgr.IsModeUnLock(LevelType.Level_PVP_Type, false));
-        chaAnim.SetActive(LevelTypeMgr.IsModeUnLock(LevelType.Level_Endless_Type, false));
+        chaAnim.SetActive(LevelTypeMgr.IsModeUnLock(LevelType.Level_Treasure_Type, false));
         m_btn_UnicomVIPB.SetActive(MonthCardMag.Instance.IsShow(MonthCardMag.Channel.Unicom));
         btn_CMCCVip.SetActive(MonthCardMag.Instance.IsShow(MonthCardMag.Channel.Mobile));
         btn_CTCVIP.SetActive(MonthCardMag.Instance.IsShow(MonthCardMag.Channel.Telecom));
@@ -795,10 +795,8 @@ public class UIMainMenu : UIBase
                 // A next_delay of 0 from the server marks the last package in the chain.
                 isFinish = res.next_delay == 0 ? true : false;
             }
-            else
+            else if (res != null)
             {
-                // This branch also runs when res is null, so the res.RetCode read below depends on
-                // the body having parsed.
                 TipMgr.Instance.SetNetTipInfo(res.RetCode);
             }
         }
@@ -957,8 +955,7 @@ public class UIMainMenu : UIBase
             case GameMode.ChaMode:
                 SoundMgr.Instance.PlayClip("Click");
                 // The check passes true where InitComp passes false, presumably to show feedback
-                // when the mode is locked. The challenge button is gated on a different level type
-                // here than its lock icon.
+                // when the mode is locked.
                 if (LevelTypeMgr.IsModeUnLock(LevelType.Level_Treasure_Type, true))
                 {
                     curPlayer.UnInitialize();
@@ -1128,7 +1125,7 @@ public class UIMainMenu : UIBase
                 SignMgr.Instance.SetToday(UnGfx.ConvertIntDateTime(time.cur_timestamp_ins));
                 SignMgr.Instance.LoadUI();
             }
-            else
+            else if (time != null)
             {
                 TipMgr.Instance.SetNetTipInfo(time.RetCode);
             }
@@ -1189,7 +1186,7 @@ public class UIMainMenu : UIBase
                     PVPRankMgr.Instance.LoadUI(CloseMain, res, msg.Head.timestamp);
                 }
             }
-            else
+            else if (res != null)
             {
                 TipMgr.Instance.SetNetTipInfo(res.RetCode);
             }
@@ -1204,7 +1201,7 @@ public class UIMainMenu : UIBase
             {
                 POPMgr.POPWindow(POPMgr.POPTYPE.ChangeName, res.Name);
             }
-            else
+            else if (res != null)
             {
                 TipMgr.Instance.SetNetTipInfo(res.RetCode);
             }

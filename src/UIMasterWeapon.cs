@@ -242,10 +242,9 @@ public class UIMasterWeapon : UIBase
 
     string GetIntern(float time)
     {
-        // The upper clamp uses the remaining time, so it shrinks as the countdown runs, and it
-        // never falls below 0, which keeps index inside dict. Example: 3.47 s left gives index 34,
-        // "3.4".
-        int index = Mathf.Clamp(Mathf.FloorToInt(time * 10f), 0, ((int)allTime) * 10);
+        // Clamped to the full length and to 0, which keeps index inside dict. Example: 3.47 s
+        // left gives index 34, "3.4".
+        int index = Mathf.Clamp(Mathf.FloorToInt(time * 10f), 0, ((int)storeTime) * 10);
         return dict[index];
     }
 

@@ -301,7 +301,7 @@ public class UIMatching : UIBase
             matchArray[i].UpdateIcon(list[i].icon);
             if (isPvpRank)
             {
-                PVPGrad grade = GetGrad(list[0].score);
+                PVPGrad grade = GetGrad(list[i].score);
                 matchArray[i].UpdateGrade(grade.gradIcon, grade.gradName);
             }
         }
@@ -342,7 +342,7 @@ public class UIMatching : UIBase
             matchArray_six[i].UpdateIcon(list[i].icon);
             if (isPvpRank)
             {
-                PVPGrad grade = GetGrad(list[0].score);
+                PVPGrad grade = GetGrad(list[i].score);
                 matchArray_six[i].UpdateGrade(grade.gradIcon, grade.gradName);
             }
         }

@@ -575,7 +575,7 @@ public class UIPVPMgr
     private void ShowMasterTask(GameObject go)
     {
         SoundMgr.Instance.PlayClip("Click");
-        UIAchievementMgr.Instance.LoadUI(null, TaskType.Master);
+        UIAchievementMgr.Instance.LoadUI(null, TaskType.MasterPVP);
     }
 
 	private void ShowEscaperTask(GameObject go)
@@ -617,12 +617,14 @@ public class UIPVPMgr
 	private void SelectBoatMap(GameObject go)
 	{
 		curLevelID = GetMapLevelID(160103, 160203, 190201,200201,220301,160204);
+		UILevelCommonMgr.Instance.RefreshUIOfPVP(curLevelID);
 		cacheUIPVPLevel.SetMapName("运输船");
 		cacheUIPVPLevel.SetMapTexture("UI/Texture/mapIconyunshuchuan");
 	}
 	private void SelectSubwayMap(GameObject go)
     {
 		curLevelID = GetMapLevelID(160103, 160203, 190201, 200201, 220301, 160204);
+		UILevelCommonMgr.Instance.RefreshUIOfPVP(curLevelID);
 		cacheUIPVPLevel.SetMapName("地铁站");
 		cacheUIPVPLevel.SetMapTexture("UI/Texture/mapIconsiwanghuilang");
 	}
@@ -905,6 +907,8 @@ public class UIPVPMgr
 					cacheUIMeleeInfo.meleeBoxArray[curMeleeBoxIndex].SetDes(string.Empty);
 					cacheUIMeleeInfo.meleeBoxArray[curMeleeBoxIndex].EnableSpr(true);
 					cacheUIMeleeInfo.meleeBoxArray[curMeleeBoxIndex].effect.gameObject.SetActive(false);
+					UIEventListener.Get(cacheUIMeleeInfo.meleeBoxArray[curMeleeBoxIndex].btnSelf).onClick = null;
+					MatchDataMgr.Instance.ScuffleBoxRes.box_info_list[curMeleeBoxIndex].state = 1;
 					GoodsFactory.GoodsStandard[] packList = new GoodsFactory.GoodsStandard[packet.goods_info_list.Count];
 					for (int i = 0; i < packList.Length; i++)
 					{

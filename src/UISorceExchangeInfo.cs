@@ -53,6 +53,7 @@ public class UISorceExchangeInfo : UIBase
         // Create is given listdata.Count, and the loop runs over the returned rows, so listdata
         // must hold at least that many entries.
         List<BasicItemView> listItems = m_IntegralIv.Create(listdata.Count);
+        m_lisIntegralItem.Clear();
         for (int i = 0; i < listItems.Count; ++i)
         {
             UIIntegralItem uiItem = new UIIntegralItem();
@@ -62,8 +63,6 @@ public class UISorceExchangeInfo : UIBase
             // Rows are renamed to their index, e.g. row 3 becomes UIHelper.Num(3), so they keep a
             // stable name after being moved in the hierarchy.
             listItems[i].transform.name = UIHelper.Num(i);
-            // Rows are only appended here, so calling this twice without clearing leaves the old
-            // rows in the list and the refresh loop also walks them.
             m_lisIntegralItem.Add(uiItem);
         }
         // Reposition runs after every row is reset, so rows moved to the end by mReset are laid
@@ -89,6 +88,7 @@ public class UISorceExchangeInfo : UIBase
     public void CreateTask(List<SorceExchangeMag.TaskInfoData> listdata)
     {
         List<BasicItemView> listItems = m_TaskIv.Create(listdata.Count);
+        m_lisTaskItem.Clear();
         for (int i = 0; i < listItems.Count; ++i)
         {
             UITaskItem uiItem = new UITaskItem();

@@ -76,6 +76,7 @@ public class UIStorage : UIBase
     private int lastType = -1;
     private string DressWeaponName = string.Empty;
     private string weaponName = string.Empty;
+    private int buyWeaponID;
 
     private object weaponIntro;
     private bool firstSubTypeclick = false;
@@ -282,9 +283,9 @@ public class UIStorage : UIBase
     {
         if (result)
         {
-            // weaponName is the gun currently shown, so the purchase applies to it and not to the
-            // gun open when the purchase began.
-            GunData gunData = GunMgr.Instance.GetGunByWeaponID(System.Int32.Parse(weaponName));
+            // buyWeaponID is the gun shown when the purchase began, so the purchase applies to it
+            // even if another gun is shown when it completes.
+            GunData gunData = GunMgr.Instance.GetGunByWeaponID(buyWeaponID);
             switch ((int)goodsID)
             {
                 case (int)GameGoodsID.MaxGunLevel:
@@ -360,6 +361,7 @@ public class UIStorage : UIBase
     private void PremiumMax(GameObject go)
     {
         transform.Find("Fail").gameObject.SetActive(false);
+        buyWeaponID = System.Int32.Parse(weaponName);
         DataStatistics.buyPointType = BuyPointType.Develop;
         BuyMgr.Instance.Push(GameGoodsID.MaxGunQuality, SdkSys.GetSDKPosition(SdkSys.SDKPosition.weaponWindow));
     }
@@ -397,6 +399,7 @@ public class UIStorage : UIBase
     private void OnClickUp(GameObject go)
     {
         GunData gunData = GunMgr.Instance.GetGunByWeaponID(System.Int32.Parse(weaponName));
+        buyWeaponID = System.Int32.Parse(weaponName);
         SoundMgr.Instance.PlayClip("Click");
         switch (go.name)
         {
@@ -832,6 +835,7 @@ public class UIStorage : UIBase
             int quality = (int)gunData.WeaponQualityGrade;
             for (int i = 0; i < stars.Length; i++)
             {
+                stars[i].gameObject.SetActive(true);
                 if (quality <= i)
                 {
                     stars[i].spriteName = "icon_star1";
@@ -948,6 +952,7 @@ public class UIStorage : UIBase
             int quality = (int)graygun.WeaponQualityGrade;
             for (int i = 0; i < stars.Length; i++)
             {
+                stars[i].gameObject.SetActive(true);
                 if (quality > i)
                 {
                     stars[i].spriteName = "icon_star";
@@ -1372,6 +1377,7 @@ public class UIStorage : UIBase
             int quality = (int)gunData.WeaponQualityGrade;
             for (int j = 0; j < stars.Length; j++)
             {
+                stars[j].gameObject.SetActive(true);
                 if (quality <= j)
                 {
                     stars[j].spriteName = "icon_star1";

@@ -121,6 +121,7 @@ public class UiStorageItem : MonoBehaviour
         // "icon_star" and two "icon_star1".
         for (int i = 0; i < stars.Length; i++)
         {
+            stars[i].gameObject.SetActive(true);
             if (i < level)
             {
                 stars[i].spriteName = "icon_star";

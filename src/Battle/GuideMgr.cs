@@ -51,12 +51,15 @@ public class GuideMgr
     }
 
     /// <summary>
-    /// Starts the step saved as checkpoint (the first step of the table when none is saved).
+    /// Starts the step saved as checkpoint (the first step of the table when none is saved). The
+    /// steps that are a level's guide (LevelAttr.guideIndex) are left to that level.
     /// </summary>
     public void start()
     {
         List<GuideAttr> rows = DataCenter.Instance.GuideAttrDB.Query("select * from " + GuideAttr.tableName
-            + " where guideStep >= " + GuideRecordMgr.Instance.GetGuideStep() + " order by guideStep, guideSubStep limit 1");
+            + " where guideStep >= " + GuideRecordMgr.Instance.GetGuideStep()
+            + " and guideStep not in (select guideIndex from " + LevelAttr.tableName + ")"
+            + " order by guideStep, guideSubStep limit 1");
         if (rows.Count == 0)
         {
             return;
@@ -64,9 +67,17 @@ public class GuideMgr
         start(rows[0].guideStep, "guide_" + rows[0].guideStep);
     }
 
+    /// <summary>
+    /// Starts a step from its first substep, unless the checkpoint is already past it (a finished
+    /// guide does not run again).
+    /// </summary>
     public void start(int guideStep, string guideName)
     {
         Clear();
+        if (guideStep < GuideRecordMgr.Instance.GetGuideStep())
+        {
+            return;
+        }
         m_SubSteps = DataCenter.Instance.GuideAttrDB.Query("select * from " + GuideAttr.tableName
             + " where guideStep = " + guideStep + " order by guideSubStep");
         if (m_SubSteps.Count == 0)

@@ -79,6 +79,18 @@ public class MuzzleSight : MonoBehaviour
         SetSightType(type);
     }
 
+    /// <summary>
+    /// The sight is on an enemy (the blackboard's DangerousEnemy): a waiting guide "aim" step is
+    /// answered.
+    /// </summary>
+    private void Update()
+    {
+        if (AimShotAction.aimeShotCall != null && m_BlackBoard != null && m_BlackBoard.DangerousEnemy != null)
+        {
+            AimShotAction.aimeShotCall();
+        }
+    }
+
     private void Refresh()
     {
         GameObject current = GetSightObject(m_SightType);

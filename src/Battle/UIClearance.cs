@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// The level clearance screen (UI/Prefab/LevelClearance): win or lose, the title of the mode
 /// (endless score or normal), the task panel, the place in an escape match, and a button back to
-/// the hall.
+/// the hall. A story level also lists its missions (met or not) and the reward granted.
 /// </summary>
 public class UIClearance : UIBase
 {
@@ -16,6 +17,8 @@ public class UIClearance : UIBase
     public GameObject win;              //胜利
     public GameObject lose;             //失败
     public UILabel rankLabel;           //突围名次
+    public UILabel[] missionLabels;     //任务 1-3
+    public UILabel rewardLabel;         //奖励
 
     public override void Awake()
     {
@@ -41,6 +44,29 @@ public class UIClearance : UIBase
         endlessTitle.SetActive(false);
         rankLabel.gameObject.SetActive(true);
         rankLabel.text = "第" + rank.ToString() + "名";
+    }
+
+    /// <summary>
+    /// One line per mission: its text from the level's row (mission1explain..3) and whether it
+    /// was met, e.g. "1.击杀3名敌人 完成".
+    /// </summary>
+    public void ShowMissions(LevelAttr attr, List<LevelMissionCondition> missions)
+    {
+        string[] texts = { attr.mission1explain, attr.mission2explain, attr.mission3explain };
+        for (int i = 0; i < missionLabels.Length; i++)
+        {
+            missionLabels[i].gameObject.SetActive(i < missions.Count);
+            if (i < missions.Count)
+            {
+                bool met = missions[i].number >= missions[i].finishNumber;
+                missionLabels[i].text = (i + 1) + "." + texts[i] + (met ? " 完成" : " 未完成");
+            }
+        }
+    }
+
+    public void ShowReward(GoodsFactory.GoodsStandard reward)
+    {
+        rewardLabel.text = GoodsFactory.GetGoodsName(reward) + " x" + reward.Number;
     }
 
     private void OnClickBack(GameObject go)

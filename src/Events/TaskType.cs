@@ -1,12 +1,11 @@
 /// <summary>
-/// Which list a task belongs to. Master is the name the PVP lobby uses for MasterPVP.
+/// Which list a task belongs to.
 /// </summary>
 public enum TaskType
 {
     Endless = 0,
     Boss = 1,
     MasterPVP = 2,
-    Master = 2,
     Escape = 3,
     Daily = 4,
     SevenDay = 5,

@@ -1,16 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// One tab of the event centre: icon, title (normal and chosen), red dot, and the event it stands
-/// for in mData.
+/// One tab of the event centre: an event tab (UIActiveItem: title, toggle and the badge of its
+/// label type) with the title shown while chosen, a red dot and the event it stands for in mData.
+/// The tab is named after its title, so each tab can be found by path.
 /// </summary>
-public class UIActiveTagItem : MonoBehaviour
+public class UIActiveTagItem : UIActiveItem
 {
-    public UIToggle tglSelf;
-    public UILabel lblTitle;
-    public UILabel lblChoseTitle;
-    public UISprite sprIcon;
-    public GameObject red;
     public object mData;
 
     public GameObject cacheGo
@@ -18,31 +14,29 @@ public class UIActiveTagItem : MonoBehaviour
         get { return gameObject; }
     }
 
-    void Awake()
+    public UILabel lblChoseTitle
     {
-        tglSelf = GetComponent<UIToggle>();
-        lblTitle = transform.Find("lblTitle").GetComponent<UILabel>();
-        lblChoseTitle = transform.Find("lblChoseTitle").GetComponent<UILabel>();
-        sprIcon = transform.Find("icon").GetComponent<UISprite>();
-        red = transform.Find("red").gameObject;
+        get { return transform.Find("lblChoseTitle").GetComponent<UILabel>(); }
     }
 
     /// <summary>
-    /// The label type of the event picks the icon sprite "activeLabel&lt;type&gt;".
+    /// The label type picks the tab's badge; the event itself is known by mData, not by the
+    /// tab's own type and id.
     /// </summary>
     public void SetIcon(int labelType)
     {
-        sprIcon.spriteName = "activeLabel" + labelType;
+        UpdateItem(0, 0, lblTitle.text, labelType);
     }
 
     public void SetTitle(string title)
     {
+        name = title;
         lblTitle.text = title;
         lblChoseTitle.text = title;
     }
 
     public void EnableRed(bool enable)
     {
-        red.SetActive(enable);
+        transform.Find("red").gameObject.SetActive(enable);
     }
 }

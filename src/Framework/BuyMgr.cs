@@ -5,7 +5,8 @@ using UnityEngine;
 /// Purchases of Goods rows. Push sells for real money through the SDK's payment (SdkSys); Buy
 /// pays gold or diamonds as the row's unit says (a real-money row goes to Push). A paid purchase
 /// grants what the goods id sells (the gun whose goodsId it is, the hero whose goods_id it is)
-/// and broadcasts "MSG_BUY_CALLBACK"(goodsId, true) and "MSG_DATA_UPDATE"; an unpaid one
+/// and broadcasts "MSG_BUY_CALLBACK"(goodsId, true), "MSG_DATA_UPDATE" and
+/// "MSG_CONSUME_UPDATE"(true), on which the screens showing goods refresh; an unpaid one
 /// broadcasts "MSG_BUY_CALLBACK"(goodsId, false) and grants nothing. Goods paid with real money are
 /// remembered (PlayerPrefs "TFire_BuyGoods_&lt;id&gt;") and can't be bought again.
 /// </summary>
@@ -117,5 +118,6 @@ public class BuyMgr
         }
         Messenger.Broadcast<int, bool>("MSG_BUY_CALLBACK", goodsId, true);
         Messenger.Broadcast("MSG_DATA_UPDATE");
+        Messenger.Broadcast<bool>("MSG_CONSUME_UPDATE", true);
     }
 }

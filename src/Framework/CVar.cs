@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class CVar
 {
-    private static Dictionary<string, CVar> cvars = new Dictionary<string, CVar>();
+    private static readonly Dictionary<string, CVar> cvars = new Dictionary<string, CVar>();
 
     public string Name { get; private set; }
 

@@ -5,8 +5,8 @@ using System.Collections.Generic;
 /// </summary>
 public static class ConstStringTable
 {
-    private static Dictionary<int, string> numbers = new Dictionary<int, string>();
-    private static Dictionary<int, string> times = new Dictionary<int, string>();
+    private static readonly Dictionary<int, string> numbers = new Dictionary<int, string>();
+    private static readonly Dictionary<int, string> times = new Dictionary<int, string>();
 
     /// <summary>
     /// The number as text ("7", "125").

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public static class Messenger
 {
-    private static Dictionary<string, List<Delegate>> listeners = new Dictionary<string, List<Delegate>>();
+    private static readonly Dictionary<string, List<Delegate>> listeners = new Dictionary<string, List<Delegate>>();
 
     private static void Add(string eventType, Delegate handler)
     {
@@ -49,6 +49,8 @@ public static class Messenger
     public static void AddListener<T>(string eventType, Action<T> handler) { Add(eventType, handler); }
 
     public static void AddListener<T, U>(string eventType, Action<T, U> handler) { Add(eventType, handler); }
+
+    public static void AddListener<T, U, V>(string eventType, Action<T, U, V> handler) { Add(eventType, handler); }
 
     public static void RemoveListener(string eventType, Action handler) { Remove(eventType, handler); }
 

@@ -24,6 +24,12 @@ public class UITop : MonoBehaviour
         RefreshCombat();
     }
 
+    // Gold and diamonds follow the player's as they change (a reward, a purchase).
+    private void Update()
+    {
+        RefreshGold(CurrencyMgr.Instance.Gold);
+    }
+
     public void SetReturn(Action action)
     {
         onReturn = action;

@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Manager of the boss challenge screen.
 /// The screen itself is not part of this build: LoadUI opens its view ("UI/Prefab/BossChallenge"),
-/// whose return button closes it and shows the main menu again.
+/// whose return button closes it and shows the main menu again, and whose Grid lists the boss
+/// levels to challenge.
 /// </summary>
 public class UIBossChallengeMgr
 {
@@ -50,11 +52,50 @@ public class UIBossChallengeMgr
     {
         bossChallenge = obj;
         UIEventListener.Get(bossChallenge.transform.Find("btnReturn").gameObject).onClick = OnClickReturn;
+        ShowBosses();
         RefreshCombat();
         if (OnLoadFinish != null)
         {
             OnLoadFinish();
         }
+    }
+
+    /// <summary>
+    /// One entry per boss level, cloned from Grid's first child and named after the level id: the
+    /// level's name and the difficulty of its next challenge (its saved record); a click starts it.
+    /// </summary>
+    void ShowBosses()
+    {
+        Transform grid = bossChallenge.transform.Find("Grid");
+        GameObject template = grid.GetChild(0).gameObject;
+        template.SetActive(false);
+        StorageChallengeDataModel model = LocalStorageMgr.Instance.GetLocalData<StorageChallengeDataModel>(GoodsFactory.Types.TFire_ChallengeData);
+        List<LevelAttr> levels = DataCenter.Instance.LevelAttrDB.GetAllList();
+        for (int i = 0; i < levels.Count; i++)
+        {
+            if (levels[i].levelType != (int)LevelType.Level_BossChallenge_Type)
+            {
+                continue;
+            }
+            int levelId = levels[i].id;
+            GameObject item = UnityEngine.Object.Instantiate(template, grid);
+            item.name = levelId.ToString();
+            item.SetActive(true);
+            item.transform.Find("Label").GetComponent<UILabel>().text = levels[i].name + " 难度" + model.GetLocalData(levelId).Difficulty;
+            UIEventListener.Get(item).onClick = go => StartBoss(levelId);
+        }
+        grid.GetComponent<UIGrid>().Reposition();
+    }
+
+    /// <summary>
+    /// Leaves the screen for the boss level; the hall routes back here when the level is left.
+    /// </summary>
+    void StartBoss(int levelId)
+    {
+        bossChallenge.Close(20);
+        bossChallenge = null;
+        isExist = false;
+        LevelSys.Instance.GotoScene(levelId);
     }
 
     void OnClickReturn(GameObject go)

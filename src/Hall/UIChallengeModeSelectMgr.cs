@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// Manager of the challenge mode select screen (UIChallengeModeSelect, "UI/Prefab/ChallengeModeSelect").
@@ -48,10 +49,28 @@ public class UIChallengeModeSelectMgr
     void OnLoadModeSelect(UIBase obj)
     {
         modeSelect = obj as UIChallengeModeSelect;
+        modeSelect.lockBossChallenge.SetActive(!LevelTypeMgr.IsModeUnLock(LevelType.Level_BossChallenge_Type, false));
+        UIEventListener.Get(modeSelect.btnBoss.gameObject).onClick = OnClickBoss;
         if (OnLoadFinish != null)
         {
             OnLoadFinish();
         }
+    }
+
+    /// <summary>
+    /// Once the boss mode is unlocked (else a tip names the level to clear), the boss challenge
+    /// screen replaces this one.
+    /// </summary>
+    void OnClickBoss(GameObject go)
+    {
+        if (!LevelTypeMgr.IsModeUnLock(LevelType.Level_BossChallenge_Type, true))
+        {
+            return;
+        }
+        modeSelect.Close(20);
+        modeSelect = null;
+        isExist = false;
+        UIBossChallengeMgr.Instance.LoadUI(null);
     }
 
     /// <summary>

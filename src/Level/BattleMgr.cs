@@ -36,6 +36,7 @@ public class BattleMgr
             BranchDic[rows[i].id] = rows[i];
         }
         WeaponList.Clear();
+        Messenger.AddListener<bool>("MSG_DRIVE_VEHICLER", OnDriveVehicler);
         UIManager.Instance.LoadUI(BattlePrefab, (UIBase ui) =>
         {
             uiBattle = ui as UIBattle;
@@ -55,12 +56,25 @@ public class BattleMgr
 
     public void Exit()
     {
+        Messenger.RemoveListener<bool>("MSG_DRIVE_VEHICLER", OnDriveVehicler);
         if (uiBattle != null)
         {
             uiBattle.Close();
             uiBattle = null;
         }
         WeaponList.Clear();
+    }
+
+    /// <summary>
+    /// The battle screen's enter button boards the vehicle: a waiting guide "enter" step is
+    /// answered.
+    /// </summary>
+    private void OnDriveVehicler(bool drive)
+    {
+        if (drive && EnterVehiclerAction.enterVehiclerCall != null)
+        {
+            EnterVehiclerAction.enterVehiclerCall();
+        }
     }
 
     public Agent GetBoss()

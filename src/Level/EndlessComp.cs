@@ -1,18 +1,21 @@
 using UnityEngine;
 
 /// <summary>
-/// Endless-mode score and wave records: one point per enemy the hero kills; the score shown at
-/// clearance is the one entered at the last checkpoint (every fifth wave); the best wave and the
-/// checkpoint wave are kept in PlayerPrefs.
+/// Endless-mode score and wave records: one point per enemy the hero kills (LastScore, shown at
+/// clearance); every fifth wave the score is kept as the entry score of the saved checkpoint wave;
+/// the best wave and the best score are kept in PlayerPrefs, and at the end of the run the best
+/// score is uploaded to the endless ranking (rank type 2).
 /// </summary>
 public class EndlessComp : ModeCompBase
 {
     public const string KEY_MAX_WAVE = "EndlessMaxWave";
     public const string KEY_WAVE = "EndlessWave";
+    public const string KEY_ENTER_SCORE = "EndlessEnterScore";
     public const string KEY_HIGH_SCORE = "EndlessHighScore";
+    private const int RANK_TYPE_ENDLESS = 2;
 
     public float LastScore;
-    public float CurScore;
+    private bool m_uploaded;
 
     public EndlessComp() { }
 
@@ -21,22 +24,58 @@ public class EndlessComp : ModeCompBase
         base.Initialize();
         m_type = ModeComponentType.COMP_ENDLESS;
         LastScore = 0;
-        CurScore = 0;
+        m_uploaded = false;
         Messenger.AddListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
+        Messenger.AddListener<LevelType, int>("MSG_BATTLE_VICTORY", onMSG_BATTLE_VICTORY);
+        Messenger.AddListener<bool>("MSG_LEVEL_CLEARANCE", onMSG_LEVEL_CLEARANCE);
     }
 
     public override void Uninitialize()
     {
         base.Uninitialize();
         Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
+        Messenger.RemoveListener<LevelType, int>("MSG_BATTLE_VICTORY", onMSG_BATTLE_VICTORY);
+        Messenger.RemoveListener<bool>("MSG_LEVEL_CLEARANCE", onMSG_LEVEL_CLEARANCE);
     }
 
     private void onMSG_ENEMY_DEATH(Agent enemy, AgentActionDeath info)
     {
-        if (info != null && info.Attacker != null && info.Attacker.IsOwner)
+        if (!m_uploaded && info != null && info.Attacker != null && info.Attacker.IsOwner)
         {
-            CurScore += 1;
+            LastScore += 1;
         }
+    }
+
+    private void onMSG_BATTLE_VICTORY(LevelType type, int levelId)
+    {
+        Settle();
+    }
+
+    private void onMSG_LEVEL_CLEARANCE(bool bSucc)
+    {
+        Settle();
+    }
+
+    /// <summary>
+    /// Once per run (time over, hero death or all waves cleared): raises the stored best score and
+    /// uploads the best score; the clearance tells whether the upload went through.
+    /// </summary>
+    private void Settle()
+    {
+        if (m_uploaded)
+        {
+            return;
+        }
+        m_uploaded = true;
+        if (LastScore > PlayerPrefs.GetFloat(KEY_HIGH_SCORE, 0))
+        {
+            PlayerPrefs.SetFloat(KEY_HIGH_SCORE, LastScore);
+            PlayerPrefs.Save();
+        }
+        tf.CSUploadScoreReq req = new tf.CSUploadScoreReq();
+        req.rank_type = RANK_TYPE_ENDLESS;
+        req.score = (int)PlayerPrefs.GetFloat(KEY_HIGH_SCORE, 0);
+        Net.HttpHelper.HH.SendMsg(tf.CSCmdType.CS_UPLOAD_SCORE_REQ, req);
     }
 
     public void SaveMaxWave(int wave)
@@ -50,12 +89,8 @@ public class EndlessComp : ModeCompBase
 
     public void UpdateEnterScore()
     {
-        LastScore = CurScore;
-        if (LastScore > PlayerPrefs.GetFloat(KEY_HIGH_SCORE, 0))
-        {
-            PlayerPrefs.SetFloat(KEY_HIGH_SCORE, LastScore);
-            PlayerPrefs.Save();
-        }
+        PlayerPrefs.SetFloat(KEY_ENTER_SCORE, LastScore);
+        PlayerPrefs.Save();
     }
 
     public void SaveEndlessWave(int wave)

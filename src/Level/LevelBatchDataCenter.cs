@@ -106,6 +106,7 @@ public class LevelBatchDataCenter
         RoleAttr role = RoleAttr.Create(roleId, true);
         GameObject obj = new GameObject(isHero ? "Hero" : "Player_" + roleId);
         Agent agent = obj.AddComponent<Agent>();
+        obj.AddComponent<CapsuleCollider>();
         float hp = 100;
         if (role != null && role.PAttr != null)
         {

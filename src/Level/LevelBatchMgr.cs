@@ -77,6 +77,10 @@ public class LevelBatchMgr
                 {
                     enemy.Transform.eulerAngles = monsters[i].Rotate;
                 }
+                if (monsters[i].gunId != 0)
+                {
+                    LevelSys.Instance.SwitchAgentGun(enemy, monsters[i].gunId);
+                }
                 m_batchEnemys.Add(enemy);
             }
             return;

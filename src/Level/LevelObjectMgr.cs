@@ -7,7 +7,19 @@ using UnityEngine;
 /// </summary>
 public class LevelObjectMgr
 {
-    public static LevelObjectMgr Instance = new LevelObjectMgr();
+    private static LevelObjectMgr s_instance;
+
+    public static LevelObjectMgr Instance
+    {
+        get
+        {
+            if (s_instance == null)
+            {
+                s_instance = new LevelObjectMgr();
+            }
+            return s_instance;
+        }
+    }
 
     private List<Agent> m_objects = new List<Agent>();
 
@@ -45,6 +57,7 @@ public class LevelObjectMgr
         }
         obj.transform.localScale = scale;
         Agent agent = obj.AddComponent<Agent>();
+        obj.AddComponent<CapsuleCollider>();
         obj.AddComponent<ComponentEnemy>();
         agent.SensorsComponent = obj.AddComponent<ComponentSensors>();
         float hp = role != null && role.EAttr != null ? role.EAttr.hp : 100;

@@ -8,4 +8,5 @@ public enum LevelTargetConditionType
     KillWaveEnemy,
     KillAllEnemy,
     TriggerFinish,
+    TimeOver,
 }

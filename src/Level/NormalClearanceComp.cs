@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Story-level clearance: counts the level's time (LevelAttr.lifeTimeInS) once the battle screen
 /// is up, keeps the side missions, and ends the level as a win when the victory condition is met
-/// or as a loss when the hero dies or time runs out first; then opens the clearance screen.
+/// or as a loss when the hero dies or time runs out first; then grants the kill bonus in gold
+/// (LevelSys.GetBonus) and opens the clearance screen with the missions and the reward.
 /// </summary>
 public class NormalClearanceComp : ModeCompBase
 {
@@ -12,6 +13,7 @@ public class NormalClearanceComp : ModeCompBase
     public List<LevelMissionCondition> missions = new List<LevelMissionCondition>();
     private bool m_over;
     private bool m_timeOver;
+    private int m_kills;
     private UIClearance m_clearUI;
 
     public NormalClearanceComp() { }
@@ -22,6 +24,7 @@ public class NormalClearanceComp : ModeCompBase
         m_type = ModeComponentType.COMP_CLEARANCE;
         m_over = false;
         m_timeOver = false;
+        m_kills = 0;
         elapse = new TimeElapse();
         missions.Clear();
         LevelDataInfo info = LevelBatchDataCenter.CreateLevelObjectWithFile(LevelSys.Instance.GetCurLevelAttr().levelDataName);
@@ -36,6 +39,7 @@ public class NormalClearanceComp : ModeCompBase
         }
         Messenger.AddListener("MSG_BATTLEUI_INITED", OnBattleUIInited);
         Messenger.AddListener<Agent, AgentActionDeath>("MSG_PLAYER_DEATH", onMSG_PLAYER_DEATH);
+        Messenger.AddListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
     }
 
     public override void Uninitialize()
@@ -43,6 +47,7 @@ public class NormalClearanceComp : ModeCompBase
         base.Uninitialize();
         Messenger.RemoveListener("MSG_BATTLEUI_INITED", OnBattleUIInited);
         Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_PLAYER_DEATH", onMSG_PLAYER_DEATH);
+        Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
         elapse.End();
         for (int i = 0; i < missions.Count; i++)
         {
@@ -101,6 +106,14 @@ public class NormalClearanceComp : ModeCompBase
         }
     }
 
+    private void onMSG_ENEMY_DEATH(Agent enemy, AgentActionDeath info)
+    {
+        if (!m_over && info.Attacker != null && info.Attacker.IsOwner)
+        {
+            m_kills++;
+        }
+    }
+
     private void Finish(bool bSucc)
     {
         m_over = true;
@@ -112,6 +125,9 @@ public class NormalClearanceComp : ModeCompBase
             Messenger.Broadcast<LevelType, int>("MSG_BATTLE_VICTORY", levelSys.GetLevelType(), levelSys.GetCurLevelID());
         }
         Messenger.Broadcast<bool>("MSG_LEVEL_CLEARANCE", bSucc);
+        GoodsFactory.GoodsStandard reward = GoodsFactory.Goods((int)GoodsFactory.Types.TFire_Gold, 0);
+        reward.Number = (int)levelSys.GetBonus(bSucc, m_kills);
+        GoodsFactory.AddGoods(reward);
         UIManager.Instance.LoadUI("UI/Prefab/LevelClearance", (UIBase ui) =>
         {
             m_clearUI = ui as UIClearance;
@@ -124,6 +140,8 @@ public class NormalClearanceComp : ModeCompBase
             m_clearUI.normalTitle.SetActive(true);
             BattleMgr.Ins.Show(false);
             m_clearUI.Show(bSucc);
+            m_clearUI.ShowMissions(levelSys.GetCurLevelAttr(), missions);
+            m_clearUI.ShowReward(reward);
         });
     }
 }

@@ -56,11 +56,12 @@ public class PlayModeFactory
                 break;
             default:
                 // Story levels (normal, field, guard, treasure, boss): victory condition, clearance,
-                // level targets and drops.
+                // level targets, drops and kill statistics.
                 playMode.AddComponent(new CustomVictoryComp());
                 playMode.AddComponent(new NormalClearanceComp());
                 playMode.AddComponent(new LevelTargetComp());
                 playMode.AddComponent(new BattleDropComp());
+                playMode.AddComponent(new BattleStatisComp());
                 break;
         }
         return playMode;

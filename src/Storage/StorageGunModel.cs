@@ -23,6 +23,15 @@ public class StorageGunModel : StorageModel
         {
             Backpack[i].m_Owner = this;
         }
+        // B_No1 and B_No2 always have records, as the level panel shows both; a new player's start empty.
+        StorageBackpackData bag;
+        for (int i = 0; i < 2; i++)
+        {
+            if (!IsExist(i, out bag))
+            {
+                Creation(bag);
+            }
+        }
     }
 
     public override void Save()

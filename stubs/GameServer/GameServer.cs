@@ -1,6 +1,6 @@
-// Stand-in for the game's server: HTTP on 127.0.0.1, one POST a request (X-Cmd header, protobuf body of the tf
-// request), answered from the request and a small state of its own (the player's scores and ranks, claims,
-// purchases, running events), seeded from ServerData.json.
+// Stand-in for the game's server: HTTP on 127.0.0.1 (port from the argument, else the game's Settings/server.json),
+// one POST a request (X-Cmd header, protobuf body of the tf request), answered from the request and a small state of
+// its own (the player's scores and ranks, claims, purchases, running events), seeded from ServerData.json.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,7 @@ using System.Threading;
 using ProtoBuf;
 using tf;
 
-public class GameServer : IDisposable
+public partial class GameServer : IDisposable
 {
     public const string PlayerName = "Player";
 
@@ -36,7 +36,17 @@ public class GameServer : IDisposable
         On<CSUploadScoreReq>(CSCmdType.CS_UPLOAD_SCORE_REQ, UploadScore);
         On<CSQueryRankReq>(CSCmdType.CS_QUERY_RANK_REQ, QueryRank);
         On<CSQueryMyRankReq>(CSCmdType.CS_QUERY_MYRANK_REQ, QueryMyRank);
+        RegisterEvents();
+        RegisterPvp();
+        RegisterShop();
+        RegisterHall();
     }
+
+    // Each area's commands, in a file of its own.
+    partial void RegisterEvents();
+    partial void RegisterPvp();
+    partial void RegisterShop();
+    partial void RegisterHall();
 
     void On<T>(CSCmdType cmd, Func<T, object> handler)
     {
@@ -67,7 +77,7 @@ public class GameServer : IDisposable
             HttpListenerContext ctx;
             try { ctx = listener.GetContext(); } catch (Exception) { return; }
             try { Answer(ctx); }
-            catch (Exception e) { Console.Error.WriteLine(e); ctx.Response.StatusCode = 500; ctx.Response.Close(); }
+            catch (Exception e) { Console.Error.WriteLine(e); try { ctx.Response.StatusCode = 500; ctx.Response.Close(); } catch (Exception) { } }
         }
     }
 
@@ -95,15 +105,17 @@ public class GameServer : IDisposable
         ctx.Response.Close();
     }
 
-    // A score counts when it beats the player's best.
+    // A score counts when it beats the player's best; a negative one counts nothing and is refused.
     object UploadScore(CSUploadScoreReq req)
     {
+        if (req.score < 0) return new CSUploadScoreRes { RetCode = 1 };
         Dictionary<string, int> table = Scores(req.rank_type);
         if (!table.TryGetValue(PlayerName, out int best) || req.score > best) table[PlayerName] = req.score;
         return new CSUploadScoreRes();
     }
 
-    List<RankInfo> Ranked(int rankType)
+    // A ranking, best first.
+    public List<RankInfo> Ranked(int rankType)
     {
         int rank = 0;
         return Scores(rankType).OrderByDescending(p => p.Value).ThenBy(p => p.Key)
@@ -113,7 +125,7 @@ public class GameServer : IDisposable
     object QueryRank(CSQueryRankReq req)
     {
         List<RankInfo> ranked = Ranked(req.rank_type);
-        var res = new CSQueryRankRes { rank_type = req.rank_type, my_rank = ranked.Find(r => r.name == PlayerName) };
+        var res = new CSQueryRankRes { rank_type = req.rank_type, my_rank = ranked.Find(r => r.name == PlayerName) ?? new RankInfo { name = PlayerName } };
         res.query_rank_list.AddRange(ranked.Where(r => r.rank >= req.start && r.rank <= req.end));
         return res;
     }
@@ -136,7 +148,9 @@ public class GameServer : IDisposable
 
     public static void Main(string[] args)
     {
-        int port = args.Length > 0 ? int.Parse(args[0]) : 8400;
+        // The port the game's own settings name, unless given.
+        int port = args.Length > 0 ? int.Parse(args[0])
+            : new Uri(JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Settings", "server.json"))).RootElement.GetProperty("url").GetString()).Port;
         var server = new GameServer(Path.Combine(AppContext.BaseDirectory, "ServerData.json"));
         server.Start(port);
         Console.WriteLine("Game server on http://127.0.0.1:" + port + "/");

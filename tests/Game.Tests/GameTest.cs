@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -25,20 +27,33 @@ public abstract class GameTest : IDisposable
         Application.persistentDataPath = dataDir;
     }
 
-    // As a new process would have it: the engine emptied and every static of the game's classes cleared.
+    static Dictionary<FieldInfo, object> initialStatics;
+
+    // As a new process would have it: the engine emptied and every static of the game's classes back to its first
+    // value (collections emptied, objects made anew).
     static void ResetWorld()
     {
         Engine.Reset();
-        foreach (Type type in typeof(Client).Assembly.GetTypes())
+        if (initialStatics == null)
         {
-            if (type.IsGenericTypeDefinition) continue;
-            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            initialStatics = new Dictionary<FieldInfo, object>();
+            foreach (Type type in typeof(Client).Assembly.GetTypes())
             {
-                if (f.IsLiteral) continue;
-                if (!f.IsInitOnly) f.SetValue(null, null);
-                else if (f.GetValue(null) is IDictionary d) d.Clear();
-                else if (f.GetValue(null) is IList l && !l.IsFixedSize) l.Clear();
+                if (type.IsGenericTypeDefinition) continue;
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral) initialStatics[f] = f.GetValue(null);
             }
+        }
+        foreach (KeyValuePair<FieldInfo, object> pair in initialStatics)
+        {
+            FieldInfo f = pair.Key;
+            object first = pair.Value, now = f.GetValue(null);
+            MethodInfo clear = now is IEnumerable && !(now is string) ? now.GetType().GetMethod("Clear", Type.EmptyTypes) : null;
+            if (first != null && clear != null) clear.Invoke(now, null);
+            else if (f.IsInitOnly) continue;
+            else if (first == null || first is Delegate || first is string || first.GetType().IsValueType) f.SetValue(null, first);
+            else f.SetValue(null, Activator.CreateInstance(first.GetType(), true));
         }
     }
 

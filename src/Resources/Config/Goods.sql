@@ -29,3 +29,4 @@ INSERT INTO Goods (id, "unit", "price") VALUES (4001, 2, 0.0);
 INSERT INTO Goods (id, "unit", "price") VALUES (4002, 1, 300.0);
 INSERT INTO Goods (id, "unit", "price") VALUES (4003, 8, 12.0);
 INSERT INTO Goods (id, "unit", "price") VALUES (8888, 1, 1.0);
+INSERT INTO Goods (id, "unit", "price") VALUES (1011, 8, 30.0);

@@ -26,3 +26,4 @@ INSERT INTO Items (id, "name", "type", "equivalent", "icon") VALUES (7001, '黄�
 INSERT INTO Items (id, "name", "type", "equivalent", "icon") VALUES (8001, '燃料', 9, 0, 'item_8001');
 INSERT INTO Items (id, "name", "type", "equivalent", "icon") VALUES (8101, '补给套装', 8, 0, 'item_8101');
 INSERT INTO Items (id, "name", "type", "equivalent", "icon") VALUES (9001, '实物奖品', 10, 0, 'item_9001');
+INSERT INTO Items (id, "name", "type", "equivalent", "icon") VALUES (2201, '积分卡', 4, 0, 'item_2201');

@@ -10,3 +10,5 @@ INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3",
 INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (193001, 1, 2222, 1000, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (193002, 4, 3002, 5, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (193003, 3, 1201, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (194001, 1, 2222, 2000, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4") VALUES (194002, 4, 3002, 5, 0, 0, 0, 0, 0, 0, 0, 0, 0);

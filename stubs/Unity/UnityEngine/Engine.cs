@@ -232,6 +232,7 @@ namespace UnityEngine
             pendingScene = null;
             Time.ResetClock();
             SceneManagement.SceneManager.ResetScene();
+            Resources.ClearViews();
         }
     }
 

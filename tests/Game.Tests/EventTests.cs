@@ -1,0 +1,279 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The event centre and its events, played through the main menu against the server stand-in's running events.
+/// </summary>
+public class EventTests : GameTest
+{
+    const string UI = "Client/UI Root/";
+    // The event types the centre gives a tab.
+    static readonly int[] TabTypes = { 1, 2, 3, 4, 5, 6, 8, 9, 16 };
+
+    static GameObject Find(string path) { return GameObject.Find(UI + path); }
+
+    static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
+
+    static int Owned(int type, int id)
+    {
+        return type == 1 ? CurrencyMgr.Instance.Gold : type == 2 ? CurrencyMgr.Instance.Diamond : ItemMgr.Instance.GetItemNum(id);
+    }
+
+    // A registered player has chosen a nickname; the ranked events need one.
+    void Begin(bool registered)
+    {
+        StartServer();
+        if (registered) PlayerPrefs.SetString("TFire_NickName", GameServer.PlayerName);
+        StartGame();
+    }
+
+    // Main menu → events: the centre opens on its first tab, the timed challenge.
+    void OpenEvents()
+    {
+        Click(UI + "MainMenu/GiftGrid/btnActive");
+        RunUntil(() => Find("LimitChallengeInfo") != null);
+    }
+
+    // The main menu shows the buttons of the events the centre learned of; one of them opens its event.
+    void OpenFromMenu(string button, string window)
+    {
+        OpenEvents();
+        Click(UI + "Active/windowTop/btnReturn");
+        Click(UI + "MainMenu/GiftGrid_3/" + button);
+        RunUntil(() => Find(window) != null);
+    }
+
+    // The shown rows of a grid; rows cloned from a template share its name.
+    static List<Transform> Rows(string grid)
+    {
+        return Find(grid).transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
+    }
+
+    [Fact]
+    public void EventsButtonShowsOneTabPerRunningEvent()
+    {
+        Begin(true);
+        OpenEvents();
+
+        uint now = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        IEnumerable<string> running = server.Events.Where(e => e.start_timestamp < now && now < e.end_timestamp && TabTypes.Contains(e.type))
+            .OrderBy(e => e.pos).Select(e => e.name);
+        IEnumerable<string> tabs = Rows("Active/tagScrollView/tagGrid").Select(t => t.name);
+        Assert.Equal(running, tabs);
+        Assert.DoesNotContain("击杀挑战", tabs);
+        Assert.Matches(@"^活动剩余时间: 0[45]天\d\d时$", Text("LimitChallengeInfo/lblTime"));
+    }
+
+    [Fact]
+    public void LotterySmashSpendsAHammerAndAddsTheDrawnPrize()
+    {
+        Begin(false);
+        OpenFromMenu("btn_GoldEgg", "ActiveLotteryInfo");
+        Assert.Equal("拥有锤子:3", Text("ActiveLotteryInfo/LHave"));
+        var before = new Dictionary<int, int> { { 1, Owned(1, 0) }, { 2, Owned(2, 0) }, { 4, Owned(4, 3002) } };
+
+        Click(UI + "ActiveLotteryInfo/BLottery");
+        RunUntil(() => Text("ActiveLotteryInfo/LAlready") == "已砸金蛋:1");
+
+        tf.JackpotGoodsInfo prize = Assert.Single(server.Draws);
+        Assert.Equal(before[prize.goods_type] + prize.goods_num, Owned(prize.goods_type, prize.goods_id));
+        Assert.Equal("拥有锤子:2", Text("ActiveLotteryInfo/LHave"));
+        Assert.Equal("砸金蛋奖品", Text("Reward/lblTitle"));
+    }
+
+    [Fact]
+    public void LotteryWithoutHammerOrDiamondsAsksPaymentWhichRefuses()
+    {
+        Begin(false);
+        OpenFromMenu("btn_GoldEgg", "ActiveLotteryInfo");
+        for (int i = 1; i <= 3; i++)
+        {
+            Click(UI + "ActiveLotteryInfo/BLottery");
+            RunUntil(() => Text("ActiveLotteryInfo/LAlready") == "已砸金蛋:" + i);
+        }
+        int diamonds = CurrencyMgr.Instance.Diamond, asked = ChannelSdk.Payment.Requests.Count;
+
+        Click(UI + "ActiveLotteryInfo/BLottery");
+        Assert.Equal("消耗1000钻石获取1把锤子", Text("BuyConfirm/lblContent"));
+        Click(UI + "BuyConfirm/btnOk");
+
+        Assert.Equal(asked + 1, ChannelSdk.Payment.Requests.Count);
+        Assert.Equal(BuyMgr.Instance.GetTruePayPoint(GameGoodsID.Diamond29), ChannelSdk.Payment.Requests.Last());
+        Assert.Equal(0, ItemMgr.Instance.GetItemNum(2037));
+        Assert.Equal(diamonds, CurrencyMgr.Instance.Diamond);
+        Assert.Equal(3, server.Draws.Count);
+    }
+
+    [Fact]
+    public void LotteryBoxSaysAllClaimedOnceTheBoxesRunOut()
+    {
+        Begin(false);
+        OpenEvents();
+        Click(UI + "Active/windowTop/btnReturn");
+        // Every box of this lottery (Reward 191001-191006) was opened earlier.
+        StorageActiveModel store = StorageActiveModel.Ins;
+        store.m_actType = 12;
+        store.m_actId = 1201;
+        store.SaveInfo("AwardNum", "6");
+        Click(UI + "MainMenu/GiftGrid_3/btn_GoldEgg");
+        RunUntil(() => Find("ActiveLotteryInfo") != null);
+
+        Click(UI + "ActiveLotteryInfo/BTreasureBox");
+
+        Assert.Equal("领取完了", Text("ActiveLotteryInfo/LReceive"));
+        Assert.Equal("领取完了", Text("Tip"));
+    }
+
+    [Fact]
+    public void RedPacketGrantsTodaysGoodsOnce()
+    {
+        Begin(false);
+        OpenFromMenu("btn_RedPacket", "ActiveSignInDrawInfo");
+        int diamonds = CurrencyMgr.Instance.Diamond;
+
+        Click(UI + "ActiveSignInDrawInfo/BReceive");
+        RunUntil(() => Find("ActiveSignInDrawInfo/NoReceive") != null);
+
+        Assert.Equal(diamonds + 30, CurrencyMgr.Instance.Diamond);
+        Assert.Equal("获得红包奖励", Text("Reward/lblTitle"));
+        Assert.Null(Find("ActiveSignInDrawInfo/BReceive"));
+        Assert.Equal("1", StorageActiveModel.Ins.LoadInfo(tf.EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawNum));
+        Click(UI + "ActiveSignInDrawInfo/BRule");
+        Assert.Equal("每天领一个红包", Text("Rule/lblContent"));
+
+        // Opened again the same day, it has nothing to claim.
+        Click(UI + "ActiveSignInDrawInfo/BClose");
+        Click(UI + "MainMenu/GiftGrid_3/btn_RedPacket");
+        RunUntil(() => Find("ActiveSignInDrawInfo/NoReceive") != null);
+        Assert.Null(Find("ActiveSignInDrawInfo/BReceive"));
+    }
+
+    [Fact]
+    public void RedPacketDoubleTapGrantsOneDay()
+    {
+        Begin(false);
+        OpenFromMenu("btn_RedPacket", "ActiveSignInDrawInfo");
+        int diamonds = CurrencyMgr.Instance.Diamond, gold = CurrencyMgr.Instance.Gold;
+
+        GameObject receive = Find("ActiveSignInDrawInfo/BReceive");
+        receive.SendMessage("OnClick");
+        receive.SendMessage("OnClick");
+        RunUntil(() => Find("ActiveSignInDrawInfo/NoReceive") != null);
+        System.Threading.Thread.Sleep(500);
+        Run(0.5f);
+
+        Assert.Equal(diamonds + 30, CurrencyMgr.Instance.Diamond);
+        Assert.Equal(gold, CurrencyMgr.Instance.Gold);
+        Assert.Equal("1", StorageActiveModel.Ins.LoadInfo(tf.EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawNum));
+    }
+
+    [Fact]
+    public void ScoreExchangeTradesPointsForItsReward()
+    {
+        Begin(false);
+        OpenFromMenu("btn_SorceExchange", "ActiveSorceExchangeInfo");
+        const string view = "ActiveSorceExchangeInfo/";
+        Assert.Equal("x0", Text(view + "IntegralicoBg/TActiveIntegral"));
+        Assert.Null(Find(view + "IntegralInfo/LoopScrollView/Grid/0/BIntegral"));
+
+        // The one-day task gives 150 points; a second tap on the menu's button shows the open screen anew.
+        Click(UI + view + "TaskInfo/LoopScrollView/Grid/0/BReceive");
+        Assert.Equal("x150", Text(view + "IntegralicoBg/TActiveIntegral"));
+        Click(UI + "MainMenu/GiftGrid_3/btn_SorceExchange");
+        RunUntil(() => Find(view + "IntegralInfo/LoopScrollView/Grid/0/BIntegral") != null);
+        int gold = CurrencyMgr.Instance.Gold;
+
+        Click(UI + view + "IntegralInfo/LoopScrollView/Grid/0/BIntegral");
+
+        Assert.Equal(gold + 2000, CurrencyMgr.Instance.Gold);
+        Assert.Equal("x50", Text(view + "IntegralicoBg/TActiveIntegral"));
+        Assert.NotNull(Find(view + "IntegralInfo/LoopScrollView/Grid/0/BIntegralEn"));
+        Assert.Null(Find(view + "IntegralInfo/LoopScrollView/Grid/0/BIntegral"));
+    }
+
+    [Fact]
+    public void ScoreExchangeRefusesWhenPointsAreShort()
+    {
+        Begin(false);
+        OpenFromMenu("btn_SorceExchange", "ActiveSorceExchangeInfo");
+        const string row = "ActiveSorceExchangeInfo/IntegralInfo/LoopScrollView/Grid/1/";
+        Click(UI + "ActiveSorceExchangeInfo/TaskInfo/LoopScrollView/Grid/0/BReceive");
+        int stones = ItemMgr.Instance.GetItemNum(3002);
+
+        Assert.Equal("消耗积分500", Text(row + "TCon"));
+        Assert.Null(Find(row + "BIntegral"));
+        Click(UI + row + "BNoIntegral");
+
+        Assert.Equal(stones, ItemMgr.Instance.GetItemNum(3002));
+        Assert.Equal(150, ItemMgr.Instance.GetItemNum(2201));
+    }
+
+    [Fact]
+    public void TimedChallengeUploadsTheScoreAndListsTheSortedRanks()
+    {
+        StartServer();
+        // Headshots counted in battles earlier.
+        PlayerPrefs.SetInt("ActiveLimitMode", 200);
+        PlayerPrefs.SetString("TFire_NickName", GameServer.PlayerName);
+        StartGame();
+        OpenEvents();
+        const string grid = "LimitChallengeInfo/RankInfoView/RankGrid";
+        RunUntil(() => Rows(grid).Count == 4);
+
+        IEnumerable<string> ranks = Rows(grid).Select(t => t.Find("lblName").GetComponent<UILabel>().text + " " + t.Find("lblRankNum").GetComponent<UILabel>().text);
+        Assert.Equal(new[] { "Falcon 420", "Viper 310", "Player 200", "Ghost 150" }, ranks);
+        Assert.Equal("Player", Text("LimitChallengeInfo/PlayerRankInfo/lblMyName"));
+        Assert.Equal("icon_3", Find("LimitChallengeInfo/PlayerRankInfo/sprRankIcon").GetComponent<UISprite>().spriteName);
+    }
+
+    [Fact]
+    public void TimedChallengeClaimsAReachedRewardOnce()
+    {
+        Begin(true);
+        OpenEvents();
+        const string grid = "LimitChallengeInfo/RewardInfo/RewardView/RewardGrid";
+        RunUntil(() => Rows(grid).Count == 2);
+        Assert.DoesNotContain(Rows(grid), r => r.Find("btnGet").gameObject.activeSelf);
+        // Five headshots in a battle, counted as the battle counts them.
+        for (int i = 0; i < 5; i++)
+            OperateCenter.Instance.AddChallengeSaveMissionComplate(OperateCenter.Instance.TimedChallengeActiveId, 1, tf.EnmActiveType.EnmActiveTypeTimedChallengeHeadshot);
+        Click(UI + "Active/tagScrollView/tagGrid/爆头挑战");
+        RunUntil(() => Rows(grid).Any(t => t.Find("btnGet").gameObject.activeSelf));
+        int stones = ItemMgr.Instance.GetItemNum(3002);
+
+        // The reached reward is the first row; the tap goes to its button.
+        Rows(grid)[0].Find("btnGet").gameObject.SendMessage("OnClick");
+        Run(0.5f);
+        tf.CSGetActiveInfoRes shown = UIActiveMgr.Instance.curActiveInfo;
+        Click(UI + "Active/tagScrollView/tagGrid/爆头挑战");
+        RunUntil(() => UIActiveMgr.Instance.curActiveInfo != shown);
+
+        Assert.Equal(stones + 2, ItemMgr.Instance.GetItemNum(3002));
+        List<Transform> rows = Rows(grid);
+        Assert.True(rows[0].Find("btnFinish").gameObject.activeSelf);
+        Assert.DoesNotContain(rows, r => r.Find("btnGet").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void CoolSummerRankingWindowListsTheServersRanks()
+    {
+        Begin(true);
+        OpenEvents();
+        RunUntil(() => Rows("LimitChallengeInfo/RankInfoView/RankGrid").Count > 0);
+
+        Click(UI + "Active/tagScrollView/tagGrid/清凉一夏");
+        RunUntil(() => Find("ActiveIntegralRank") != null);
+
+        const string grid = "ActiveIntegralRank/LoopScrollView/Grid/";
+        IEnumerable<string> ranks = Enumerable.Range(0, 4).Select(i => Text(grid + i + "/lblRank") + " " + Text(grid + i + "/lblName") + " " + Text(grid + i + "/lblScore"));
+        Assert.Equal(new[] { "1 Viper 120", "2 Falcon 88", "3 Ghost 40", "4 Player 0" }, ranks);
+        Assert.Null(Find(grid + "4"));
+        Assert.Equal("4", Text("ActiveIntegralRank/MyRank/lblRank"));
+        Assert.Equal("收集冰棍冲击排行", Text("ActiveIntegralRank/Rule"));
+        Assert.Null(Find("LimitChallengeInfo"));
+        Assert.Null(Find("ActiveIntegralRank/BtnAward"));
+    }
+}
