@@ -494,16 +494,15 @@ public class GunMgr
             {
                 if (EquipGun.ContainsKey((int)GunMgr.GunType.Regula))
                 {
-                    // An equipped Regula gun is unflagged in the save before being replaced. If
-                    // the slot only holds a placeholder, Add is used, which throws when the key
-                    // already exists.
+                    // An equipped Regula gun is unflagged in the save before being replaced; a
+                    // placeholder in the slot is simply replaced.
                     if (GetCurEquipBagGun(GunpLace.E_MinaGun).UniqueID!=0)
                     {
                          LocalModel.SetLocalData(GetCurEquipBagGun(GunpLace.E_MinaGun).UniqueID, false);
                          EquipGun[(int)GunMgr.GunType.Regula] = gd;
                     }
                     else
-                       EquipGun.Add((int)GunMgr.GunType.Regula, gd);
+                       EquipGun[(int)GunMgr.GunType.Regula] = gd;
                 }
                 else
                     EquipGun.Add((int)GunMgr.GunType.Regula, gd);

@@ -51,8 +51,9 @@ public class GuideMgr
     }
 
     /// <summary>
-    /// Starts the step saved as checkpoint (the first step of the table when none is saved). The
-    /// steps that are a level's guide (LevelAttr.guideIndex) are left to that level.
+    /// Takes up the step saved as checkpoint (the first step of the table when none is saved); the
+    /// main menu shows it when it loads (HallSys.OnLoadMainUI). The steps that are a level's guide
+    /// (LevelAttr.guideIndex) are left to that level.
     /// </summary>
     public void start()
     {
@@ -60,34 +61,21 @@ public class GuideMgr
             + " where guideStep >= " + GuideRecordMgr.Instance.GetGuideStep()
             + " and guideStep not in (select guideIndex from " + LevelAttr.tableName + ")"
             + " order by guideStep, guideSubStep limit 1");
-        if (rows.Count == 0)
+        if (rows.Count > 0)
         {
-            return;
+            Load(rows[0].guideStep, "guide_" + rows[0].guideStep);
         }
-        start(rows[0].guideStep, "guide_" + rows[0].guideStep);
     }
 
     /// <summary>
-    /// Starts a step from its first substep, unless the checkpoint is already past it (a finished
-    /// guide does not run again).
+    /// Starts a step from its first substep at once.
     /// </summary>
     public void start(int guideStep, string guideName)
     {
-        Clear();
-        if (guideStep < GuideRecordMgr.Instance.GetGuideStep())
+        if (Load(guideStep, guideName))
         {
-            return;
+            DoInstruction();
         }
-        m_SubSteps = DataCenter.Instance.GuideAttrDB.Query("select * from " + GuideAttr.tableName
-            + " where guideStep = " + guideStep + " order by guideSubStep");
-        if (m_SubSteps.Count == 0)
-        {
-            return;
-        }
-        m_GuideName = guideName;
-        m_CurIndex = 0;
-        Debugger.Log("GuideMgr start " + guideName + " step " + guideStep);
-        DoInstruction();
     }
 
     public void startpvp()
@@ -96,16 +84,12 @@ public class GuideMgr
     }
 
     /// <summary>
-    /// Picks up a guide left pending (its screen was closed); otherwise starts from the
-    /// checkpoint.
+    /// Keeps a guide left pending (its screen was closed); otherwise takes up the checkpoint. The
+    /// main menu shows it when it loads.
     /// </summary>
     public void ContinuGuide()
     {
-        if (IsPending())
-        {
-            DoInstruction();
-        }
-        else
+        if (!IsPending())
         {
             start();
         }
@@ -213,6 +197,29 @@ public class GuideMgr
         m_CurIndex = -1;
         m_SubSteps = new List<GuideAttr>();
         m_GuideName = string.Empty;
+    }
+
+    /// <summary>
+    /// Makes a step the pending guide, unless the checkpoint is already past it (a finished guide
+    /// does not run again).
+    /// </summary>
+    private bool Load(int guideStep, string guideName)
+    {
+        Clear();
+        if (guideStep < GuideRecordMgr.Instance.GetGuideStep())
+        {
+            return false;
+        }
+        m_SubSteps = DataCenter.Instance.GuideAttrDB.Query("select * from " + GuideAttr.tableName
+            + " where guideStep = " + guideStep + " order by guideSubStep");
+        if (m_SubSteps.Count == 0)
+        {
+            return false;
+        }
+        m_GuideName = guideName;
+        m_CurIndex = 0;
+        Debugger.Log("GuideMgr start " + guideName + " step " + guideStep);
+        return true;
     }
 
     private bool IsPending()

@@ -46,8 +46,14 @@ public class PlayModeFactory
                 playMode.AddComponent(new BattleDropComp());
                 playMode.AddComponent(new BattleStatisComp());
                 break;
-            case eLevelPlayMode.Level_PVP_Type:
             case eLevelPlayMode.Level_Melee_type:
+                // Melee: every match player in the level, the settlement on the melee clearance,
+                // drops.
+                playMode.AddComponent(new PVPEnemyMgrComp());
+                playMode.AddComponent(new MeleeClearanceComp());
+                playMode.AddComponent(new BattleDropComp());
+                break;
+            case eLevelPlayMode.Level_PVP_Type:
             case eLevelPlayMode.Level_GunKing_type:
             case eLevelPlayMode.Level_Weapon_Master:
             case eLevelPlayMode.Level_Team_Type:

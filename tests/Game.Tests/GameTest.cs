@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         ResetWorld();
+        ChannelSdk.Payment.AnswerPaid(false);
         Application.persistentDataPath = dataDir;
     }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -131,7 +132,8 @@ public class HallTests : GameTest
         HallSys.Instance.GotoScene();
         RunUntil(() => Shown("Client/UI Root/" + view));
         Run(0.5f);
-        Assert.Single(GameObject.Find("Client/UI Root").GetComponentsInChildren<UIBase>());
+        // The new player's guide may lie over the screen; it is no screen of its own.
+        Assert.Single(GameObject.Find("Client/UI Root").GetComponentsInChildren<UIBase>().Where(ui => !(ui is UIGuide)));
     }
 
     [Fact]

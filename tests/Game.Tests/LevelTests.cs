@@ -72,7 +72,7 @@ public class LevelTests : GameTest
         Assert.Equal(1, Drops().childCount);
         ItemDrop drop = Drops().GetChild(0).GetComponent<ItemDrop>();
         Assert.Equal(GoodsFactory.Types.TFire_Gun, drop.data.m_Attribute.GoodsType);
-        Assert.Contains(drop.data.m_Attribute.GoodsID, new[] { 1101, 1201, 1301, 1401 });
+        Assert.Contains(drop.data.m_Attribute.GoodsID, new[] { 1101001, 1201001, 1301001, 1401001 });
         // The body lies for its disappear time (3 s), then the level removes it.
         Assert.True(enemy != null);
         Run(4f);

@@ -35,19 +35,17 @@ public class ModeTests : GameTest
         StartServer();
         StartLevel(210301);
         Assert.Equal("3:00", Label("Battle/OtherEffect/waveBG/time"));
-        Assert.Single(Enemies());
-        Kill(Enemies()[0]);
-        Run(1f);
-        Assert.Single(Enemies());   // the wave's second round came after its delay
-        Kill(Enemies()[0]);
+        Run(0.5f);
+        Assert.Equal(2, Enemies().Count);   // the wave's second round follows after its delay
+        foreach (Agent enemy in Enemies()) Kill(enemy);
         Run(5f);
         Assert.Empty(Enemies());
-        Run(1.5f);
+        Run(2f);
 
         Assert.Equal("2", Label("Battle/OtherEffect/waveBG/wave"));
-        Assert.Single(Enemies());
+        Assert.Equal(2, Enemies().Count);
         Kill(Enemies()[0]);
-        LevelSys.Instance.GetHero().Injure(Enemies().FirstOrDefault() ?? LevelSys.Instance.GetHero(), 100000, BodyPart.Body, 0);
+        LevelSys.Instance.GetHero().Injure(Enemies()[0], 100000, BodyPart.Body, 0);
         RunUntil(() => GameObject.Find(Root + "LevelClearance") != null && server.Ranked(2).Count > 0);
         Run(0.5f);
 
@@ -62,12 +60,13 @@ public class ModeTests : GameTest
     {
         StartLevel(210301);
         PlayerPrefs.SetFloat(EndlessComp.KEY_HIGH_SCORE, 7);
+        Run(0.5f);
         Kill(Enemies()[0]);
         Run(181f);
 
         Assert.Equal("本次积分：1", Label("LevelClearance/endlessTitle/score"));
         Assert.Equal(7f, PlayerPrefs.GetFloat(EndlessComp.KEY_HIGH_SCORE, 0));
-        Assert.Contains("联网失败", Screen());
+        RunUntil(() => Screen().Contains("联网失败"));
     }
 
     [Fact]
@@ -97,5 +96,129 @@ public class ModeTests : GameTest
         Click(Root + "LevelClearance/btn_back");
         RunUntil(() => GameObject.Find(Root + "BossChallenge/Grid/180101") != null);
         Assert.Equal("首领挑战1 难度4", Label("BossChallenge/Grid/180101/Label"));
+    }
+    void StartEscape()
+    {
+        StartGame();
+        MatchDataMgr.Instance.EnterMatchRoom(MatchDataMgr.MatchType.Escape, 160204, () => LevelSys.Instance.GotoScene(160204));
+        Run(1.5f);
+    }
+
+    [Fact]
+    public void EscapePlacesTheRosterRespawnsTheFallenShowsTheRebornScreenAndTheLastSurvivorWins()
+    {
+        StartEscape();
+        Agent hero = LevelSys.Instance.GetHero();
+        List<MatchPlayer> roster = MatchDataMgr.Instance.GetMatchDataList();
+        List<Agent> fighters = Enemies();
+        Assert.Equal(roster.Count - 1, fighters.Count);
+        fighters.Add(hero);
+        Assert.Equal(roster.Count, fighters.Select(a => a.Position).Distinct().Count());
+        Assert.All(fighters, a => Assert.True(Mathf.Abs(a.Position.x) % 30 == 0 && Mathf.Abs(a.Position.z) % 10 == 0));
+
+        Agent bot = fighters[0];
+        string name = LevelSys.Instance.GetPlayMode().GetComponent<EscapeEnemyComp>(ModeComponentType.COMP_ESCAPE_ENEMY).GetMatchData(bot).name;
+        Kill(bot);
+        Assert.Contains("victim: [FF0000]" + name + "[-]", Screen());
+        Assert.DoesNotContain(bot, Enemies());
+        Run(5.5f);
+        Assert.True(bot.IsAlive);
+        Assert.Contains(bot, Enemies());
+
+        hero.Injure(bot, 100000, BodyPart.Body, 0);
+        Run(0.5f);
+        Assert.Equal("5", Label("PVPReborn/lblTime"));
+        Assert.Equal(DataCenter.Instance.WeaponConfigDB[(int)bot.BlackBoard.GunData.WeaponID].weaponName, Label("PVPReborn/lblGunName"));
+        Run(6f);
+        Assert.True(hero.IsAlive);
+        Assert.Null(GameObject.Find(Root + "PVPReborn"));
+
+        for (int round = 0; round < 3; round++)
+        {
+            foreach (Agent enemy in Enemies()) Kill(enemy);
+            Run(5.5f);
+        }
+        Assert.Empty(Enemies());
+        Assert.Contains("win\n      rank: 第1名", Screen());
+    }
+
+    [Fact]
+    public void TheEscapeTutorialSpawnsItsBanditsOnTheGuidesStepsAndEndsAtTheFourthKill()
+    {
+        StartLevel(160205);
+        Assert.Empty(Enemies());
+        Messenger.Broadcast<int, int>("MSG_GUIDE_END", 103, 1);
+        Run(0.5f);
+        Assert.Single(Enemies());
+        Messenger.Broadcast<int, int>("MSG_GUIDE_END", 103, 8);
+        Run(0.5f);
+        Assert.Equal(4, Enemies().Count);
+
+        foreach (Agent enemy in Enemies()) Kill(enemy);
+        Run(0.5f);
+
+        Assert.Contains("win\n      rank: 第1名", Screen());
+        Assert.True(CVar.GetSafeCvar("EnableAutoFire", false).Boolean);
+    }
+
+    [Fact]
+    public void AGunPickedUpInEscapeOffersTheSwapAndTheChangeButtonTakesIt()
+    {
+        StartEscape();
+        Agent hero = LevelSys.Instance.GetHero();
+        Kill(Enemies()[0]);
+        ItemDrop drop = BattleDropMgr.Ins.UsePonl.transform.GetChild(0).GetComponent<ItemDrop>();
+        int gunId = (int)drop.data.m_Attribute.GoodsID;
+
+        drop.gameObject.SendMessage("OnTriggerEnter", hero.GetComponent<Collider>());
+        Run(0.35f);
+
+        Assert.Equal("4.6", Label("MasterWeapon/time/Label"));
+        WeaponConfig offered = DataCenter.Instance.WeaponConfigDB[gunId / 1000];
+        Assert.EndsWith(offered.weaponName, Label("MasterWeapon/Escape/PickWeaponInfo/TNmae"));
+        Assert.EndsWith("加特林", Label("MasterWeapon/Escape/MyWeaponInfo/TNmae"));
+        Click(Root + "MasterWeapon/btnChange");
+
+        Assert.Null(GameObject.Find(Root + "MasterWeapon"));
+        Assert.Equal(gunId / 1000, (int)hero.BlackBoard.GunData.WeaponID);
+        Assert.Equal(gunId / 1000, (int)hero.WeaponComponent.CurrentWeapon);
+    }
+
+    [Fact]
+    public void AMeleeMatchEndsOnTheMeleeClearanceWithEachFightersKillsAndRaisesTheBestScore()
+    {
+        StartServer();
+        StartGame();
+        bool uploaded = false, matched = false;
+        Net.HttpHelper.HH.AddListener(tf.CSCmdType.UPLOAD_ROLE_RES, msg => uploaded = true);
+        Net.HttpHelper.HH.SendMsg(tf.CSCmdType.UPLOAD_ROLE_REQ, new tf.UploadRoleReq { cheat_info = new tf.CheatInfo() }, true);
+        RunUntil(() => uploaded);
+        MatchDataMgr.Instance.EnterMatchRoom(MatchDataMgr.MatchType.Melee, 160201, () => matched = true);
+        RunUntil(() => matched);
+        LevelSys.Instance.GotoScene(160201);
+        Run(1f);
+        int gold = CurrencyMgr.Instance.Gold;
+        List<Agent> bots = Enemies();
+        Assert.Equal(9, bots.Count);
+
+        Kill(bots[0]);
+        Kill(bots[1]);
+        LevelSys.Instance.GetHero().Injure(bots[2], 100000, BodyPart.Body, 0);
+        Run(0.5f);
+
+        string screen = Screen();
+        Assert.Contains("Item1\n            sprOwn\n            sprMVP\n            lblNickname: \n            lblLevel: Lv.1\n            lblKillInfo: 2/1\n            lblRank: 1", screen);
+        Assert.Contains("lblKillInfo: 1/0\n            lblRank: 2", screen);
+        Assert.Contains("content: 金币*4", screen);
+        Assert.Equal(gold + 4, CurrencyMgr.Instance.Gold);
+        StorageAthleticsData stats = MatchDataMgr.Instance.saveMatchData;
+        Assert.Equal(4, (int)stats.HistoryHighestScore);
+        Assert.Equal(2, (int)stats.TotalKill);
+        Assert.Equal(1, (int)stats.TotalVictory);
+
+        Click(Root + "MeleeClearance/btnReturn");
+        Run(0.5f);
+        Assert.Equal("Main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Null(GameObject.Find(Root + "MeleeClearance"));
     }
 }

@@ -35,8 +35,12 @@ public class ShopTests : GameTest
     static void OpenCard()
     {
         Click(Root + "MainMenu/GiftGrid_3/btn_UnicomVIP");
-        Thread.Sleep(200);
-        Run(0.1f);
+        // The card asks the server for its time before it shows; frames run while the reply comes.
+        for (int i = 0; i < 20; i++)
+        {
+            Thread.Sleep(20);
+            Run(0.05f);
+        }
     }
 
     // The active rows of a grid whose clones share their template's name.
@@ -55,12 +59,6 @@ public class ShopTests : GameTest
         return record;
     }
 
-    // The payment stand-in keeps its answer across tests.
-    public override void Dispose()
-    {
-        ChannelSdk.Payment.AnswerPaid(false);
-        base.Dispose();
-    }
 
     // The hall after a match of the level's mode: the hall's scene routes to that mode's lobby.
     void BackFromLevel(int levelId, string panel, MatchDataMgr.MatchType entry = MatchDataMgr.MatchType.Robot)

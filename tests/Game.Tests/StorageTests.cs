@@ -153,8 +153,7 @@ public class StorageTests : GameTest
         Assert.Equal("Lv.1", Text(Store + "show_item/bg_level/lbl_levelup"));
 
         ChannelSdk.Payment.AnswerPaid(true);
-        try { Click(Info + "afterBuy/levelup/Ubtn_RMBer"); }
-        finally { ChannelSdk.Payment.AnswerPaid(false); }
+        Click(Info + "afterBuy/levelup/Ubtn_RMBer");
         Assert.Equal("Lv.40", Text(Store + "show_item/bg_level/lbl_levelup"));
         Assert.True(Shown(Info + "afterBuy/spr_max"));
     }

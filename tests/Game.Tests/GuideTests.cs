@@ -1,0 +1,191 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The new player's guide (GuideAttr step 1 on the main menu, step 2 in level 110101), the level-target tips of
+/// level 110101 and the close-up camera on a new enemy's entrance.
+/// </summary>
+public class GuideTests : GameTest
+{
+    const string Root = "Client/UI Root/";
+
+    static GameObject Finger() { return GuideMgr.Instance.uiGuide.fingersClick; }
+
+    // The tap effect the kill step moves onto the fire button (hidden itself while auto-fire is on).
+    static GameObject FireEffect() { return BattleMgr.Ins.uiBattle.transform.Find("RockerFire/ef_dianji_kaihuo").gameObject; }
+
+    static void EnterFirstLevel()
+    {
+        LevelSys.Instance.GotoScene(110101);
+        Run(1f);
+    }
+
+    static void Kill(Agent enemy)
+    {
+        enemy.Injure(LevelSys.Instance.GetHero(), 100000, BodyPart.Body, 1101);
+        Run(0.2f);
+    }
+
+    static void KillFirstWave()
+    {
+        foreach (Agent enemy in LevelSys.Instance.GetAllAliveNPC().ToList()) Kill(enemy);
+    }
+
+    [Fact]
+    public void ANewPlayersFirstStartPutsTheFingerOnTheNewcomerGift()
+    {
+        StartGame();
+
+        Assert.NotNull(GameObject.Find(Root + "Guide"));
+        GameObject button = GameObject.Find(Root + "MainMenu/GiftGrid/btnNewComer");
+        Assert.True(Finger().activeInHierarchy);
+        Assert.Same(button.transform.parent, Finger().transform.parent);
+        Assert.Equal(button.transform.localPosition, Finger().transform.localPosition);
+        Assert.Equal(1, GuideRecordMgr.Instance.GetGuideStep());
+    }
+
+    [Fact]
+    public void ClickingTheGuidedButtonShowsTheNextStepAndStillDoesTheButtonsJob()
+    {
+        StartGame();
+
+        Click(Root + "MainMenu/GiftGrid/btnNewComer");
+        GameObject story = GameObject.Find(Root + "MainMenu/Container/btn_story");
+        Assert.True(Finger().activeInHierarchy);
+        Assert.Same(story.transform.parent, Finger().transform.parent);
+
+        Click(Root + "MainMenu/Container/btn_story");
+        Assert.NotNull(GameObject.Find(Root + "StoryLevel"));
+        Assert.Null(GameObject.Find(Root + "Guide"));
+        Assert.Equal(2, GuideRecordMgr.Instance.GetGuideStep());
+    }
+
+    [Fact]
+    public void TheGuideWaitsWhileAnotherScreenHidesTheMenuAndComesBackWithIt()
+    {
+        StartGame();
+
+        Click(Root + "MainMenu/Container/btn_story");
+        Assert.Null(GameObject.Find(Root + "Guide"));
+        Click(Root + "StoryLevel/btnReturn");
+
+        GameObject button = GameObject.Find(Root + "MainMenu/GiftGrid/btnNewComer");
+        Assert.True(Finger().activeInHierarchy);
+        Assert.Same(button.transform.parent, Finger().transform.parent);
+    }
+
+    [Fact]
+    public void TheCheckpointSurvivesARestartAndAFinishedGuideDoesNotRunAgain()
+    {
+        StartGame();
+        Click(Root + "MainMenu/GiftGrid/btnNewComer");
+        Click(Root + "MainMenu/Container/btn_story");
+
+        StartGame();
+        Assert.Equal(2, GuideRecordMgr.Instance.GetGuideStep());
+        Assert.Null(GameObject.Find(Root + "Guide"));
+        Assert.NotNull(GameObject.Find(Root + "MainMenu/GiftGrid/btnNewComer"));
+
+        EnterFirstLevel();
+        Assert.True(FireEffect().activeSelf);
+        Kill(LevelSys.Instance.GetAllAliveNPC()[0]);
+        Assert.Equal(3, GuideRecordMgr.Instance.GetGuideStep());
+
+        StartGame();
+        EnterFirstLevel();
+        Assert.Null(GameObject.Find(Root + "Guide"));
+        Assert.False(AISystem.Instance.IsPaused);
+    }
+
+    [Fact]
+    public void InTheFirstLevelTheKillStepFinishesOnAnEnemysDeath()
+    {
+        StartGame();
+        EnterFirstLevel();
+
+        GameObject effect = FireEffect();
+        Assert.True(effect.activeSelf);
+        Assert.Equal(90f, effect.transform.localRotation.eulerAngles.z, 1);
+        Assert.True(AISystem.Instance.IsPaused);
+
+        Kill(LevelSys.Instance.GetAllAliveNPC()[0]);
+
+        Assert.False(effect.activeSelf);
+        Assert.False(AISystem.Instance.IsPaused);
+        Assert.Null(GameObject.Find(Root + "Guide"));
+        Assert.Equal(3, GuideRecordMgr.Instance.GetGuideStep());
+    }
+
+    [Fact]
+    public void AnAimStepFinishesWhenTheSightIsOnAnEnemyAndRunsItsPostActionEitherWay()
+    {
+        StartGame();
+        EnterFirstLevel();
+        AgentBlackBoard hero = LevelSys.Instance.GetHero().BlackBoard;
+        var aim = new GuideAttr { guideStep = 9, guideSubStep = 1, actionType = "aim", postActionType = "hideui", postActionParam = "Battle/LevelTarget" };
+
+        GuideActionMgr.Instance.DealGuideAction(aim);
+        Run(0.2f);
+        Assert.NotNull(GameObject.Find(Root + "Battle/LevelTarget"));
+        hero.DangerousEnemy = LevelSys.Instance.GetAllAliveNPC()[0];
+        Run(0.2f);
+        Assert.Null(GameObject.Find(Root + "Battle/LevelTarget"));
+
+        // With an enemy already in the sight the step ends at once, and its post-action runs as well.
+        GameObject.Find(Root + "Battle").transform.Find("LevelTarget").gameObject.SetActive(true);
+        GuideActionMgr.Instance.DealGuideAction(aim);
+        Assert.Null(GameObject.Find(Root + "Battle/LevelTarget"));
+    }
+
+    [Fact]
+    public void TheLevelTargetTipShowsOnceWhenItsWaveIsOver()
+    {
+        StartGame();
+        EnterFirstLevel();
+        Assert.Null(GameObject.Find(Root + "Battle/TargetPanel/tip"));
+
+        KillFirstWave();
+
+        Assert.Contains("tip\n          frame\n          Label: 狙击手出现了，消灭他", Screen());
+        Run(3.5f);
+        Assert.Null(GameObject.Find(Root + "Battle/TargetPanel/tip"));
+        Run(2f);
+        Assert.Null(GameObject.Find(Root + "Battle/TargetPanel/tip"));
+    }
+
+    [Fact]
+    public void ATimeOverTargetMatchesWhenTheBattleTimeRunsOut()
+    {
+        var condition = new LevelTargetCondition("TimeOver", new List<string>());
+        condition.Init();
+        Messenger.Broadcast("MSG_BATTLE_TIMEOVER");
+        condition.Uninit();
+
+        Assert.True(condition.IsMatched);
+    }
+
+    [Fact]
+    public void ANewEnemyWithACloseUpRowNarrowsTheCloseUpCameraAndTheMainCameraComesBack()
+    {
+        StartGame();
+        EnterFirstLevel();
+        Camera main = GameCamera.Instance.MainCamera;
+
+        KillFirstWave();
+        Run(0.1f);
+        Camera closeUp = GameObject.Find("AppearLensCamera").GetComponent<Camera>();
+        Assert.False(main.enabled);
+        Assert.Equal(70f, closeUp.fieldOfView);
+        Run(1f);
+        Assert.InRange(closeUp.fieldOfView, 20f, 69f);
+        RunUntil(() => closeUp.fieldOfView <= 20f);
+        Assert.NotNull(GameObject.Find(Root + "Battle/NormalEffect/NewBranch"));
+        Assert.Contains("content: 狙击手", Screen());
+
+        Run(3.5f);
+        Assert.Null(GameObject.Find("AppearLensCamera"));
+        Assert.True(main.enabled);
+    }
+}
