@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -35,7 +36,30 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 
-        internal virtual Component CloneForCopy() { return (Component)MemberwiseClone(); }
+        // As Unity copies a component: a new instance (its field initializers run), then the serialized fields
+        // (public or [SerializeField], of a type Unity serializes) copied over.
+        internal Component CloneForCopy()
+        {
+            var copy = (Component)Activator.CreateInstance(GetType(), true);
+            for (Type t = GetType(); t != typeof(Component); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serialized(f.FieldType))
+                        f.SetValue(copy, f.GetValue(this));
+                }
+            }
+            if (this is Behaviour b) ((Behaviour)copy).enabled = b.enabled;
+            return copy;
+        }
+
+        static bool Serialized(Type t)
+        {
+            if (t.IsArray) return Serialized(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serialized(t.GetGenericArguments()[0]);
+            if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            return t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType;
+        }
     }
 
     public class Behaviour : Component
@@ -86,15 +110,6 @@ namespace UnityEngine
         internal List<Engine.Invocation> invokes = new List<Engine.Invocation>();
 
         public bool useGUILayout = true;
-
-        internal override Component CloneForCopy()
-        {
-            var c = (MonoBehaviour)base.CloneForCopy();
-            c.awoken = c.started = c.enabledCalled = false;
-            c.coroutines = new List<Coroutine>();
-            c.invokes = new List<Engine.Invocation>();
-            return c;
-        }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
