@@ -80,15 +80,50 @@ public class MuzzleSight : MonoBehaviour
     }
 
     /// <summary>
-    /// The sight is on an enemy (the blackboard's DangerousEnemy): a waiting guide "aim" step is
+    /// The sight targets the living foe nearest the hero's line of fire, within range: it becomes
+    /// the blackboard's DangerousEnemy, the sight turns red, and a waiting guide "aim" step is
     /// answered.
     /// </summary>
     private void Update()
     {
-        if (AimShotAction.aimeShotCall != null && m_BlackBoard != null && m_BlackBoard.DangerousEnemy != null)
+        if (m_BlackBoard == null || m_BlackBoard.Owner == null || LevelSys.Instance == null)
+        {
+            return;
+        }
+        Agent aimed = FindAimedEnemy(m_BlackBoard.Owner);
+        if (aimed != m_BlackBoard.DangerousEnemy)
+        {
+            m_BlackBoard.DangerousEnemy = aimed;
+            SetColor(aimed != null ? Color.red : Color.white);
+        }
+        if (AimShotAction.aimeShotCall != null && aimed != null)
         {
             AimShotAction.aimeShotCall();
         }
+    }
+
+    private const float AimRange = 40f;
+    private const float AimAngle = 8f;
+
+    private static Agent FindAimedEnemy(Agent hero)
+    {
+        Agent best = null;
+        float bestAngle = AimAngle;
+        foreach (Agent npc in LevelSys.Instance.GetAllAliveNPC())
+        {
+            Vector3 to = npc.BoundCenter - hero.BoundCenter;
+            if (npc.Team == hero.Team || (int)npc.Team == 0 || to.magnitude > AimRange)
+            {
+                continue;
+            }
+            float angle = Vector3.Angle(hero.Transform.forward, to);
+            if (angle <= bestAngle)
+            {
+                best = npc;
+                bestAngle = angle;
+            }
+        }
+        return best;
     }
 
     private void Refresh()

@@ -4,61 +4,23 @@ using tf;
 /// <summary>
 /// Check-in event: one claim per server day, the next day's goods of checkin_info each time; the counters are OperateCenter's check-in records.
 /// </summary>
-public class ActiveCheckinMode : IActiveMode
+public class ActiveCheckinMode : ActivePlainMode
 {
-    UIBase m_window;
-    CSGetActiveInfoRes m_activeData;
-    UILabel m_lblTime;
-    UILabel m_lblInfo;
     GameObject m_btnGet;
 
-    public void Show(CSGetActiveInfoRes activeData)
+    public ActiveCheckinMode()
+        : base("UI/Prefab/ActiveCheckinInfo")
     {
-        m_activeData = activeData;
-        if (m_window != null)
-        {
-            m_window.gameObject.SetActive(true);
-            RefreshUI(activeData);
-        }
-        else
-        {
-            UIManager.Instance.LoadUI("UI/Prefab/ActiveCheckinInfo", OnLoadInfo);
-        }
     }
 
-    void OnLoadInfo(UIBase obj)
+    protected override void OnLoadWindow()
     {
-        m_window = obj;
-        m_lblTime = m_window.transform.Find("LblTime").GetComponent<UILabel>();
-        m_lblInfo = m_window.transform.Find("LblInfo").GetComponent<UILabel>();
         m_btnGet = m_window.transform.Find("BtnGet").gameObject;
         UIEventListener.Get(m_btnGet).onClick = OnClickGet;
-        RefreshUI(m_activeData);
     }
 
-    public void Hide()
+    protected override void RefreshInfo(CSGetActiveCenterRes.ActiveInfo act)
     {
-        if (m_window != null)
-        {
-            m_window.gameObject.SetActive(false);
-        }
-        m_activeData = null;
-    }
-
-    public void Close()
-    {
-        if (m_window != null)
-        {
-            m_window.Close(20f);
-            m_window = null;
-        }
-    }
-
-    public void RefreshUI(CSGetActiveInfoRes activeData)
-    {
-        m_activeData = activeData;
-        CSGetActiveCenterRes.ActiveInfo act = OperateCenter.Instance.GetDuringActive((EnmActiveType)activeData.active_type);
-        m_lblTime.text = UnGfx.ConvertIntDateTime(act.start_timestamp).ToString("yyyy/MM/dd") + "-" + UnGfx.ConvertIntDateTime(act.end_timestamp).ToString("yyyy/MM/dd");
         int count = OperateCenter.Instance.GetCheckinActiveSaveCounts();
         m_lblInfo.text = "已签到" + count + "天";
         m_btnGet.SetActive(CanCheckin());

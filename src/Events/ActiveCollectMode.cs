@@ -4,63 +4,25 @@ using tf;
 /// <summary>
 /// Collect event: each exchange of colle_active_info costs its collected elements and gives the goods of the Reward row with the exchange's id, once; states are OperateCenter's mission records.
 /// </summary>
-public class ActiveCollectMode : IActiveMode
+public class ActiveCollectMode : ActivePlainMode
 {
-    UIBase m_window;
-    CSGetActiveInfoRes m_activeData;
-    UILabel m_lblTime;
-    UILabel m_lblInfo;
     GameObject m_btnGet;
 
-    public void Show(CSGetActiveInfoRes activeData)
+    public ActiveCollectMode()
+        : base("UI/Prefab/ActiveCollectInfo")
     {
-        m_activeData = activeData;
-        if (m_window != null)
-        {
-            m_window.gameObject.SetActive(true);
-            RefreshUI(activeData);
-        }
-        else
-        {
-            UIManager.Instance.LoadUI("UI/Prefab/ActiveCollectInfo", OnLoadInfo);
-        }
     }
 
-    void OnLoadInfo(UIBase obj)
+    protected override void OnLoadWindow()
     {
-        m_window = obj;
-        m_lblTime = m_window.transform.Find("LblTime").GetComponent<UILabel>();
-        m_lblInfo = m_window.transform.Find("LblInfo").GetComponent<UILabel>();
         m_btnGet = m_window.transform.Find("BtnGet").gameObject;
         UIEventListener.Get(m_btnGet).onClick = OnClickGet;
-        RefreshUI(m_activeData);
     }
 
-    public void Hide()
+    protected override void RefreshInfo(CSGetActiveCenterRes.ActiveInfo act)
     {
-        if (m_window != null)
-        {
-            m_window.gameObject.SetActive(false);
-        }
-        m_activeData = null;
-    }
-
-    public void Close()
-    {
-        if (m_window != null)
-        {
-            m_window.Close(20f);
-            m_window = null;
-        }
-    }
-
-    public void RefreshUI(CSGetActiveInfoRes activeData)
-    {
-        m_activeData = activeData;
-        CSGetActiveCenterRes.ActiveInfo act = OperateCenter.Instance.GetDuringActive((EnmActiveType)activeData.active_type);
-        m_lblTime.text = UnGfx.ConvertIntDateTime(act.start_timestamp).ToString("yyyy/MM/dd") + "-" + UnGfx.ConvertIntDateTime(act.end_timestamp).ToString("yyyy/MM/dd");
-        OperateCenter.Instance.SetSaveDataByActiveInfo(activeData);
-        ColleActiveInfo info = activeData.colle_active_info;
+        OperateCenter.Instance.SetSaveDataByActiveInfo(m_activeData);
+        ColleActiveInfo info = m_activeData.colle_active_info;
         string text = string.Empty;
         bool canGet = false;
         for (int i = 0; i < info.exchange_info.Count; i++)

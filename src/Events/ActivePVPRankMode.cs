@@ -4,59 +4,16 @@ using tf;
 /// <summary>
 /// PVP ranking event: shows the period, the end of the ranking and the event's rule text.
 /// </summary>
-public class ActivePVPRankMode : IActiveMode
+public class ActivePVPRankMode : ActivePlainMode
 {
-    UIBase m_window;
-    CSGetActiveInfoRes m_activeData;
-    UILabel m_lblTime;
-    UILabel m_lblInfo;
-
-    public void Show(CSGetActiveInfoRes activeData)
+    public ActivePVPRankMode()
+        : base("UI/Prefab/ActivePVPRankInfo")
     {
-        m_activeData = activeData;
-        if (m_window != null)
-        {
-            m_window.gameObject.SetActive(true);
-            RefreshUI(activeData);
-        }
-        else
-        {
-            UIManager.Instance.LoadUI("UI/Prefab/ActivePVPRankInfo", OnLoadInfo);
-        }
     }
 
-    void OnLoadInfo(UIBase obj)
+    protected override void RefreshInfo(CSGetActiveCenterRes.ActiveInfo act)
     {
-        m_window = obj;
-        m_lblTime = m_window.transform.Find("LblTime").GetComponent<UILabel>();
-        m_lblInfo = m_window.transform.Find("LblInfo").GetComponent<UILabel>();
-        RefreshUI(m_activeData);
-    }
-
-    public void Hide()
-    {
-        if (m_window != null)
-        {
-            m_window.gameObject.SetActive(false);
-        }
-        m_activeData = null;
-    }
-
-    public void Close()
-    {
-        if (m_window != null)
-        {
-            m_window.Close(20f);
-            m_window = null;
-        }
-    }
-
-    public void RefreshUI(CSGetActiveInfoRes activeData)
-    {
-        m_activeData = activeData;
-        CSGetActiveCenterRes.ActiveInfo act = OperateCenter.Instance.GetDuringActive((EnmActiveType)activeData.active_type);
-        m_lblTime.text = UnGfx.ConvertIntDateTime(act.start_timestamp).ToString("yyyy/MM/dd") + "-" + UnGfx.ConvertIntDateTime(act.end_timestamp).ToString("yyyy/MM/dd");
-        string end = activeData.pvp_rank_info != null ? UnGfx.ConvertIntDateTime(activeData.pvp_rank_info.end_time_stamp).ToString("yyyy/MM/dd HH:mm") : string.Empty;
+        string end = m_activeData.pvp_rank_info != null ? UnGfx.ConvertIntDateTime(m_activeData.pvp_rank_info.end_time_stamp).ToString("yyyy/MM/dd HH:mm") : string.Empty;
         m_lblInfo.text = "排名截止: " + end + "\n" + act.rule;
     }
 }

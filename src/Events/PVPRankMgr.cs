@@ -45,14 +45,7 @@ public class PVPRankMgr
         {
             OnLoadFinish();
         }
-        cacheUI.MyItem.UpdateItem(netRes.my_rank.rank, netRes.my_rank.name, netRes.my_rank.score.ToString(), netRes.my_rank.fight_num, netRes.my_rank.mvp_num);
-        cacheUI.slvMgr.itemDatas.Clear();
-        for (int i = 0; i < netRes.query_rank_list.Count; i++)
-        {
-            cacheUI.slvMgr.itemDatas.Add(netRes.query_rank_list[i]);
-        }
-        cacheUI.slvMgr.RefreshLoopScrollView();
-        cacheUI.grid.repositionNow = true;
+        UIScoreRankMgr.ShowBoard(cacheUI, netRes);
         UIEventListener.Get(cacheUI.btnClose).onClick += Close;
     }
 

@@ -37,15 +37,23 @@ public class UIScoreRankMgr
     void OnLoadScoreRank(UIBase obj)
     {
         cacheUI = obj as UIMeleeRank;
-        cacheUI.MyItem.UpdateItem(netRes.my_rank.rank, netRes.my_rank.name, netRes.my_rank.score.ToString(), netRes.my_rank.fight_num, netRes.my_rank.mvp_num);
-        cacheUI.slvMgr.itemDatas.Clear();
-        for (int i = 0; i < netRes.query_rank_list.Count; i++)
-        {
-            cacheUI.slvMgr.itemDatas.Add(netRes.query_rank_list[i]);
-        }
-        cacheUI.slvMgr.RefreshLoopScrollView();
-        cacheUI.grid.repositionNow = true;
+        ShowBoard(cacheUI, netRes);
         UIEventListener.Get(cacheUI.btnClose).onClick += Close;
+    }
+
+    /// <summary>
+    /// Fills a rank-list view with a board reply: the player's own row, then the board's rows.
+    /// </summary>
+    public static void ShowBoard(UIMeleeRank view, tf.CSQueryRankRes res)
+    {
+        view.MyItem.UpdateItem(res.my_rank.rank, res.my_rank.name, res.my_rank.score.ToString(), res.my_rank.fight_num, res.my_rank.mvp_num);
+        view.slvMgr.itemDatas.Clear();
+        for (int i = 0; i < res.query_rank_list.Count; i++)
+        {
+            view.slvMgr.itemDatas.Add(res.query_rank_list[i]);
+        }
+        view.slvMgr.RefreshLoopScrollView();
+        view.grid.repositionNow = true;
     }
 
     void Close(GameObject go)

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 using tf;
 
 /// <summary>
@@ -7,12 +6,9 @@ using tf;
 /// The screen itself is not part of this build: LoadUI opens its view ("UI/Prefab/Endless"),
 /// whose return button closes it and shows the main menu again.
 /// </summary>
-public class EndlessMgr
+public class EndlessMgr : PlainScreenMgr
 {
     private static EndlessMgr instance;
-    private UIBase endless;
-    private Action OnLoadFinish;
-    private bool isExist = false;
 
     /// <summary>
     /// The endless rank list the screen was opened with.
@@ -33,45 +29,13 @@ public class EndlessMgr
 
     public void LoadUI(Action finish, CSQueryRankRes rankRes)
     {
-        // A repeat call while the screen is open or loading only swaps the callback.
-        OnLoadFinish = finish;
         rankInfo = rankRes;
-        if (isExist)
-        {
-            return;
-        }
-        isExist = true;
-        UIManager.Instance.LoadUI("UI/Prefab/Endless", OnLoadEndless);
+        LoadUI("UI/Prefab/Endless", finish);
     }
 
-    void OnLoadEndless(UIBase obj)
+    protected override void OnLoad()
     {
-        endless = obj;
-        UIEventListener.Get(endless.transform.Find("btnReturn").gameObject).onClick = OnClickReturn;
         RefreshCombat();
-        if (OnLoadFinish != null)
-        {
-            OnLoadFinish();
-        }
-    }
-
-    void OnClickReturn(GameObject go)
-    {
-        Close();
-    }
-
-    /// <summary>
-    /// Closes the screen and shows the main menu again.
-    /// </summary>
-    private void Close()
-    {
-        if (endless != null)
-        {
-            endless.Close(20);
-            endless = null;
-        }
-        isExist = false;
-        HallSys.Instance.ShowMainUI(true);
     }
 
     /// <summary>
@@ -80,9 +44,9 @@ public class EndlessMgr
     /// </summary>
     public void RefreshCombat()
     {
-        if (endless != null)
+        if (screen != null)
         {
-            UILabel lblCombat = endless.transform.Find("lblCombat").GetComponent<UILabel>();
+            UILabel lblCombat = screen.transform.Find("lblCombat").GetComponent<UILabel>();
             lblCombat.text = GunMgr.Instance.GetEquipWeaponCombat().ToString();
         }
     }

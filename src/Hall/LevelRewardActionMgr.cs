@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using UnityEngine;
 using Net;
 using tf;
 
@@ -10,11 +9,9 @@ using tf;
 /// upload for physical prizes. The screen itself is not part of this build: LoadUI opens its view
 /// ("UI/Prefab/LevelRewardAction"), whose return button closes it and shows the main menu again.
 /// </summary>
-public class LevelRewardActionMgr
+public class LevelRewardActionMgr : PlainScreenMgr
 {
     private static LevelRewardActionMgr instance;
-    private UIBase rewardAction;
-    private bool isExist = false;
     private ActionType curType;
 
     private int uploadActiveType;
@@ -45,37 +42,7 @@ public class LevelRewardActionMgr
     public void LoadUI(ActionType type)
     {
         curType = type;
-        if (isExist)
-        {
-            return;
-        }
-        isExist = true;
-        UIManager.Instance.LoadUI("UI/Prefab/LevelRewardAction", OnLoadRewardAction);
-    }
-
-    void OnLoadRewardAction(UIBase obj)
-    {
-        rewardAction = obj;
-        UIEventListener.Get(rewardAction.transform.Find("btnReturn").gameObject).onClick = OnClickReturn;
-    }
-
-    void OnClickReturn(GameObject go)
-    {
-        Close();
-    }
-
-    /// <summary>
-    /// Closes the screen and shows the main menu again.
-    /// </summary>
-    private void Close()
-    {
-        if (rewardAction != null)
-        {
-            rewardAction.Close(20);
-            rewardAction = null;
-        }
-        isExist = false;
-        HallSys.Instance.ShowMainUI(true);
+        LoadUI("UI/Prefab/LevelRewardAction");
     }
 
     /// <summary>

@@ -7,11 +7,9 @@ using UnityEngine;
 /// kept in local storage (TFire_SignTime, the short date pattern "d" of today, as the main menu
 /// compares it); its return button closes it and shows the main menu again.
 /// </summary>
-public class SignMgr
+public class SignMgr : PlainScreenMgr
 {
     private static SignMgr instance;
-    private UIBase sign;
-    private bool isExist = false;
     private StorageModel signTime;
 
     /// <summary>
@@ -51,21 +49,14 @@ public class SignMgr
 
     public void LoadUI()
     {
-        if (isExist)
-        {
-            return;
-        }
-        isExist = true;
-        UIManager.Instance.LoadUI("UI/Prefab/Sign", OnLoadSign);
+        LoadUI("UI/Prefab/Sign");
     }
 
-    void OnLoadSign(UIBase obj)
+    protected override void OnLoad()
     {
-        sign = obj;
-        UIEventListener.Get(sign.transform.Find("btnReturn").gameObject).onClick = OnClickReturn;
-        UIEventListener.Get(sign.transform.Find("btnSign").gameObject).onClick = OnClickSign;
-        sign.transform.Find("btnSign").gameObject.SetActive(isShow);
-        sign.transform.Find("lblDate").GetComponent<UILabel>().text = today.ToString("yyyy-MM-dd");
+        UIEventListener.Get(screen.transform.Find("btnSign").gameObject).onClick = OnClickSign;
+        screen.transform.Find("btnSign").gameObject.SetActive(isShow);
+        screen.transform.Find("lblDate").GetComponent<UILabel>().text = today.ToString("yyyy-MM-dd");
     }
 
     void OnClickSign(GameObject go)
@@ -73,24 +64,5 @@ public class SignMgr
         signTime.SaveValue = DateTime.Today.ToString("d");
         signTime.Save();
         go.SetActive(false);
-    }
-
-    void OnClickReturn(GameObject go)
-    {
-        Close();
-    }
-
-    /// <summary>
-    /// Closes the screen and shows the main menu again.
-    /// </summary>
-    private void Close()
-    {
-        if (sign != null)
-        {
-            sign.Close(20);
-            sign = null;
-        }
-        isExist = false;
-        HallSys.Instance.ShowMainUI(true);
     }
 }

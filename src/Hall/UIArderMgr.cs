@@ -1,17 +1,13 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// Manager of the challenge (arder) mode screen.
 /// The screen itself is not part of this build: LoadUI opens its view ("UI/Prefab/Arder"),
 /// whose return button closes it and shows the main menu again.
 /// </summary>
-public class UIArderMgr
+public class UIArderMgr : PlainScreenMgr
 {
     private static UIArderMgr instance;
-    private UIBase arder;
-    private Action OnLoadFinish;
-    private bool isExist = false;
 
     public enum UIArderType
     {
@@ -34,43 +30,7 @@ public class UIArderMgr
 
     public void LoadUI(Action finish, UIArderType type)
     {
-        // A repeat call while the screen is open or loading only swaps the callback.
-        OnLoadFinish = finish;
         curType = type;
-        if (isExist)
-        {
-            return;
-        }
-        isExist = true;
-        UIManager.Instance.LoadUI("UI/Prefab/Arder", OnLoadArder);
-    }
-
-    void OnLoadArder(UIBase obj)
-    {
-        arder = obj;
-        UIEventListener.Get(arder.transform.Find("btnReturn").gameObject).onClick = OnClickReturn;
-        if (OnLoadFinish != null)
-        {
-            OnLoadFinish();
-        }
-    }
-
-    void OnClickReturn(GameObject go)
-    {
-        Close();
-    }
-
-    /// <summary>
-    /// Closes the screen and shows the main menu again.
-    /// </summary>
-    private void Close()
-    {
-        if (arder != null)
-        {
-            arder.Close(20);
-            arder = null;
-        }
-        isExist = false;
-        HallSys.Instance.ShowMainUI(true);
+        LoadUI("UI/Prefab/Arder", finish);
     }
 }

@@ -8,12 +8,9 @@ using UnityEngine;
 /// whose return button closes it and shows the main menu again, and whose Grid lists the boss
 /// levels to challenge.
 /// </summary>
-public class UIBossChallengeMgr
+public class UIBossChallengeMgr : PlainScreenMgr
 {
     private static UIBossChallengeMgr instance;
-    private UIBase bossChallenge;
-    private Action OnLoadFinish;
-    private bool isExist = false;
 
     public static UIBossChallengeMgr Instance
     {
@@ -38,26 +35,13 @@ public class UIBossChallengeMgr
 
     public void LoadUI(Action finish)
     {
-        // A repeat call while the screen is open or loading only swaps the callback.
-        OnLoadFinish = finish;
-        if (isExist)
-        {
-            return;
-        }
-        isExist = true;
-        UIManager.Instance.LoadUI("UI/Prefab/BossChallenge", OnLoadBossChallenge);
+        LoadUI("UI/Prefab/BossChallenge", finish);
     }
 
-    void OnLoadBossChallenge(UIBase obj)
+    protected override void OnLoad()
     {
-        bossChallenge = obj;
-        UIEventListener.Get(bossChallenge.transform.Find("btnReturn").gameObject).onClick = OnClickReturn;
         ShowBosses();
         RefreshCombat();
-        if (OnLoadFinish != null)
-        {
-            OnLoadFinish();
-        }
     }
 
     /// <summary>
@@ -66,7 +50,7 @@ public class UIBossChallengeMgr
     /// </summary>
     void ShowBosses()
     {
-        Transform grid = bossChallenge.transform.Find("Grid");
+        Transform grid = screen.transform.Find("Grid");
         GameObject template = grid.GetChild(0).gameObject;
         template.SetActive(false);
         StorageChallengeDataModel model = LocalStorageMgr.Instance.GetLocalData<StorageChallengeDataModel>(GoodsFactory.Types.TFire_ChallengeData);
@@ -92,29 +76,10 @@ public class UIBossChallengeMgr
     /// </summary>
     void StartBoss(int levelId)
     {
-        bossChallenge.Close(20);
-        bossChallenge = null;
+        screen.Close(20);
+        screen = null;
         isExist = false;
         LevelSys.Instance.GotoScene(levelId);
-    }
-
-    void OnClickReturn(GameObject go)
-    {
-        Close();
-    }
-
-    /// <summary>
-    /// Closes the screen and shows the main menu again.
-    /// </summary>
-    private void Close()
-    {
-        if (bossChallenge != null)
-        {
-            bossChallenge.Close(20);
-            bossChallenge = null;
-        }
-        isExist = false;
-        HallSys.Instance.ShowMainUI(true);
     }
 
     /// <summary>
@@ -123,9 +88,9 @@ public class UIBossChallengeMgr
     /// </summary>
     public void RefreshCombat()
     {
-        if (bossChallenge != null)
+        if (screen != null)
         {
-            UILabel lblCombat = bossChallenge.transform.Find("lblCombat").GetComponent<UILabel>();
+            UILabel lblCombat = screen.transform.Find("lblCombat").GetComponent<UILabel>();
             lblCombat.text = GunMgr.Instance.GetEquipWeaponCombat().ToString();
         }
     }

@@ -1,17 +1,13 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// Manager of the story level (chapter) screen.
 /// The screen itself is not part of this build: LoadUI opens its view ("UI/Prefab/StoryLevel"),
 /// whose return button closes it and shows the main menu again.
 /// </summary>
-public class UIStoryLevelMgr
+public class UIStoryLevelMgr : PlainScreenMgr
 {
     private static UIStoryLevelMgr instance;
-    private UIBase storyLevel;
-    private Action OnLoadFinish;
-    private bool isExist = false;
 
     public static UIStoryLevelMgr Instance
     {
@@ -27,44 +23,12 @@ public class UIStoryLevelMgr
 
     public void LoadUI(Action finish = null)
     {
-        // A repeat call while the screen is open or loading only swaps the callback.
-        OnLoadFinish = finish;
-        if (isExist)
-        {
-            return;
-        }
-        isExist = true;
-        UIManager.Instance.LoadUI("UI/Prefab/StoryLevel", OnLoadStoryLevel);
+        LoadUI("UI/Prefab/StoryLevel", finish);
     }
 
-    void OnLoadStoryLevel(UIBase obj)
+    protected override void OnLoad()
     {
-        storyLevel = obj;
-        UIEventListener.Get(storyLevel.transform.Find("btnReturn").gameObject).onClick = OnClickReturn;
         RefreshCombat();
-        if (OnLoadFinish != null)
-        {
-            OnLoadFinish();
-        }
-    }
-
-    void OnClickReturn(GameObject go)
-    {
-        Close();
-    }
-
-    /// <summary>
-    /// Closes the screen and shows the main menu again.
-    /// </summary>
-    private void Close()
-    {
-        if (storyLevel != null)
-        {
-            storyLevel.Close(20);
-            storyLevel = null;
-        }
-        isExist = false;
-        HallSys.Instance.ShowMainUI(true);
     }
 
     /// <summary>
@@ -73,9 +37,9 @@ public class UIStoryLevelMgr
     /// </summary>
     public void RefreshCombat()
     {
-        if (storyLevel != null)
+        if (screen != null)
         {
-            UILabel lblCombat = storyLevel.transform.Find("lblCombat").GetComponent<UILabel>();
+            UILabel lblCombat = screen.transform.Find("lblCombat").GetComponent<UILabel>();
             lblCombat.text = GunMgr.Instance.GetEquipWeaponCombat().ToString();
         }
     }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Settlement of a melee match: keeps each match player's kills and deaths (PVPEntity). The match
+/// Settlement of a melee match, on the kills and deaths PVPEnemyMgrComp keeps (PVPEntity). The match
 /// ends when the hero dies, when no opponent is left or when the level's time runs out; the
 /// fighters are ranked by kills (fewer deaths first on a tie), the first is the MVP and the hero
 /// wins when ranked first. The hero's result is stored (MatchDataMgr: battle, kills, MVP, win, the
@@ -12,7 +12,6 @@ using UnityEngine;
 /// </summary>
 public class MeleeClearanceComp : ModeCompBase
 {
-    private Dictionary<MatchPlayer, PVPEntity> m_entities = new Dictionary<MatchPlayer, PVPEntity>();
     private TimeElapse m_elapse;
     private bool m_over;
     private UIMeleeClearance m_clearUI;
@@ -23,12 +22,6 @@ public class MeleeClearanceComp : ModeCompBase
         m_type = ModeComponentType.COMP_CLEARANCE;
         m_over = false;
         m_elapse = new TimeElapse();
-        m_entities.Clear();
-        List<MatchPlayer> players = MatchDataMgr.Instance.GetMatchDataList();
-        for (int i = 0; i < players.Count; i++)
-        {
-            m_entities[players[i]] = new PVPEntity();
-        }
         Messenger.AddListener("MSG_BATTLEUI_INITED", OnBattleUIInited);
         Messenger.AddListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", OnDeath);
         Messenger.AddListener<Agent, AgentActionDeath>("MSG_PLAYER_DEATH", OnDeath);
@@ -59,17 +52,6 @@ public class MeleeClearanceComp : ModeCompBase
         {
             return;
         }
-        PVPEnemyMgrComp enemyMgr = LevelSys.Instance.GetPlayMode().GetComponent<PVPEnemyMgrComp>(ModeComponentType.COMP_ENEMYMGR);
-        MatchPlayer dead = enemyMgr.GetMatchData(victim);
-        MatchPlayer killer = info.Attacker != null ? enemyMgr.GetMatchData(info.Attacker) : null;
-        if (dead != null)
-        {
-            m_entities[dead].AddDead(info.Attacker, victim, info.BodyPart);
-        }
-        if (killer != null && killer != dead)
-        {
-            m_entities[killer].AddKill(info.Attacker, victim, info.BodyPart);
-        }
         if (victim.IsOwner || LevelSys.Instance.GetAllAliveNPC().Count == 0)
         {
             Finish();
@@ -81,9 +63,10 @@ public class MeleeClearanceComp : ModeCompBase
         m_over = true;
         m_elapse.End();
         AISystem.Instance.PauseAllAI();
-        List<MatchPlayer> ranking = m_entities.Keys.OrderByDescending(p => m_entities[p].killCount).ThenBy(p => m_entities[p].deadCount).ToList();
+        PVPEnemyMgrComp enemyMgr = LevelSys.Instance.GetPlayMode().GetComponent<PVPEnemyMgrComp>(ModeComponentType.COMP_ENEMYMGR);
+        List<MatchPlayer> ranking = MatchDataMgr.Instance.GetMatchDataList().OrderByDescending(p => enemyMgr.GetEntity(p).killCount).ThenBy(p => enemyMgr.GetEntity(p).deadCount).ToList();
         MatchPlayer own = ranking.Find(p => p.isOwn);
-        PVPEntity mine = m_entities[own];
+        PVPEntity mine = enemyMgr.GetEntity(own);
         bool win = ranking[0] == own;
         LevelSys levelSys = LevelSys.Instance;
         if (win)
@@ -114,7 +97,7 @@ public class MeleeClearanceComp : ModeCompBase
                     item.HideItem();
                     continue;
                 }
-                PVPEntity entity = m_entities[ranking[i]];
+                PVPEntity entity = enemyMgr.GetEntity(ranking[i]);
                 item.UpdateItem(ranking[i].name, "Lv." + ranking[i].level, entity.killCount + "/" + entity.deadCount, (i + 1).ToString());
                 item.SetOwn(ranking[i].isOwn);
                 item.SetMVP(i == 0);

@@ -4,7 +4,6 @@
 // physical prizes.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json;
 using tf;
@@ -33,13 +32,10 @@ public partial class GameServer
     public readonly List<JackpotGoodsInfo> Draws = new List<JackpotGoodsInfo>();
     public readonly List<CSUploadUserPhoneReq> PhoneUploads = new List<CSUploadUserPhoneReq>();
 
-    partial void RegisterEvents()
+    partial void RegisterEvents(JsonElement data)
     {
-        using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ServerData.json"))))
-        {
-            if (doc.RootElement.TryGetProperty("events", out JsonElement list))
-                foreach (JsonElement e in list.EnumerateArray()) events.Add(ReadEvent(e));
-        }
+        if (data.TryGetProperty("events", out JsonElement list))
+            foreach (JsonElement e in list.EnumerateArray()) events.Add(ReadEvent(e));
         On<CSGetActiveCenterReq>(CSCmdType.CS_GET_ACTIVE_CENTER_REQ, req =>
         {
             var res = new CSGetActiveCenterRes();

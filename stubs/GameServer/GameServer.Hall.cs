@@ -3,7 +3,6 @@
 // delay after the claim of the one before; a package asked for in time is claimed, one already claimed is refused).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json;
 using tf;
@@ -17,22 +16,19 @@ public partial class GameServer
     // Newcomer package id -> server time it was claimed.
     public readonly Dictionary<int, uint> NoviceClaims = new Dictionary<int, uint>();
 
-    partial void RegisterHall()
+    partial void RegisterHall(JsonElement data)
     {
-        using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ServerData.json"))))
-        {
-            if (doc.RootElement.TryGetProperty("randNames", out JsonElement names))
-                foreach (JsonProperty sex in names.EnumerateObject())
-                    randNames[int.Parse(sex.Name)] = sex.Value.EnumerateArray().Select(n => n.GetString()).ToList();
-            if (doc.RootElement.TryGetProperty("novicePackages", out JsonElement packages))
-                foreach (JsonElement p in packages.EnumerateArray())
-                {
-                    var res = new CSQueryNovicePackageRes { delay = p.GetProperty("delay").GetInt32() };
-                    foreach (JsonElement g in p.GetProperty("goods").EnumerateArray())
-                        res.goods_list.Add(new GoodsInfo { goods_type = g[0].GetInt32(), goods_id = g[1].GetInt32(), goods_num = g[2].GetInt32() });
-                    novicePackages.Add(res);
-                }
-        }
+        if (data.TryGetProperty("randNames", out JsonElement names))
+            foreach (JsonProperty sex in names.EnumerateObject())
+                randNames[int.Parse(sex.Name)] = sex.Value.EnumerateArray().Select(n => n.GetString()).ToList();
+        if (data.TryGetProperty("novicePackages", out JsonElement packages))
+            foreach (JsonElement p in packages.EnumerateArray())
+            {
+                var res = new CSQueryNovicePackageRes { delay = p.GetProperty("delay").GetInt32() };
+                foreach (JsonElement g in p.GetProperty("goods").EnumerateArray())
+                    res.goods_list.Add(new GoodsInfo { goods_type = g[0].GetInt32(), goods_id = g[1].GetInt32(), goods_num = g[2].GetInt32() });
+                novicePackages.Add(res);
+            }
         On<CSRandNameReq>(CSCmdType.CS_RAND_NAME_REQ, RandName);
         On<CSQueryNovicePackageReq>(CSCmdType.CS_QUERY_NOVICE_PACKAGE_REQ, QueryNovicePackage);
     }

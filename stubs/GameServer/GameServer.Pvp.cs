@@ -3,7 +3,6 @@
 // (seeded from ServerData.json "scuffleBoxes", each claimed once a day).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json;
 using tf;
@@ -23,19 +22,16 @@ public partial class GameServer
     // The season reward of the ranked event, once claimed.
     public bool SeasonRewardReceived;
 
-    partial void RegisterPvp()
+    partial void RegisterPvp(JsonElement data)
     {
-        using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ServerData.json"))))
-        {
-            if (doc.RootElement.TryGetProperty("scuffleBoxes", out JsonElement boxes))
-                foreach (JsonElement b in boxes.EnumerateArray())
-                {
-                    var box = new BoxInfo { box_order = scuffleBoxes.Count + 1, kill_num = b.GetProperty("kill").GetInt32() };
-                    foreach (JsonElement g in b.GetProperty("goods").EnumerateArray())
-                        box.goods_info_list.Add(new GoodsInfo { goods_type = g[0].GetInt32(), goods_id = g[1].GetInt32(), goods_num = g[2].GetInt32() });
-                    scuffleBoxes.Add(box);
-                }
-        }
+        if (data.TryGetProperty("scuffleBoxes", out JsonElement boxes))
+            foreach (JsonElement b in boxes.EnumerateArray())
+            {
+                var box = new BoxInfo { box_order = scuffleBoxes.Count + 1, kill_num = b.GetProperty("kill").GetInt32() };
+                foreach (JsonElement g in b.GetProperty("goods").EnumerateArray())
+                    box.goods_info_list.Add(new GoodsInfo { goods_type = g[0].GetInt32(), goods_id = g[1].GetInt32(), goods_num = g[2].GetInt32() });
+                scuffleBoxes.Add(box);
+            }
         On<UploadRoleReq>(CSCmdType.UPLOAD_ROLE_REQ, req => { uploadedRole = req.cheat_info; return new UploadRoleRes(); });
         On<CSMatchReq>(CSCmdType.CS_MATCH_REQ, Match);
         On<CSEnterFightReq>(CSCmdType.CS_ENTER_FIGHT_REQ, EnterFight);

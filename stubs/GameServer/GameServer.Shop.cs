@@ -4,7 +4,6 @@
 // grade from the player's ranked score, claimed once a season). Honour goods granted add to the player's honour.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json;
 using tf;
@@ -17,21 +16,18 @@ public partial class GameServer
     // The player's honour.
     public int Honor;
 
-    partial void RegisterShop()
+    partial void RegisterShop(JsonElement data)
     {
-        using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ServerData.json"))))
-        {
-            if (doc.RootElement.TryGetProperty("honor", out JsonElement honor)) Honor = honor.GetInt32();
-            if (doc.RootElement.TryGetProperty("honorShop", out JsonElement shop))
-                foreach (JsonElement p in shop.EnumerateArray())
-                {
-                    GoodsInfo goods = Goods(p.GetProperty("goods"));
-                    honorShop.Add((new PackgeInfo { id = p.GetProperty("id").GetInt32(), price = p.GetProperty("price").GetInt32(), goods_num = goods.goods_num }, goods));
-                }
-            if (doc.RootElement.TryGetProperty("seasonRewards", out JsonElement grades))
-                foreach (JsonElement g in grades.EnumerateArray())
-                    seasonRewards.Add((g.GetProperty("score").GetInt32(), g.GetProperty("goods").EnumerateArray().Select(Goods).ToList()));
-        }
+        if (data.TryGetProperty("honor", out JsonElement honor)) Honor = honor.GetInt32();
+        if (data.TryGetProperty("honorShop", out JsonElement shop))
+            foreach (JsonElement p in shop.EnumerateArray())
+            {
+                GoodsInfo goods = Goods(p.GetProperty("goods"));
+                honorShop.Add((new PackgeInfo { id = p.GetProperty("id").GetInt32(), price = p.GetProperty("price").GetInt32(), goods_num = goods.goods_num }, goods));
+            }
+        if (data.TryGetProperty("seasonRewards", out JsonElement grades))
+            foreach (JsonElement g in grades.EnumerateArray())
+                seasonRewards.Add((g.GetProperty("score").GetInt32(), g.GetProperty("goods").EnumerateArray().Select(Goods).ToList()));
         On<CSQueryShopReq>(CSCmdType.CS_QUERY_SHOP_REQ, QueryShop);
         On<CSGetPlayerDataReq>(CSCmdType.CS_GET_PLAYER_DATA_REQ, GetPlayerData);
         On<CSBuyGoodsReq>(CSCmdType.CS_BUY_GOODS_REQ, BuyGoods);

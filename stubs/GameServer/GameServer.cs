@@ -26,27 +26,29 @@ public partial class GameServer : IDisposable
 
     public GameServer(string dataFile)
     {
+        JsonElement data;
         using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(dataFile)))
         {
-            foreach (JsonElement p in doc.RootElement.GetProperty("players").EnumerateArray())
-                foreach (JsonProperty s in p.GetProperty("scores").EnumerateObject())
-                    Scores(int.Parse(s.Name))[p.GetProperty("name").GetString()] = s.Value.GetInt32();
+            data = doc.RootElement.Clone();
         }
+        foreach (JsonElement p in data.GetProperty("players").EnumerateArray())
+            foreach (JsonProperty s in p.GetProperty("scores").EnumerateObject())
+                Scores(int.Parse(s.Name))[p.GetProperty("name").GetString()] = s.Value.GetInt32();
         On<GetServerTimeReq>(CSCmdType.GET_SERVER_TIME_REQ, req => new GetServerTimeRes { cur_timestamp_ins = Now() });
         On<CSUploadScoreReq>(CSCmdType.CS_UPLOAD_SCORE_REQ, UploadScore);
         On<CSQueryRankReq>(CSCmdType.CS_QUERY_RANK_REQ, QueryRank);
         On<CSQueryMyRankReq>(CSCmdType.CS_QUERY_MYRANK_REQ, QueryMyRank);
-        RegisterEvents();
-        RegisterPvp();
-        RegisterShop();
-        RegisterHall();
+        RegisterEvents(data);
+        RegisterPvp(data);
+        RegisterShop(data);
+        RegisterHall(data);
     }
 
-    // Each area's commands, in a file of its own.
-    partial void RegisterEvents();
-    partial void RegisterPvp();
-    partial void RegisterShop();
-    partial void RegisterHall();
+    // Each area's commands, in a file of its own, seeded from the server data.
+    partial void RegisterEvents(JsonElement data);
+    partial void RegisterPvp(JsonElement data);
+    partial void RegisterShop(JsonElement data);
+    partial void RegisterHall(JsonElement data);
 
     void On<T>(CSCmdType cmd, Func<T, object> handler)
     {

@@ -123,14 +123,18 @@ public class GuideTests : GameTest
     {
         StartGame();
         EnterFirstLevel();
-        AgentBlackBoard hero = LevelSys.Instance.GetHero().BlackBoard;
+        Agent hero = LevelSys.Instance.GetHero();
+        Agent enemy = LevelSys.Instance.GetAllAliveNPC()[0];
         var aim = new GuideAttr { guideStep = 9, guideSubStep = 1, actionType = "aim", postActionType = "hideui", postActionParam = "Battle/LevelTarget" };
 
+        // The hero looks straight up, away from every enemy, then turns the sight onto one.
+        hero.Transform.LookAt(hero.Position + Vector3.up);
         GuideActionMgr.Instance.DealGuideAction(aim);
         Run(0.2f);
         Assert.NotNull(GameObject.Find(Root + "Battle/LevelTarget"));
-        hero.DangerousEnemy = LevelSys.Instance.GetAllAliveNPC()[0];
+        hero.Transform.LookAt(hero.Position + (enemy.BoundCenter - hero.BoundCenter));
         Run(0.2f);
+        Assert.Same(enemy, hero.BlackBoard.DangerousEnemy);
         Assert.Null(GameObject.Find(Root + "Battle/LevelTarget"));
 
         // With an enemy already in the sight the step ends at once, and its post-action runs as well.

@@ -184,8 +184,7 @@ public class ModeTests : GameTest
         Assert.Equal(gunId / 1000, (int)hero.WeaponComponent.CurrentWeapon);
     }
 
-    [Fact]
-    public void AMeleeMatchEndsOnTheMeleeClearanceWithEachFightersKillsAndRaisesTheBestScore()
+    void StartMelee()
     {
         StartServer();
         StartGame();
@@ -197,6 +196,12 @@ public class ModeTests : GameTest
         RunUntil(() => matched);
         LevelSys.Instance.GotoScene(160201);
         Run(1f);
+    }
+
+    [Fact]
+    public void AMeleeMatchEndsOnTheMeleeClearanceWithEachFightersKillsAndRaisesTheBestScore()
+    {
+        StartMelee();
         int gold = CurrencyMgr.Instance.Gold;
         List<Agent> bots = Enemies();
         Assert.Equal(9, bots.Count);
@@ -220,5 +225,34 @@ public class ModeTests : GameTest
         Run(0.5f);
         Assert.Equal("Main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Null(GameObject.Find(Root + "MeleeClearance"));
+    }
+
+    [Fact]
+    public void TappingTheMeleeMatchInfoListsEachFightersKillsAndDeathsAndTheMaskClosesIt()
+    {
+        StartMelee();
+        List<Agent> bots = Enemies();
+        Kill(bots[0]);
+        Kill(bots[1], bots[2]);
+
+        Click(Root + "PVPBattle/MatchInfo");
+        Assert.Equal("9", Label("MeleeMatchInfo/lblTargetNum"));
+        List<MatchPlayer> roster = MatchDataMgr.Instance.GetMatchDataList();
+        UIMatchInfoItem[] rows = GameObject.Find(Root + "MeleeMatchInfo/Grid").GetComponentsInChildren<UIMatchInfoItem>();
+        PVPEnemyMgrComp mgr = LevelSys.Instance.GetPlayMode().GetComponent<PVPEnemyMgrComp>(ModeComponentType.COMP_ENEMYMGR);
+        string Row(Agent a)
+        {
+            UIMatchInfoItem row = rows[roster.IndexOf(mgr.GetMatchData(a))];
+            return (row.sprOwn.enabled ? "*" : "") + row.lblName.text + " " + row.lblKill.text + "/" + row.lblDeath.text;
+        }
+        Assert.Equal(roster.Count, rows.Length);
+        Assert.Equal("* 1/0", Row(LevelSys.Instance.GetHero()));
+        Assert.Equal(mgr.GetMatchData(bots[0]).name + " 0/1", Row(bots[0]));
+        Assert.Equal(mgr.GetMatchData(bots[1]).name + " 0/1", Row(bots[1]));
+        Assert.Equal(mgr.GetMatchData(bots[2]).name + " 1/0", Row(bots[2]));
+
+        Click(Root + "MeleeMatchInfo/sprMask");
+        Assert.Null(GameObject.Find(Root + "MeleeMatchInfo"));
+        Assert.NotNull(GameObject.Find(Root + "PVPBattle/MatchInfo"));
     }
 }
