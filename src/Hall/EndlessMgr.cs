@@ -6,7 +6,7 @@ using tf;
 /// The screen itself is not part of this build: LoadUI opens its view ("UI/Prefab/Endless"),
 /// whose return button closes it and shows the main menu again.
 /// </summary>
-public class EndlessMgr : PlainScreenMgr
+public class EndlessMgr : CombatScreenMgr
 {
     private static EndlessMgr instance;
 
@@ -31,23 +31,5 @@ public class EndlessMgr : PlainScreenMgr
     {
         rankInfo = rankRes;
         LoadUI("UI/Prefab/Endless", finish);
-    }
-
-    protected override void OnLoad()
-    {
-        RefreshCombat();
-    }
-
-    /// <summary>
-    /// Shows the combat power of the equipped guns on the screen's lblCombat label, while the
-    /// screen is open.
-    /// </summary>
-    public void RefreshCombat()
-    {
-        if (screen != null)
-        {
-            UILabel lblCombat = screen.transform.Find("lblCombat").GetComponent<UILabel>();
-            lblCombat.text = GunMgr.Instance.GetEquipWeaponCombat().ToString();
-        }
     }
 }

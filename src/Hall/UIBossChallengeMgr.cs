@@ -8,7 +8,7 @@ using UnityEngine;
 /// whose return button closes it and shows the main menu again, and whose Grid lists the boss
 /// levels to challenge.
 /// </summary>
-public class UIBossChallengeMgr : PlainScreenMgr
+public class UIBossChallengeMgr : CombatScreenMgr
 {
     private static UIBossChallengeMgr instance;
 
@@ -41,7 +41,7 @@ public class UIBossChallengeMgr : PlainScreenMgr
     protected override void OnLoad()
     {
         ShowBosses();
-        RefreshCombat();
+        base.OnLoad();
     }
 
     /// <summary>
@@ -80,18 +80,5 @@ public class UIBossChallengeMgr : PlainScreenMgr
         screen = null;
         isExist = false;
         LevelSys.Instance.GotoScene(levelId);
-    }
-
-    /// <summary>
-    /// Shows the combat power of the equipped guns on the screen's lblCombat label, while the
-    /// screen is open.
-    /// </summary>
-    public void RefreshCombat()
-    {
-        if (screen != null)
-        {
-            UILabel lblCombat = screen.transform.Find("lblCombat").GetComponent<UILabel>();
-            lblCombat.text = GunMgr.Instance.GetEquipWeaponCombat().ToString();
-        }
     }
 }

@@ -5,7 +5,7 @@ using System;
 /// The screen itself is not part of this build: LoadUI opens its view ("UI/Prefab/StoryLevel"),
 /// whose return button closes it and shows the main menu again.
 /// </summary>
-public class UIStoryLevelMgr : PlainScreenMgr
+public class UIStoryLevelMgr : CombatScreenMgr
 {
     private static UIStoryLevelMgr instance;
 
@@ -24,23 +24,5 @@ public class UIStoryLevelMgr : PlainScreenMgr
     public void LoadUI(Action finish = null)
     {
         LoadUI("UI/Prefab/StoryLevel", finish);
-    }
-
-    protected override void OnLoad()
-    {
-        RefreshCombat();
-    }
-
-    /// <summary>
-    /// Shows the combat power of the equipped guns on the screen's lblCombat label, while the
-    /// screen is open.
-    /// </summary>
-    public void RefreshCombat()
-    {
-        if (screen != null)
-        {
-            UILabel lblCombat = screen.transform.Find("lblCombat").GetComponent<UILabel>();
-            lblCombat.text = GunMgr.Instance.GetEquipWeaponCombat().ToString();
-        }
     }
 }
