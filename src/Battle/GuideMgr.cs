@@ -58,9 +58,9 @@ public class GuideMgr
     public void start()
     {
         List<GuideAttr> rows = DataCenter.Instance.GuideAttrDB.Query("select * from " + GuideAttr.tableName
-            + " where guideStep >= " + GuideRecordMgr.Instance.GetGuideStep()
+            + " where guideStep >= @p0"
             + " and guideStep not in (select guideIndex from " + LevelAttr.tableName + ")"
-            + " order by guideStep, guideSubStep limit 1");
+            + " order by guideStep, guideSubStep limit 1", GuideRecordMgr.Instance.GetGuideStep());
         if (rows.Count > 0)
         {
             Load(rows[0].guideStep, "guide_" + rows[0].guideStep);
@@ -211,7 +211,7 @@ public class GuideMgr
             return false;
         }
         m_SubSteps = DataCenter.Instance.GuideAttrDB.Query("select * from " + GuideAttr.tableName
-            + " where guideStep = " + guideStep + " order by guideSubStep");
+            + " where guideStep = @p0 order by guideSubStep", guideStep);
         if (m_SubSteps.Count == 0)
         {
             return false;
@@ -247,7 +247,7 @@ public class GuideMgr
     private void FinishStep(int guideStep)
     {
         List<GuideAttr> next = DataCenter.Instance.GuideAttrDB.Query("select * from " + GuideAttr.tableName
-            + " where guideStep > " + guideStep + " order by guideStep limit 1");
+            + " where guideStep > @p0 order by guideStep limit 1", guideStep);
         GuideRecordMgr.Instance.SetGuideStep(next.Count > 0 ? next[0].guideStep : guideStep + 1);
         Exit();
     }

@@ -28,7 +28,7 @@ public class ConfigDB<T> where T : class, new()
     {
         get
         {
-            List<T> rows = Query("select * from " + m_TableName + " where id = " + id.ToString(CultureInfo.InvariantCulture));
+            List<T> rows = Query("select * from " + m_TableName + " where id = @p0", id);
             if (rows.Count > 0)
             {
                 return rows[0];
@@ -61,15 +61,20 @@ public class ConfigDB<T> where T : class, new()
     }
 
     /// <summary>
-    /// Runs the given SQL and returns its rows as T, columns matched to fields by name.
+    /// Runs the given SQL and returns its rows as T, columns matched to fields by name. The values
+    /// are bound to the parameters @p0, @p1, ... in order.
     /// </summary>
-    public List<T> Query(string sql)
+    public List<T> Query(string sql, params object[] values)
     {
         List<T> result = new List<T>();
         Dictionary<string, FieldInfo> fields = GetFields();
         using (SqliteCommand command = m_Connection.CreateCommand())
         {
             command.CommandText = sql;
+            for (int i = 0; i < values.Length; i++)
+            {
+                command.Parameters.AddWithValue("@p" + i, values[i]);
+            }
             using (SqliteDataReader reader = command.ExecuteReader())
             {
                 FieldInfo[] columns = new FieldInfo[reader.FieldCount];

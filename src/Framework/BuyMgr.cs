@@ -106,12 +106,12 @@ public class BuyMgr
 
     private void Deliver(int goodsId)
     {
-        List<WeaponConfig> guns = DataCenter.Instance.WeaponConfigDB.Query("select * from " + WeaponConfig.tableName + " where goodsId = " + goodsId);
+        List<WeaponConfig> guns = DataCenter.Instance.WeaponConfigDB.Query("select * from " + WeaponConfig.tableName + " where goodsId = @p0", goodsId);
         for (int i = 0; i < guns.Count; i++)
         {
             GoodsFactory.AddGoods(GoodsFactory.Goods((int)GoodsFactory.Types.TFire_Gun, guns[i].id));
         }
-        List<PlayerAttr> roles = DataCenter.Instance.PlayerAttrDB.Query("select * from " + PlayerAttr.tableName + " where goods_id = " + goodsId);
+        List<PlayerAttr> roles = DataCenter.Instance.PlayerAttrDB.Query("select * from " + PlayerAttr.tableName + " where goods_id = @p0", goodsId);
         for (int i = 0; i < roles.Count; i++)
         {
             GoodsFactory.AddGoods(GoodsFactory.Goods((int)GoodsFactory.Types.TFire_Role, roles[i].id));

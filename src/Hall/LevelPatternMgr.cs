@@ -69,7 +69,7 @@ public class LevelPatternMgr
     public LevelAttr GetHighestUnlockLevel(LevelType type, LevelDiffculty diffculty)
     {
         List<LevelAttr> levels = DataCenter.Instance.LevelAttrDB.Query(
-            "select * from " + LevelAttr.tableName + " where levelType = " + (int)type + " order by id");
+            "select * from " + LevelAttr.tableName + " where levelType = @p0 order by id", (int)type);
         LevelAttr highest = null;
         for (int i = 0; i < levels.Count; i++)
         {

@@ -46,12 +46,10 @@ public class ModeTests : GameTest
         Assert.Equal(2, Enemies().Count);
         Kill(Enemies()[0]);
         LevelSys.Instance.GetHero().Injure(Enemies()[0], 100000, BodyPart.Body, 0);
-        RunUntil(() => GameObject.Find(Root + "LevelClearance") != null && server.Ranked(2).Count > 0);
-        Run(0.5f);
+        RunUntil(() => GameObject.Find(Root + "LevelClearance") != null && Screen().Contains("上传成功"));
 
         Assert.Equal("本次积分：3", Label("LevelClearance/endlessTitle/score"));
         Assert.Equal(3, server.Ranked(2).Single().score);
-        Assert.Contains("上传成功", Screen());
         Assert.Equal(1, PlayerPrefs.GetInt(EndlessComp.KEY_MAX_WAVE, 0));
     }
 
