@@ -19,7 +19,7 @@ public class UIBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroys the view (at the end of the frame, as Unity's Destroy does).
+    /// Hides the view and destroys it at the end of the frame.
     /// </summary>
     public void Close()
     {
@@ -27,12 +27,13 @@ public class UIBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroys the view at the end of the frame. delay is how long the original kept the view's
-    /// loaded asset cached after closing; the view itself goes now, so it is neither shown nor
-    /// listening after the frame.
+    /// Hides the view at once (its OnDisable runs now, while its manager still holds it) and
+    /// destroys it at the end of the frame. delay is how long the original kept the view's loaded
+    /// asset cached after closing.
     /// </summary>
     public void Close(float delay)
     {
+        gameObject.SetActive(false);
         Destroy(gameObject);
     }
 }

@@ -92,6 +92,22 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void AClosedMonthCardNoLongerHearsPurchases()
+    {
+        StartServer();
+        StartGame();
+        OpenCard();
+        Tap(Card + "Mianu/BtnClose");
+        ChannelSdk.Payment.AnswerPaid(true);
+        OpenCard();
+        int diamond = Diamond;
+
+        Tap(Card + "Mianu/Btnbuy");
+
+        Assert.Equal(diamond + 100, Diamond);
+    }
+
+    [Fact]
     public void BoughtMonthCardGivesTheDailyRewardOnceADay()
     {
         StartServer();
