@@ -100,7 +100,7 @@ public class PvpTests : GameTest
         StartServer();
         BackFromLevel(160101, "ECSInfo", MatchDataMgr.MatchType.PVP);
 
-        Assert.Equal("白银", Text("ECSInfo/RightTop/lblScoreName"));
+        Assert.Equal("铂金", Text("ECSInfo/RightTop/lblScoreName"));
         Assert.Equal("1300", Text("ECSInfo/RightTop/Score/lblNum"));
         Assert.Equal("3", Text("ECSInfo/RightTop/Rank/lblNum"));
         Run(1.5f);
