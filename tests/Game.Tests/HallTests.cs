@@ -53,6 +53,17 @@ public class HallTests : GameTest
     }
 
     [Fact]
+    public void EquipmentButtonOpensTheGambleOfTheServersEquipmentEvent()
+    {
+        StartServer();
+        StartGame();
+        Click(Menu + "base/btn_equipment");
+        RunUntil(() => Shown("Client/UI Root/Gamble"));
+        Click("Client/UI Root/Gamble/btnReturn");
+        Assert.True(Shown(Menu + "base/btn_shop"));
+    }
+
+    [Fact]
     public void GiftPackPurchaseIsRefusedUnpaidAndGrantsNothing()
     {
         StartServer();
