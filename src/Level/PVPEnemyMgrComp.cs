@@ -30,7 +30,9 @@ public class PVPEnemyMgrComp : ModeCompBase
         {
             points.AddRange(info.sparePoints);
         }
-        List<MatchPlayer> list = MatchDataMgr.Instance.GetMatchDataList();
+        // A master match builds no roster (MatchDataMgr keeps whatever the last match left, nothing in a
+        // new game): then the hero plays the map alone.
+        List<MatchPlayer> list = MatchDataMgr.Instance.GetMatchDataList() ?? new List<MatchPlayer>();
         for (int i = 0; i < list.Count; i++)
         {
             MatchPlayer player = list[i];
@@ -112,7 +114,7 @@ public class PVPEnemyMgrComp : ModeCompBase
         UIManager.Instance.LoadUI(melee ? "UI/Prefab/MeleeMatchInfo" : "UI/Prefab/MatchInfo", (UIBase ui) =>
         {
             m_matchInfo = ui;
-            List<MatchPlayer> list = MatchDataMgr.Instance.GetMatchDataList();
+            List<MatchPlayer> list = MatchDataMgr.Instance.GetMatchDataList() ?? new List<MatchPlayer>();
             UIMatchInfoItem[] items;
             GameObject btnClose;
             if (melee)

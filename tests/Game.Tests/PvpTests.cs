@@ -78,6 +78,16 @@ public class PvpTests : GameTest
     }
 
     [Fact]
+    public void AMasterMatchInANewGameLoadsItsMap()
+    {
+        StartGame();
+        MatchDataMgr.Instance.EnterMatchRoom(MatchDataMgr.MatchType.Master, 200101, null);
+        LevelSys.Instance.GotoScene(200101);
+        StartsLevel(200101);
+        Assert.NotNull(LevelSys.Instance.GetHero());
+    }
+
+    [Fact]
     public void RobotStartFillsTheSlotsWithBotsAndLoadsTheMap()
     {
         StartServer();
