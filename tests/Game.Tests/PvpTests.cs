@@ -84,7 +84,7 @@ public class PvpTests : GameTest
         MatchDataMgr.Instance.EnterMatchRoom(MatchDataMgr.MatchType.Master, 200101, null);
         LevelSys.Instance.GotoScene(200101);
         StartsLevel(200101);
-        Assert.NotNull(LevelSys.Instance.GetHero());
+        RunUntil(() => Shown("Battle"));
     }
 
     [Fact]

@@ -37,7 +37,15 @@ namespace UnityEngine.SceneManagement
             Engine.UnloadScene();
             active = new Scene { name = sceneName };
             Time.LevelLoaded();
-            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
+            // As in Unity, a handler's exception is logged and the frame goes on.
+            if (sceneLoaded != null)
+            {
+                foreach (Action<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList())
+                {
+                    try { handler(active, LoadSceneMode.Single); }
+                    catch (Exception e) { Debug.LogException(e); }
+                }
+            }
         }
 
         internal static void ResetScene() { active = default(Scene); sceneLoaded = null; }
