@@ -1,4 +1,3 @@
-using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -144,7 +143,7 @@ public class HallTests : GameTest
         RunUntil(() => Shown("Client/UI Root/" + view));
         Run(0.5f);
         // The new player's guide may lie over the screen; it is no screen of its own.
-        Assert.Single(GameObject.Find("Client/UI Root").GetComponentsInChildren<UIBase>().Where(ui => !(ui is UIGuide)));
+        Assert.Single(GameObject.Find("Client/UI Root").GetComponentsInChildren<UIBase>(), ui => !(ui is UIGuide));
     }
 
     [Fact]
