@@ -53,6 +53,7 @@ public class UIMonthCard : UIBase
         m_receiveBtnT = _transform.Find("Receive/BtnYes/ReceiveBtn").GetComponent<UILabel>();
         // This and m_LblRemindT refer to the same label.
         m_lblRemindT = _transform.Find("Receive/LblRemind").GetComponent<UILabel>();
+        // Despite its name, this label sits under the buy button.
         m_btnYesLabelT = _transform.Find("Mianu/Btnbuy/BtnYesLabel").GetComponent<UILabel>();
         m_LblRemindT = _transform.Find("Receive/LblRemind").GetComponent<UILabel>();
         m_ico = _transform.Find("Mianu/Ico").GetComponent<UITexture>();

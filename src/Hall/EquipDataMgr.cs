@@ -2,8 +2,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The player's equipment: the level of each equipment type owned, kept in local storage
-/// ("TFire_Equip": "type:level,type:level"); a new player owns none. EquipConfig gives the levels
-/// that exist for each type.
+/// ("TFire_Equip": "type:level,type:level"); a new player owns none. Equipment is gained on the
+/// equipment screen, which this build doesn't hold, so only a saved record fills it. EquipConfig gives
+/// the levels that exist for each type.
 /// </summary>
 public class EquipDataMgr
 {

@@ -34,10 +34,12 @@ public class EngineTests : GameTest
     public void PlayerRunsTheStartAndAnswersScreen()
     {
         var output = new StringWriter();
-        Player.Run(new StringReader("screen\nquit\nscreen\n"), output);
+        Player.Run(new StringReader("wait 1\nscreen\nquit\nscreen\n"), output);
 
         string[] screen = output.ToString().Replace("\r", "").Split('\n');
         Assert.Equal("Client", screen[0]);
         Assert.Equal("  UI Root", screen[1]);
+        Assert.Equal("    MainMenu", screen[2]);
+        Assert.Single(screen, line => line == "Client");
     }
 }
