@@ -53,11 +53,6 @@ public class LevelTargetComp : ModeCompBase
         }
     }
 
-    public List<LevelTargetItem> GetItems()
-    {
-        return m_items;
-    }
-
     private static void SetPanel(Component panel, bool show, string text)
     {
         if (panel == null)

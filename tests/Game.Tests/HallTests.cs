@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using ProtoBuf;
 using tf;
@@ -119,13 +118,12 @@ public class HallTests : GameTest
         Assert.True(Shown("Client/UI Root/ChallengeModeSelect"));
     }
 
-    // The player left the hall for a level, which LevelSys holds as the last level played.
+    // The player leaves the hall for a level and plays it.
     static void LastLevel(int levelId)
     {
-        HallSys.Instance.CloseMainUI();
+        LevelSys.Instance.GotoScene(levelId);
+        RunUntil(() => LevelSys.Instance.IsActive());
         Run(0.1f);
-        typeof(LevelSys).GetField("m_levelConfig", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(LevelSys.Instance, DataCenter.Instance.LevelAttrDB[levelId]);
-        typeof(LevelSys).GetField("m_levelID", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(LevelSys.Instance, levelId);
     }
 
     [Theory]
