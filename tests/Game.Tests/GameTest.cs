@@ -50,7 +50,7 @@ public abstract class GameTest : IDisposable
         {
             FieldInfo f = pair.Key;
             object first = pair.Value, now = f.GetValue(null);
-            MethodInfo clear = now is IEnumerable && !(now is string) ? now.GetType().GetMethod("Clear", Type.EmptyTypes) : null;
+            MethodInfo clear = now is IEnumerable && !(now is string) ? now.GetType().GetMethod("Clear", System.Type.EmptyTypes) : null;
             if (first != null && clear != null) clear.Invoke(now, null);
             else if (f.IsInitOnly) continue;
             else if (first == null || first is Delegate || first is string || first.GetType().IsValueType) f.SetValue(null, first);
@@ -91,13 +91,31 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    // Touches as the Player sends them, at a path the Player resolves ("name[n]" the n-th active child of that name).
+    protected static GameObject Touched(string path)
+    {
+        GameObject target = Player.Find(path);
+        Assert.True(target != null, "no active object " + path);
+        return target;
+    }
+
     protected static void Click(string path)
     {
-        GameObject target = GameObject.Find(path);
-        Assert.True(target != null, "no active object " + path);
-        target.SendMessage("OnClick");
+        Player.Click(Touched(path));
         Run(0.5f);
     }
+
+    protected static void Press(string path) { Player.Press(Touched(path), true); }
+
+    protected static void Release(string path) { Player.Press(Touched(path), false); }
+
+    protected static void Drag(string path, float dx, float dy)
+    {
+        Player.Drag(Touched(path), new Vector2(dx, dy));
+        Run(0.5f);
+    }
+
+    protected static void Type(string path, string text) { Player.Type(Touched(path), text); }
 
     protected static string Screen()
     {
