@@ -219,10 +219,12 @@ public class ActiveLimitMode : IActiveMode
             var sb = LuaInterface.StringBuilderCache.Acquire(256);
             sb.Append("活动剩余时间: ").Append(UnGfx.ConvertToDay(info.end_timestamp - OperateCenter.Instance.curTimeStamp).ToString("D2")).Append("天").Append(UnGfx.ConvertToHours(info.end_timestamp - OperateCenter.Instance.curTimeStamp).ToString("D2")).Append("时");
             limitWin.lblTime.text = LuaInterface.StringBuilderCache.GetStringAndRelease(sb);
+            limitWin.lblRankTitle.text = info.name + "排行";
         }
         else
         {
             limitWin.lblTime.text = string.Empty;
+            limitWin.lblRankTitle.text = string.Empty;
         }
     }
 

@@ -39,6 +39,8 @@ public class ActiveSorceExchangeMode : IActiveMode
         Init();
         AddListener();
         RefreshUI(m_activeData);
+        // The window opens on its task tab.
+        ResponseBTask(m_window.m_bTask);
     }
 
     void AddListener()
@@ -131,9 +133,9 @@ public class ActiveSorceExchangeMode : IActiveMode
         if (m_mgr.IsTask(id) == SorceExchangeMag.ItemBtnType.HasBeenCompleted1)
         {
             // Unlike the points reward, the view refreshes straight away after the call, not
-            // through a callback.
+            // through a callback; the points earned may make exchanges affordable.
             m_mgr.GetTaskReward(id);
-            RefreshTask();
+            RefreshUI(m_activeData);
         }
     }
 

@@ -292,6 +292,11 @@ public class BattleDropComp : ModeCompBase
 
     private void OnEnemyDeath(Agent agent, AgentActionDeath agentActionDeath)
     {
+        // While cool summer runs, a death also drops its collect item into the bag.
+        if (ActiveCoolSummerMgr.Instance.IsOpen())
+        {
+            GoodsFactory.AddGoods(ActiveCoolSummerMgr.Instance.GetDrop());
+        }
         // At most MaxDrop drops lie in the field: with MaxDrop 5, none spawns while five are present.
         if (BattleDropMgr.Ins.UsePonl.transform.childCount < MaxDrop)
         {

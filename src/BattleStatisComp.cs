@@ -43,6 +43,7 @@ public class BattleStatisComp : ModeCompBase
         if (actionDeath.BodyPart == BodyPart.Head)
         {
             OperateCenter.Instance.AddChallengeSaveMissionComplate(OperateCenter.Instance.TimedChallengeActiveId, 1, tf.EnmActiveType.EnmActiveTypeTimedChallengeHeadshot);
+            ActiveLimitMag.Instance.Add();
         }
     }
 }

@@ -57,6 +57,7 @@ public class BossAchieveComp : ModeCompBase
         if (actionDeath.BodyPart == BodyPart.Head)
         {
             OperateCenter.Instance.AddChallengeSaveMissionComplate(OperateCenter.Instance.TimedChallengeActiveId, 1, tf.EnmActiveType.EnmActiveTypeTimedChallengeHeadshot);
+            ActiveLimitMag.Instance.Add();
         }
     }
 

@@ -24,6 +24,18 @@ public class Client : MonoBehaviour
         new OperateCenter();
         new HallSys();
         new LevelSys();
+        // The start asks the server for its running events, so that the hall shows their buttons and popups;
+        // the hall loads once the reply (or the failure) is in.
+        Net.HttpHelper.HH.SendMsg(tf.CSCmdType.CS_GET_ACTIVE_CENTER_REQ, new tf.CSGetActiveCenterReq() { action_type = 2 }, OnActiveCenter);
+    }
+
+    void OnActiveCenter(Net.Message msg)
+    {
+        tf.CSGetActiveCenterRes res = msg != null ? msg.Body<tf.CSGetActiveCenterRes>() : null;
+        if (res != null && res.RetCode == 0)
+        {
+            OperateCenter.Instance.SetActiveCenter(res, msg.Head.timestamp);
+        }
         SceneMgr.Instance.LoadLevel("Main");
     }
 

@@ -7,7 +7,7 @@ public class UILimitActive : UIBase
     public GameObject rewardInfo;           //排名信息
     public GameObject btnParticipation;     //参与
     public UILabel lblTime;                 //倒计时
-    UILabel lblRankTitle;                   //排位标题
+    public UILabel lblRankTitle;            //排位标题
     [HideInInspector]
     public UILabel m_hintLabelT;
 

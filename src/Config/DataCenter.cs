@@ -47,6 +47,7 @@ public class DataCenter
     public ConfigDB<PVPMate> PVPMateDB { get; private set; }
     public ConfigDB<PlayerAttr> PlayerAttrDB { get; private set; }
     public ConfigDB<Reward> RewardDB { get; private set; }
+    public ConfigDB<TaskConfig> TaskConfigDB { get; private set; }
     public ConfigDB<TipsData> TipsDataDB { get; private set; }
     public ConfigDB<WeaponConfig> WeaponConfigDB { get; private set; }
     public ConfigDB<WeaponDataEnemy> WeaponDataEnemyDB { get; private set; }
@@ -87,6 +88,7 @@ public class DataCenter
         PVPMateDB = CreateTable<PVPMate>(PVPMate.tableName);
         PlayerAttrDB = CreateTable<PlayerAttr>(PlayerAttr.tableName);
         RewardDB = CreateTable<Reward>(Reward.tableName);
+        TaskConfigDB = CreateTable<TaskConfig>(TaskConfig.tableName);
         TipsDataDB = CreateTable<TipsData>(TipsData.tableName);
         WeaponConfigDB = CreateTable<WeaponConfig>(WeaponConfig.tableName);
         WeaponDataEnemyDB = CreateTable<WeaponDataEnemy>(WeaponDataEnemy.tableName);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Tasks and achievements of every mode. Counters per TaskTarget are fed by the battle code
+/// Tasks and achievements of every mode, from the config table TaskConfig. Counters per TaskTarget are fed by the battle code
 /// (BossAchieveComp, MatchDataMgr) and by the MSG_BATTLE_VICTORY broadcast; a finished task is
 /// claimed once for its goods. Counters, claims and the daily reset day are kept in PlayerPrefs.
 /// </summary>
@@ -30,31 +30,21 @@ public class TaskMgr
 
     public TaskMgr()
     {
-        allTask.Add(new TaskEntry(101, TaskType.Endless, TaskTarget.ENDLESS_VICTORY, 1, "完成1次无尽模式", GoodsFactory.Types.TFire_Gold, 0, 1000));
-        allTask.Add(new TaskEntry(102, TaskType.Endless, TaskTarget.ENDLESS_VICTORY, 10, "完成10次无尽模式", GoodsFactory.Types.TFire_Diamond, 0, 50));
-        allTask.Add(new TaskEntry(201, TaskType.Boss, TaskTarget.HEADSHOT, 50, "Boss挑战中爆头50次", GoodsFactory.Types.TFire_Gold, 0, 2000));
-        allTask.Add(new TaskEntry(202, TaskType.Boss, TaskTarget.ANYTIME_COMPLETED, 5, "通关Boss挑战5次", GoodsFactory.Types.TFire_Diamond, 0, 50));
-        allTask.Add(new TaskEntry(203, TaskType.Boss, TaskTarget.ANYTIME_CLEAR, 3, "挑战难度3的Boss", GoodsFactory.Types.TFire_Gold, 0, 3000));
-        allTask.Add(new TaskEntry(204, TaskType.Boss, TaskTarget.LIFEFULL_CLEAR, 3, "满血挑战难度3的Boss", GoodsFactory.Types.TFire_Diamond, 0, 80));
-        allTask.Add(new TaskEntry(205, TaskType.Boss, TaskTarget.ANYTIME_COMPLETED_SKILL, 3, "所有Boss通关难度3", GoodsFactory.Types.TFire_Diamond, 0, 100));
-        allTask.Add(new TaskEntry(301, TaskType.MasterPVP, TaskTarget.MASTER_VICTORY, 1, "武器大师胜利1次", GoodsFactory.Types.TFire_Gold, 0, 1000));
-        allTask.Add(new TaskEntry(302, TaskType.MasterPVP, TaskTarget.MASTER_VICTORY, 10, "武器大师胜利10次", GoodsFactory.Types.TFire_Diamond, 0, 50));
-        allTask.Add(new TaskEntry(303, TaskType.MasterPVP, TaskTarget.UP_DAN_GRADING, 2, "排位赛达到第2段位", GoodsFactory.Types.TFire_Diamond, 0, 50));
-        allTask.Add(new TaskEntry(401, TaskType.Escape, TaskTarget.ESCAPE_VICTORY, 1, "成功逃亡1次", GoodsFactory.Types.TFire_Gold, 0, 1000));
-        allTask.Add(new TaskEntry(402, TaskType.Escape, TaskTarget.ESCAPE_VICTORY, 10, "成功逃亡10次", GoodsFactory.Types.TFire_Diamond, 0, 50));
-        allTask.Add(new TaskEntry(501, TaskType.Daily, TaskTarget.BATTLE_VICTORY, 3, "今日胜利3场战斗", GoodsFactory.Types.TFire_Gold, 0, 500));
-        allTask.Add(new TaskEntry(601, TaskType.SevenDay, TaskTarget.BATTLE_VICTORY, 1, "胜利1场战斗", GoodsFactory.Types.TFire_Diamond, 0, 20));
-
-        for (int i = 0; i < allTask.Count; i++)
+        List<TaskConfig> rows = DataCenter.Instance.TaskConfigDB.GetAllList();
+        for (int i = 0; i < rows.Count; i++)
         {
-            allTask[i].isGot = PlayerPrefs.GetInt(GotKey + allTask[i].id, 0) == 1;
+            TaskConfig row = rows[i];
+            TaskEntry entry = new TaskEntry(row.id, (TaskType)row.type, (TaskTarget)row.target, row.goal, row.desc, (GoodsFactory.Types)row.rewardType, row.rewardId, row.rewardNum);
+            entry.isGot = PlayerPrefs.GetInt(GotKey + entry.id, 0) == 1;
+            allTask.Add(entry);
         }
 
         Messenger.AddListener<LevelType, int>("MSG_BATTLE_VICTORY", OnBattleVictory);
     }
 
     /// <summary>
-    /// A won battle counts for its mode's list and for the daily and seven-day lists.
+    /// A won battle counts for its mode's list and for the daily and seven-day lists; the daily
+    /// list has a counter of its own, which the daily reset zeroes.
     /// </summary>
     void OnBattleVictory(LevelType type, int levelID)
     {
@@ -71,6 +61,7 @@ public class TaskMgr
                 break;
         }
         AddMissionTypeDate((int)TaskTarget.BATTLE_VICTORY, 1);
+        AddMissionTypeDate((int)TaskTarget.DAILY_VICTORY, 1);
     }
 
     /// <summary>

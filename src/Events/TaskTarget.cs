@@ -13,4 +13,5 @@ public enum TaskTarget
     MASTER_VICTORY = 8,
     ESCAPE_VICTORY = 9,
     BATTLE_VICTORY = 10,
+    DAILY_VICTORY = 11,
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -37,11 +39,9 @@ public class EventTests : GameTest
         RunUntil(() => Find("LimitChallengeInfo") != null);
     }
 
-    // The main menu shows the buttons of the events the centre learned of; one of them opens its event.
+    // The main menu shows the buttons of the events the start learned of; one of them opens its event.
     void OpenFromMenu(string button, string window)
     {
-        OpenEvents();
-        Click(UI + "Active/windowTop/btnReturn");
         Click(UI + "MainMenu/GiftGrid_3/" + button);
         RunUntil(() => Find(window) != null);
     }
@@ -79,7 +79,8 @@ public class EventTests : GameTest
         RunUntil(() => Text("ActiveLotteryInfo/LAlready") == "已砸金蛋:1");
 
         tf.JackpotGoodsInfo prize = Assert.Single(server.Draws);
-        Assert.Equal(before[prize.goods_type] + prize.goods_num, Owned(prize.goods_type, prize.goods_id));
+        // A physical prize (goods type 10) goes by post, not into the bag.
+        if (prize.goods_type != 10) Assert.Equal(before[prize.goods_type] + prize.goods_num, Owned(prize.goods_type, prize.goods_id));
         Assert.Equal("拥有锤子:2", Text("ActiveLotteryInfo/LHave"));
         Assert.Equal("砸金蛋奖品", Text("Reward/lblTitle"));
     }
@@ -176,14 +177,14 @@ public class EventTests : GameTest
         Begin(false);
         OpenFromMenu("btn_SorceExchange", "ActiveSorceExchangeInfo");
         const string view = "ActiveSorceExchangeInfo/";
-        Assert.Equal("x0", Text(view + "IntegralicoBg/TActiveIntegral"));
-        Assert.Null(Find(view + "IntegralInfo/LoopScrollView/Grid/0/BIntegral"));
+        // It opens on its tasks.
+        Assert.Null(Find(view + "IntegralInfo"));
 
-        // The one-day task gives 150 points; a second tap on the menu's button shows the open screen anew.
+        // The one-day task gives 150 points: the 100-point exchange is open at once.
         Click(UI + view + "TaskInfo/LoopScrollView/Grid/0/BReceive");
+        Click(UI + view + "BIntegral");
+        Assert.Null(Find(view + "TaskInfo"));
         Assert.Equal("x150", Text(view + "IntegralicoBg/TActiveIntegral"));
-        Click(UI + "MainMenu/GiftGrid_3/btn_SorceExchange");
-        RunUntil(() => Find(view + "IntegralInfo/LoopScrollView/Grid/0/BIntegral") != null);
         int gold = CurrencyMgr.Instance.Gold;
 
         Click(UI + view + "IntegralInfo/LoopScrollView/Grid/0/BIntegral");
@@ -201,6 +202,7 @@ public class EventTests : GameTest
         OpenFromMenu("btn_SorceExchange", "ActiveSorceExchangeInfo");
         const string row = "ActiveSorceExchangeInfo/IntegralInfo/LoopScrollView/Grid/1/";
         Click(UI + "ActiveSorceExchangeInfo/TaskInfo/LoopScrollView/Grid/0/BReceive");
+        Click(UI + "ActiveSorceExchangeInfo/BIntegral");
         int stones = ItemMgr.Instance.GetItemNum(3002);
 
         Assert.Equal("消耗积分500", Text(row + "TCon"));
@@ -275,5 +277,67 @@ public class EventTests : GameTest
         Assert.Equal("收集冰棍冲击排行", Text("ActiveIntegralRank/Rule"));
         Assert.Null(Find("LimitChallengeInfo"));
         Assert.Null(Find("ActiveIntegralRank/BtnAward"));
+    }
+
+    [Fact]
+    public void EventButtonsShowAtStartAndTheRedPacketPopsUp()
+    {
+        StartServer();
+        // A returning player, past the first chapters.
+        PlayerPrefs.SetString("TFire_LevelPattern", "110204");
+        StartGame();
+
+        Assert.NotNull(Find("MainMenu/GiftGrid_3/btn_SorceExchange"));
+        Assert.NotNull(Find("MainMenu/GiftGrid_3/btn_GoldEgg"));
+        Assert.NotNull(Find("MainMenu/GiftGrid_3/btn_RedPacket"));
+        RunUntil(() => Find("ActiveSignInDrawInfo/BReceive") != null);
+    }
+
+    [Fact]
+    public void LotteryPhysicalPrizeSendsTheTypedPhoneNumber()
+    {
+        // The server's jackpot holds only its physical prize (goods type 10).
+        JsonNode data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ServerData.json")));
+        JsonArray jackpot = data["events"].AsArray().First(e => e["jackpot"] != null)["jackpot"].AsArray();
+        foreach (JsonNode prize in jackpot.Where(p => (int)p["goods"][0] != 10).ToList()) jackpot.Remove(prize);
+        Directory.CreateDirectory(dataDir);
+        string file = Path.Combine(dataDir, "ServerData.json");
+        File.WriteAllText(file, data.ToJsonString());
+        StartServer(file);
+        StartGame();
+        OpenFromMenu("btn_GoldEgg", "ActiveLotteryInfo");
+
+        Click(UI + "ActiveLotteryInfo/BLottery");
+        RunUntil(() => Find("Reward/btnClose") != null);
+        Click(UI + "Reward/btnClose");
+        RunUntil(() => Find("UploadPhone") != null);
+        Type(UI + "UploadPhone/iptPhone", "1380013");
+        Click(UI + "UploadPhone/btnCommit");
+        Assert.Equal("请输入合法的手机号!", Text("Tip"));
+
+        Type(UI + "UploadPhone/iptPhone", "13800138000");
+        Click(UI + "UploadPhone/btnCommit");
+        RunUntil(() => server.PhoneUploads.Count == 1);
+        Assert.Equal("13800138000", server.PhoneUploads[0].phone_num);
+        Assert.Equal(" 砸金蛋抽奖:实物奖品", server.PhoneUploads[0].reward_info);
+        RunUntil(() => Find("UploadPhone") == null);
+    }
+
+    [Fact]
+    public void SevenDayVictoryTaskKeepsItsProgressNextDay()
+    {
+        // A battle won yesterday.
+        PlayerPrefs.SetInt("TFire_TaskTarget" + (int)TaskTarget.BATTLE_VICTORY, 1);
+        PlayerPrefs.SetInt("TFire_TaskTarget" + (int)TaskTarget.DAILY_VICTORY, 1);
+        PlayerPrefs.SetString("TFire_TaskDay", DateTime.Now.AddDays(-1).ToString("yyyyMMdd"));
+        Begin(false);
+        Assert.NotNull(Find("MainMenu/GiftGrid/btnSevenDay/Dot"));
+
+        // Today's first look at the tasks starts the daily list afresh.
+        Click(UI + "MainMenu/base/btn_task");
+        Click(UI + "Jobs/btnReturn");
+
+        Assert.Equal(0, TaskMgr.Instance.GetTaskTypeDate((int)TaskTarget.DAILY_VICTORY));
+        Assert.NotNull(Find("MainMenu/GiftGrid/btnSevenDay/Dot"));
     }
 }

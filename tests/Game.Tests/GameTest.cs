@@ -58,22 +58,26 @@ public abstract class GameTest : IDisposable
         }
     }
 
-    protected void StartServer()
+    // The server stand-in over its seed data, or over the test's own data file.
+    protected void StartServer(string dataFile = null)
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        server = new GameServer(Path.Combine(AppContext.BaseDirectory, "ServerData.json"));
+        server = new GameServer(dataFile ?? Path.Combine(AppContext.BaseDirectory, "ServerData.json"));
         server.Start(port);
     }
 
-    // Starts the game as the Player does: the start class on a kept object, then a second of frames.
+    // Starts the game as the Player does: the start class on a kept object, frames until it has loaded the hall,
+    // then a second of frames.
     protected void StartGame()
     {
         ResetWorld();
         if (server != null) Net.HttpHelper.HH.Url = "http://127.0.0.1:" + server.Port + "/";
         new GameObject("Client").AddComponent<Client>();
+        // The start loads the hall once the server has answered its event list.
+        RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().isLoaded);
         Run(1f);
     }
 

@@ -65,6 +65,11 @@ public class ShopTests : GameTest
     {
         StartServer();
         StartGame();
+        ReturnFromLevel(levelId, panel, entry);
+    }
+
+    void ReturnFromLevel(int levelId, string panel, MatchDataMgr.MatchType entry = MatchDataMgr.MatchType.Robot)
+    {
         MatchDataMgr.Instance.EnterMatchRoom(levelId == 160204 ? MatchDataMgr.MatchType.Escape : MatchDataMgr.MatchType.Robot, levelId, null);
         LevelSys.Instance.GotoScene(levelId);
         RunUntil(() => LevelSys.Instance.IsActive());
@@ -228,6 +233,27 @@ public class ShopTests : GameTest
         Assert.False(Shown("ExchangeShop/ScrollView/Grid/3/Btn_buy"));
         Assert.Equal("消耗物品不足", Text("ExchangeShop/ScrollView/Grid/2/Thint"));
         Assert.True(Shown("ExchangeShop/ScrollView/Grid/1/Btn_buy"));
+    }
+
+    [Fact]
+    public void ExchangeShopCountsOnlyItsOwnTrades()
+    {
+        StartServer();
+        PlayerPrefs.SetString("TFire_Item", "{\"Datas\":[{\"ItemID\":3002,\"Number\":10}]}");
+        StartGame();
+        // The golden egg gives its three free hammers of the day.
+        Tap("MainMenu/GiftGrid_3/btn_GoldEgg");
+        RunUntil(() => Shown("ActiveLotteryInfo"));
+        Assert.Equal(3, ItemMgr.Instance.GetItemNum(2037));
+        Tap("ActiveLotteryInfo/BClose");
+        ReturnFromLevel(160204, "EscapeInfo");
+        Tap("EscapeInfo/Down/Grid/Box2");
+
+        Assert.Equal("", Text("ExchangeShop/ScrollView/Grid/2/Thint"));
+        // Ten stones for five, and the hammers stay as they were.
+        Tap("ExchangeShop/ScrollView/Grid/2/Btn_buy");
+        Assert.Equal(5, ItemMgr.Instance.GetItemNum(3002));
+        Assert.Equal(3, ItemMgr.Instance.GetItemNum(2037));
     }
 
     [Fact]

@@ -27,3 +27,6 @@ INSERT INTO Items (id, "name", "type", "equivalent", "icon") VALUES (8001, '燃�
 INSERT INTO Items (id, "name", "type", "equivalent", "icon") VALUES (8101, '补给套装', 8, 0, 'item_8101');
 INSERT INTO Items (id, "name", "type", "equivalent", "icon") VALUES (9001, '实物奖品', 10, 0, 'item_9001');
 INSERT INTO Items (id, "name", "type", "equivalent", "icon") VALUES (2201, '积分卡', 4, 0, 'item_2201');
+INSERT INTO Items (id, "name", "type", "equivalent", "icon") VALUES (2301, '兑换次数1', 3, 0, 'item_2301');
+INSERT INTO Items (id, "name", "type", "equivalent", "icon") VALUES (2302, '兑换次数2', 3, 0, 'item_2302');
+INSERT INTO Items (id, "name", "type", "equivalent", "icon") VALUES (2303, '兑换次数3', 3, 0, 'item_2303');

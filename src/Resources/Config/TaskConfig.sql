@@ -1,0 +1,15 @@
+CREATE TABLE TaskConfig (id INTEGER PRIMARY KEY, "type" INTEGER, "target" INTEGER, "goal" INTEGER, "desc" TEXT, "rewardType" INTEGER, "rewardId" INTEGER, "rewardNum" INTEGER);
+INSERT INTO TaskConfig (id, "type", "target", "goal", "desc", "rewardType", "rewardId", "rewardNum") VALUES (101, 0, 7, 1, '完成1次无尽模式', 1, 0, 1000);
+INSERT INTO TaskConfig (id, "type", "target", "goal", "desc", "rewardType", "rewardId", "rewardNum") VALUES (102, 0, 7, 10, '完成10次无尽模式', 2, 0, 50);
+INSERT INTO TaskConfig (id, "type", "target", "goal", "desc", "rewardType", "rewardId", "rewardNum") VALUES (201, 1, 1, 50, 'Boss挑战中爆头50次', 1, 0, 2000);
+INSERT INTO TaskConfig (id, "type", "target", "goal", "desc", "rewardType", "rewardId", "rewardNum") VALUES (202, 1, 4, 5, '通关Boss挑战5次', 2, 0, 50);
+INSERT INTO TaskConfig (id, "type", "target", "goal", "desc", "rewardType", "rewardId", "rewardNum") VALUES (203, 1, 3, 3, '挑战难度3的Boss', 1, 0, 3000);
+INSERT INTO TaskConfig (id, "type", "target", "goal", "desc", "rewardType", "rewardId", "rewardNum") VALUES (204, 1, 2, 3, '满血挑战难度3的Boss', 2, 0, 80);
+INSERT INTO TaskConfig (id, "type", "target", "goal", "desc", "rewardType", "rewardId", "rewardNum") VALUES (205, 1, 5, 3, '所有Boss通关难度3', 2, 0, 100);
+INSERT INTO TaskConfig (id, "type", "target", "goal", "desc", "rewardType", "rewardId", "rewardNum") VALUES (301, 2, 8, 1, '武器大师胜利1次', 1, 0, 1000);
+INSERT INTO TaskConfig (id, "type", "target", "goal", "desc", "rewardType", "rewardId", "rewardNum") VALUES (302, 2, 8, 10, '武器大师胜利10次', 2, 0, 50);
+INSERT INTO TaskConfig (id, "type", "target", "goal", "desc", "rewardType", "rewardId", "rewardNum") VALUES (303, 2, 6, 2, '排位赛达到第2段位', 2, 0, 50);
+INSERT INTO TaskConfig (id, "type", "target", "goal", "desc", "rewardType", "rewardId", "rewardNum") VALUES (401, 3, 9, 1, '成功逃亡1次', 1, 0, 1000);
+INSERT INTO TaskConfig (id, "type", "target", "goal", "desc", "rewardType", "rewardId", "rewardNum") VALUES (402, 3, 9, 10, '成功逃亡10次', 2, 0, 50);
+INSERT INTO TaskConfig (id, "type", "target", "goal", "desc", "rewardType", "rewardId", "rewardNum") VALUES (501, 4, 11, 3, '今日胜利3场战斗', 1, 0, 500);
+INSERT INTO TaskConfig (id, "type", "target", "goal", "desc", "rewardType", "rewardId", "rewardNum") VALUES (601, 5, 10, 1, '胜利1场战斗', 2, 0, 20);
