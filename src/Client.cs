@@ -2,9 +2,9 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The game's start: sits on the kept "Client" object (with the "UI Root" under it), creates the systems and
-/// loads the Main scene; ticks the systems each frame and runs the game's coroutines for classes that are not
-/// MonoBehaviours.
+/// The game's start: sits on the kept "Client" object (with the "UI Root" under it), creates the systems, asks the
+/// server for its running events and then loads the Main scene; ticks the systems each frame and runs the game's
+/// coroutines for classes that are not MonoBehaviours.
 /// </summary>
 public class Client : MonoBehaviour
 {
