@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The hero's panel of the battle screen: name and health.
+/// The hero's panel of the battle screen: name and health, which follows each hit the hero takes.
 /// </summary>
 public class player_status : MonoBehaviour
 {
@@ -11,6 +11,21 @@ public class player_status : MonoBehaviour
 
     private float m_Health;
     private int m_MaxHealth;
+
+    private void Awake()
+    {
+        Messenger.AddListener<Agent, AgentActionInjury>("MSG_PLAYER_DAMAGE", OnPlayerDamage);
+    }
+
+    private void OnDestroy()
+    {
+        Messenger.RemoveListener<Agent, AgentActionInjury>("MSG_PLAYER_DAMAGE", OnPlayerDamage);
+    }
+
+    private void OnPlayerDamage(Agent hero, AgentActionInjury injury)
+    {
+        Init(hero.BlackBoard.Health, m_MaxHealth, nameLabel != null ? nameLabel.text : null);
+    }
 
     public void Init(float health, int maxHealth, string heroName)
     {

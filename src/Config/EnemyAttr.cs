@@ -11,5 +11,7 @@ public class EnemyAttr
     public int boss;
     public int dropId;
     public int hp;
+    /// <summary>Damage of one of its shots.</summary>
+    public int attack;
     public string pic;
 }

@@ -6,6 +6,10 @@ using UnityEngine;
 /// position, carries out the actions queued on its blackboard, and dies through its own
 /// AgentActionDeath when its health reaches zero: the hero broadcasts MSG_PLAYER_DEATH, every
 /// other agent MSG_ENEMY_DEATH (both &lt;Agent, AgentActionDeath&gt;); the body stays in the scene.
+/// It turns to its Desires.Rotation, and the gun in hand fires while the trigger is on (the hero's also
+/// while auto-fire is on with a foe in the sight; the AI fires single shots): a round a 1/fireRate s
+/// at the blackboard's DangerousEnemy, through Injure; an empty magazine reloads in the gun's reload
+/// time.
 /// </summary>
 public class Agent : MonoBehaviour
 {
@@ -18,6 +22,9 @@ public class Agent : MonoBehaviour
     private AgentBlackBoard m_blackBoard;
     private WeaponComponent m_weaponComponent;
     private bool m_isDead;
+    private Quaternion m_appliedRotation = Quaternion.identity;
+    private bool m_reloading;
+    private float m_nextShotTime;
 
     public AgentBlackBoard BlackBoard
     {
@@ -176,6 +183,107 @@ public class Agent : MonoBehaviour
         {
             Die(null, default(BodyPart), 0);
         }
+        if (m_isDead)
+        {
+            return;
+        }
+        // Only a changed desire turns the agent, so a rotation set on its transform stays until then.
+        if (!m_blackBoard.Desires.Rotation.Equals(m_appliedRotation))
+        {
+            m_appliedRotation = m_blackBoard.Desires.Rotation;
+            transform.rotation = m_appliedRotation;
+        }
+        UpdateWeapon();
+    }
+
+    /// <summary>
+    /// Starts reloading the gun in hand; the magazine is full again at BlackBoard.ReloadEndTime.
+    /// </summary>
+    public void Reload()
+    {
+        Weapon weapon = WeaponComponent.GetCurrentWeapon();
+        if (m_reloading || weapon == null || weapon.GunData == null || weapon.WeaponAmmo >= weapon.MaxAmmoInWeapon)
+        {
+            return;
+        }
+        m_reloading = true;
+        BlackBoard.ReloadEndTime = Time.timeSinceLevelLoad + weapon.GunData.curAttr.reloadSpeed;
+    }
+
+    private void UpdateWeapon()
+    {
+        Weapon weapon = WeaponComponent.GetCurrentWeapon();
+        if (weapon == null || weapon.GunData == null || weapon.GunData.curAttr == null)
+        {
+            return;
+        }
+        float now = Time.timeSinceLevelLoad;
+        if (m_reloading)
+        {
+            if (now < m_blackBoard.ReloadEndTime)
+            {
+                return;
+            }
+            m_reloading = false;
+            weapon.WeaponAmmo = weapon.MaxAmmoInWeapon;
+            BroadcastWeaponData();
+        }
+        bool trigger = m_blackBoard.Desires.WeaponTriggerOn
+            || (IsOwner && m_blackBoard.DangerousEnemy != null && m_blackBoard.DangerousEnemy.IsAlive && CVar.GetSafeCvar("EnableAutoFire").Boolean);
+        if (trigger && now >= m_nextShotTime)
+        {
+            FireOnce();
+        }
+    }
+
+    /// <summary>
+    /// One shot of the gun in hand, unless it is reloading; an empty magazine starts the reload.
+    /// </summary>
+    public void FireOnce()
+    {
+        Weapon weapon = WeaponComponent.GetCurrentWeapon();
+        if (m_isDead || m_reloading || weapon == null || weapon.GunData == null || weapon.GunData.curAttr == null)
+        {
+            return;
+        }
+        if (weapon.WeaponAmmo <= 0)
+        {
+            Reload();
+            return;
+        }
+        Shoot(weapon, Time.timeSinceLevelLoad);
+    }
+
+    /// <summary>
+    /// One round at the aimed foe: the gun's attack (an enemy's own attack, or the weapon's set
+    /// damage, where given); a crit, at the gun's crit chance, is a head shot of double damage.
+    /// </summary>
+    private void Shoot(Weapon weapon, float now)
+    {
+        float interval = 1f / weapon.GunData.curAttr.fireRate;
+        m_nextShotTime = (now - m_nextShotTime < interval ? m_nextShotTime : now) + interval;
+        weapon.WeaponAmmo--;
+        Agent target = m_blackBoard.DangerousEnemy;
+        if (target != null && target.IsAlive && !IsFriend(target))
+        {
+            EnemyAttr attr = m_blackBoard.ModelData != null ? m_blackBoard.ModelData.EAttr : null;
+            float damage = weapon.Damage > 0 ? weapon.Damage : attr != null && attr.attack > 0 ? attr.attack : weapon.GunData.curAttr.firePower;
+            bool crit = Random.value < weapon.GunData.curAttr.crit;
+            target.Injure(this, crit ? damage * 2 : damage, crit ? BodyPart.Head : BodyPart.Body, weapon.WeaponID);
+        }
+        if (weapon.WeaponAmmo <= 0)
+        {
+            Reload();
+        }
+        BroadcastWeaponData();
+    }
+
+    private void BroadcastWeaponData()
+    {
+        if (IsOwner)
+        {
+            Messenger.Broadcast("MSG_WEAPON_DATA_UPDATE");
+        }
     }
 
     private void HandleAction(AgentAction action)
@@ -184,6 +292,7 @@ public class Agent : MonoBehaviour
         {
             case AgentActionFactory.Type.WeaponChange:
                 WeaponComponent.SwitchWeapons(((AgentActionWeaponChange)action).weaponID);
+                BroadcastWeaponData();
                 break;
             case AgentActionFactory.Type.Injury:
                 {

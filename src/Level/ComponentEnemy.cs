@@ -1,11 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Story-enemy behaviour: while AI runs, the agent turns toward the enemy its senses found.
-/// Aiming, shooting and path-finding are not part of this stand-in of the game's AI.
+/// Story-enemy behaviour: while AI runs, the agent turns toward the enemy its senses found (within
+/// their sight range) and shoots at it, taking aim for AimTime seconds between shots. Path-finding
+/// is not part of this stand-in of the game's AI.
 /// </summary>
 public class ComponentEnemy : MonoBehaviour
 {
+    public float AimTime = 1f;
+
+    private float m_nextShotTime;
+
     protected virtual void Update()
     {
         Agent agent = GetComponent<Agent>();
@@ -21,6 +26,11 @@ public class ComponentEnemy : MonoBehaviour
             if (dir != Vector3.zero)
             {
                 agent.BlackBoard.Desires.Rotation = Quaternion.LookRotation(dir, Vector3.up);
+            }
+            if (target.IsAlive && Time.time >= m_nextShotTime)
+            {
+                m_nextShotTime = Time.time + AimTime;
+                agent.FireOnce();
             }
         }
     }

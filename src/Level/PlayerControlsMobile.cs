@@ -9,18 +9,34 @@ public static class PlayerControlsMobile
     public static Rocker.RockerData LastRocker;
     public static bool JumpRequested;
 
+    /// <summary>
+    /// Degrees the hero turns for each pixel the move stick is dragged sideways.
+    /// </summary>
+    public const float TurnPerPixel = 0.5f;
+
     private static Agent Hero
     {
         get { return LevelSys.Instance != null ? LevelSys.Instance.GetHero() : null; }
     }
 
+    /// <summary>
+    /// The fire stick holds the trigger while pressed; a drag of any other stick turns the hero.
+    /// </summary>
     public static void OnRockerEvent(Rocker.RockerData data)
     {
         LastRocker = data;
         Agent hero = Hero;
-        if (hero != null && data != null && data.name == "Fire")
+        if (hero == null || data == null)
         {
-            hero.BlackBoard.Desires.WeaponTriggerOn = true;
+            return;
+        }
+        if (data.name == "Fire")
+        {
+            hero.BlackBoard.Desires.WeaponTriggerOn = data.isPress;
+        }
+        else if (data.delta.x != 0f)
+        {
+            hero.BlackBoard.Desires.Rotation = Quaternion.Euler(0f, data.delta.x * TurnPerPixel, 0f) * hero.Transform.rotation;
         }
     }
 
@@ -40,11 +56,10 @@ public static class PlayerControlsMobile
     public static void OnReload(GameObject go)
     {
         Agent hero = Hero;
-        if (hero == null || hero.WeaponComponent.GetCurrentWeapon() == null)
+        if (hero != null)
         {
-            return;
+            hero.Reload();
         }
-        hero.WeaponComponent.ResetAmmunition(hero.WeaponComponent.GetCurrentWeapon().MaxAmmoInWeapon);
     }
 
     public static void UseItem(GameObject go)
@@ -56,12 +71,15 @@ public static class PlayerControlsMobile
         }
     }
 
+    /// <summary>
+    /// One shot (the sniper's on leaving the scope), then onDone.
+    /// </summary>
     public static void Fire(Action onDone)
     {
         Agent hero = Hero;
         if (hero != null)
         {
-            hero.BlackBoard.Desires.WeaponTriggerOn = true;
+            hero.FireOnce();
         }
         if (onDone != null)
         {

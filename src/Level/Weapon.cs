@@ -6,9 +6,17 @@ public class Weapon
     public int WeaponID;
     public GunData GunData;
     public int MaxAmmoInWeapon;
-    public int WeaponAmmo;
     public int Damage;
     public bool Visible;
+
+    /// <summary>
+    /// Rounds in the magazine, kept in the gun data's AmmoInClip, which the battle screen shows.
+    /// </summary>
+    public int WeaponAmmo
+    {
+        get { return GunData.AmmoInClip; }
+        set { GunData.AmmoInClip = value; }
+    }
 
     public Weapon(int weaponID, GunData gunData, int maxAmmo)
     {

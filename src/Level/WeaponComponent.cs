@@ -6,8 +6,6 @@ using UnityEngine;
 /// </summary>
 public class WeaponComponent
 {
-    public const int DefaultAmmo = 30;
-
     public Dictionary<int, Weapon> Weapons = new Dictionary<int, Weapon>();
     public int CurrentWeapon = -1;
     public GameObject hand;
@@ -31,7 +29,7 @@ public class WeaponComponent
     public void AddWeapon(GunData gun)
     {
         int id = (int)gun.WeaponID;
-        Weapons[id] = new Weapon(id, gun, DefaultAmmo);
+        Weapons[id] = new Weapon(id, gun, gun.curAttr.magazineSize);
         if (CurrentWeapon < 0)
         {
             SwitchWeapons(id);

@@ -19,18 +19,22 @@ public class GuideTests : GameTest
     static void EnterFirstLevel()
     {
         LevelSys.Instance.GotoScene(110101);
-        Run(1f);
+        RunUntil(() => GameObject.Find(Root + "Battle/weapon") != null);
     }
 
-    static void Kill(Agent enemy)
+    // The hero's auto-fire takes the enemy ahead of him.
+    static void KillTheEnemyAhead()
     {
-        enemy.Injure(LevelSys.Instance.GetHero(), 100000, BodyPart.Body, 1101);
-        Run(0.2f);
+        RunUntil(() => LevelSys.Instance.GetAllAliveNPC().Count == 1);
     }
 
+    // Then the move stick turns him onto the one on the left.
     static void KillFirstWave()
     {
-        foreach (Agent enemy in LevelSys.Instance.GetAllAliveNPC().ToList()) Kill(enemy);
+        KillTheEnemyAhead();
+        Drag(Root + "Battle/RockerMove", -67, 0);
+        RunUntil(() => LevelSys.Instance.GetAllAliveNPC().All(e => e.BlackBoard.ModelData.EAttr.id == 100003));
+        Run(0.2f);
     }
 
     [Fact]
@@ -90,7 +94,7 @@ public class GuideTests : GameTest
 
         EnterFirstLevel();
         Assert.True(FireEffect().activeSelf);
-        Kill(LevelSys.Instance.GetAllAliveNPC()[0]);
+        KillTheEnemyAhead();
         Assert.Equal(3, GuideRecordMgr.Instance.GetGuideStep());
 
         StartGame();
@@ -110,7 +114,7 @@ public class GuideTests : GameTest
         Assert.Equal(90f, effect.transform.localRotation.eulerAngles.z, 1);
         Assert.True(AISystem.Instance.IsPaused);
 
-        Kill(LevelSys.Instance.GetAllAliveNPC()[0]);
+        KillTheEnemyAhead();
 
         Assert.False(effect.activeSelf);
         Assert.False(AISystem.Instance.IsPaused);
@@ -124,11 +128,12 @@ public class GuideTests : GameTest
         StartGame();
         EnterFirstLevel();
         Agent hero = LevelSys.Instance.GetHero();
-        Agent enemy = LevelSys.Instance.GetAllAliveNPC()[0];
+        Agent enemy = LevelSys.Instance.GetAllAliveNPC().Last();
         var aim = new GuideAttr { guideStep = 9, guideSubStep = 1, actionType = "aim", postActionType = "hideui", postActionParam = "Battle/LevelTarget" };
 
         // The hero looks straight up, away from every enemy, then turns the sight onto one.
         hero.Transform.LookAt(hero.Position + Vector3.up);
+        Run(0.1f);
         GuideActionMgr.Instance.DealGuideAction(aim);
         Run(0.2f);
         Assert.NotNull(GameObject.Find(Root + "Battle/LevelTarget"));

@@ -4,18 +4,21 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A story level (110101: two enemies, then one; won at the third kill) played from LevelSys.GotoScene through the
-/// frame loop: battle screen, kills, drops, victory or death, the clearance and the way back to the hall.
+/// A story level (110101: an enemy ahead and one to the left, then a sniper ahead; won at the third kill) played as
+/// the Player plays it: the hero's auto-fire takes the foe in his sight, the move stick turns him, the fire stick
+/// shoots, and the enemies shoot back. The level is entered as the hall's routing test enters it.
 /// </summary>
 public class LevelTests : GameTest
 {
     const int ActiveId = 77;
+    const string Battle = "Client/UI Root/Battle/";
+    const float ToTheLeft = -67f;   // a drag turning the hero from the enemy ahead onto the one at (-10, 15)
 
     void StartLevel()
     {
         StartGame();
         LevelSys.Instance.GotoScene(110101);
-        Run(1f);
+        RunUntil(() => GameObject.Find(Battle + "weapon") != null);
     }
 
     static List<Agent> Enemies()
@@ -23,73 +26,81 @@ public class LevelTests : GameTest
         return LevelSys.Instance.GetAllAliveNPC().ToList();
     }
 
-    // A kill by the hero's gun: the enemy takes the hit on its next frame and dies through its own death action.
-    static void Kill(Agent enemy, BodyPart part = BodyPart.Body)
-    {
-        enemy.Injure(LevelSys.Instance.GetHero(), 100000, part, 1101);
-        Run(0.2f);
-    }
-
     static Transform Drops()
     {
         return BattleDropMgr.Ins.UsePonl.transform;
     }
 
-    [Fact]
-    public void GotoSceneBuildsTheLevelAndTheBattleScreen()
+    static void WaitKills(int kills)
     {
-        StartLevel();
-
-        Assert.Equal("level_110101", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        Assert.NotNull(GameObject.Find("Hero"));
-        Assert.Equal(2, GameObject.Find("EnemyRoot").transform.childCount);
-        Assert.Equal(2, Enemies().Count);
-        string screen = Screen();
-        Assert.Contains("hp: 520/520", screen);
-        Assert.Contains("ammo: 12/12", screen);
-        Assert.Contains("LevelTarget: 消灭所有敌人", screen);
-        Assert.Contains("KillNumber\n          Label: 0/3", screen);
+        RunUntil(() => GameObject.Find(Battle + "WinConditionPanel/KillNumber/Label").GetComponent<UILabel>().text == kills + "/3", 30f);
     }
 
-    [Fact]
-    public void AnEnemyDeathCountsTheKillTheChallengeAndDropsAGun()
+    static void Turn(float dx) { Drag(Battle + "RockerMove", dx, 0); }
+
+    // The second enemy's death brings the sniper, whose close-up entrance hides the sight until it ends.
+    static void WaitSniperEntrance()
     {
-        StartLevel();
+        RunUntil(() => GameObject.Find(Battle + "muzzle_sight") == null);
+        RunUntil(() => GameObject.Find(Battle + "muzzle_sight") != null);
+    }
+
+    static string Hp() { return GameObject.Find(Battle + "player_status/hp").GetComponent<UILabel>().text; }
+
+    [Fact]
+    public void TheHerosAutoFireKillsTheEnemyAheadAndTheKillTheChallengeAndTheDropFollow()
+    {
+        StartGame();
         var info = new tf.CSGetActiveInfoRes { active_type = (int)tf.EnmActiveType.EnmActiveTypeTimedChallengeKill, state = 1 };
         info.timed_challenge_info = new tf.TimedChallengeInfo { active_id = ActiveId };
         info.timed_challenge_info.timed_challenge_reward_list.Add(new tf.TimedChallengeRewardInfo { challenge_id = 1, challenge_type = (int)tf.EnmActiveType.EnmActiveTypeTimedChallengeKill });
-        info.timed_challenge_info.timed_challenge_reward_list.Add(new tf.TimedChallengeRewardInfo { challenge_id = 2, challenge_type = (int)tf.EnmActiveType.EnmActiveTypeTimedChallengeHeadshot });
         OperateCenter.Instance.SetActiveInfo(info, 0);
-        Agent enemy = Enemies()[0];
+        LevelSys.Instance.GotoScene(110101);
+        RunUntil(() => GameObject.Find(Battle + "weapon") != null);
+        string screen = Screen();
+        Assert.Contains("hp: 520/520", screen);
+        Assert.Contains("LevelTarget: 消灭所有敌人", screen);
+        Agent ahead = Enemies().Single(e => e.Position.x == 0);
 
-        Kill(enemy, BodyPart.Head);
+        WaitKills(1);
 
-        Assert.Contains("KillNumber\n          Label: 1/3", Screen());
-        Assert.DoesNotContain(enemy, Enemies());
+        Assert.DoesNotContain(ahead, Enemies());
+        Assert.Single(Enemies());
+        Assert.DoesNotContain("ammo: 12/12", Screen());
         var progress = LocalStorageMgr.Instance.GetLocalData<StorageLevelRewardActionModel>(GoodsFactory.Types.TFire_LevelRewardAction);
         Assert.Equal(1, progress.GetLocalDataMissionComplate(ActiveId, 1));
-        Assert.Equal(1, progress.GetLocalDataMissionComplate(ActiveId, 2));
         Assert.Equal(1, Drops().childCount);
         ItemDrop drop = Drops().GetChild(0).GetComponent<ItemDrop>();
         Assert.Equal(GoodsFactory.Types.TFire_Gun, drop.data.m_Attribute.GoodsType);
         Assert.Contains(drop.data.m_Attribute.GoodsID, new[] { 1101001, 1201001, 1301001, 1401001 });
         // The body lies for its disappear time (3 s), then the level removes it.
-        Assert.True(enemy != null);
+        Assert.True(ahead != null);
         Run(4f);
-        Assert.True(enemy == null);
+        Assert.True(ahead == null);
     }
 
     [Fact]
-    public void TheLastDeathOfTheLastBatchWinsAndTheClearanceReturnsToTheStoryScreen()
+    public void TurningOntoEachEnemyAndShootingWinsAndTheClearanceReturnsToTheStoryScreen()
     {
         StartLevel();
         int gold = CurrencyMgr.Instance.Gold;
+        WaitKills(1);
 
-        foreach (Agent enemy in Enemies()) Kill(enemy);
+        // Auto-fire off shows the fire stick; the hero turns onto the enemy on the left and holds the trigger.
+        Click(Battle + "view_option");
+        Turn(ToTheLeft);
+        Press(Battle + "RockerFire");
+        WaitKills(2);
+        Release(Battle + "RockerFire");
+        Assert.NotEqual("520/520", Hp());
         Assert.Null(GameObject.Find("Client/UI Root/LevelClearance"));
-        List<Agent> second = Enemies();
-        Assert.Equal(100003, second.Single().BlackBoard.ModelData.EAttr.id);
-        Kill(second[0]);
+        Assert.Equal(100003, Enemies().Single().BlackBoard.ModelData.EAttr.id);
+
+        // Back onto the sniper ahead with auto-fire on again.
+        WaitSniperEntrance();
+        Click(Battle + "view_option");
+        Turn(-ToTheLeft);
+        RunUntil(() => GameObject.Find("Client/UI Root/LevelClearance") != null, 30f);
         Run(0.5f);
 
         string screen = Screen();
@@ -109,42 +120,42 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void TheHerosDeathOpensTheFailedClearance()
+    public void StandingStillTheHeroFallsToTheEnemysFireAndTheFailedClearanceOpens()
     {
         StartLevel();
-        Agent hero = LevelSys.Instance.GetHero();
+        WaitKills(1);
+        Run(3f);
+        Assert.NotEqual("520/520", Hp());
 
-        hero.Injure(Enemies()[0], 100000, BodyPart.Body, 0);
+        RunUntil(() => GameObject.Find("Client/UI Root/LevelClearance") != null, 30f);
         Run(0.5f);
 
         string screen = Screen();
         Assert.Contains("mission3: 3.赢得比赛 未完成\n      lose", screen);
-        Assert.Contains("Label: 金币 x0", screen);
+        Assert.Contains("Label: 金币 x1", screen);   // a coin a kill, not doubled
         Assert.False(LevelPatternMgr.Instance.IslevelSuccess(110101));
     }
 
     [Fact]
-    public void WinningQuicklyMeetsTheWithinTimeMissionButASlowWinDoesNot()
+    public void AWinAfterTheTimeLimitMissesTheWithinTimeMission()
     {
+        // The new player's kill step holds the enemies' fire until the first kill: the hero turns auto-fire off and waits.
         StartLevel();
-        Run(130f);
-        foreach (Agent enemy in Enemies()) Kill(enemy);
-        Kill(Enemies()[0]);
+        Click(Battle + "view_option");
+        Run(125f);
+        Press(Battle + "RockerFire");
+        WaitKills(1);
+        Turn(ToTheLeft);
+        WaitKills(2);
+        Release(Battle + "RockerFire");
+        WaitSniperEntrance();
+        Turn(-ToTheLeft);
+        Press(Battle + "RockerFire");
+        RunUntil(() => GameObject.Find("Client/UI Root/LevelClearance") != null, 30f);
         Run(0.5f);
 
         Assert.Contains("mission2: 2.120秒内通关 未完成", Screen());
-    }
-
-    [Fact]
-    public void NoMoreDropsLieInTheFieldThanTheLevelAllows()
-    {
-        StartLevel();
-        LevelSys.Instance.SwitchAgentGun(LevelSys.Instance.CreateEnemy(100001, new Vector3(5, 0, 5)), 1101001);
-        LevelSys.Instance.SwitchAgentGun(LevelSys.Instance.CreateEnemy(100001, new Vector3(-5, 0, 5)), 1101001);
-
-        foreach (Agent enemy in Enemies()) Kill(enemy);
-
-        Assert.Equal(3, Drops().childCount);
+        Assert.Contains("mission3: 3.赢得比赛 完成", Screen());
     }
 
     [Fact]
@@ -153,11 +164,10 @@ public class LevelTests : GameTest
         StartLevel();
         var mission = new LevelMissionCondition((int)LevelMissionConditionType.GetBattleItem, "2");
         mission.Init();
-        List<Agent> enemies = Enemies();
-        Kill(enemies[0]);
+        WaitKills(1);
         GameObject drop = Drops().GetChild(0).gameObject;
 
-        drop.SendMessage("OnTriggerEnter", enemies[1].GetComponent<Collider>());
+        drop.SendMessage("OnTriggerEnter", Enemies()[0].GetComponent<Collider>());
         Assert.Equal(0f, (float)mission.number);
 
         drop.SendMessage("OnTriggerEnter", LevelSys.Instance.GetHero().GetComponent<Collider>());

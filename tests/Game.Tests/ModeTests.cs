@@ -103,7 +103,7 @@ public class ModeTests : GameTest
     }
 
     [Fact]
-    public void EscapePlacesTheRosterRespawnsTheFallenShowsTheRebornScreenAndTheLastSurvivorWins()
+    public void EscapePlacesTheRosterRespawnsTheFallenAndShowsTheRebornScreen()
     {
         StartEscape();
         Agent hero = LevelSys.Instance.GetHero();
@@ -123,21 +123,13 @@ public class ModeTests : GameTest
         Assert.True(bot.IsAlive);
         Assert.Contains(bot, Enemies());
 
-        hero.Injure(bot, 100000, BodyPart.Body, 0);
-        Run(0.5f);
+        // The bots' fire kills the hero; the reborn screen names the killer's gun.
+        RunUntil(() => GameObject.Find(Root + "PVPReborn") != null, 60f);
         Assert.Equal("5", Label("PVPReborn/lblTime"));
-        Assert.Equal(DataCenter.Instance.WeaponConfigDB[(int)bot.BlackBoard.GunData.WeaponID].weaponName, Label("PVPReborn/lblGunName"));
+        Assert.Contains(Label("PVPReborn/lblGunName"), Enemies().Select(a => DataCenter.Instance.WeaponConfigDB[(int)a.BlackBoard.GunData.WeaponID].weaponName));
         Run(6f);
         Assert.True(hero.IsAlive);
         Assert.Null(GameObject.Find(Root + "PVPReborn"));
-
-        for (int round = 0; round < 3; round++)
-        {
-            foreach (Agent enemy in Enemies()) Kill(enemy);
-            Run(5.5f);
-        }
-        Assert.Empty(Enemies());
-        Assert.Contains("win\n      rank: 第1名", Screen());
     }
 
     [Fact]

@@ -147,7 +147,9 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children) Behaviours(child.gameObject, list);
         }
 
-        // One frame: scene load, Start, Update, coroutines and invokes, LateUpdate, then the frame's Destroy calls.
+        static float fixedTime;
+
+        // One frame: scene load, Start, FixedUpdate, Update, coroutines and invokes, LateUpdate, then the frame's Destroy calls.
         public static void Tick()
         {
             if (pendingScene != null) SceneManagement.SceneManager.DoLoad();
@@ -157,6 +159,9 @@ namespace UnityEngine
             {
                 if (!mb.started && Alive(mb)) { mb.started = true; Call(mb, "Start", null); }
             }
+            // FixedUpdate as often as fixed steps of game time have passed since the last ones, before Update.
+            for (; fixedTime <= Time.time; fixedTime += Time.fixedDeltaTime)
+                foreach (MonoBehaviour mb in list) if (Alive(mb)) Call(mb, "FixedUpdate", null);
             foreach (MonoBehaviour mb in list) if (Alive(mb)) Call(mb, "Update", null);
             foreach (MonoBehaviour mb in list)
             {
@@ -231,6 +236,7 @@ namespace UnityEngine
             pendingDestroy.Clear();
             pendingScene = null;
             Time.ResetClock();
+            fixedTime = 0;
             SceneManagement.SceneManager.ResetScene();
             Resources.ClearViews();
         }
