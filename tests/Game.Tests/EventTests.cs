@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -297,13 +296,13 @@ public class EventTests : GameTest
     public void LotteryPhysicalPrizeSendsTheTypedPhoneNumber()
     {
         // The server's jackpot holds only its physical prize (goods type 10).
-        JsonNode data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ServerData.json")));
-        JsonArray jackpot = data["events"].AsArray().First(e => e["jackpot"] != null)["jackpot"].AsArray();
-        foreach (JsonNode prize in jackpot.Where(p => (int)p["goods"][0] != 10).ToList()) jackpot.Remove(prize);
-        Directory.CreateDirectory(dataDir);
-        string file = Path.Combine(dataDir, "ServerData.json");
-        File.WriteAllText(file, data.ToJsonString());
-        StartServer(file);
+        StartServer(text =>
+        {
+            JsonNode data = JsonNode.Parse(text);
+            JsonArray jackpot = data["events"].AsArray().First(e => e["jackpot"] != null)["jackpot"].AsArray();
+            foreach (JsonNode prize in jackpot.Where(p => (int)p["goods"][0] != 10).ToList()) jackpot.Remove(prize);
+            return data.ToJsonString();
+        });
         StartGame();
         OpenFromMenu("btn_GoldEgg", "ActiveLotteryInfo");
 
