@@ -139,6 +139,10 @@ public class GunMgr
             if (mGun==null)
             {
                 mGun= GetGunById(1101);       //加特林
+                // The starter gun is the new player's own, equipped.
+                LocalModel.AddLocalData(mGun.WeaponID, mGun.WeaponLv, mGun.WeaponQuality, mGun.WeaponQualityGrade);
+                LocalModel.Datas[LocalModel.Datas.Count - 1].State = true;
+                InitGunBag();
             }
             EquipBag.Add(GunMgr.GunpLace.E_MinaGun, mGun);
             // Throws if 1101 is not in the catalogue, because mGun would be null.

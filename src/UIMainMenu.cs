@@ -235,7 +235,9 @@ public class UIMainMenu : UIBase
         // The hero model has to exist before ChangeGun, which replaces its weapon model with the
         // equipped regular gun.
         curPlayer.Initialize(dataComp.GetConfigID(), heroParent, dataComp, 550);
-        curPlayer.ChangeGun(GunMgr.Instance.GetEquipGunByType(GunMgr.GunType.Regula).WeaponConfig.weaponModel);
+        // An empty main slot (a backpack not filled yet) leaves the hero without a gun.
+        if (GunMgr.Instance.GetEquipGunByType(GunMgr.GunType.Regula) != null)
+            curPlayer.ChangeGun(GunMgr.Instance.GetEquipGunByType(GunMgr.GunType.Regula).WeaponConfig.weaponModel);
 
         btnVipGift.SetActive(BuyMgr.Instance.CanBuyGoods(GameGoodsID.VIPGift));
         btnNewGift.SetActive(BuyMgr.Instance.CanBuyGoods(GameGoodsID.FirstPayGift));
@@ -482,11 +484,21 @@ public class UIMainMenu : UIBase
         }
         else if (CountDownMgr.Instance.GetRemainTime() == 0)
         {
+            // No countdown runs (as after a restart): the saved claim tells when the next gift is due.
+            StorageNewGiftData newComerData = newComerDataModel.GetLocalData(int.Parse((string)newComerCanGetIDModel.SaveValue) - 1);
+            CountDownMgr.Instance.InitDelayTime = newComerData.Time + newComerData.NextDelay - UnGfx.GenerateTimeStamp(DateTime.Now);
             CountDownMgr.Instance.InitCountDown(lblNewComer, OnCountDownFinish);
         }
         else
         {
             CountDownMgr.Instance.RefreshCountDown(lblNewComer, OnCountDownFinish);
+        }
+        // A running countdown is shown instead of the claim marks.
+        if (CountDownMgr.Instance.GetRemainTime() > 0)
+        {
+            btnNewComerDot.SetActive(false);
+            newComerGetGo.SetActive(false);
+            lblNewComer.gameObject.SetActive(true);
         }
     }
 
@@ -789,6 +801,8 @@ public class UIMainMenu : UIBase
                     // The remaining wait is narrowed to int for the countdown. The server delay
                     // values are assumed to fit in that range.
                     CountDownMgr.Instance.RefreshCountDown((int)remainTime, lblNewComer, OnCountDownFinish);
+                    lblNewComer.gameObject.SetActive(true);
+                    btnNewComerDot.SetActive(false);
                     ShowNoviceReward(goods);
                 }
 
@@ -1150,7 +1164,8 @@ public class UIMainMenu : UIBase
         m_btnGreenDog.SetActive(BuyMgr.Instance.CanBuyGoods(GameGoodsID.GreenDogGifr));
         btnDuhuang.SetActive(BuyMgr.Instance.CanBuyGoods(GameGoodsID.StormGun));
         btnBingSha.SetActive(UIGunLuckyDrawMgr.Instance.IsInActiveTime());
-        curPlayer.ChangeGun(GunMgr.Instance.GetEquipGunByType(GunMgr.GunType.Regula).WeaponConfig.weaponModel);
+        if (GunMgr.Instance.GetEquipGunByType(GunMgr.GunType.Regula) != null)
+            curPlayer.ChangeGun(GunMgr.Instance.GetEquipGunByType(GunMgr.GunType.Regula).WeaponConfig.weaponModel);
 
         // repositionNow is set alongside the direct Reposition call, so NGUI lays the grid out
         // again on its next update as well.

@@ -312,8 +312,8 @@ public class UIStorage : UIBase
 
                         SoundMgr.Instance.PlayClip("UI_levelup_wpn");
                         succ.gameObject.SetActive(true);
-                        succ.SetCurGunData(gunData);
                         GunMgr.Instance.PremiumGunToMax((int)gunData.UniqueID);
+                        succ.SetCurGunData(gunData);
                         uitop.RefreshCombat();
                         break;
                     }
@@ -447,12 +447,12 @@ public class UIStorage : UIBase
                     if (CurrencyMgr.Instance.CanCostGold((int)gunData.curAttr.GoldCost))
                     {
                         succ.gameObject.SetActive(true);
-                        succ.SetCurGunData(gunData);
 
                         DataStatistics.changeType = ChangeType.RisingGun;
                         DataStatistics.changeItemName = gunData.WeaponConfig.weaponName;
 
                         GunMgr.Instance.PremiumGun((int)gunData.UniqueID);
+                        succ.SetCurGunData(gunData);
 
                         OnDataUpdate(true);
                         SoundMgr.Instance.PlayClip("UI_levelup_wpn");
@@ -478,12 +478,12 @@ public class UIStorage : UIBase
                 if ((int)gunData.WeaponQualityGrade <= (int)gunData.WeaponMaxQualityGrade && CurrencyMgr.Instance.CanCostDiamond((int)gunData.curAttr.DiamondCost))
                 {
                     succ.gameObject.SetActive(true);
-                    succ.SetCurGunData(gunData);
 
                     DataStatistics.changeType = ChangeType.RisingGun;
                     DataStatistics.changeItemName = gunData.WeaponConfig.weaponName;
 
                     GunMgr.Instance.PremiumGunToDiamond((int)gunData.UniqueID);
+                    succ.SetCurGunData(gunData);
 
                     OnDataUpdate(true);
                     SoundMgr.Instance.PlayClip("UI_levelup_wpn");

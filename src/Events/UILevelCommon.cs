@@ -84,6 +84,8 @@ public class UILevelCommon : UIBase
             for (int j = 0; j < 2; j++)
             {
                 GunData gData = GunMgr.Instance.GetEquipBagGun((GunMgr.BackpackId)i, (GunMgr.GunpLace)j);
+                // A slot shows its gun, an emptied one nothing.
+                subItems[index].gameObject.SetActive(gData != null && gData.WeaponConfig != null);
                 if (gData != null && gData.WeaponConfig != null)
                 {
                     UIHelper.SetTexture(subItems[index], gData.WeaponConfig.weaponPic, false);

@@ -54,12 +54,20 @@ public abstract class PlainScreenMgr
     /// </summary>
     private void Close()
     {
+        CloseScreen();
+        HallSys.Instance.ShowMainUI(true);
+    }
+
+    /// <summary>
+    /// Closes the screen alone.
+    /// </summary>
+    protected void CloseScreen()
+    {
         if (screen != null)
         {
             screen.Close(20);
             screen = null;
         }
         isExist = false;
-        HallSys.Instance.ShowMainUI(true);
     }
 }

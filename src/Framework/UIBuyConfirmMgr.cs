@@ -23,6 +23,12 @@ public class UIBuyConfirmMgr
 
     public UIEventListener.VoidDelegate OnClickCall;
 
+    public UIBuyConfirmMgr()
+    {
+        // A window left open over the main menu goes with it.
+        Messenger.AddListener<string>("MSG_LOAD_MAIN_EXIT", (string msg) => CloseSelf());
+    }
+
     private UIBase window;
 
     public void LoadUI(string message)

@@ -164,7 +164,8 @@ public static class GoodsFactory
 
     /// <summary>
     /// Grants the goods: currencies to CurrencyMgr, items to ItemMgr, a gun to GunMgr (at level 1
-    /// with its configured quality; a gun already owned turns into its fragments there).
+    /// with its configured quality; a gun already owned turns into its fragments there), a hero to
+    /// RoleMgr.
     /// </summary>
     public static void AddGoods(GoodsStandard goods)
     {
@@ -185,6 +186,9 @@ public static class GoodsFactory
             case Types.TFire_Gun:
                 WeaponConfig weapon = DataCenter.Instance.WeaponConfigDB[goods.GoodsID];
                 GunMgr.Instance.AddGun(goods.GoodsID, 1, weapon.weaponOrder, weapon.weaponQuality);
+                break;
+            case Types.TFire_Role:
+                RoleMgr.Instance.AddRole(goods.GoodsID);
                 break;
         }
     }

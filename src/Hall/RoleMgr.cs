@@ -103,6 +103,18 @@ public class RoleMgr
     }
 
     /// <summary>
+    /// Makes the hero owned and saves it.
+    /// </summary>
+    public void AddRole(int roleID)
+    {
+        if (!ownRoles.Contains(roleID))
+        {
+            ownRoles.Add(roleID);
+            Save();
+        }
+    }
+
+    /// <summary>
     /// Equips an owned hero and saves the choice.
     /// </summary>
     public void UseRole(int roleID)

@@ -20,6 +20,8 @@ public class SignMgr : PlainScreenMgr
     public SignMgr()
     {
         signTime = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_SignTime);
+        // The window pops up over the main menu and goes with it.
+        Messenger.AddListener<string>("MSG_LOAD_MAIN_EXIT", (string msg) => CloseScreen());
     }
 
     public static SignMgr Instance
