@@ -50,8 +50,6 @@ public static class Messenger
 
     public static void AddListener<T, U>(string eventType, Action<T, U> handler) { Add(eventType, handler); }
 
-    public static void AddListener<T, U, V>(string eventType, Action<T, U, V> handler) { Add(eventType, handler); }
-
     public static void RemoveListener(string eventType, Action handler) { Remove(eventType, handler); }
 
     public static void RemoveListener<T>(string eventType, Action<T> handler) { Remove(eventType, handler); }

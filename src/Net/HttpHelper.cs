@@ -49,14 +49,12 @@ namespace Net
             public CSCmdType cmd;
             public Message message;
             public HandlerDelegate callback;
-            public bool wait;
         }
 
         static readonly HttpClient client = new HttpClient() { Timeout = Timeout.InfiniteTimeSpan };
 
         Dictionary<CSCmdType, HandlerDelegate> listeners = new Dictionary<CSCmdType, HandlerDelegate>();
         ConcurrentQueue<Reply> replies = new ConcurrentQueue<Reply>();
-        int waitCount;
         string url;
 
         /// <summary>
@@ -77,14 +75,6 @@ namespace Net
                 return url;
             }
             set { url = value; }
-        }
-
-        /// <summary>
-        /// True while a request sent with the wait flag has not been answered.
-        /// </summary>
-        public bool Waiting
-        {
-            get { return waitCount > 0; }
         }
 
         public void AddListener(CSCmdType cmd, HandlerDelegate handler)
@@ -113,15 +103,15 @@ namespace Net
 
         public void SendMsg(CSCmdType cmd, object body, bool wait = false)
         {
-            Send(cmd, body, null, wait, DefaultTimeout);
+            Send(cmd, body, null, DefaultTimeout);
         }
 
         public void SendMsg(CSCmdType cmd, object body, HandlerDelegate callback, bool wait = false, float timeout = DefaultTimeout)
         {
-            Send(cmd, body, callback, wait, timeout);
+            Send(cmd, body, callback, timeout);
         }
 
-        void Send(CSCmdType cmd, object body, HandlerDelegate callback, bool wait, float timeout)
+        void Send(CSCmdType cmd, object body, HandlerDelegate callback, float timeout)
         {
             byte[] bytes;
             using (MemoryStream stream = new MemoryStream())
@@ -130,19 +120,14 @@ namespace Net
                 bytes = stream.ToArray();
             }
             string target = Url;
-            if (wait)
-            {
-                waitCount++;
-            }
-            Task.Run(() => Post(target, cmd, bytes, callback, wait, timeout));
+            Task.Run(() => Post(target, cmd, bytes, callback, timeout));
         }
 
-        async Task Post(string target, CSCmdType cmd, byte[] bytes, HandlerDelegate callback, bool wait, float timeout)
+        async Task Post(string target, CSCmdType cmd, byte[] bytes, HandlerDelegate callback, float timeout)
         {
             Reply reply = new Reply();
             reply.cmd = cmd + 1;
             reply.callback = callback;
-            reply.wait = wait;
             try
             {
                 using (CancellationTokenSource cts = new CancellationTokenSource(TimeSpan.FromSeconds(timeout)))
@@ -187,10 +172,6 @@ namespace Net
             Reply reply;
             while (replies.TryDequeue(out reply))
             {
-                if (reply.wait)
-                {
-                    waitCount--;
-                }
                 if (reply.callback != null)
                 {
                     reply.callback(reply.message);

@@ -114,18 +114,16 @@ public class DataTests : GameTest
     }
 
     [Fact]
-    public void OneKeyMaxCountsTheLevelsAndGradesGained()
+    public void OneKeyMaxSavesTheFullLevelAndGrade()
     {
         StartGame();
-        var gained = new List<int>();
-        Messenger.AddListener<int, GunData, int>("MSG_STRENGTHEN_WEAPON", (kind, gd, n) => gained.Add(n));
         GunData gun = GunMgr.Instance.AddGun(1202, 3, 2, 2);
 
         GunMgr.Instance.UpgradeGunToMax(gun.UniqueID);
         GunMgr.Instance.PremiumGunToMax(gun.UniqueID);
 
-        Assert.Equal(new[] { gun.WeaponMaxLv - 3, gun.WeaponMaxQualityGrade - 2 }, gained);
         Assert.True(GunMgr.Instance.isMaxAll(gun.UniqueID));
+        Assert.Contains("\"WeaponID\":1202,\"Level\":" + gun.WeaponMaxLv + ",\"Quality\":2,\"QualityGrade\":" + gun.WeaponMaxQualityGrade, PlayerPrefs.GetString("TFire_Gun"));
     }
 
     [Fact]

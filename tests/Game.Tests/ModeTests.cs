@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -57,6 +59,11 @@ public class ModeTests : GameTest
     public void TheEndlessTimerRunningOutEndsTheRunWithTheBestScoreKept()
     {
         StartLevel(210301);
+        // The upload goes to a loopback port that nothing listens on.
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        Net.HttpHelper.HH.Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
         PlayerPrefs.SetFloat(EndlessComp.KEY_HIGH_SCORE, 7);
         Run(0.5f);
         Kill(Enemies()[0]);

@@ -22,14 +22,18 @@ public class ShopTests : GameTest
         return go.GetComponent<UILabel>().text;
     }
 
-    // Frames until the replies the screens wait for have come.
-    static void Settle() { RunUntil(() => !Net.HttpHelper.HH.Waiting); }
+    static void Tap(string path) { Click(Root + path); }
 
-    static void Tap(string path)
+    // Counts the replies of a command as they reach the game's listeners, heard in the same frame.
+    static Func<int> Heard(tf.CSCmdType reply)
     {
-        Click(Root + path);
-        Settle();
+        int heard = 0;
+        Net.HttpHelper.HH.AddListener(reply, msg => heard++);
+        return () => heard;
     }
+
+    // The PVP lobby asks for the season reward's state as it opens, and again on the award button.
+    Func<int> rewardStates;
 
     // The month card asks for the server time without waiting; its reply comes within a moment.
     static void OpenCard()
@@ -69,9 +73,9 @@ public class ShopTests : GameTest
         LevelSys.Instance.GotoScene(levelId);
         RunUntil(() => LevelSys.Instance.IsActive());
         MatchDataMgr.Instance.SetMatchType(entry);
+        rewardStates = Heard(tf.CSCmdType.CS_QUERY_REWARD_STATE_RES);
         HallSys.Instance.GotoScene();
-        RunUntil(() => Shown(panel));
-        Settle();
+        RunUntil(() => Shown(panel) && (entry != MatchDataMgr.MatchType.PVP || rewardStates() == 1));
     }
 
     [Fact]
@@ -167,19 +171,23 @@ public class ShopTests : GameTest
     {
         BackFromLevel(160101, "ECSInfo", MatchDataMgr.MatchType.PVP);
         int gold = CurrencyMgr.Instance.Gold;
+        Func<int> honour = Heard(tf.CSCmdType.CS_GET_PLAYER_DATA_RES), bought = Heard(tf.CSCmdType.CS_BUY_GOODS_RES);
         Tap("ECSInfo/btnShop");
+        RunUntil(() => honour() == 1);
         Assert.Equal("300", Text("HonorShop/money/Label"));
         Assert.Equal("金币*1000", Text("HonorShop/scroll/grid/1/name"));
         Assert.Equal("100", Text("HonorShop/scroll/grid/1/price"));
         Assert.Equal("M4A1*1", Text("HonorShop/scroll/grid/4/name"));
 
         Tap("HonorShop/scroll/grid/1/btn_buy");
+        RunUntil(() => bought() == 1);
         Assert.Equal("200", Text("HonorShop/money/Label"));
         Assert.Equal(200, server.Honor);
         Assert.Equal(gold + 1000, CurrencyMgr.Instance.Gold);
         Assert.Equal("购买成功", Text("Tip"));
 
         Tap("HonorShop/scroll/grid/4/btn_buy");
+        RunUntil(() => bought() == 2);
         Assert.Equal("荣誉币不足", Text("Tip"));
         Assert.Equal(200, server.Honor);
         Assert.False(GunMgr.Instance.HaveGun(1302));
@@ -191,13 +199,16 @@ public class ShopTests : GameTest
         BackFromLevel(160101, "ECSInfo", MatchDataMgr.MatchType.PVP);
         int gold = CurrencyMgr.Instance.Gold;
         Tap("ECSInfo/btnAward");
+        RunUntil(() => rewardStates() == 2);
         Assert.Equal("铂金", Text("HonorAward/rank/rank"));
         Assert.Equal("1300", Text("HonorAward/rank/now_exp"));
         Assert.Equal(new[] { "金币*2000", "荣誉*400", "进阶石*4" }, Rows("HonorAward/scroll/grid").Select(r => r.GetComponentInChildren<UILabel>().text));
 
         // A double tap sends two claims; the server grants the first only.
+        Func<int> claims = Heard(tf.CSCmdType.CS_GET_SCORE_REWARD_RES);
         Click(Root + "HonorAward/btn_get");
         Tap("HonorAward/btn_get");
+        RunUntil(() => claims() == 2);
         Assert.True(server.SeasonRewardReceived);
         Assert.Equal(gold + 2000, CurrencyMgr.Instance.Gold);
         Assert.Equal(4, ItemMgr.Instance.GetItemNum(3002));
@@ -207,6 +218,7 @@ public class ShopTests : GameTest
 
         Tap("HonorAward/btn_close");
         Tap("ECSInfo/btnAward");
+        RunUntil(() => rewardStates() == 3);
         Assert.True(Shown("HonorAward/btn_had"));
         Assert.False(Shown("HonorAward/btn_get"));
     }
@@ -261,7 +273,7 @@ public class ShopTests : GameTest
         Assert.Equal(new[] { "成功逃亡1次", "成功逃亡10次" }, rows.Select(r => r.Find("lblDesc").GetComponent<UILabel>().text));
 
         rows[0].Find("btnGet").gameObject.SendMessage("OnClick");
-        Settle();
+        Run(0.5f);
         Assert.Equal(gold + 1000, CurrencyMgr.Instance.Gold);
         Assert.True(rows[0].Find("btnDone").gameObject.activeSelf);
         Assert.True(TaskMgr.Instance.GetEsacpeShowAchieveList()[401].isGot);

@@ -1,0 +1,130 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A new player's hall and storage: the starter gun, the first PVP tap, the second backpack, the success panels, the
+/// newcomer countdown across a restart and the battle's settings screen.
+/// </summary>
+public class NewPlayerTests : GameTest
+{
+    const string Root = "Client/UI Root/";
+    const string Menu = Root + "MainMenu/";
+    const string Store = Root + "Storage/";
+    const string List = Store + "down_scrollview/down_grid/";
+
+    static bool Shown(string path) { return GameObject.Find(Root + path) != null; }
+
+    static string Text(string path)
+    {
+        GameObject go = GameObject.Find(Root + path);
+        Assert.True(go != null, "not shown: " + path);
+        return go.GetComponent<UILabel>().text;
+    }
+
+    // A player who has won the story up to the level and picked a name.
+    static void Won(int lastLevel)
+    {
+        string levels = "";
+        for (int chapter = 1; chapter <= 2; chapter++)
+            for (int n = 1; n <= 5 && 110000 + chapter * 100 + n <= lastLevel; n++)
+                levels += (levels.Length > 0 ? "," : "") + (110000 + chapter * 100 + n);
+        PlayerPrefs.SetString("TFire_LevelPattern", levels);
+        PlayerPrefs.SetString("TFire_NickName", "冷锋");
+    }
+
+    [Fact]
+    public void TheStorageShowsTheStarterGunAsOwnedAndEquipped()
+    {
+        StartServer();
+        StartGame();
+        Click(Menu + "base/btn_weapon");
+
+        Assert.True(Shown("Storage/EquipBag/1101"));
+        Assert.True(Shown("Storage/down_scrollview/down_grid/1101/btn_undress"));
+        Click(List + "1101");
+        Assert.False(Shown("Storage/info/underInfo/btn_buy"));
+    }
+
+    [Fact]
+    public void TheFirstPvpTapRunsTheGuide()
+    {
+        Won(110204);
+        StartServer();
+        StartGame();
+        Click(Menu + "Container/btn_relax");
+
+        RunUntil(() => LevelSys.Instance.GetCurLevelID() == 210301 && LevelSys.Instance.IsActive());
+        Assert.True(GuideMgr.Instance.isPVPGuide);
+        Assert.True(GunMgr.Instance.IsEquipGun(1101));
+        Assert.True(GunMgr.Instance.IsEquipGun(1401));
+    }
+
+    [Fact]
+    public void AnEmptySecondBackpackLeavesTheMenuWholeAcrossRestarts()
+    {
+        Won(110205);
+        StartServer();
+        StartGame();
+        Click(Menu + "base/btn_weapon");
+        Click(Store + "EquipBag/bagGrid/1");
+        Click(Store + "Top/btnReturn");
+        Assert.True(Shown("MainMenu/Container/btn_relax/anim"));
+
+        StartGame();
+        Assert.True(Shown("MainMenu/Container/btn_relax/anim"));
+        Assert.False(Shown("MainMenu/Container/btn_relax/lock"));
+    }
+
+    [Fact]
+    public void TheSuccessPanelShowsTheAdvancedGradeAndTheCraftedGun()
+    {
+        PlayerPrefs.SetString("TFire_Gold", "20000");
+        PlayerPrefs.SetString("TFire_Item", "{\"Datas\":[{\"ItemID\":3002,\"Number\":5},{\"ItemID\":1103,\"Number\":30}]}");
+        StartServer();
+        StartGame();
+        Click(Menu + "base/btn_weapon");
+        Click(List + "1101");
+        Click(Store + "info/underInfo/afterBuy/advance/Abtn_noob");
+        Assert.Equal("加特林 2", Text("Storage/Success/lblName") + " " + Text("Storage/Success/lblGrade"));
+
+        Click(Store + "Success");
+        Click(Store + "info/tag/Close");
+        Click(List + "1103");
+        Click(Store + "info/underInfo/btn_create");
+        GunData crafted = GunMgr.Instance.GetGunByWeaponID(1103);
+        Assert.Equal("左轮 " + crafted.WeaponQualityGrade, Text("Storage/Success/lblName") + " " + Text("Storage/Success/lblGrade"));
+    }
+
+    [Fact]
+    public void TheNewcomerCountdownSurvivesARestart()
+    {
+        StartServer();
+        StartGame();
+        Click(Menu + "GiftGrid/btnNewComer");
+        RunUntil(() => Shown("Reward"));
+        Click(Root + "Reward/btnClose");
+
+        StartGame();
+        Run(2f);
+        string remain = Text("MainMenu/GiftGrid/btnNewComer/lblRemainTime");
+        Assert.True(string.CompareOrdinal(remain, "00:09:00") > 0 && string.CompareOrdinal(remain, "00:10:00") < 0, remain);
+        Assert.False(Shown("MainMenu/GiftGrid/btnNewComer/Dot"));
+    }
+
+    [Fact]
+    public void TheBattlesSettingsButtonOpensAndClosesItsScreen()
+    {
+        Won(110204);
+        StartServer();
+        StartGame();
+        RunUntil(() => Shown("Sign"));
+        Click(Menu + "Container/btn_relax");
+        RunUntil(() => Shown("Battle/btn_setting"));
+        Assert.False(Shown("Sign"));
+
+        Click(Root + "Battle/btn_setting");
+        Assert.True(Shown("Setting"));
+        Click(Root + "Setting/btnReturn");
+        Assert.False(Shown("Setting"));
+    }
+}
