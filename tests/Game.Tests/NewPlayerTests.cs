@@ -2,8 +2,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A new player's hall and storage: the starter gun, the first PVP tap, the second backpack, the success panels, the
-/// newcomer countdown across a restart and the battle's settings screen.
+/// A new player's hall and storage: the starter gun, the first PVP tap, the second backpack, the success panels, a
+/// paid hero, the newcomer countdown across a restart and the battle's settings screen.
 /// </summary>
 public class NewPlayerTests : GameTest
 {
@@ -93,6 +93,23 @@ public class NewPlayerTests : GameTest
         Click(Store + "info/underInfo/btn_create");
         GunData crafted = GunMgr.Instance.GetGunByWeaponID(1103);
         Assert.Equal("左轮 " + crafted.WeaponQualityGrade, Text("Storage/Success/lblName") + " " + Text("Storage/Success/lblGrade"));
+    }
+
+    [Fact]
+    public void APaidHeroOnTheBagsHeroPageIsOwnedAndKept()
+    {
+        const string Bag = "BagCommon/scrollview/grid/";
+        StartServer();
+        StartGame();
+        UIBagCommonMgr.Instance.LoadUIFromRight(UIBagCommonMgr.ShowType.Role);
+        Run(0.5f);
+        Assert.False(Shown(Bag + "1002/sprFor"));
+
+        ChannelSdk.Payment.AnswerPaid(true);
+        Click(Root + Bag + "1002/btnBuy");
+        Assert.True(Shown(Bag + "1002/btn_dress"));
+        StartGame();
+        Assert.True(RoleMgr.Instance.HaveRole(1002));
     }
 
     [Fact]

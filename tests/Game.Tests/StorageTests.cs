@@ -261,6 +261,18 @@ public class StorageTests : GameTest
     }
 
     [Fact]
+    public void AGunEquippedFromTheBagShowsInItsEmptyPreparationSlot()
+    {
+        Saved(0, 1101, 1, 1201, 1);
+        PreparationScreen();
+        Assert.False(Shown(Root + "StoryCommon/weapons/weaponType2/icon"));
+        Click(Root + "StoryCommon/weapons/weaponType2");
+        Click(Bag + "1201/btn_dress");
+
+        Assert.Equal("weapon_1201", GameObject.Find(Root + "StoryCommon/weapons/weaponType2/icon").GetComponent<UITexture>().mainTexture.name);
+    }
+
+    [Fact]
     public void BagHeroPageShowsMaxForAnOwnedHeroWhoseTalentsCannotRise()
     {
         PreparationScreen();
