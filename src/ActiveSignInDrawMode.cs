@@ -26,6 +26,20 @@ public class ActiveSignInDrawMode : IActiveMode
 
     int m_SignInDrawNum = 0;
 
+    public ActiveSignInDrawMode()
+    {
+        // The red packet pops up over the main menu and goes with it.
+        Messenger.AddListener<string>("MSG_LOAD_MAIN_EXIT", (string msg) =>
+        {
+            if (m_window != null)
+            {
+                RemoveListener();
+                m_window.Close(20f);
+                m_window = null;
+            }
+        });
+    }
+
     public void Show(CSGetActiveInfoRes activeData)
     {
         m_activeData = activeData;

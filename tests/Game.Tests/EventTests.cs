@@ -290,6 +290,10 @@ public class EventTests : GameTest
         Assert.NotNull(Find("MainMenu/GiftGrid_3/btn_GoldEgg"));
         Assert.NotNull(Find("MainMenu/GiftGrid_3/btn_RedPacket"));
         RunUntil(() => Find("ActiveSignInDrawInfo/BReceive") != null);
+
+        // It goes with the menu.
+        Click(UI + "MainMenu/base/btn_task");
+        Assert.Null(Find("ActiveSignInDrawInfo"));
     }
 
     [Fact]

@@ -134,6 +134,9 @@ public class NewPlayerTests : GameTest
         Won(110204);
         StartServer();
         StartGame();
+        // The hall pops up the day's red packet, and the sign-in once it is closed.
+        RunUntil(() => Shown("ActiveSignInDrawInfo"));
+        Click(Root + "ActiveSignInDrawInfo/BClose");
         RunUntil(() => Shown("Sign"));
         Click(Menu + "Container/btn_relax");
         RunUntil(() => Shown("Battle/btn_setting"));
