@@ -343,4 +343,52 @@ public class EventTests : GameTest
         Assert.Equal(0, TaskMgr.Instance.GetTaskTypeDate((int)TaskTarget.DAILY_VICTORY));
         Assert.NotNull(Find("MainMenu/GiftGrid/btnSevenDay/Dot"));
     }
+
+    [Fact]
+    public void CoolSummerBattleDropsItsItemAndTheRankingRises()
+    {
+        Begin(true);
+        // The level as the hall's routing test enters it; standing still, the hero's auto-fire kills the enemy
+        // ahead, then the enemies' fire downs him.
+        LevelSys.Instance.GotoScene(110101);
+        RunUntil(() => Find("LevelClearance") != null, 60f);
+        int ices = ItemMgr.Instance.GetItemNum(2101);
+        Assert.True(ices > 0);
+        Click(UI + "LevelClearance/btn_back");
+        Click(UI + "StoryLevel/btnReturn");
+
+        OpenEvents();
+        Click(UI + "Active/tagScrollView/tagGrid/清凉一夏");
+        RunUntil(() => Find("ActiveIntegralRank/MyRank/lblScore") != null && Text("ActiveIntegralRank/MyRank/lblScore") != "0");
+
+        Assert.Equal(ices.ToString(), Text("ActiveIntegralRank/MyRank/lblScore"));
+        Assert.Equal(ices, server.Ranked(4).Single(r => r.name == GameServer.PlayerName).score);
+    }
+
+    [Fact]
+    public void TimedChallengeCountsAHeadshotKillAndUploadsIt()
+    {
+        // A registered player with an advanced pistol: grade 5 crits one shot in ten, and a crit hits the head.
+        PlayerPrefs.SetString("TFire_Gun", "{\"Datas\":[{\"UniqueID\":1,\"WeaponID\":1101,\"Level\":1,\"Quality\":0,\"QualityGrade\":5,\"State\":true}]}");
+        Begin(true);
+        // The level's first fight (entered as the hall's routing test enters it), played anew until its kill is a
+        // head shot: the hero's auto-fire takes the enemy ahead.
+        for (int fight = 1; ; fight++)
+        {
+            LevelSys.Instance.GotoScene(110101);
+            RunUntil(() => Find("Battle/WinConditionPanel/KillNumber/Label") != null && Text("Battle/WinConditionPanel/KillNumber/Label") == "1/3", 30f);
+            if (ActiveLimitMag.Instance.Load() > 0) break;
+            Assert.True(fight < 100, "no head shot in 100 fights");
+            StartGame();
+        }
+        Assert.Equal(1, (int)ActiveLimitMag.Instance.Load());
+
+        StartGame();
+        OpenEvents();
+        RunUntil(() => server.Ranked(5).Any(r => r.name == GameServer.PlayerName));
+
+        Assert.Equal(1, server.Ranked(5).Single(r => r.name == GameServer.PlayerName).score);
+        Assert.Equal("爆头挑战排行", Text("LimitChallengeInfo/Title/lblRankTitle"));
+        Assert.Equal("1/5", Player.Find(UI + "LimitChallengeInfo/RewardInfo/RewardView/RewardGrid/RewardItem[1]/lblNum").GetComponent<UILabel>().text);
+    }
 }
