@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Tasks and achievements of every mode, from the config table TaskConfig. Counters per TaskTarget are fed by the battle code
-/// (BossAchieveComp, MatchDataMgr) and by the MSG_BATTLE_VICTORY broadcast; a finished task is
-/// claimed once for its goods. Counters, claims and the daily reset day are kept in PlayerPrefs.
+/// Tasks and achievements of every mode, from the config table TaskConfig. Counters per
+/// TaskTarget are fed by the battle code (BossAchieveComp, MatchDataMgr) and by the
+/// MSG_BATTLE_VICTORY broadcast; a finished task is claimed once for its goods. Counters, claims
+/// and the daily reset day are kept in PlayerPrefs.
 /// </summary>
 public class TaskMgr
 {
