@@ -64,9 +64,14 @@ public class UIClearance : UIBase
         }
     }
 
-    public void ShowReward(GoodsFactory.GoodsStandard reward)
+    public void ShowReward(params GoodsFactory.GoodsStandard[] rewards)
     {
-        rewardLabel.text = GoodsFactory.GetGoodsName(reward) + " x" + reward.Number;
+        string[] lines = new string[rewards.Length];
+        for (int i = 0; i < rewards.Length; i++)
+        {
+            lines[i] = GoodsFactory.GetGoodsName(rewards[i]) + " x" + rewards[i].Number;
+        }
+        rewardLabel.text = string.Join("  ", lines);
     }
 
     private void OnClickBack(GameObject go)

@@ -83,20 +83,26 @@ public class LevelTargetComp : ModeCompBase
         }
     }
 
+    // The tip's calls come delayed (coroutines on the kept Client), possibly after the battle screen is gone.
+    private static UITargetTip Tip
+    {
+        get { return BattleMgr.Ins.uiBattle != null ? BattleMgr.Ins.uiBattle.targetTip : null; }
+    }
+
     public void ShowTargetTip(string text, bool withFrame)
     {
-        SetPanel(BattleMgr.Ins.uiBattle.targetTip, true, text);
-        SetFrame(BattleMgr.Ins.uiBattle.targetTip, withFrame);
+        SetPanel(Tip, true, text);
+        SetFrame(Tip, withFrame);
     }
 
     public void HideTargetTipFrame()
     {
-        SetFrame(BattleMgr.Ins.uiBattle.targetTip, false);
+        SetFrame(Tip, false);
     }
 
     public void HideTargetTip()
     {
-        SetPanel(BattleMgr.Ins.uiBattle.targetTip, false, null);
+        SetPanel(Tip, false, null);
     }
 
     public void ShowTargetDialogue(string text, float seconds)

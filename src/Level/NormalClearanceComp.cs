@@ -5,7 +5,8 @@ using UnityEngine;
 /// Story-level clearance: counts the level's time (LevelAttr.lifeTimeInS) once the battle screen
 /// is up, keeps the side missions, and ends the level as a win when the victory condition is met
 /// or as a loss when the hero dies or time runs out first; then grants the kill bonus in gold
-/// (LevelSys.GetBonus) and opens the clearance screen with the missions and the reward.
+/// (LevelSys.GetBonus) and opens the clearance screen with the missions and the reward, with the
+/// drops of the level's bosses (MSG_LEVEL_ENEMY_DROP), granted as they fall.
 /// </summary>
 public class NormalClearanceComp : ModeCompBase
 {
@@ -15,6 +16,7 @@ public class NormalClearanceComp : ModeCompBase
     private bool m_timeOver;
     private int m_kills;
     private UIClearance m_clearUI;
+    private List<GoodsFactory.GoodsStandard> m_drops = new List<GoodsFactory.GoodsStandard>();
 
     public NormalClearanceComp() { }
 
@@ -25,6 +27,7 @@ public class NormalClearanceComp : ModeCompBase
         m_over = false;
         m_timeOver = false;
         m_kills = 0;
+        m_drops.Clear();
         elapse = new TimeElapse();
         missions.Clear();
         LevelDataInfo info = LevelBatchDataCenter.CreateLevelObjectWithFile(LevelSys.Instance.GetCurLevelAttr().levelDataName);
@@ -40,6 +43,7 @@ public class NormalClearanceComp : ModeCompBase
         Messenger.AddListener("MSG_BATTLEUI_INITED", OnBattleUIInited);
         Messenger.AddListener<Agent, AgentActionDeath>("MSG_PLAYER_DEATH", onMSG_PLAYER_DEATH);
         Messenger.AddListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
+        Messenger.AddListener<GoodsFactory.GoodsStandard>("MSG_LEVEL_ENEMY_DROP", OnEnemyDrop);
     }
 
     public override void Uninitialize()
@@ -48,6 +52,7 @@ public class NormalClearanceComp : ModeCompBase
         Messenger.RemoveListener("MSG_BATTLEUI_INITED", OnBattleUIInited);
         Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_PLAYER_DEATH", onMSG_PLAYER_DEATH);
         Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
+        Messenger.RemoveListener<GoodsFactory.GoodsStandard>("MSG_LEVEL_ENEMY_DROP", OnEnemyDrop);
         elapse.End();
         for (int i = 0; i < missions.Count; i++)
         {
@@ -114,6 +119,12 @@ public class NormalClearanceComp : ModeCompBase
         }
     }
 
+    private void OnEnemyDrop(GoodsFactory.GoodsStandard drop)
+    {
+        GoodsFactory.AddGoods(drop);
+        m_drops.Add(drop);
+    }
+
     private void Finish(bool bSucc)
     {
         m_over = true;
@@ -141,7 +152,8 @@ public class NormalClearanceComp : ModeCompBase
             BattleMgr.Ins.Show(false);
             m_clearUI.Show(bSucc);
             m_clearUI.ShowMissions(levelSys.GetCurLevelAttr(), missions);
-            m_clearUI.ShowReward(reward);
+            m_drops.Insert(0, reward);
+            m_clearUI.ShowReward(m_drops.ToArray());
         });
     }
 }

@@ -33,6 +33,7 @@ public class PVPEnemyMgrComp : ModeCompBase
         // A master match builds no roster (MatchDataMgr keeps whatever the last match left, nothing in a
         // new game): then the hero plays the map alone.
         List<MatchPlayer> list = MatchDataMgr.Instance.GetMatchDataList() ?? new List<MatchPlayer>();
+        MatchPlayer own = list.Find(p => p.isOwn);
         for (int i = 0; i < list.Count; i++)
         {
             MatchPlayer player = list[i];
@@ -51,7 +52,8 @@ public class PVPEnemyMgrComp : ModeCompBase
                 role.defaultWeapons.Insert(0, gunData);
                 Vector3 pos = points.Count > 0 ? points[i % points.Count].Position : Vector3.zero;
                 agent = LevelSys.Instance.CreateEnemy(role, pos);
-                agent.Team = TeamType.Bad;
+                // The player's teammates fight on his side.
+                agent.Team = own != null && own.teamType != TeamType.None && player.teamType == own.teamType ? TeamType.Good : TeamType.Bad;
             }
             m_matchAgentDict[agent] = player;
             m_entities[player] = new PVPEntity();

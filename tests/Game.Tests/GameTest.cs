@@ -91,6 +91,16 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    // Frames until the condition holds, within maxSeconds of game time (a fight, with no server reply to wait for).
+    protected static void PlayUntil(Func<bool> condition, float maxSeconds = 60f)
+    {
+        for (float t = 0; !condition(); t += Time.fixedStep)
+        {
+            Assert.True(t < maxSeconds, "timed out");
+            Engine.Tick();
+        }
+    }
+
     // Touches as the Player sends them, at a path the Player resolves ("name[n]" the n-th active child of that name).
     protected static GameObject Touched(string path)
     {

@@ -19,13 +19,13 @@ public class GuideTests : GameTest
     static void EnterFirstLevel()
     {
         LevelSys.Instance.GotoScene(110101);
-        RunUntil(() => GameObject.Find(Root + "Battle/weapon") != null);
+        PlayUntil(() => GameObject.Find(Root + "Battle/weapon") != null);
     }
 
     // The hero's auto-fire takes the enemy ahead of him.
     static void KillTheEnemyAhead()
     {
-        RunUntil(() => LevelSys.Instance.GetAllAliveNPC().Count == 1);
+        PlayUntil(() => LevelSys.Instance.GetAllAliveNPC().Count == 1);
     }
 
     // Then the move stick turns him onto the one on the left.
@@ -33,7 +33,7 @@ public class GuideTests : GameTest
     {
         KillTheEnemyAhead();
         Drag(Root + "Battle/RockerMove", -67, 0);
-        RunUntil(() => LevelSys.Instance.GetAllAliveNPC().All(e => e.BlackBoard.ModelData.EAttr.id == 100003));
+        PlayUntil(() => LevelSys.Instance.GetAllAliveNPC().All(e => e.BlackBoard.ModelData.EAttr.id == 100003));
         Run(0.2f);
     }
 

@@ -18,7 +18,7 @@ public class LevelTests : GameTest
     {
         StartGame();
         LevelSys.Instance.GotoScene(110101);
-        RunUntil(() => GameObject.Find(Battle + "weapon") != null);
+        PlayUntil(() => GameObject.Find(Battle + "weapon") != null);
     }
 
     static List<Agent> Enemies()
@@ -33,7 +33,7 @@ public class LevelTests : GameTest
 
     static void WaitKills(int kills)
     {
-        RunUntil(() => GameObject.Find(Battle + "WinConditionPanel/KillNumber/Label").GetComponent<UILabel>().text == kills + "/3", 30f);
+        PlayUntil(() => GameObject.Find(Battle + "WinConditionPanel/KillNumber/Label").GetComponent<UILabel>().text == kills + "/3", 30f);
     }
 
     static void Turn(float dx) { Drag(Battle + "RockerMove", dx, 0); }
@@ -41,8 +41,8 @@ public class LevelTests : GameTest
     // The second enemy's death brings the sniper, whose close-up entrance hides the sight until it ends.
     static void WaitSniperEntrance()
     {
-        RunUntil(() => GameObject.Find(Battle + "muzzle_sight") == null);
-        RunUntil(() => GameObject.Find(Battle + "muzzle_sight") != null);
+        PlayUntil(() => GameObject.Find(Battle + "muzzle_sight") == null);
+        PlayUntil(() => GameObject.Find(Battle + "muzzle_sight") != null);
     }
 
     static string Hp() { return GameObject.Find(Battle + "player_status/hp").GetComponent<UILabel>().text; }
@@ -56,7 +56,7 @@ public class LevelTests : GameTest
         info.timed_challenge_info.timed_challenge_reward_list.Add(new tf.TimedChallengeRewardInfo { challenge_id = 1, challenge_type = (int)tf.EnmActiveType.EnmActiveTypeTimedChallengeKill });
         OperateCenter.Instance.SetActiveInfo(info, 0);
         LevelSys.Instance.GotoScene(110101);
-        RunUntil(() => GameObject.Find(Battle + "weapon") != null);
+        PlayUntil(() => GameObject.Find(Battle + "weapon") != null);
         string screen = Screen();
         Assert.Contains("hp: 520/520", screen);
         Assert.Contains("LevelTarget: 消灭所有敌人", screen);
@@ -100,7 +100,7 @@ public class LevelTests : GameTest
         WaitSniperEntrance();
         Click(Battle + "view_option");
         Turn(-ToTheLeft);
-        RunUntil(() => GameObject.Find("Client/UI Root/LevelClearance") != null, 30f);
+        PlayUntil(() => GameObject.Find("Client/UI Root/LevelClearance") != null);
         Run(0.5f);
 
         string screen = Screen();
@@ -127,7 +127,7 @@ public class LevelTests : GameTest
         Run(3f);
         Assert.NotEqual("520/520", Hp());
 
-        RunUntil(() => GameObject.Find("Client/UI Root/LevelClearance") != null, 30f);
+        PlayUntil(() => GameObject.Find("Client/UI Root/LevelClearance") != null);
         Run(0.5f);
 
         string screen = Screen();
@@ -151,7 +151,7 @@ public class LevelTests : GameTest
         WaitSniperEntrance();
         Turn(-ToTheLeft);
         Press(Battle + "RockerFire");
-        RunUntil(() => GameObject.Find("Client/UI Root/LevelClearance") != null, 30f);
+        PlayUntil(() => GameObject.Find("Client/UI Root/LevelClearance") != null);
         Run(0.5f);
 
         Assert.Contains("mission2: 2.120秒内通关 未完成", Screen());

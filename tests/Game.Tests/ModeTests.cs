@@ -74,26 +74,28 @@ public class ModeTests : GameTest
         StartGame();
         Messenger.Broadcast<LevelType, int>("MSG_BATTLE_VICTORY", LevelType.Level_Normal_Type, 110203);
         var record = LocalStorageMgr.Instance.GetLocalData<StorageChallengeDataModel>(GoodsFactory.Types.TFire_ChallengeData).GetLocalData(180101);
-        record.Difficulty = 3;
+        record.Difficulty = 2;
         record.Save();
         HallSys.Instance.CloseMainUI();
         UIChallengeModeSelectMgr.Instance.LoadUI(null);
         Run(0.5f);
         Click(Root + "ChallengeModeSelect/btnBoss");
-        Assert.Equal("首领挑战1 难度3", Label("BossChallenge/Grid/180101/Label"));
+        Assert.Equal("首领挑战1 难度2", Label("BossChallenge/Grid/180101/Label"));
 
         Click(Root + "BossChallenge/Grid/180101");
         Run(1f);
 
+        // The difficulty-2 boss: the hero's auto-fire takes it down while it shoots back.
         Agent boss = Enemies().Single();
-        Assert.Equal(100101, boss.BlackBoard.ModelData.EAttr.id);
-        Kill(boss);
+        Assert.Equal(100121, boss.BlackBoard.ModelData.EAttr.id);
+        PlayUntil(() => GameObject.Find(Root + "LevelClearance") != null, 90f);
         Run(0.5f);
         Assert.NotNull(GameObject.Find(Root + "LevelClearance/win"));
-        Assert.Equal(4, LocalStorageMgr.Instance.GetLocalData<StorageChallengeDataModel>(GoodsFactory.Types.TFire_ChallengeData).GetLocalData(180101).Difficulty);
+        Assert.Contains("钻石 x20", Screen());   // the boss's drop
+        Assert.Equal(3, LocalStorageMgr.Instance.GetLocalData<StorageChallengeDataModel>(GoodsFactory.Types.TFire_ChallengeData).GetLocalData(180101).Difficulty);
         Click(Root + "LevelClearance/btn_back");
         RunUntil(() => GameObject.Find(Root + "BossChallenge/Grid/180101") != null);
-        Assert.Equal("首领挑战1 难度4", Label("BossChallenge/Grid/180101/Label"));
+        Assert.Equal("首领挑战1 难度3", Label("BossChallenge/Grid/180101/Label"));
     }
     void StartEscape()
     {
@@ -124,7 +126,7 @@ public class ModeTests : GameTest
         Assert.Contains(bot, Enemies());
 
         // The bots' fire kills the hero; the reborn screen names the killer's gun.
-        RunUntil(() => GameObject.Find(Root + "PVPReborn") != null, 60f);
+        PlayUntil(() => GameObject.Find(Root + "PVPReborn") != null);
         Assert.Equal("5", Label("PVPReborn/lblTime"));
         Assert.Contains(Label("PVPReborn/lblGunName"), Enemies().Select(a => DataCenter.Instance.WeaponConfigDB[(int)a.BlackBoard.GunData.WeaponID].weaponName));
         Run(6f);

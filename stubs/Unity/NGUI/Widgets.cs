@@ -81,4 +81,8 @@ public class UITextList : MonoBehaviour
     }
 }
 
-public class UIRoot : MonoBehaviour { }
+// The UI root: it carries the UI camera, which is NGUI's UICamera.mainCamera and the camera of the touches.
+public class UIRoot : MonoBehaviour
+{
+    void Awake() { UICamera.mainCamera = UICamera.currentCamera = gameObject.AddComponent<Camera>(); }
+}
