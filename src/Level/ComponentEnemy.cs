@@ -10,6 +10,7 @@ public class ComponentEnemy : MonoBehaviour
     public float AimTime = 1f;
 
     private float m_nextShotTime;
+    private Agent m_target;
 
     protected virtual void Update()
     {
@@ -19,6 +20,12 @@ public class ComponentEnemy : MonoBehaviour
             return;
         }
         Agent target = agent.BlackBoard.DangerousEnemy;
+        if (target != m_target)
+        {
+            // A new target is aimed at before the first shot.
+            m_target = target;
+            m_nextShotTime = Time.time + AimTime;
+        }
         if (target != null)
         {
             Vector3 dir = target.Position - agent.Position;
