@@ -88,6 +88,7 @@ public class ModeTests : GameTest
         // The difficulty-2 boss: the hero's auto-fire takes it down while it shoots back.
         Agent boss = Enemies().Single();
         Assert.Equal(100121, boss.BlackBoard.ModelData.EAttr.id);
+        PlayUntil(() => Label("Battle/NormalEffect/blood_item_boss/count") == "x4");   // the boss bar follows its health
         PlayUntil(() => GameObject.Find(Root + "LevelClearance") != null, 90f);
         Run(0.5f);
         Assert.NotNull(GameObject.Find(Root + "LevelClearance/win"));
@@ -174,6 +175,7 @@ public class ModeTests : GameTest
         Assert.Null(GameObject.Find(Root + "MasterWeapon"));
         Assert.Equal(gunId / 1000, (int)hero.BlackBoard.GunData.WeaponID);
         Assert.Equal(gunId / 1000, (int)hero.WeaponComponent.CurrentWeapon);
+        Assert.Equal(offered.weaponName, Label("Battle/weapon/name"));
     }
 
     void StartMelee()

@@ -102,6 +102,9 @@ public class PvpTests : GameTest
         for (int i = 1; i < 10; i++)
             Assert.Equal(roster[i].name, Text("Matching/Grid/Item" + i + "/lbl_name"));
         StartsLevel(220201);
+        // The hero's four teammates fight on his side, the five others against him.
+        RunUntil(() => LevelSys.Instance.GetAllAliveNPC().Count == 9);
+        Assert.Equal(4, LevelSys.Instance.GetAllAliveNPC().Count(a => a.IsFriend(LevelSys.Instance.GetHero())));
     }
 
     [Fact]
