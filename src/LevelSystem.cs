@@ -149,8 +149,8 @@ public class EndlessClearanceComp : ModeCompBase
     }
 
     /// <summary>
-    /// Hero death also ends the run as a victory. reliveTime is only counted up to maxReliveTime
-    /// and is not read anywhere else in this class.
+    /// While relives are left (up to maxReliveTime), a hero death pauses the run and offers one
+    /// (OnMsgboxCallback answers it); after the last, hero death ends the run as a victory.
     /// </summary>
     public void onMSG_PLAYER_DEATH(Agent player, AgentActionDeath damage)
     {
@@ -159,6 +159,14 @@ public class EndlessClearanceComp : ModeCompBase
         if (maxReliveTime > reliveTime)
         {
             ++reliveTime;
+            StopTimer();
+            AISystem.Instance.PauseAllAI();
+            UIManager.Instance.LoadUI("UI/Prefab/ClearanceFail", (UIBase ui) =>
+            {
+                clearFailUI = ui as ClearanceFailPanel;
+                clearFailUI.Offer(maxReliveTime - reliveTime, OnMsgboxCallback);
+            });
+            return;
         }
         Messenger.Broadcast<LevelType, int>("MSG_BATTLE_VICTORY",
           LevelSys.Instance.GetLevelType(), LevelSys.Instance.GetCurLevelID());
@@ -184,6 +192,11 @@ public class EndlessClearanceComp : ModeCompBase
     /// </summary>
     public void OnMsgboxCallback(int btnIdx, object customData)
     {
+        if (clearFailUI != null)
+        {
+            clearFailUI.Close();
+            clearFailUI = null;
+        }
         if (btnIdx == 1)
         {
             StartTimer(remindLeftTime);
@@ -193,6 +206,10 @@ public class EndlessClearanceComp : ModeCompBase
         }
         else
         {
+            // Giving up ends the run as the last death does, so its score is settled too.
+            Messenger.Broadcast<LevelType, int>("MSG_BATTLE_VICTORY",
+              LevelSys.Instance.GetLevelType(), LevelSys.Instance.GetCurLevelID());
+            Messenger.Broadcast<bool>("MSG_LEVEL_CLEARANCE", true);
             ShowClearanceUI(true);
         }
     }

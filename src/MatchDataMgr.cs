@@ -68,8 +68,8 @@ public class MatchDataMgr
         get;private set;
     }
     /// <summary>
-    /// Only rank_type 1 touches local data. The stored ScoreMode best score is raised to the
-    /// server's score when the server's is higher, never lowered, and a raise also reports the
+    /// Only rank_type 1 touches local data. The stored ScoreMode best score and score are raised to
+    /// the server's score when the server's is higher, never lowered, and a raise also reports the
     /// grade reached.
     /// </summary>
     public void SetNetBoard(tf.CSQueryRankRes res)
@@ -84,6 +84,7 @@ public class MatchDataMgr
                     if ((int)localData.HistoryHighestScore < res.my_rank.score)
                     {
                         localData.HistoryHighestScore = res.my_rank.score;
+                        localData.Score = res.my_rank.score;
                         localData.Save();
                         CheckPVPGradTask(res.my_rank.score);
                     }

@@ -5,11 +5,11 @@ using Net;
 using tf;
 
 /// <summary>
-/// The ranked-event reward action: the main menu's level action icon, its screen, and the phone
-/// upload for physical prizes. The screen itself is not part of this build: LoadUI opens its view
-/// ("UI/Prefab/LevelRewardAction"), whose return button closes it and shows the main menu again.
+/// The ranked-event reward action: the main menu's level action icon, the ranked event's reward
+/// (asked of the server and shown by UIPVPActiveRewardMgr with the event's local record), and the
+/// phone upload for physical prizes.
 /// </summary>
-public class LevelRewardActionMgr : PlainScreenMgr
+public class LevelRewardActionMgr
 {
     private static LevelRewardActionMgr instance;
     private ActionType curType;
@@ -42,7 +42,28 @@ public class LevelRewardActionMgr : PlainScreenMgr
     public void LoadUI(ActionType type)
     {
         curType = type;
-        LoadUI("UI/Prefab/LevelRewardAction");
+        HttpHelper.HH.AddListener(CSCmdType.CS_GET_ACTIVE_REWARD_RES, OnActiveRewardRes);
+        CSGetActiveRewardReq req = new CSGetActiveRewardReq();
+        req.active_type = 2;
+        req.active_id = HallSys.Instance.pvpActiveInfo.rank_id;
+        HttpHelper.HH.SendMsg(CSCmdType.CS_GET_ACTIVE_REWARD_REQ, req, true);
+    }
+
+    void OnActiveRewardRes(Message msg)
+    {
+        HttpHelper.HH.RemoveListener(CSCmdType.CS_GET_ACTIVE_REWARD_RES, OnActiveRewardRes);
+        CSGetActiveRewardRes res = msg != null ? msg.Body<CSGetActiveRewardRes>() : null;
+        if (res == null)
+        {
+            return;
+        }
+        if (res.RetCode != 0)
+        {
+            TipMgr.Instance.SetNetTipInfo(res.RetCode);
+            return;
+        }
+        StorageLevelRewardActionModel model = LocalStorageMgr.Instance.GetLocalData<StorageLevelRewardActionModel>(GoodsFactory.Types.TFire_LevelRewardAction);
+        UIPVPActiveRewardMgr.Instance.LoadUI(model.GetLocalData(HallSys.Instance.pvpActiveInfo.rank_id), res);
     }
 
     /// <summary>

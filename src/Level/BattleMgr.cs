@@ -26,6 +26,8 @@ public class BattleMgr
     public UIBattle uiBattle;
     public Dictionary<int, EnemyCloseup> BranchDic;
     public List<GunData> WeaponList = new List<GunData>();
+    private int m_endlessWave;
+    private int m_endlessNumber;
 
     public void Init()
     {
@@ -45,6 +47,12 @@ public class BattleMgr
             {
                 uiBattle.SetBlackBoard(hero.BlackBoard);
             }
+            // The endless wave and its enemies are set while the mode starts, before this screen is up.
+            if (m_endlessWave > 0)
+            {
+                SetEndlessWave(m_endlessWave);
+                SetEndlessNumber(m_endlessNumber);
+            }
             // Sent on the next timer tick, so that LevelSys, which registers its listeners after the
             // play mode is initialised, hears it too.
             Timer.Instance.Add(0f, 1, () =>
@@ -56,6 +64,7 @@ public class BattleMgr
 
     public void Exit()
     {
+        m_endlessWave = 0;
         Messenger.RemoveListener<bool>("MSG_DRIVE_VEHICLER", OnDriveVehicler);
         if (uiBattle != null)
         {
@@ -127,6 +136,7 @@ public class BattleMgr
 
     public void SetEndlessNumber(int number)
     {
+        m_endlessNumber = number;
         if (uiBattle != null && uiBattle.endlessEnemyHint != null)
         {
             uiBattle.endlessEnemyHint.text = number.ToString();
@@ -143,6 +153,7 @@ public class BattleMgr
 
     public void SetEndlessWave(int wave)
     {
+        m_endlessWave = wave;
         if (uiBattle != null && uiBattle.endlessWave != null)
         {
             uiBattle.endlessWave.text = wave.ToString();

@@ -4,7 +4,8 @@ using UnityEngine;
 /// Endless-mode score and wave records: one point per enemy the hero kills (LastScore, shown at
 /// clearance); every fifth wave the score is kept as the entry score of the saved checkpoint wave;
 /// the best wave and the best score are kept in PlayerPrefs, and at the end of the run the best
-/// score is uploaded to the endless ranking (rank type 2).
+/// score is uploaded to the endless ranking (rank type 2). The battle screen shows the best score and
+/// this run's score.
 /// </summary>
 public class EndlessComp : ModeCompBase
 {
@@ -28,6 +29,7 @@ public class EndlessComp : ModeCompBase
         Messenger.AddListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
         Messenger.AddListener<LevelType, int>("MSG_BATTLE_VICTORY", onMSG_BATTLE_VICTORY);
         Messenger.AddListener<bool>("MSG_LEVEL_CLEARANCE", onMSG_LEVEL_CLEARANCE);
+        Messenger.AddListener("MSG_BATTLEUI_INITED", ShowScores);
     }
 
     public override void Uninitialize()
@@ -36,6 +38,17 @@ public class EndlessComp : ModeCompBase
         Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
         Messenger.RemoveListener<LevelType, int>("MSG_BATTLE_VICTORY", onMSG_BATTLE_VICTORY);
         Messenger.RemoveListener<bool>("MSG_LEVEL_CLEARANCE", onMSG_LEVEL_CLEARANCE);
+        Messenger.RemoveListener("MSG_BATTLEUI_INITED", ShowScores);
+    }
+
+    private void ShowScores()
+    {
+        UIBattle ui = BattleMgr.Ins.uiBattle;
+        if (ui != null)
+        {
+            ui.highScore.text = PlayerPrefs.GetFloat(KEY_HIGH_SCORE, 0).ToString();
+            ui.lastScore.text = LastScore.ToString();
+        }
     }
 
     private void onMSG_ENEMY_DEATH(Agent enemy, AgentActionDeath info)
@@ -43,6 +56,7 @@ public class EndlessComp : ModeCompBase
         if (!m_uploaded && info != null && info.Attacker != null && info.Attacker.IsOwner)
         {
             LastScore += 1;
+            ShowScores();
         }
     }
 

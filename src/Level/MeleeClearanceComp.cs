@@ -3,12 +3,14 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Settlement of a melee match, on the kills and deaths PVPEnemyMgrComp keeps (PVPEntity). The match
-/// ends when the hero dies, when no opponent is left or when the level's time runs out; the
-/// fighters are ranked by kills (fewer deaths first on a tie), the first is the MVP and the hero
-/// wins when ranked first. The hero's result is stored (MatchDataMgr: battle, kills, MVP, win, the
-/// score raised by the kill bonus and the best score), the kill bonus is paid in gold, and the
-/// melee clearance lists the fighters.
+/// Settlement of a melee, PVP, robot, gun-king or master match, on the kills and deaths
+/// PVPEnemyMgrComp keeps (PVPEntity). The match ends when the hero dies, when no opponent is left
+/// or when the level's time runs out; the fighters are ranked by kills (fewer deaths first on a
+/// tie), the first is the MVP and the hero wins when ranked first. The hero's result is stored
+/// (MatchDataMgr: battle, kills, MVP, win, the score raised by the kill bonus and the best score;
+/// a master match has no record of its own), a ranked match's score and a melee match's kills go to
+/// the server's ranking with the win and MVP, the kill bonus is paid in gold, and the melee
+/// clearance lists the fighters.
 /// </summary>
 public class MeleeClearanceComp : ModeCompBase
 {
@@ -64,10 +66,11 @@ public class MeleeClearanceComp : ModeCompBase
         m_elapse.End();
         AISystem.Instance.PauseAllAI();
         PVPEnemyMgrComp enemyMgr = LevelSys.Instance.GetPlayMode().GetComponent<PVPEnemyMgrComp>(ModeComponentType.COMP_ENEMYMGR);
-        List<MatchPlayer> ranking = MatchDataMgr.Instance.GetMatchDataList().OrderByDescending(p => enemyMgr.GetEntity(p).killCount).ThenBy(p => enemyMgr.GetEntity(p).deadCount).ToList();
+        // A master match in a new game has no roster: the hero alone, with nothing to rank or store.
+        List<MatchPlayer> ranking = (MatchDataMgr.Instance.GetMatchDataList() ?? new List<MatchPlayer>()).OrderByDescending(p => enemyMgr.GetEntity(p).killCount).ThenBy(p => enemyMgr.GetEntity(p).deadCount).ToList();
         MatchPlayer own = ranking.Find(p => p.isOwn);
-        PVPEntity mine = enemyMgr.GetEntity(own);
-        bool win = ranking[0] == own;
+        PVPEntity mine = own != null ? enemyMgr.GetEntity(own) : new PVPEntity();
+        bool win = own != null && ranking[0] == own;
         LevelSys levelSys = LevelSys.Instance;
         if (win)
         {
@@ -75,9 +78,22 @@ public class MeleeClearanceComp : ModeCompBase
         }
         int bonus = (int)levelSys.GetBonus(win, mine.killCount);
         MatchDataMgr matchData = MatchDataMgr.Instance;
-        matchData.SetLocalData(mine.killCount, win, win);
-        matchData.SetScore(own.score + bonus);
-        matchData.SetCurMatchDataHighestScore(own.score + bonus);
+        if (own != null && matchData.saveMatchData != null)
+        {
+            matchData.SetLocalData(mine.killCount, win, win);
+            matchData.SetScore(own.score + bonus);
+            matchData.SetCurMatchDataHighestScore(own.score + bonus);
+        }
+        MatchDataMgr.MatchType matchType = matchData.GetMatchType();
+        if (own != null && (matchType == MatchDataMgr.MatchType.PVP || matchType == MatchDataMgr.MatchType.Melee))
+        {
+            tf.CSUploadScoreReq req = new tf.CSUploadScoreReq();
+            req.rank_type = (int)(matchType == MatchDataMgr.MatchType.PVP ? tf.EnmRankType.EnmRankPvp : tf.EnmRankType.EnmRankScuffle);
+            req.score = matchType == MatchDataMgr.MatchType.PVP ? own.score + bonus : mine.killCount;
+            req.win = win;
+            req.mvp = win;
+            Net.HttpHelper.HH.SendMsg(tf.CSCmdType.CS_UPLOAD_SCORE_REQ, req);
+        }
         GoodsFactory.GoodsStandard gold = GoodsFactory.Goods((int)GoodsFactory.Types.TFire_Gold, 0);
         gold.Number = bonus;
         GoodsFactory.AddGoods(gold);

@@ -57,7 +57,9 @@ public class PlayModeFactory
             case eLevelPlayMode.Level_GunKing_type:
             case eLevelPlayMode.Level_Weapon_Master:
             case eLevelPlayMode.Level_Team_Type:
+                // The other fights: every match player in the level, settled as a melee match is.
                 playMode.AddComponent(new PVPEnemyMgrComp());
+                playMode.AddComponent(new MeleeClearanceComp());
                 playMode.AddComponent(new BattleDropComp());
                 break;
             default:

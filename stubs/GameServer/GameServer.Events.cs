@@ -1,7 +1,7 @@
 // Stand-in for the game's server, events: the events it runs (seeded from ServerData.json "events", their dates in
 // days from now), each event's details (a lottery's jackpot, check-in days, exchanges, challenge entries, the end of
-// a ranking), prizes drawn by weight from a jackpot, ranking rewards claimed once, and the phone numbers sent for
-// physical prizes.
+// a ranking), prizes drawn by weight from a jackpot, ranking rewards (with the event's dates) claimed once, and the
+// phone numbers sent for physical prizes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,6 +54,8 @@ public partial class GameServer
     }
 
     static uint Day(JsonElement e, string name) { return (uint)(Now() + e.GetProperty(name).GetInt32() * 86400); }
+
+    static string Date(uint stamp) { return DateTimeOffset.FromUnixTimeSeconds(stamp).ToLocalTime().ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture); }
 
     static GoodsInfo Goods(JsonElement g)
     {
@@ -145,7 +147,8 @@ public partial class GameServer
             res.draw_info = new DrawInfo { start_time_stamp = ev.info.start_timestamp, end_time_stamp = ev.info.end_timestamp, rule = ev.info.rule };
             res.draw_info.jockpots_list.AddRange(ev.jackpot);
         }
-        res.pvp_rank_info = new PvpRankActiveInfo { rank_id = ev.info.id, state = res.state, end_time_stamp = ev.rankEnd };
+        // A ranked season whose ranking has ended has its reward to claim (state 2).
+        res.pvp_rank_info = new PvpRankActiveInfo { rank_id = ev.info.id, state = Now() > ev.rankEnd ? 2 : res.state, end_time_stamp = ev.rankEnd };
         return res;
     }
 
@@ -168,7 +171,7 @@ public partial class GameServer
         if (ev == null || Now() <= ev.rankEnd) return new CSGetActiveRewardRes { RetCode = 1 };
         RankInfo mine = Ranked(ev.rankType).Find(r => r.name == PlayerName);
         if (mine == null || !rankRewardClaims.Add(ev.info.id)) return new CSGetActiveRewardRes { RetCode = 2 };
-        var res = new CSGetActiveRewardRes { rank_num = mine.rank };
+        var res = new CSGetActiveRewardRes { rank_num = mine.rank, start_date = Date(ev.info.start_timestamp), end_date = Date(ev.info.end_timestamp) };
         res.reward_list.AddRange(ev.rankRewards);
         return res;
     }

@@ -107,13 +107,38 @@ public partial class GameServer : IDisposable
         ctx.Response.Close();
     }
 
-    // A score counts when it beats the player's best; a negative one counts nothing and is refused.
+    // A score counts when it beats the player's best; a negative one counts nothing and is refused. A ranked (1) or
+    // melee (3) upload is a match's result: it counts a fight, a win and an MVP as told, and a melee's kills add up.
     object UploadScore(CSUploadScoreReq req)
     {
         if (req.score < 0) return new CSUploadScoreRes { RetCode = 1 };
         Dictionary<string, int> table = Scores(req.rank_type);
-        if (!table.TryGetValue(PlayerName, out int best) || req.score > best) table[PlayerName] = req.score;
+        table.TryGetValue(PlayerName, out int best);
+        if (req.rank_type == 3) table[PlayerName] = best + req.score;
+        else if (!table.ContainsKey(PlayerName) || req.score > best) table[PlayerName] = req.score;
+        if (req.rank_type == 1 || req.rank_type == 3)
+        {
+            if (!Fights.TryGetValue(req.rank_type, out int[] f)) Fights[req.rank_type] = f = new int[3];
+            f[0]++;
+            f[1] += req.win ? 1 : 0;
+            f[2] += req.mvp ? 1 : 0;
+        }
         return new CSUploadScoreRes();
+    }
+
+    // rank type -> the player's fights, wins and MVPs.
+    public readonly Dictionary<int, int[]> Fights = new Dictionary<int, int[]>();
+
+    RankInfo Mine(int rankType)
+    {
+        RankInfo mine = Ranked(rankType).Find(r => r.name == PlayerName) ?? new RankInfo { name = PlayerName };
+        if (Fights.TryGetValue(rankType, out int[] f))
+        {
+            mine.fight_num = f[0];
+            mine.win_rate = f[1] * 100 / f[0];
+            mine.mvp_num = f[2];
+        }
+        return mine;
     }
 
     // A ranking, best first.
@@ -127,7 +152,7 @@ public partial class GameServer : IDisposable
     object QueryRank(CSQueryRankReq req)
     {
         List<RankInfo> ranked = Ranked(req.rank_type);
-        var res = new CSQueryRankRes { rank_type = req.rank_type, my_rank = ranked.Find(r => r.name == PlayerName) ?? new RankInfo { name = PlayerName } };
+        var res = new CSQueryRankRes { rank_type = req.rank_type, my_rank = Mine(req.rank_type) };
         res.query_rank_list.AddRange(ranked.Where(r => r.rank >= req.start && r.rank <= req.end));
         return res;
     }
@@ -137,8 +162,7 @@ public partial class GameServer : IDisposable
         var res = new CSQueryMyRankRes();
         foreach (int type in req.rank_type)
         {
-            RankInfo mine = Ranked(type).Find(r => r.name == PlayerName) ?? new RankInfo { name = PlayerName };
-            res.my_rank_info.Add(new CSQueryMyRankRes.MyRankInfo { rank_type = type, rank_info = mine });
+            res.my_rank_info.Add(new CSQueryMyRankRes.MyRankInfo { rank_type = type, rank_info = Mine(type) });
         }
         return res;
     }

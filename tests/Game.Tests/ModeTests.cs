@@ -30,7 +30,7 @@ public class ModeTests : GameTest
     }
 
     [Fact]
-    public void EndlessWavesFollowEachOtherAndTheHerosDeathShowsTheScoreAndUploadsIt()
+    public void EndlessWavesFollowEachOtherAndGivingUpAtTheHerosDeathShowsTheScoreAndUploadsIt()
     {
         StartServer();
         StartLevel(210301);
@@ -46,6 +46,9 @@ public class ModeTests : GameTest
         Assert.Equal(2, Enemies().Count);
         Kill(Enemies()[0]);
         LevelSys.Instance.GetHero().Injure(Enemies()[0], 100000, BodyPart.Body, 0);
+        Run(0.5f);
+        Assert.Equal("剩余复活次数:2", Label("ClearanceFail/lblRelive"));
+        Click(Root + "ClearanceFail/btn_back");
         RunUntil(() => GameObject.Find(Root + "LevelClearance") != null && Screen().Contains("上传成功"));
 
         Assert.Equal("本次积分：3", Label("LevelClearance/endlessTitle/score"));
