@@ -58,13 +58,22 @@ public abstract class GameTest : IDisposable
         }
     }
 
-    protected void StartServer()
+    // The server over its data, or over the data as edit leaves it (a later day of its events, say).
+    protected void StartServer(Func<string, string> edit = null)
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        server = new GameServer(Path.Combine(AppContext.BaseDirectory, "ServerData.json"));
+        string data = Path.Combine(AppContext.BaseDirectory, "ServerData.json");
+        if (edit != null)
+        {
+            string copy = Path.GetTempFileName();
+            File.WriteAllText(copy, edit(File.ReadAllText(data)));
+            data = copy;
+        }
+        server = new GameServer(data);
+        if (edit != null) File.Delete(data);
         server.Start(port);
     }
 

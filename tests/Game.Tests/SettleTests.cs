@@ -1,0 +1,115 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Matches and runs settle as they are played: a PVP-type match ends on its clearance, its result is stored and
+/// reaches the server's ranking that the lobby shows; the ranked event's reward is claimed from the main menu.
+/// </summary>
+public class SettleTests : GameTest
+{
+    const string Root = "Client/UI Root/";
+
+    static bool Shown(string path) { return GameObject.Find(Root + path) != null; }
+
+    static string Text(string path) { return GameObject.Find(Root + path).GetComponent<UILabel>().text; }
+
+    static string GradeOf(int score)
+    {
+        return DataCenter.Instance.PVPGradDB.GetAllList().Last(g => g.pointDown <= score && (g.pointUp == -1 || score <= g.pointUp)).gradName;
+    }
+
+    static StorageAthleticsData Record(StorageAthleticsModel.AthleticsMode mode)
+    {
+        return LocalStorageMgr.Instance.GetLocalData<StorageAthleticsModel>(GoodsFactory.Types.TFire_Athletics).GetLocalData(mode);
+    }
+
+    // The lobby of a mode, opened as the hall opens it when the player comes back from a match of that mode.
+    void Lobby(int levelId, string panel, MatchDataMgr.MatchType type)
+    {
+        StartGame();
+        MatchDataMgr.Instance.EnterMatchRoom(MatchDataMgr.MatchType.Robot, levelId, null);
+        LevelSys.Instance.GotoScene(levelId);
+        RunUntil(() => LevelSys.Instance.IsActive());
+        MatchDataMgr.Instance.SetMatchType(type);
+        HallSys.Instance.GotoScene();
+        RunUntil(() => Shown(panel));
+    }
+
+    // From the lobby: the first map, start, and the match played until its clearance.
+    void PlayMatch()
+    {
+        Click(Root + "PVPLevel/gButtonCon/btnTen");
+        Click(Root + "StoryCommon/btnStart");
+        RunUntil(() => Shown("Battle"), 30f);
+        Run(LevelSys.Instance.GetCurLevelAttr().lifeTimeInS);
+        Assert.True(Shown("MeleeClearance"));
+    }
+
+    [Fact]
+    public void ARankedMatchEndsOnItsClearanceAndTheLobbyShowsTheServersNewFigures()
+    {
+        StartServer();
+        Lobby(160101, "ECSInfo", MatchDataMgr.MatchType.PVP);
+        Assert.Equal("0", Text("ECSInfo/Achievement/lblBattleNum"));
+        PlayMatch();
+
+        StorageAthleticsData record = Record(StorageAthleticsModel.AthleticsMode.ScoreMode);
+        Assert.Equal(1, record.TotalBattle);
+        Click(Root + "MeleeClearance/btnReturn");
+        RunUntil(() => Shown("ECSInfo"), 30f);
+        Assert.Equal(record.Score.ToString(), Text("ECSInfo/RightTop/Score/lblNum"));
+        Assert.Equal(GradeOf(record.Score), Text("ECSInfo/RightTop/lblScoreName"));
+        Assert.Equal("1", Text("ECSInfo/Achievement/lblBattleNum"));
+    }
+
+    [Fact]
+    public void ARobotMatchEndsOnItsClearanceWithItsRecordRaised()
+    {
+        StartServer();
+        Lobby(220101, "RobotInfo", MatchDataMgr.MatchType.Robot);
+        PlayMatch();
+
+        Assert.Equal(1, Record(StorageAthleticsModel.AthleticsMode.TeamMode).TotalBattle);
+        Assert.Equal(10, Enumerable.Range(1, 10).Count(i => Shown("MeleeClearance/Team/Grid/Item" + i)));
+    }
+
+    [Fact]
+    public void TheMatchingSlotOfThePlayerShowsTheLobbysGrade()
+    {
+        StartServer();
+        Lobby(160101, "ECSInfo", MatchDataMgr.MatchType.PVP);
+        Click(Root + "StoryCommon/btnStart");
+        RunUntil(() => Shown("Matching"));
+
+        Assert.Equal(Text("ECSInfo/RightTop/lblScoreName"), Text("Matching/Grid/Item0/lblGrade"));
+    }
+
+    [Fact]
+    public void TheLevelActionOpensTheEndedRankingsRewardWhichIsClaimedOnce()
+    {
+        StartServer(data => data.Replace("\"rankEnd\": 9,", "\"rankEnd\": -1,"));
+        PlayerPrefs.SetString("TFire_LevelPattern", "110204");
+        PlayerPrefs.SetString("TFire_NickName", GameServer.PlayerName);
+        PlayerPrefs.SetString("TFire_PVPGuide", "false");
+        StartGame();
+        Click(Root + "MainMenu/Container/btn_relax");
+        RunUntil(() => Shown("PVPSelectMode"));
+        Click(Root + "PVPSelectMode/btnReturn");
+        Click(Root + "MainMenu/LevelGift/levelAction");
+        RunUntil(() => Shown("PVPActiveReward"));
+
+        Assert.Equal("第3名", Text("PVPActiveReward/lblRank"));
+        Assert.StartsWith("恭喜你在" + System.DateTime.Now.AddDays(-5).ToString("yyyy/MM/dd") + "-", Text("PVPActiveReward/lblTitle"));
+        int gold = CurrencyMgr.Instance.Gold;
+        Click(Root + "PVPActiveReward/HaveReward/btnGet");
+        Assert.Equal(gold + 3000, CurrencyMgr.Instance.Gold);
+        Assert.True(Shown("PVPActiveReward/HaveReward/btnFinish"));
+
+        Click(Root + "PVPActiveReward/btnClose");
+        Click(Root + "MainMenu/LevelGift/levelAction");
+        RunUntil(() => Shown("Tip"));
+        Assert.False(Shown("PVPActiveReward"));
+        Assert.Equal(gold + 3000, CurrencyMgr.Instance.Gold);
+    }
+}
