@@ -75,6 +75,26 @@ public class SettleTests : GameTest
     }
 
     [Fact]
+    public void AMeleeMatchsResultChangesTheLobbysAndTheRankingsFigures()
+    {
+        StartServer();
+        Lobby(160201, "MeleeInfo", MatchDataMgr.MatchType.Melee);
+        Assert.Equal("0", Text("MeleeInfo/Achievement/lblVictory"));
+        PlayMatch();
+
+        StorageAthleticsData record = Record(StorageAthleticsModel.AthleticsMode.MeleeMode);
+        Click(Root + "MeleeClearance/btnReturn");
+        RunUntil(() => Shown("MeleeInfo"), 30f);
+        Assert.Equal("1", Text("MeleeInfo/Achievement/lblVictory"));
+        Assert.Equal(record.TotalMVP.ToString(), Text("MeleeInfo/Achievement/lblMVP"));
+        Assert.Equal((12 + record.TotalKill).ToString(), Text("MeleeInfo/Achievement/lblKill"));
+        Click(Root + "MeleeInfo/btnRank");
+        RunUntil(() => Shown("MeleeRank"));
+        Assert.Equal((12 + record.TotalKill).ToString(), Text("MeleeRank/MyRank/lblScore"));
+        Assert.Equal("1", Text("MeleeRank/MyRank/lblFightNum"));
+    }
+
+    [Fact]
     public void TheMatchingSlotOfThePlayerShowsTheLobbysGrade()
     {
         StartServer();
