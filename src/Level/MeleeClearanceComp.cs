@@ -54,7 +54,8 @@ public class MeleeClearanceComp : ModeCompBase
         {
             return;
         }
-        if (victim.IsOwner || LevelSys.Instance.GetAllAliveNPC().Count == 0)
+        Agent hero = LevelSys.Instance.GetHero();
+        if (victim.IsOwner || !LevelSys.Instance.GetAllAliveNPC().Exists(npc => !npc.IsFriend(hero)))
         {
             Finish();
         }
