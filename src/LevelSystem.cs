@@ -516,11 +516,11 @@ public class EndlessEnemyMgrComp : ModeCompBase
             }
             if (info.spawnDelay <= 0)
             {
-                CreateEnemy(enemys[index], pointIdx);
+                CreateEnemy(enemys[index], pointIdx, info.gunId);
             }
             else
             {
-                routines.Add(Client.StartMonoCoroutine(GenerateOneEnemy(enemys[index], pointIdx, info.spawnDelay)));
+                routines.Add(Client.StartMonoCoroutine(GenerateOneEnemy(enemys[index], pointIdx, info.spawnDelay, info.gunId)));
             }
         }
 
@@ -544,10 +544,10 @@ public class EndlessEnemyMgrComp : ModeCompBase
         }
     }
 
-    IEnumerator GenerateOneEnemy(int enemyId, int pointIdx, float time)
+    IEnumerator GenerateOneEnemy(int enemyId, int pointIdx, float time, int gunId)
     {
         yield return new WaitForSeconds(time);
-        CreateEnemy(enemyId, pointIdx);
+        CreateEnemy(enemyId, pointIdx, gunId);
     }
 
     Vector3 RandomPos(Vector3 pos)
@@ -566,7 +566,7 @@ public class EndlessEnemyMgrComp : ModeCompBase
         return pos;
     }
 
-    private void CreateEnemy(int enemyId, int pointIdx)
+    private void CreateEnemy(int enemyId, int pointIdx, int gunId)
     {
         // A birth point of -1 means a random point. Up to birthPoints.Count tries are made to find
         // one at least MinDist from the hero, and the last try is used if none qualifies.
@@ -585,6 +585,11 @@ public class EndlessEnemyMgrComp : ModeCompBase
         if (pointIdx < birthPoints.Count)
         {
             Agent enemy = levelSys.CreateEnemy(enemyId, birthPoints[pointIdx].Position);
+            // The row's gun, as a story batch arms its monsters.
+            if (gunId != 0)
+            {
+                levelSys.SwitchAgentGun(enemy, gunId);
+            }
             if (!roundCount.ContainsKey(curRound))
             {
                 roundCount[curRound] = 0;

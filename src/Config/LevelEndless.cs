@@ -1,5 +1,5 @@
 /// <summary>
-/// Row of config table LevelEndless: Endless-mode spawn row of a level: wave, round, live-count threshold, enemy ids (comma list), birth point, delay.
+/// Row of config table LevelEndless: Endless-mode spawn row of a level: wave, round, live-count threshold, enemy ids (comma list), birth point, delay, the gun its enemies carry.
 /// </summary>
 public class LevelEndless
 {
@@ -13,4 +13,5 @@ public class LevelEndless
     public string enemy;
     public int birthPoint;
     public float spawnDelay;
+    public int gunId;
 }

@@ -56,6 +56,39 @@ public class ModeTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt(EndlessComp.KEY_MAX_WAVE, 0));
     }
 
+    // Shot down by the waves' enemies, the hero is offered the relives of the common config (row 1: 3), one a fall;
+    // the fall after the last ends the run.
+    [Fact]
+    public void AnEndlessRunShowsItsWaveAndScoresAndEachFallOffersTheConfigsRelivesLeft()
+    {
+        PlayerPrefs.SetFloat(EndlessComp.KEY_HIGH_SCORE, 7);
+        StartLevel(210301);
+        Assert.Equal("1", Label("Battle/OtherEffect/waveBG/wave"));
+        Assert.Equal("2", Label("Battle/OtherEffect/left_enemys/Label"));
+        Assert.Equal("7", Label("Battle/OtherEffect/highest_score/Label"));
+        Assert.Equal("0", Label("Battle/OtherEffect/last_score/Label"));
+
+        // The first wave comes unarmed from both sides: the hero turns onto the one on the right, then onto the
+        // other; the armed waves after it shoot him down.
+        Drag(Root + "Battle/RockerMove", 180, 0);
+        RunUntil(() => Label("Battle/OtherEffect/last_score/Label") == "1", 30f);
+        Drag(Root + "Battle/RockerMove", -360, 0);
+        Agent hero = LevelSys.Instance.GetHero();
+        for (int left = 2; left >= 0; left--)
+        {
+            RunUntil(() => GameObject.Find(Root + "ClearanceFail") != null, 60f);
+            Assert.Equal("剩余复活次数:" + left, Label("ClearanceFail/lblRelive"));
+            Assert.False(hero.IsAlive);
+            Click(Root + "ClearanceFail/btn_relive");
+            Assert.True(hero.IsAlive);
+            Assert.Null(GameObject.Find(Root + "ClearanceFail"));
+        }
+        RunUntil(() => !hero.IsAlive, 60f);
+        Run(0.5f);
+        Assert.Null(GameObject.Find(Root + "ClearanceFail"));
+        Assert.NotNull(GameObject.Find(Root + "LevelClearance"));
+    }
+
     [Fact]
     public void TheEndlessTimerRunningOutEndsTheRunWithTheBestScoreKept()
     {

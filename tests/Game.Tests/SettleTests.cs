@@ -36,13 +36,16 @@ public class SettleTests : GameTest
         RunUntil(() => Shown(panel));
     }
 
-    // From the lobby: the first map, start, and the match played until its clearance.
+    // From the lobby: the first map, start, and the match fought until its clearance (within the level's time): the
+    // hero turns onto the fighters on his right, his auto-fire takes them on and their fire takes him on.
     void PlayMatch()
     {
         Click(Root + "PVPLevel/gButtonCon/btnTen");
         Click(Root + "StoryCommon/btnStart");
         RunUntil(() => Shown("Battle"), 30f);
-        Run(LevelSys.Instance.GetCurLevelAttr().lifeTimeInS);
+        Drag(Root + "Battle/RockerMove", 180, 0);
+        float end = Time.time + LevelSys.Instance.GetCurLevelAttr().lifeTimeInS + 1;
+        RunUntil(() => Shown("MeleeClearance") || Time.time > end, 30f);
         Assert.True(Shown("MeleeClearance"));
     }
 
