@@ -14,10 +14,6 @@ public class SettleTests : GameTest
 
     static string Text(string path) { return GameObject.Find(Root + path).GetComponent<UILabel>().text; }
 
-    static string GradeOf(int score)
-    {
-        return DataCenter.Instance.PVPGradDB.GetAllList().Last(g => g.pointDown <= score && (g.pointUp == -1 || score <= g.pointUp)).gradName;
-    }
 
     static StorageAthleticsData Record(StorageAthleticsModel.AthleticsMode mode)
     {
@@ -50,10 +46,13 @@ public class SettleTests : GameTest
     }
 
     [Fact]
-    public void ARankedMatchEndsOnItsClearanceAndTheLobbyShowsTheServersNewFigures()
+    public void ARankedMatchEndsOnItsClearanceAndItsScoreGivesTheLobbyItsNewGrade()
     {
         StartServer();
+        // A save whose last ranked score never reached the server.
+        PlayerPrefs.SetString("TFire_Athletics", "{\"Datas\":[{\"Mode\":0,\"HistoryHighestScore\":1960,\"Score\":1960}]}");
         Lobby(160101, "ECSInfo", MatchDataMgr.MatchType.PVP);
+        Assert.Equal("铂金", Text("ECSInfo/RightTop/lblScoreName"));
         Assert.Equal("0", Text("ECSInfo/Achievement/lblBattleNum"));
         PlayMatch();
 
@@ -62,7 +61,7 @@ public class SettleTests : GameTest
         Click(Root + "MeleeClearance/btnReturn");
         RunUntil(() => Shown("ECSInfo"), 30f);
         Assert.Equal(record.Score.ToString(), Text("ECSInfo/RightTop/Score/lblNum"));
-        Assert.Equal(GradeOf(record.Score), Text("ECSInfo/RightTop/lblScoreName"));
+        Assert.Equal("钻石", Text("ECSInfo/RightTop/lblScoreName"));
         Assert.Equal("1", Text("ECSInfo/Achievement/lblBattleNum"));
     }
 
