@@ -79,13 +79,13 @@ public class MeleeClearanceComp : ModeCompBase
         }
         int bonus = (int)levelSys.GetBonus(win, mine.killCount);
         MatchDataMgr matchData = MatchDataMgr.Instance;
-        if (own != null && matchData.saveMatchData != null)
+        MatchDataMgr.MatchType matchType = matchData.GetMatchType();
+        if (own != null && matchType != MatchDataMgr.MatchType.Master)
         {
             matchData.SetLocalData(mine.killCount, win, win);
             matchData.SetScore(own.score + bonus);
             matchData.SetCurMatchDataHighestScore(own.score + bonus);
         }
-        MatchDataMgr.MatchType matchType = matchData.GetMatchType();
         if (own != null && (matchType == MatchDataMgr.MatchType.PVP || matchType == MatchDataMgr.MatchType.Melee))
         {
             tf.CSUploadScoreReq req = new tf.CSUploadScoreReq();
