@@ -149,8 +149,8 @@ public class EndlessClearanceComp : ModeCompBase
     }
 
     /// <summary>
-    /// Hero death also ends the run as a victory. reliveTime is only counted up to maxReliveTime
-    /// and is not read anywhere else in this class.
+    /// While relives are left (up to maxReliveTime), a hero death pauses the run and offers one
+    /// (OnMsgboxCallback answers it); after the last, hero death ends the run as a victory.
     /// </summary>
     public void onMSG_PLAYER_DEATH(Agent player, AgentActionDeath damage)
     {
@@ -159,6 +159,14 @@ public class EndlessClearanceComp : ModeCompBase
         if (maxReliveTime > reliveTime)
         {
             ++reliveTime;
+            StopTimer();
+            AISystem.Instance.PauseAllAI();
+            UIManager.Instance.LoadUI("UI/Prefab/ClearanceFail", (UIBase ui) =>
+            {
+                clearFailUI = ui as ClearanceFailPanel;
+                clearFailUI.Offer(maxReliveTime - reliveTime, OnMsgboxCallback);
+            });
+            return;
         }
         Messenger.Broadcast<LevelType, int>("MSG_BATTLE_VICTORY",
           LevelSys.Instance.GetLevelType(), LevelSys.Instance.GetCurLevelID());
@@ -184,6 +192,11 @@ public class EndlessClearanceComp : ModeCompBase
     /// </summary>
     public void OnMsgboxCallback(int btnIdx, object customData)
     {
+        if (clearFailUI != null)
+        {
+            clearFailUI.Close();
+            clearFailUI = null;
+        }
         if (btnIdx == 1)
         {
             StartTimer(remindLeftTime);
@@ -193,6 +206,10 @@ public class EndlessClearanceComp : ModeCompBase
         }
         else
         {
+            // Giving up ends the run as the last death does, so its score is settled too.
+            Messenger.Broadcast<LevelType, int>("MSG_BATTLE_VICTORY",
+              LevelSys.Instance.GetLevelType(), LevelSys.Instance.GetCurLevelID());
+            Messenger.Broadcast<bool>("MSG_LEVEL_CLEARANCE", true);
             ShowClearanceUI(true);
         }
     }
@@ -499,11 +516,11 @@ public class EndlessEnemyMgrComp : ModeCompBase
             }
             if (info.spawnDelay <= 0)
             {
-                CreateEnemy(enemys[index], pointIdx);
+                CreateEnemy(enemys[index], pointIdx, info.gunId);
             }
             else
             {
-                routines.Add(Client.StartMonoCoroutine(GenerateOneEnemy(enemys[index], pointIdx, info.spawnDelay)));
+                routines.Add(Client.StartMonoCoroutine(GenerateOneEnemy(enemys[index], pointIdx, info.spawnDelay, info.gunId)));
             }
         }
 
@@ -527,10 +544,10 @@ public class EndlessEnemyMgrComp : ModeCompBase
         }
     }
 
-    IEnumerator GenerateOneEnemy(int enemyId, int pointIdx, float time)
+    IEnumerator GenerateOneEnemy(int enemyId, int pointIdx, float time, int gunId)
     {
         yield return new WaitForSeconds(time);
-        CreateEnemy(enemyId, pointIdx);
+        CreateEnemy(enemyId, pointIdx, gunId);
     }
 
     Vector3 RandomPos(Vector3 pos)
@@ -549,7 +566,7 @@ public class EndlessEnemyMgrComp : ModeCompBase
         return pos;
     }
 
-    private void CreateEnemy(int enemyId, int pointIdx)
+    private void CreateEnemy(int enemyId, int pointIdx, int gunId)
     {
         // A birth point of -1 means a random point. Up to birthPoints.Count tries are made to find
         // one at least MinDist from the hero, and the last try is used if none qualifies.
@@ -568,6 +585,11 @@ public class EndlessEnemyMgrComp : ModeCompBase
         if (pointIdx < birthPoints.Count)
         {
             Agent enemy = levelSys.CreateEnemy(enemyId, birthPoints[pointIdx].Position);
+            // The row's gun, as a story batch arms its monsters.
+            if (gunId != 0)
+            {
+                levelSys.SwitchAgentGun(enemy, gunId);
+            }
             if (!roundCount.ContainsKey(curRound))
             {
                 roundCount[curRound] = 0;
