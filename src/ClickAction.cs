@@ -130,6 +130,12 @@ public class ClickAction : GuideBaseAction
 		{
 			SoundMgr.Instance.StopGuideVoice();
 		}
+		// The pointer goes back to the guide, as ClickListener does, so a screen closed while the
+		// step waits doesn't destroy it.
+		if (fire != null)
+		{
+			fire.transform.parent = fireParent;
+		}
 	}
 
 	public void ClickListener(GameObject go)

@@ -72,8 +72,8 @@ public class GuideTests : GameTest
         Click(Root + "StoryLevel/btnReturn");
 
         GameObject button = GameObject.Find(Root + "MainMenu/GiftGrid/btnNewComer");
-        Assert.True(Finger().activeInHierarchy);
-        Assert.Same(button.transform.parent, Finger().transform.parent);
+        Assert.Same(Finger(), GameObject.Find(Root + "MainMenu/GiftGrid/fingersClick"));
+        Assert.Equal(button.transform.localPosition, Finger().transform.localPosition);
     }
 
     [Fact]
