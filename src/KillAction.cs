@@ -8,6 +8,8 @@ public class KillAction : GuideBaseAction
 
 	private GameObject fire;
 
+	private Transform fireParent;
+
 	public override void InitGuideAttr(GuideAttr attr)
 	{
 		guideAttr = attr;
@@ -56,6 +58,7 @@ public class KillAction : GuideBaseAction
 			// when the mask type is 1.
 			fire = shootObject.transform.parent.Find("ef_dianji_kaihuo").gameObject;
 		}
+		fireParent = fire.transform.parent;
 		fire.transform.parent = shootObject.transform;
 		fire.transform.localPosition = Vector3.zero;
 		float z = float.Parse(guideAttr.angle.ToString());
@@ -85,7 +88,10 @@ public class KillAction : GuideBaseAction
 		}
 		Rocker.RockerEvent += PlayerControlsMobile.OnRockerEvent;
 		Rocker.RockerEvent -= FireDectOnRockerEvent;
-		fire.SetActive(false);
+		Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", KillEnemy);
+		// The effect goes back to the guide where it was found (and hides with it), not left to
+		// be destroyed with the battle screen, so a second entry's kill step finds it again.
+		fire.transform.parent = fireParent;
 		if (guideAttr.maskType == 1)
 		{
 			shootObject.transform.parent = parent.transform;

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -15,6 +16,20 @@ public class ShowUIAction : GuideBaseAction
     public override void PerformAction(string param)
     {
         base.PerformAction(param);
+        Show(param);
+        // A screen opened in the frame the step began sets up its widgets in its Start, which may
+        // hide them again (the fire stick while auto-fire is on): they are shown once more after it.
+        Client.StartMonoCoroutine(ShowAtEndOfFrame(param));
+    }
+
+    private IEnumerator ShowAtEndOfFrame(string param)
+    {
+        yield return new WaitForEndOfFrame();
+        Show(param);
+    }
+
+    private void Show(string param)
+    {
         GameObject root = GameObject.Find(UIManager.UIRootPath);
         string[] array = param.Split(',');
         for (int i = 0; i < array.Length; i++)

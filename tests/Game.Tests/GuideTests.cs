@@ -100,20 +100,37 @@ public class GuideTests : GameTest
     }
 
     [Fact]
-    public void InTheFirstLevelTheKillStepFinishesOnAnEnemysDeath()
+    public void InTheFirstLevelTheKillStepPointsAtTheShownFireStickAndFinishesOnAKill()
     {
         StartGame();
         EnterFirstLevel();
 
-        GameObject effect = FireEffect();
-        Assert.True(effect.activeSelf);
-        Assert.Equal(90f, effect.transform.localRotation.eulerAngles.z, 1);
+        Assert.NotNull(GameObject.Find(Root + "Battle/RockerFire/ef_dianji_kaihuo"));
+        Assert.Equal(90f, FireEffect().transform.localRotation.eulerAngles.z, 1);
         Assert.True(AISystem.Instance.IsPaused);
 
         Kill(LevelSys.Instance.GetAllAliveNPC()[0]);
 
-        Assert.False(effect.activeSelf);
+        Assert.Null(GameObject.Find(Root + "Battle/RockerFire/ef_dianji_kaihuo"));
         Assert.False(AISystem.Instance.IsPaused);
+        Assert.Null(GameObject.Find(Root + "Guide"));
+        Assert.Equal(3, GuideRecordMgr.Instance.GetGuideStep());
+    }
+
+    [Fact]
+    public void LeavingTheFirstLevelUnfinishedAndEnteringAgainRunsTheKillStepAgain()
+    {
+        StartGame();
+        EnterFirstLevel();
+        Run(300f);
+        Click(Root + "LevelClearance/btn_back");
+
+        EnterFirstLevel();
+        Assert.NotNull(GameObject.Find(Root + "Battle/RockerFire/ef_dianji_kaihuo"));
+        Agent enemy = LevelSys.Instance.GetAllAliveNPC()[0];
+        Kill(enemy);
+
+        Assert.DoesNotContain(enemy, LevelSys.Instance.GetAllAliveNPC());
         Assert.Null(GameObject.Find(Root + "Guide"));
         Assert.Equal(3, GuideRecordMgr.Instance.GetGuideStep());
     }
