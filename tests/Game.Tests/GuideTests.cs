@@ -13,7 +13,7 @@ public class GuideTests : GameTest
 
     static GameObject Finger() { return GuideMgr.Instance.uiGuide.fingersClick; }
 
-    // The tap effect the kill step moves onto the fire button (hidden itself while auto-fire is on).
+    // The tap effect the kill step moves onto the fire button.
     static GameObject FireEffect() { return BattleMgr.Ins.uiBattle.transform.Find("RockerFire/ef_dianji_kaihuo").gameObject; }
 
     static void EnterFirstLevel()
@@ -26,6 +26,15 @@ public class GuideTests : GameTest
     static void KillTheEnemyAhead()
     {
         PlayUntil(() => LevelSys.Instance.GetAllAliveNPC().Count == 1);
+    }
+
+    // Auto-fire off with its switch, then the fire stick held until the enemy ahead falls.
+    static void FireAtTheEnemyAhead()
+    {
+        Click(Root + "Battle/view_option");
+        Press(Root + "Battle/RockerFire");
+        PlayUntil(() => LevelSys.Instance.GetAllAliveNPC().Count == 1);
+        Release(Root + "Battle/RockerFire");
     }
 
     // Then the move stick turns him onto the one on the left.
@@ -113,7 +122,7 @@ public class GuideTests : GameTest
         Assert.Equal(90f, FireEffect().transform.localRotation.eulerAngles.z, 1);
         Assert.True(AISystem.Instance.IsPaused);
 
-        KillTheEnemyAhead();
+        FireAtTheEnemyAhead();
 
         Assert.Null(GameObject.Find(Root + "Battle/RockerFire/ef_dianji_kaihuo"));
         Assert.False(AISystem.Instance.IsPaused);
@@ -126,15 +135,14 @@ public class GuideTests : GameTest
     {
         StartGame();
         EnterFirstLevel();
+        Click(Root + "Battle/view_option");
         Run(300f);
         Click(Root + "LevelClearance/btn_back");
 
         EnterFirstLevel();
         Assert.NotNull(GameObject.Find(Root + "Battle/RockerFire/ef_dianji_kaihuo"));
-        Agent enemy = LevelSys.Instance.GetAllAliveNPC()[0];
-        Kill(enemy);
+        FireAtTheEnemyAhead();
 
-        Assert.DoesNotContain(enemy, LevelSys.Instance.GetAllAliveNPC());
         Assert.Null(GameObject.Find(Root + "Guide"));
         Assert.Equal(3, GuideRecordMgr.Instance.GetGuideStep());
     }
