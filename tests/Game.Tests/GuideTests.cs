@@ -13,7 +13,7 @@ public class GuideTests : GameTest
 
     static GameObject Finger() { return GuideMgr.Instance.uiGuide.fingersClick; }
 
-    // The tap effect the kill step moves onto the fire button (hidden itself while auto-fire is on).
+    // The tap effect the kill step moves onto the fire button.
     static GameObject FireEffect() { return BattleMgr.Ins.uiBattle.transform.Find("RockerFire/ef_dianji_kaihuo").gameObject; }
 
     static void EnterFirstLevel()
@@ -26,6 +26,15 @@ public class GuideTests : GameTest
     static void KillTheEnemyAhead()
     {
         PlayUntil(() => LevelSys.Instance.GetAllAliveNPC().Count == 1);
+    }
+
+    // Auto-fire off with its switch, then the fire stick held until the enemy ahead falls.
+    static void FireAtTheEnemyAhead()
+    {
+        Click(Root + "Battle/view_option");
+        Press(Root + "Battle/RockerFire");
+        PlayUntil(() => LevelSys.Instance.GetAllAliveNPC().Count == 1);
+        Release(Root + "Battle/RockerFire");
     }
 
     // Then the move stick turns him onto the one on the left.
@@ -76,8 +85,8 @@ public class GuideTests : GameTest
         Click(Root + "StoryLevel/btnReturn");
 
         GameObject button = GameObject.Find(Root + "MainMenu/GiftGrid/btnNewComer");
-        Assert.True(Finger().activeInHierarchy);
-        Assert.Same(button.transform.parent, Finger().transform.parent);
+        Assert.Same(Finger(), GameObject.Find(Root + "MainMenu/GiftGrid/fingersClick"));
+        Assert.Equal(button.transform.localPosition, Finger().transform.localPosition);
     }
 
     [Fact]
@@ -104,20 +113,36 @@ public class GuideTests : GameTest
     }
 
     [Fact]
-    public void InTheFirstLevelTheKillStepFinishesOnAnEnemysDeath()
+    public void InTheFirstLevelTheKillStepPointsAtTheShownFireStickAndFinishesOnAKill()
     {
         StartGame();
         EnterFirstLevel();
 
-        GameObject effect = FireEffect();
-        Assert.True(effect.activeSelf);
-        Assert.Equal(90f, effect.transform.localRotation.eulerAngles.z, 1);
+        Assert.NotNull(GameObject.Find(Root + "Battle/RockerFire/ef_dianji_kaihuo"));
+        Assert.Equal(90f, FireEffect().transform.localRotation.eulerAngles.z, 1);
         Assert.True(AISystem.Instance.IsPaused);
 
-        KillTheEnemyAhead();
+        FireAtTheEnemyAhead();
 
-        Assert.False(effect.activeSelf);
+        Assert.Null(GameObject.Find(Root + "Battle/RockerFire/ef_dianji_kaihuo"));
         Assert.False(AISystem.Instance.IsPaused);
+        Assert.Null(GameObject.Find(Root + "Guide"));
+        Assert.Equal(3, GuideRecordMgr.Instance.GetGuideStep());
+    }
+
+    [Fact]
+    public void LeavingTheFirstLevelUnfinishedAndEnteringAgainRunsTheKillStepAgain()
+    {
+        StartGame();
+        EnterFirstLevel();
+        Click(Root + "Battle/view_option");
+        Run(300f);
+        Click(Root + "LevelClearance/btn_back");
+
+        EnterFirstLevel();
+        Assert.NotNull(GameObject.Find(Root + "Battle/RockerFire/ef_dianji_kaihuo"));
+        FireAtTheEnemyAhead();
+
         Assert.Null(GameObject.Find(Root + "Guide"));
         Assert.Equal(3, GuideRecordMgr.Instance.GetGuideStep());
     }
