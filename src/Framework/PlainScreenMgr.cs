@@ -29,7 +29,9 @@ public abstract class PlainScreenMgr
     void OnLoadScreen(UIBase obj)
     {
         screen = obj;
-        UIEventListener.Get(screen.transform.Find("btnReturn").gameObject).onClick = OnClickReturn;
+        // The return button is at the top of the view, or in its top bar.
+        Transform btnReturn = screen.transform.Find("btnReturn") ?? screen.transform.Find("Top/btnReturn");
+        UIEventListener.Get(btnReturn.gameObject).onClick = OnClickReturn;
         OnLoad();
         if (OnLoadFinish != null)
         {
@@ -49,17 +51,58 @@ public abstract class PlainScreenMgr
         Close();
     }
 
+    private int levelToPlay;
+
     /// <summary>
-    /// Closes the screen and shows the main menu again.
+    /// Opens the preparation screen of a level over this screen; its start leaves both for the level.
     /// </summary>
-    private void Close()
+    protected void OpenLevel(LevelType type, int levelId)
     {
+        levelToPlay = levelId;
+        UILevelCommon.GotoBattle -= OnGotoBattle;
+        UILevelCommon.GotoBattle += OnGotoBattle;
+        UILevelCommonMgr.Instance.Close();
+        UILevelCommonMgr.Instance.LoadUI(type, levelId);
+    }
+
+    void OnGotoBattle()
+    {
+        int levelId = levelToPlay;
+        Leave();
+        LevelSys.Instance.GotoScene(levelId);
+    }
+
+    /// <summary>
+    /// Closes the screen (and a preparation screen opened over it) for another one, without the
+    /// main menu.
+    /// </summary>
+    protected void Leave()
+    {
+        CloseLevel();
         if (screen != null)
         {
             screen.Close(20);
             screen = null;
         }
         isExist = false;
+    }
+
+    void CloseLevel()
+    {
+        if (levelToPlay != 0)
+        {
+            levelToPlay = 0;
+            UILevelCommon.GotoBattle -= OnGotoBattle;
+            UILevelCommonMgr.Instance.Close();
+        }
+    }
+
+    /// <summary>
+    /// Closes the screen (and a preparation screen opened over it) and shows the main menu again.
+    /// </summary>
+    private void Close()
+    {
+        Leave();
         HallSys.Instance.ShowMainUI(true);
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using Net;
+using tf;
 using UnityEngine;
 
 /// <summary>
@@ -50,7 +52,10 @@ public class UIChallengeModeSelectMgr
     {
         modeSelect = obj as UIChallengeModeSelect;
         modeSelect.lockBossChallenge.SetActive(!LevelTypeMgr.IsModeUnLock(LevelType.Level_BossChallenge_Type, false));
+        modeSelect.lockGunKing.SetActive(!LevelTypeMgr.IsModeUnLock(LevelType.Level_GunKing_type, false));
         UIEventListener.Get(modeSelect.btnBoss.gameObject).onClick = OnClickBoss;
+        UIEventListener.Get(modeSelect.btnEndless.gameObject).onClick = OnClickEndless;
+        UIEventListener.Get(modeSelect.btnBking.gameObject).onClick = OnClickGunKing;
         if (OnLoadFinish != null)
         {
             OnLoadFinish();
@@ -71,6 +76,54 @@ public class UIChallengeModeSelectMgr
         modeSelect = null;
         isExist = false;
         UIBossChallengeMgr.Instance.LoadUI(null);
+    }
+
+    /// <summary>
+    /// The endless screen replaces this one once the server's endless ranking (type 2, the top six,
+    /// as the hall asks for it) has come.
+    /// </summary>
+    void OnClickEndless(GameObject go)
+    {
+        HttpHelper.HH.SendMsg(CSCmdType.CS_QUERY_RANK_REQ, new CSQueryRankReq() { rank_type = 2, start = 1, end = 6 }, OnQueryRankRes, true);
+    }
+
+    void OnQueryRankRes(Message msg)
+    {
+        CSQueryRankRes res = msg == null ? null : msg.Body<CSQueryRankRes>();
+        if (res == null || modeSelect == null)
+        {
+            return;
+        }
+        if (res.RetCode != 0)
+        {
+            TipMgr.Instance.SetNetTipInfo(res.RetCode);
+            return;
+        }
+        modeSelect.Close(20);
+        modeSelect = null;
+        isExist = false;
+        EndlessMgr.Instance.LoadUI(null, res);
+    }
+
+    /// <summary>
+    /// Once the gun king mode is unlocked (else a tip names the level to clear), its lobby replaces
+    /// this one. No command fetches the gun king record, so a player without one starts from an
+    /// empty record (no matches yet).
+    /// </summary>
+    void OnClickGunKing(GameObject go)
+    {
+        if (!LevelTypeMgr.IsModeUnLock(LevelType.Level_GunKing_type, true))
+        {
+            return;
+        }
+        if (MatchDataMgr.Instance.GunKingRes == null)
+        {
+            MatchDataMgr.Instance.SetNetData(new CSGetDoubletapRecordRes());
+        }
+        modeSelect.Close(20);
+        modeSelect = null;
+        isExist = false;
+        UIPVPMgr.Instance.LoadUI(null, UIPVPMgr.UIPVPType.GunKing);
     }
 
     /// <summary>

@@ -49,7 +49,7 @@ public class ModeTests : GameTest
         RunUntil(() => GameObject.Find(Root + "LevelClearance") != null && Screen().Contains("上传成功"));
 
         Assert.Equal("本次积分：3", Label("LevelClearance/endlessTitle/score"));
-        Assert.Equal(3, server.Ranked(2).Single().score);
+        Assert.Equal(3, server.Ranked(2).Single(r => r.name == GameServer.PlayerName).score);
         Assert.Equal(1, PlayerPrefs.GetInt(EndlessComp.KEY_MAX_WAVE, 0));
     }
 
