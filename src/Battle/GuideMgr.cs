@@ -13,6 +13,13 @@ public class GuideMgr
 {
     private const string GuideViewPath = "UI/Prefab/Guide";
 
+    /// <summary>
+    /// Steps from this one on are a mode's own guide, started by that mode when the player first
+    /// enters it (the PVP guide 102, the escape tutorial 103); they are no checkpoint of the main
+    /// guide.
+    /// </summary>
+    private const int ModeGuideStep = 100;
+
     private static GuideMgr instance;
 
     public static bool IsCreate
@@ -58,9 +65,9 @@ public class GuideMgr
     public void start()
     {
         List<GuideAttr> rows = DataCenter.Instance.GuideAttrDB.Query("select * from " + GuideAttr.tableName
-            + " where guideStep >= @p0"
+            + " where guideStep >= @p0 and guideStep < @p1"
             + " and guideStep not in (select guideIndex from " + LevelAttr.tableName + ")"
-            + " order by guideStep, guideSubStep limit 1", GuideRecordMgr.Instance.GetGuideStep());
+            + " order by guideStep, guideSubStep limit 1", GuideRecordMgr.Instance.GetGuideStep(), ModeGuideStep);
         if (rows.Count > 0)
         {
             Load(rows[0].guideStep, "guide_" + rows[0].guideStep);
@@ -68,14 +75,29 @@ public class GuideMgr
     }
 
     /// <summary>
-    /// Starts a step from its first substep at once.
+    /// Starts a step from its first substep: at once in a level; a step started as its level is
+    /// being loaded (the PVP guide) when the level's battle screen is up.
     /// </summary>
     public void start(int guideStep, string guideName)
     {
-        if (Load(guideStep, guideName))
+        if (!Load(guideStep, guideName))
+        {
+            return;
+        }
+        if (LevelSys.Instance.IsActive())
         {
             DoInstruction();
         }
+        else
+        {
+            Messenger.AddListener("MSG_BATTLEUI_INITED", OnBattleUIInited);
+        }
+    }
+
+    private void OnBattleUIInited()
+    {
+        Messenger.RemoveListener("MSG_BATTLEUI_INITED", OnBattleUIInited);
+        DoInstruction();
     }
 
     public void startpvp()
@@ -242,13 +264,17 @@ public class GuideMgr
     }
 
     /// <summary>
-    /// Saves the next step of the table as checkpoint and ends the guide.
+    /// Saves the next step of the main guide as checkpoint (a mode's guide leaves it) and ends the
+    /// guide.
     /// </summary>
     private void FinishStep(int guideStep)
     {
-        List<GuideAttr> next = DataCenter.Instance.GuideAttrDB.Query("select * from " + GuideAttr.tableName
-            + " where guideStep > @p0 order by guideStep limit 1", guideStep);
-        GuideRecordMgr.Instance.SetGuideStep(next.Count > 0 ? next[0].guideStep : guideStep + 1);
+        if (guideStep < ModeGuideStep)
+        {
+            List<GuideAttr> next = DataCenter.Instance.GuideAttrDB.Query("select * from " + GuideAttr.tableName
+                + " where guideStep > @p0 and guideStep < @p1 order by guideStep limit 1", guideStep, ModeGuideStep);
+            GuideRecordMgr.Instance.SetGuideStep(next.Count > 0 ? next[0].guideStep : guideStep + 1);
+        }
         Exit();
     }
 
