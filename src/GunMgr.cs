@@ -57,6 +57,12 @@ public class GunMgr
     {
         LocalModel = LocalStorageMgr.Instance.GetLocalData<StorageGunModel>(GoodsFactory.Types.TFire_Gun);
         lastUseGunModel = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_LastBattleUseGun);
+        // A new player owns the starter gun (加特林) that his first backpack holds.
+        if (!LocalModel.isArchive && LocalModel.Datas.Count == 0)
+        {
+            WeaponConfig starter = DataCenter.Instance.WeaponConfigDB[1101];
+            LocalModel.AddLocalData(starter.id, 1, starter.weaponOrder, starter.weaponQuality);
+        }
         // Order matters: GunBag reuses AllPlayerGun entries, the backpacks resolve guns through
         // GunBag and AllPlayerGun, and EquipGun is built from the current backpack.
         InitAllGun();

@@ -118,10 +118,14 @@ public class ModeScreenTests : GameTest
     }
 
     [Fact]
-    public void ThePvpSelectOpensTheLobbiesOfTheModesWonAndTheRobotLobbyMatchesAMap()
+    public void TheFirstPvpTapPlaysTheGuideThenThePvpSelectOpensTheLobbiesOfTheModesWon()
     {
         StartWonUpTo(110204);
-        PlayerPrefs.SetString("TFire_PVPGuide", "false");
+        Click(Root + "MainMenu/Container/btn_relax");
+        StartsLevel(210301);
+        RunUntil(() => Shown("Battle/inputpanel/fingersClick"));
+
+        StartGame();
         Click(Root + "MainMenu/Container/btn_relax");
         RunUntil(() => Shown("PVPSelectMode"));
         Click(Root + "PVPSelectMode/btnMelee");
