@@ -112,7 +112,7 @@ public class MuzzleSight : MonoBehaviour
         foreach (Agent npc in LevelSys.Instance.GetAllAliveNPC())
         {
             Vector3 to = npc.BoundCenter - hero.BoundCenter;
-            if (npc.Team == hero.Team || (int)npc.Team == 0 || to.magnitude > AimRange)
+            if (hero.IsFriend(npc) || to.magnitude > AimRange)
             {
                 continue;
             }
