@@ -140,7 +140,11 @@ public class ModeScreenTests : GameTest
         Click(Root + "ModeArderSelect/btnEscape");
         Assert.EndsWith("/5", Label("Matching/Multitude/TMatchesNum"));
         StartsLevel(160205);
-        Assert.True(Shown("Guide"));
+        RunUntil(() => Shown("Battle/weapon"));
+        Assert.Empty(LevelSys.Instance.GetAllAliveNPC());
+        // The tutorial's first step: the hero turns, and the first bandit comes.
+        Drag(Root + "Battle/RockerMove", -90f, 0);
+        Assert.Single(LevelSys.Instance.GetAllAliveNPC());
 
         StartGame();
         Click(Root + "MainMenu/Container/btn_challenge");
