@@ -156,7 +156,7 @@ public class ModeScreenTests : GameTest
     }
 
     [Fact]
-    public void TheFirstPvpTapPlaysTheGuideThenThePvpSelectOpensTheLobbiesOfTheModesWon()
+    public void TheFirstPvpTapPlaysTheGuideThenThePvpSelectOpensTheLobbyOfAModeWonWithTheServersRanks()
     {
         StartWonUpTo(110204);
         Click(Root + "MainMenu/Container/btn_relax");
@@ -169,11 +169,14 @@ public class ModeScreenTests : GameTest
         Click(Root + "PVPSelectMode/btnMelee");
         Assert.True(Shown("PVPSelectMode"));
 
-        Click(Root + "PVPSelectMode/btnRobot");
+        Click(Root + "PVPSelectMode/btnPVP");
+        RunUntil(() => Shown("ECSInfo"));
         Assert.False(Shown("PVPSelectMode"));
-        Assert.True(Shown("RobotInfo"));
+        Click(Root + "ECSInfo/btnRank");
+        Assert.Equal("Falcon", Label("ScoreRank/LoopScrollView/Grid/0/lblName"));
+        Click(Root + "ScoreRank/btnClose");
         Click(Root + "StoryCommon/btnStart");
         RunUntil(() => LevelSys.Instance.IsActive(), 30f);
-        Assert.Contains(LevelSys.Instance.GetCurLevelID(), new[] { 220101, 220201, 220301 });
+        Assert.Contains(LevelSys.Instance.GetCurLevelID(), new[] { 160101, 160102, 160103 });
     }
 }
