@@ -6,8 +6,8 @@ using UnityEngine;
 /// Runs the new-player guide. A guide is one step of the GuideAttr table: its substeps run one
 /// after the other, each handed to GuideActionMgr; the action of a substep reports its end
 /// through on_Trigger_SubStep_Finish, which broadcasts MSG_GUIDE_END(step, subStep) and moves on.
-/// After the last substep the next step becomes the checkpoint (GuideRecordMgr) that start()
-/// resumes from.
+/// After the last substep of the main guide the next step becomes the checkpoint (GuideRecordMgr)
+/// that start() resumes from.
 /// </summary>
 public class GuideMgr
 {
