@@ -21,7 +21,7 @@ public class SignMgr : PlainScreenMgr
     {
         signTime = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_SignTime);
         // The window pops up over the main menu and goes with it.
-        Messenger.AddListener<string>("MSG_LOAD_MAIN_EXIT", (string msg) => CloseScreen());
+        Messenger.AddListener<string>("MSG_LOAD_MAIN_EXIT", (string msg) => Leave());
     }
 
     public static SignMgr Instance
