@@ -43,6 +43,8 @@ public class ModeBase
         }
         m_components.Clear();
         BattleMgr.Ins.Exit();
+        // The clearance paused the AI; the next level's enemies start awake.
+        AISystem.Instance.ResumeAllAI();
     }
 
     public void UpdateComponents()

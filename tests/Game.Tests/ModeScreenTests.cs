@@ -75,8 +75,9 @@ public class ModeScreenTests : GameTest
         RunUntil(() => Shown("StoryLevel/Grid/110102"));
         Assert.False(Shown("StoryLevel/Grid/110102/Lock"));
         Assert.True(Shown("StoryLevel/Grid/110103/Lock"));
-        Click(Root + "StoryLevel/Grid/110102");
-        Assert.Equal("1." + DataCenter.Instance.LevelAttrDB[110102].mission1explain, Label("StoryCommon/task/lblTask1"));
+        // The won level's clearance paused the enemies; in the next level they wake and shoot.
+        StartThroughPreparation("StoryLevel/Grid/110102", 110102);
+        PlayUntil(() => Label("Battle/player_status/hp") != "520/520", 10f);
     }
 
     [Fact]
