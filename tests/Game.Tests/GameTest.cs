@@ -146,6 +146,31 @@ public abstract class GameTest : IDisposable
         return output.ToString().Replace("\r", "");
     }
 
+    // A save as the player would have left it: the story won up to 2-5 (every mode open), a name picked, the PVP and
+    // escape tutorials played.
+    protected static void SavedPastTheStory()
+    {
+        var levels = new List<int>();
+        for (int chapter = 1; chapter <= 2; chapter++)
+            for (int n = 1; n <= 5; n++) levels.Add(110000 + chapter * 100 + n);
+        PlayerPrefs.SetString("TFire_LevelPattern", string.Join(",", levels));
+        PlayerPrefs.SetString("TFire_NickName", GameServer.PlayerName);
+        PlayerPrefs.SetString("TFire_PVPGuide", "false");
+        PlayerPrefs.SetString("TFire_EscapeGuide", "false");
+    }
+
+    // From the main menu to a mode's lobby (its panel: ECSInfo, RobotInfo, MeleeInfo, MasterInfo, EscapeInfo) by the
+    // menu's and the mode select's buttons.
+    protected static void OpenLobby(string panel)
+    {
+        bool pvp = panel == "ECSInfo" || panel == "RobotInfo" || panel == "MeleeInfo";
+        Click("Client/UI Root/MainMenu/Container/" + (pvp ? "btn_relax" : "btn_challenge"));
+        string select = "Client/UI Root/" + (pvp ? "PVPSelectMode" : "ModeArderSelect");
+        RunUntil(() => GameObject.Find(select) != null);
+        Click(select + "/btn" + (panel == "ECSInfo" ? "PVP" : panel.Replace("Info", "")));
+        RunUntil(() => GameObject.Find("Client/UI Root/" + panel) != null);
+    }
+
     public virtual void Dispose()
     {
         server?.Dispose();
