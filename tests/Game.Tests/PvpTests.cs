@@ -28,17 +28,13 @@ public class PvpTests : GameTest
         return DataCenter.Instance.PVPGradDB.GetAllList().Last(g => g.pointDown <= score && (g.pointUp == -1 || score <= g.pointUp)).gradName;
     }
 
-    // The hall after a match on the given map, its roster built as the lobby builds one: the level is
-    // played, then the hall's scene loads and routes to the lobby of the level's mode.
-    void BackFromLevel(int levelId, string panel, MatchDataMgr.MatchType entry = MatchDataMgr.MatchType.Robot)
+    // A lobby opened from the main menu by a player past the story.
+    void Lobby(string panel)
     {
+        SavedPastTheStory();
+        StartServer();
         StartGame();
-        MatchDataMgr.Instance.EnterMatchRoom(levelId == 160204 ? MatchDataMgr.MatchType.Escape : MatchDataMgr.MatchType.Robot, levelId, null);
-        LevelSys.Instance.GotoScene(levelId);
-        RunUntil(() => LevelSys.Instance.IsActive());
-        MatchDataMgr.Instance.SetMatchType(entry);
-        HallSys.Instance.GotoScene();
-        RunUntil(() => Shown(panel));
+        OpenLobby(panel);
     }
 
     void StartsLevel(int levelId)
@@ -51,8 +47,7 @@ public class PvpTests : GameTest
     [Fact]
     public void MasterLobbyPicksAMapAndRefreshesItsTasks()
     {
-        StartServer();
-        BackFromLevel(200101, "MasterInfo");
+        Lobby("MasterInfo");
         Assert.Equal("随机地图", Text("PVPLevel/map/lblMapName"));
         Assert.False(Shown("PVPLevel/gButtonCon/btnSubway"));
 
@@ -67,22 +62,12 @@ public class PvpTests : GameTest
     [Fact]
     public void MasterStartRunsAsMasterAndLoadsTheMap()
     {
-        StartServer();
-        BackFromLevel(200101, "MasterInfo");
+        Lobby("MasterInfo");
         Click(Root + "PVPLevel/gButtonCon/btnDeath");
         Click(Root + "StoryCommon/btnStart");
 
         Assert.Equal(MatchDataMgr.MatchType.Master, MatchDataMgr.Instance.GetMatchType());
         Assert.Equal(UserMgr.Instance.GetNickName(), Text("Matching/Grid/Item0/lbl_name"));
-        StartsLevel(200101);
-    }
-
-    [Fact]
-    public void AMasterMatchInANewGameLoadsItsMap()
-    {
-        StartGame();
-        MatchDataMgr.Instance.EnterMatchRoom(MatchDataMgr.MatchType.Master, 200101, null);
-        LevelSys.Instance.GotoScene(200101);
         StartsLevel(200101);
         RunUntil(() => Shown("Battle"));
     }
@@ -90,8 +75,7 @@ public class PvpTests : GameTest
     [Fact]
     public void RobotStartFillsTheSlotsWithBotsAndLoadsTheMap()
     {
-        StartServer();
-        BackFromLevel(220101, "RobotInfo");
+        Lobby("RobotInfo");
         Click(Root + "PVPLevel/gButtonCon/btnDeath");
         Click(Root + "StoryCommon/btnStart");
 
@@ -110,8 +94,7 @@ public class PvpTests : GameTest
     [Fact]
     public void PvpLobbyShowsGradeScoreAndSeasonCountdown()
     {
-        StartServer();
-        BackFromLevel(160101, "ECSInfo", MatchDataMgr.MatchType.PVP);
+        Lobby("ECSInfo");
 
         Assert.Equal("铂金", Text("ECSInfo/RightTop/lblScoreName"));
         Assert.Equal("1300", Text("ECSInfo/RightTop/Score/lblNum"));
@@ -128,8 +111,7 @@ public class PvpTests : GameTest
     [Fact]
     public void PvpStartShowsTheServersOpponentsWithTheirGradesAndLoadsTheMap()
     {
-        StartServer();
-        BackFromLevel(160101, "ECSInfo", MatchDataMgr.MatchType.PVP);
+        Lobby("ECSInfo");
         Click(Root + "PVPLevel/gButtonCon/btnBoat");
         Click(Root + "StoryCommon/btnStart");
 
@@ -147,8 +129,7 @@ public class PvpTests : GameTest
     [Fact]
     public void MeleeBoxReachedIsGrantedOnceAndRefusedAfter()
     {
-        StartServer();
-        BackFromLevel(160201, "MeleeInfo");
+        Lobby("MeleeInfo");
         Assert.Equal("12", Text("MeleeInfo/Achievement/lblKill"));
         Assert.Equal("杀敌20人", Text("MeleeInfo/Down/Grid/Box3/lblDes"));
         Assert.False(Shown("MeleeInfo/Down/Grid/Box3/effect"));
@@ -163,7 +144,8 @@ public class PvpTests : GameTest
         Assert.Equal(gold + 500, CurrencyMgr.Instance.Gold);
         Assert.False(Shown("Tip"));
 
-        BackFromLevel(160201, "MeleeInfo");
+        StartGame();
+        OpenLobby("MeleeInfo");
         Assert.True(Shown("MeleeInfo/Down/Grid/Box1/sprGot"));
         Click(Root + "MeleeInfo/Down/Grid/Box1");
         Run(1f);
@@ -173,8 +155,7 @@ public class PvpTests : GameTest
     [Fact]
     public void MeleeRankingListsTheServersScores()
     {
-        StartServer();
-        BackFromLevel(160201, "MeleeInfo");
+        Lobby("MeleeInfo");
         Click(Root + "MeleeInfo/btnRank");
         RunUntil(() => Shown("MeleeRank"));
 
@@ -190,8 +171,7 @@ public class PvpTests : GameTest
     [Fact]
     public void EscapeStartCountsTheTaskMatchAndLoadsTheMap()
     {
-        StartServer();
-        BackFromLevel(160204, "EscapeInfo");
+        Lobby("EscapeInfo");
         Assert.True(Shown("PVPLevel/gButtonCon/btnSubway"));
         Assert.False(Shown("PVPLevel/gButtonCon/btnTen"));
         Click(Root + "StoryCommon/btnStart");
@@ -206,8 +186,7 @@ public class PvpTests : GameTest
     [Fact]
     public void ReturnLeavesTheLobbyForTheMainMenu()
     {
-        StartServer();
-        BackFromLevel(200101, "MasterInfo");
+        Lobby("MasterInfo");
         Click(Root + "PVPLevel/top/btnReturn");
         Assert.False(Shown("PVPLevel") || Shown("StoryCommon") || Shown("MasterInfo"));
         Click(Root + "ModeArderSelect/btnReturn");

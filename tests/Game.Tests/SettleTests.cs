@@ -20,16 +20,13 @@ public class SettleTests : GameTest
         return LocalStorageMgr.Instance.GetLocalData<StorageAthleticsModel>(GoodsFactory.Types.TFire_Athletics).GetLocalData(mode);
     }
 
-    // The lobby of a mode, opened as the hall opens it when the player comes back from a match of that mode.
-    void Lobby(int levelId, string panel, MatchDataMgr.MatchType type)
+    // A lobby opened from the main menu by a player past the story.
+    void Lobby(string panel)
     {
+        SavedPastTheStory();
+        StartServer();
         StartGame();
-        MatchDataMgr.Instance.EnterMatchRoom(MatchDataMgr.MatchType.Robot, levelId, null);
-        LevelSys.Instance.GotoScene(levelId);
-        RunUntil(() => LevelSys.Instance.IsActive());
-        MatchDataMgr.Instance.SetMatchType(type);
-        HallSys.Instance.GotoScene();
-        RunUntil(() => Shown(panel));
+        OpenLobby(panel);
     }
 
     // From the lobby: the first map, start, and the match fought until its clearance (within the level's time): the
@@ -48,10 +45,9 @@ public class SettleTests : GameTest
     [Fact]
     public void ARankedMatchEndsOnItsClearanceAndItsScoreGivesTheLobbyItsNewGrade()
     {
-        StartServer();
         // A save whose last ranked score never reached the server.
         PlayerPrefs.SetString("TFire_Athletics", "{\"Datas\":[{\"Mode\":0,\"HistoryHighestScore\":1960,\"Score\":1960}]}");
-        Lobby(160101, "ECSInfo", MatchDataMgr.MatchType.PVP);
+        Lobby("ECSInfo");
         Assert.Equal("铂金", Text("ECSInfo/RightTop/lblScoreName"));
         Assert.Equal("0", Text("ECSInfo/Achievement/lblBattleNum"));
         PlayMatch();
@@ -68,39 +64,42 @@ public class SettleTests : GameTest
     [Fact]
     public void ARobotMatchEndsOnItsClearanceWithItsRecordRaised()
     {
-        StartServer();
-        Lobby(220101, "RobotInfo", MatchDataMgr.MatchType.Robot);
+        Lobby("RobotInfo");
         PlayMatch();
 
         Assert.Equal(1, Record(StorageAthleticsModel.AthleticsMode.TeamMode).TotalBattle);
         Assert.Equal(10, Enumerable.Range(1, 10).Count(i => Shown("MeleeClearance/Team/Grid/Item" + i)));
     }
 
+    // The melee bots all fire at the hero, whose fall ends the match before he takes one of them down: his killer ranks
+    // first, he last; the lost match adds a fight to the lobby's and the ranking's figures, and no kill.
     [Fact]
-    public void AMeleeMatchsResultChangesTheLobbysAndTheRankingsFigures()
+    public void AMeleeMatchEndsOnTheMeleeClearanceWithEachFightersKillsAndChangesTheLobbysAndTheRankingsFigures()
     {
-        StartServer();
-        Lobby(160201, "MeleeInfo", MatchDataMgr.MatchType.Melee);
+        Lobby("MeleeInfo");
         Assert.Equal("0", Text("MeleeInfo/Achievement/lblVictory"));
         PlayMatch();
 
+        string screen = Screen();
+        Assert.Contains("Item1\n            sprMVP\n            lblNickname: ", screen);
+        Assert.Contains("lblKillInfo: 1/0\n            lblRank: 1\n", screen);
+        Assert.Contains("Item10\n            sprOwn\n            lblNickname: " + GameServer.PlayerName + "\n            lblLevel: Lv.1\n            lblKillInfo: 0/1\n            lblRank: 10", screen);
         StorageAthleticsData record = Record(StorageAthleticsModel.AthleticsMode.MeleeMode);
+        Assert.Equal(1, record.TotalDefeat);
         Click(Root + "MeleeClearance/btnReturn");
         RunUntil(() => Shown("MeleeInfo"), 30f);
-        Assert.Equal("1", Text("MeleeInfo/Achievement/lblVictory"));
-        Assert.Equal(record.TotalMVP.ToString(), Text("MeleeInfo/Achievement/lblMVP"));
-        Assert.Equal((12 + record.TotalKill).ToString(), Text("MeleeInfo/Achievement/lblKill"));
+        Assert.Equal("1", Text("MeleeInfo/Achievement/lblVictory"));   // the lobby's victory label counts fights
+        Assert.Equal("12", Text("MeleeInfo/Achievement/lblKill"));
         Click(Root + "MeleeInfo/btnRank");
         RunUntil(() => Shown("MeleeRank"));
-        Assert.Equal((12 + record.TotalKill).ToString(), Text("MeleeRank/MyRank/lblScore"));
+        Assert.Equal("12", Text("MeleeRank/MyRank/lblScore"));
         Assert.Equal("1", Text("MeleeRank/MyRank/lblFightNum"));
     }
 
     [Fact]
     public void TheMatchingSlotOfThePlayerShowsTheLobbysGrade()
     {
-        StartServer();
-        Lobby(160101, "ECSInfo", MatchDataMgr.MatchType.PVP);
+        Lobby("ECSInfo");
         Click(Root + "StoryCommon/btnStart");
         RunUntil(() => Shown("Matching"));
 

@@ -64,23 +64,20 @@ public class ShopTests : GameTest
     }
 
 
-    // The hall after a match of the level's mode: the hall's scene routes to that mode's lobby.
-    void BackFromLevel(int levelId, string panel, MatchDataMgr.MatchType entry = MatchDataMgr.MatchType.Robot)
+    // A lobby opened from the main menu by a player past the story.
+    void Lobby(string panel)
     {
+        SavedPastTheStory();
         StartServer();
         StartGame();
-        ReturnFromLevel(levelId, panel, entry);
+        ToLobby(panel);
     }
 
-    void ReturnFromLevel(int levelId, string panel, MatchDataMgr.MatchType entry = MatchDataMgr.MatchType.Robot)
+    void ToLobby(string panel)
     {
-        MatchDataMgr.Instance.EnterMatchRoom(levelId == 160204 ? MatchDataMgr.MatchType.Escape : MatchDataMgr.MatchType.Robot, levelId, null);
-        LevelSys.Instance.GotoScene(levelId);
-        RunUntil(() => LevelSys.Instance.IsActive());
-        MatchDataMgr.Instance.SetMatchType(entry);
         rewardStates = Heard(tf.CSCmdType.CS_QUERY_REWARD_STATE_RES);
-        HallSys.Instance.GotoScene();
-        RunUntil(() => Shown(panel) && (entry != MatchDataMgr.MatchType.PVP || rewardStates() == 1));
+        OpenLobby(panel);
+        RunUntil(() => panel != "ECSInfo" || rewardStates() == 1);
     }
 
     [Fact]
@@ -174,7 +171,7 @@ public class ShopTests : GameTest
     [Fact]
     public void HonourShopListsGoodsAndSpendsHonourUntilShort()
     {
-        BackFromLevel(160101, "ECSInfo", MatchDataMgr.MatchType.PVP);
+        Lobby("ECSInfo");
         int gold = CurrencyMgr.Instance.Gold;
         Func<int> honour = Heard(tf.CSCmdType.CS_GET_PLAYER_DATA_RES), bought = Heard(tf.CSCmdType.CS_BUY_GOODS_RES);
         Tap("ECSInfo/btnShop");
@@ -201,7 +198,7 @@ public class ShopTests : GameTest
     [Fact]
     public void SeasonAwardShowsTheScoresGradeAndIsClaimedOnce()
     {
-        BackFromLevel(160101, "ECSInfo", MatchDataMgr.MatchType.PVP);
+        Lobby("ECSInfo");
         int gold = CurrencyMgr.Instance.Gold;
         Tap("ECSInfo/btnAward");
         RunUntil(() => rewardStates() == 2);
@@ -231,8 +228,8 @@ public class ShopTests : GameTest
     [Fact]
     public void ExchangeShopTradesItemsUpToItsCount()
     {
-        BackFromLevel(160204, "EscapeInfo");
-        ItemMgr.Instance.AddItem(3002, 20);
+        PlayerPrefs.SetString("TFire_Item", "{\"Datas\":[{\"ItemID\":3002,\"Number\":20}]}");
+        Lobby("EscapeInfo");
         Tap("EscapeInfo/Down/Grid/Box2");
         Assert.Equal("20", Text("ExchangeShop/Imoney/TAllNum"));
         Assert.Equal("M249*1", Text("ExchangeShop/ScrollView/Grid/3/Tname"));
@@ -251,6 +248,7 @@ public class ShopTests : GameTest
     public void ExchangeShopCountsOnlyItsOwnTrades()
     {
         StartServer();
+        SavedPastTheStory();
         PlayerPrefs.SetString("TFire_Item", "{\"Datas\":[{\"ItemID\":3002,\"Number\":10}]}");
         StartGame();
         // The golden egg gives its three free hammers of the day.
@@ -258,7 +256,7 @@ public class ShopTests : GameTest
         RunUntil(() => Shown("ActiveLotteryInfo"));
         Assert.Equal(3, ItemMgr.Instance.GetItemNum(2037));
         Tap("ActiveLotteryInfo/BClose");
-        ReturnFromLevel(160204, "EscapeInfo");
+        ToLobby("EscapeInfo");
         Tap("EscapeInfo/Down/Grid/Box2");
 
         Assert.Equal("", Text("ExchangeShop/ScrollView/Grid/2/Thint"));
@@ -271,9 +269,9 @@ public class ShopTests : GameTest
     [Fact]
     public void MasterTasksListTheirTasksAndClaimAFinishedOne()
     {
-        BackFromLevel(200101, "MasterInfo");
+        PlayerPrefs.SetInt("TFire_TaskTarget" + (int)TaskTarget.MASTER_VICTORY, 1);   // a save with a master match won
+        Lobby("MasterInfo");
         int gold = CurrencyMgr.Instance.Gold;
-        Messenger.Broadcast<LevelType, int>("MSG_BATTLE_VICTORY", LevelType.Level_Weapon_Master, 200101);
         Tap("MasterInfo/btnAchieve");
         Assert.Equal("武器大师胜利1次", Text("Achievement/svTask/taskGrid/Task0/lblDesc"));
         Assert.Equal("1/1", Text("Achievement/svTask/taskGrid/Task0/lblProgress"));
@@ -290,9 +288,9 @@ public class ShopTests : GameTest
     [Fact]
     public void EscapeTasksListTheirTasksAndClaimAFinishedOne()
     {
-        BackFromLevel(160204, "EscapeInfo");
+        PlayerPrefs.SetInt("TFire_TaskTarget" + (int)TaskTarget.ESCAPE_VICTORY, 1);   // a save with an escape won
+        Lobby("EscapeInfo");
         int gold = CurrencyMgr.Instance.Gold;
-        Messenger.Broadcast<LevelType, int>("MSG_BATTLE_VICTORY", LevelType.Level_Escape_Type, 160204);
         Tap("EscapeInfo/Down/Grid/Box1");
         // The escape panel is renamed after its task count, and its rows keep the template's name.
         Transform[] rows = Rows("EsacapeTask2/svTask/taskGrid");

@@ -223,16 +223,13 @@ public class StorageTests : GameTest
         Assert.True(Shown(Root + "MainMenu/base/btn_role"));
     }
 
-    // The preparation screen of a level, as the hall shows it on the way back from a weapon-master match.
+    // The preparation screen of the first story level, from the main menu's story button.
     void PreparationScreen()
     {
         StartServer();
         StartGame();
-        MatchDataMgr.Instance.EnterMatchRoom(MatchDataMgr.MatchType.Robot, 200101, null);
-        LevelSys.Instance.GotoScene(200101);
-        RunUntil(() => LevelSys.Instance.IsActive());
-        HallSys.Instance.GotoScene();
-        RunUntil(() => Shown(Root + "StoryCommon/weapons/weaponType1"));
+        Click(Root + "MainMenu/Container/btn_story");
+        Click(Root + "StoryLevel/Grid/110101");
     }
 
     const string Bag = Root + "BagCommon/scrollview/grid/";
