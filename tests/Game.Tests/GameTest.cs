@@ -171,6 +171,15 @@ public abstract class GameTest : IDisposable
         RunUntil(() => GameObject.Find("Client/UI Root/" + panel) != null);
     }
 
+    // A player past the story, the server up, the game started and the lobby opened.
+    protected void StartInLobby(string panel)
+    {
+        SavedPastTheStory();
+        StartServer();
+        StartGame();
+        OpenLobby(panel);
+    }
+
     public virtual void Dispose()
     {
         server?.Dispose();

@@ -145,10 +145,7 @@ public class ModeTests : GameTest
     // The escape lobby from the main menu, its start and the matching.
     void StartEscape()
     {
-        SavedPastTheStory();
-        StartServer();
-        StartGame();
-        OpenLobby("EscapeInfo");
+        StartInLobby("EscapeInfo");
         Click(Root + "StoryCommon/btnStart");
         RunUntil(() => Shown("Battle/weapon"), 30f);
     }
@@ -173,19 +170,30 @@ public class ModeTests : GameTest
         Assert.Equal(roster.Count, fighters.Select(a => a.Position).Distinct().Count());
         Assert.All(fighters, a => Assert.True(Mathf.Abs(a.Position.x) % 30 == 0 && Mathf.Abs(a.Position.z) % 10 == 0));
 
-        Agent bot = FirstKill();
-        float killed = Time.time;
-        string name = LevelSys.Instance.GetPlayMode().GetComponent<EscapeEnemyComp>(ModeComponentType.COMP_ESCAPE_ENEMY).GetMatchData(bot).name;
-        Assert.Contains("victim: [FF0000]" + name + "[-]", Screen());
-
-        // The bots' fire kills the hero; the reborn screen names the killer's gun.
-        PlayUntil(() => Shown("PVPReborn"));
-        float fell = Time.time;
-        Assert.Equal("5", Label("PVPReborn/lblTime"));
-        Assert.Contains(Label("PVPReborn/lblGunName"), Enemies().Select(a => DataCenter.Instance.WeaponConfigDB[(int)a.BlackBoard.GunData.WeaponID].weaponName));
-        PlayUntil(() => Time.time > killed + 5.5f);
-        Assert.True(bot.IsAlive);
-        Assert.Contains(bot, Enemies());
+        // The hero's auto-fire takes down the bot ahead of him, which comes back 5 s later; the bots' fire kills the
+        // hero (before or after), and the reborn screen names the killer's gun.
+        List<Agent> bots = Enemies();
+        Agent bot = null;
+        float killed = 0, back = 0, fell = 0;
+        PlayUntil(() =>
+        {
+            if (bot == null && Enemies().Count < bots.Count)
+            {
+                bot = bots.Except(Enemies()).Single();
+                killed = Time.time;
+                string name = LevelSys.Instance.GetPlayMode().GetComponent<EscapeEnemyComp>(ModeComponentType.COMP_ESCAPE_ENEMY).GetMatchData(bot).name;
+                Assert.Contains("victim: [FF0000]" + name + "[-]", Screen());
+            }
+            if (bot != null && back == 0 && bot.IsAlive) back = Time.time;
+            if (fell == 0 && Shown("PVPReborn"))
+            {
+                fell = Time.time;
+                Assert.Equal("5", Label("PVPReborn/lblTime"));
+                Assert.Contains(Label("PVPReborn/lblGunName"), Enemies().Select(a => DataCenter.Instance.WeaponConfigDB[(int)a.BlackBoard.GunData.WeaponID].weaponName));
+            }
+            return back > 0 && fell > 0;
+        });
+        Assert.InRange(back - killed, 5f, 5.1f);
         PlayUntil(() => Time.time > fell + 6f);
         Assert.True(hero.IsAlive);
         Assert.False(Shown("PVPReborn"));
@@ -204,7 +212,8 @@ public class ModeTests : GameTest
         Click(Root + "ModeArderSelect/btnEscape");
         RunUntil(() => Shown("Battle/weapon"), 30f);
         Assert.Empty(Enemies());
-        Turn(-90);
+        Player.Drag(Touched(Root + "Battle/RockerMove"), new Vector2(-90, 0));
+        PlayUntil(() => Enemies().Count > 0);
         Assert.Single(Enemies());
         PlayUntil(() => Enemies().Count == 3);
 
@@ -249,10 +258,7 @@ public class ModeTests : GameTest
     [Fact]
     public void TappingTheMeleeMatchInfoListsEachFightersKillsAndDeathsAndTheMaskClosesIt()
     {
-        SavedPastTheStory();
-        StartServer();
-        StartGame();
-        OpenLobby("MeleeInfo");
+        StartInLobby("MeleeInfo");
         Click(Root + "PVPLevel/gButtonCon/btnTen");
         Click(Root + "StoryCommon/btnStart");
         RunUntil(() => Shown("PVPBattle/MatchInfo"), 30f);

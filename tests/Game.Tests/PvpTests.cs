@@ -28,15 +28,6 @@ public class PvpTests : GameTest
         return DataCenter.Instance.PVPGradDB.GetAllList().Last(g => g.pointDown <= score && (g.pointUp == -1 || score <= g.pointUp)).gradName;
     }
 
-    // A lobby opened from the main menu by a player past the story.
-    void Lobby(string panel)
-    {
-        SavedPastTheStory();
-        StartServer();
-        StartGame();
-        OpenLobby(panel);
-    }
-
     void StartsLevel(int levelId)
     {
         RunUntil(() => SceneManager.GetActiveScene().name == SceneOf(levelId), 30f);
@@ -47,7 +38,7 @@ public class PvpTests : GameTest
     [Fact]
     public void MasterLobbyPicksAMapAndRefreshesItsTasks()
     {
-        Lobby("MasterInfo");
+        StartInLobby("MasterInfo");
         Assert.Equal("随机地图", Text("PVPLevel/map/lblMapName"));
         Assert.False(Shown("PVPLevel/gButtonCon/btnSubway"));
 
@@ -62,7 +53,7 @@ public class PvpTests : GameTest
     [Fact]
     public void MasterStartRunsAsMasterAndLoadsTheMap()
     {
-        Lobby("MasterInfo");
+        StartInLobby("MasterInfo");
         Click(Root + "PVPLevel/gButtonCon/btnDeath");
         Click(Root + "StoryCommon/btnStart");
 
@@ -75,7 +66,7 @@ public class PvpTests : GameTest
     [Fact]
     public void RobotStartFillsTheSlotsWithBotsAndLoadsTheMap()
     {
-        Lobby("RobotInfo");
+        StartInLobby("RobotInfo");
         Click(Root + "PVPLevel/gButtonCon/btnDeath");
         Click(Root + "StoryCommon/btnStart");
 
@@ -94,7 +85,7 @@ public class PvpTests : GameTest
     [Fact]
     public void PvpLobbyShowsGradeScoreAndSeasonCountdown()
     {
-        Lobby("ECSInfo");
+        StartInLobby("ECSInfo");
 
         Assert.Equal("铂金", Text("ECSInfo/RightTop/lblScoreName"));
         Assert.Equal("1300", Text("ECSInfo/RightTop/Score/lblNum"));
@@ -111,7 +102,7 @@ public class PvpTests : GameTest
     [Fact]
     public void PvpStartShowsTheServersOpponentsWithTheirGradesAndLoadsTheMap()
     {
-        Lobby("ECSInfo");
+        StartInLobby("ECSInfo");
         Click(Root + "PVPLevel/gButtonCon/btnBoat");
         Click(Root + "StoryCommon/btnStart");
 
@@ -129,7 +120,7 @@ public class PvpTests : GameTest
     [Fact]
     public void MeleeBoxReachedIsGrantedOnceAndRefusedAfter()
     {
-        Lobby("MeleeInfo");
+        StartInLobby("MeleeInfo");
         Assert.Equal("12", Text("MeleeInfo/Achievement/lblKill"));
         Assert.Equal("杀敌20人", Text("MeleeInfo/Down/Grid/Box3/lblDes"));
         Assert.False(Shown("MeleeInfo/Down/Grid/Box3/effect"));
@@ -155,7 +146,7 @@ public class PvpTests : GameTest
     [Fact]
     public void MeleeRankingListsTheServersScores()
     {
-        Lobby("MeleeInfo");
+        StartInLobby("MeleeInfo");
         Click(Root + "MeleeInfo/btnRank");
         RunUntil(() => Shown("MeleeRank"));
 
@@ -171,7 +162,7 @@ public class PvpTests : GameTest
     [Fact]
     public void EscapeStartCountsTheTaskMatchAndLoadsTheMap()
     {
-        Lobby("EscapeInfo");
+        StartInLobby("EscapeInfo");
         Assert.True(Shown("PVPLevel/gButtonCon/btnSubway"));
         Assert.False(Shown("PVPLevel/gButtonCon/btnTen"));
         Click(Root + "StoryCommon/btnStart");
@@ -186,7 +177,7 @@ public class PvpTests : GameTest
     [Fact]
     public void ReturnLeavesTheLobbyForTheMainMenu()
     {
-        Lobby("MasterInfo");
+        StartInLobby("MasterInfo");
         Click(Root + "PVPLevel/top/btnReturn");
         Assert.False(Shown("PVPLevel") || Shown("StoryCommon") || Shown("MasterInfo"));
         Click(Root + "ModeArderSelect/btnReturn");

@@ -20,15 +20,6 @@ public class SettleTests : GameTest
         return LocalStorageMgr.Instance.GetLocalData<StorageAthleticsModel>(GoodsFactory.Types.TFire_Athletics).GetLocalData(mode);
     }
 
-    // A lobby opened from the main menu by a player past the story.
-    void Lobby(string panel)
-    {
-        SavedPastTheStory();
-        StartServer();
-        StartGame();
-        OpenLobby(panel);
-    }
-
     // From the lobby: the first map, start, and the match fought until its clearance (within the level's time): the
     // hero turns onto the fighters on his right, his auto-fire takes them on and their fire takes him on.
     void PlayMatch()
@@ -47,7 +38,7 @@ public class SettleTests : GameTest
     {
         // A save whose last ranked score never reached the server.
         PlayerPrefs.SetString("TFire_Athletics", "{\"Datas\":[{\"Mode\":0,\"HistoryHighestScore\":1960,\"Score\":1960}]}");
-        Lobby("ECSInfo");
+        StartInLobby("ECSInfo");
         Assert.Equal("铂金", Text("ECSInfo/RightTop/lblScoreName"));
         Assert.Equal("0", Text("ECSInfo/Achievement/lblBattleNum"));
         PlayMatch();
@@ -64,7 +55,7 @@ public class SettleTests : GameTest
     [Fact]
     public void ARobotMatchEndsOnItsClearanceWithItsRecordRaised()
     {
-        Lobby("RobotInfo");
+        StartInLobby("RobotInfo");
         PlayMatch();
 
         Assert.Equal(1, Record(StorageAthleticsModel.AthleticsMode.TeamMode).TotalBattle);
@@ -76,7 +67,7 @@ public class SettleTests : GameTest
     [Fact]
     public void AMeleeMatchEndsOnTheMeleeClearanceWithEachFightersKillsAndChangesTheLobbysAndTheRankingsFigures()
     {
-        Lobby("MeleeInfo");
+        StartInLobby("MeleeInfo");
         Assert.Equal("0", Text("MeleeInfo/Achievement/lblVictory"));
         PlayMatch();
 
@@ -99,7 +90,7 @@ public class SettleTests : GameTest
     [Fact]
     public void TheMatchingSlotOfThePlayerShowsTheLobbysGrade()
     {
-        Lobby("ECSInfo");
+        StartInLobby("ECSInfo");
         Click(Root + "StoryCommon/btnStart");
         RunUntil(() => Shown("Matching"));
 
