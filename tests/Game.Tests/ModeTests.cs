@@ -49,6 +49,7 @@ public class ModeTests : GameTest
     public void EndlessWavesFollowEachOtherAndGivingUpAtTheHerosDeathShowsTheScoreAndUploadsIt()
     {
         StartEndless();
+        Assert.Equal("3:00", Label("Battle/OtherEffect/waveBG/time"));
         WinTheFirstWave();
 
         // The second wave, armed, from both sides: the hero takes the one he faces; the other shoots him down.
