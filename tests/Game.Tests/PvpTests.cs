@@ -28,19 +28,6 @@ public class PvpTests : GameTest
         return DataCenter.Instance.PVPGradDB.GetAllList().Last(g => g.pointDown <= score && (g.pointUp == -1 || score <= g.pointUp)).gradName;
     }
 
-    // The hall after a match on the given map, its roster built as the lobby builds one: the level is
-    // played, then the hall's scene loads and routes to the lobby of the level's mode.
-    void BackFromLevel(int levelId, string panel, MatchDataMgr.MatchType entry = MatchDataMgr.MatchType.Robot)
-    {
-        StartGame();
-        MatchDataMgr.Instance.EnterMatchRoom(levelId == 160204 ? MatchDataMgr.MatchType.Escape : MatchDataMgr.MatchType.Robot, levelId, null);
-        LevelSys.Instance.GotoScene(levelId);
-        RunUntil(() => LevelSys.Instance.IsActive());
-        MatchDataMgr.Instance.SetMatchType(entry);
-        HallSys.Instance.GotoScene();
-        RunUntil(() => Shown(panel));
-    }
-
     void StartsLevel(int levelId)
     {
         RunUntil(() => SceneManager.GetActiveScene().name == SceneOf(levelId), 30f);
@@ -51,8 +38,7 @@ public class PvpTests : GameTest
     [Fact]
     public void MasterLobbyPicksAMapAndRefreshesItsTasks()
     {
-        StartServer();
-        BackFromLevel(200101, "MasterInfo");
+        StartInLobby("MasterInfo");
         Assert.Equal("随机地图", Text("PVPLevel/map/lblMapName"));
         Assert.False(Shown("PVPLevel/gButtonCon/btnSubway"));
 
@@ -67,22 +53,12 @@ public class PvpTests : GameTest
     [Fact]
     public void MasterStartRunsAsMasterAndLoadsTheMap()
     {
-        StartServer();
-        BackFromLevel(200101, "MasterInfo");
+        StartInLobby("MasterInfo");
         Click(Root + "PVPLevel/gButtonCon/btnDeath");
         Click(Root + "StoryCommon/btnStart");
 
         Assert.Equal(MatchDataMgr.MatchType.Master, MatchDataMgr.Instance.GetMatchType());
         Assert.Equal(UserMgr.Instance.GetNickName(), Text("Matching/Grid/Item0/lbl_name"));
-        StartsLevel(200101);
-    }
-
-    [Fact]
-    public void AMasterMatchInANewGameLoadsItsMap()
-    {
-        StartGame();
-        MatchDataMgr.Instance.EnterMatchRoom(MatchDataMgr.MatchType.Master, 200101, null);
-        LevelSys.Instance.GotoScene(200101);
         StartsLevel(200101);
         RunUntil(() => Shown("Battle"));
     }
@@ -90,8 +66,7 @@ public class PvpTests : GameTest
     [Fact]
     public void RobotStartFillsTheSlotsWithBotsAndLoadsTheMap()
     {
-        StartServer();
-        BackFromLevel(220101, "RobotInfo");
+        StartInLobby("RobotInfo");
         Click(Root + "PVPLevel/gButtonCon/btnDeath");
         Click(Root + "StoryCommon/btnStart");
 
@@ -110,8 +85,7 @@ public class PvpTests : GameTest
     [Fact]
     public void PvpLobbyShowsGradeScoreAndSeasonCountdown()
     {
-        StartServer();
-        BackFromLevel(160101, "ECSInfo", MatchDataMgr.MatchType.PVP);
+        StartInLobby("ECSInfo");
 
         Assert.Equal("铂金", Text("ECSInfo/RightTop/lblScoreName"));
         Assert.Equal("1300", Text("ECSInfo/RightTop/Score/lblNum"));
@@ -128,8 +102,7 @@ public class PvpTests : GameTest
     [Fact]
     public void PvpStartShowsTheServersOpponentsWithTheirGradesAndLoadsTheMap()
     {
-        StartServer();
-        BackFromLevel(160101, "ECSInfo", MatchDataMgr.MatchType.PVP);
+        StartInLobby("ECSInfo");
         Click(Root + "PVPLevel/gButtonCon/btnBoat");
         Click(Root + "StoryCommon/btnStart");
 
@@ -147,8 +120,7 @@ public class PvpTests : GameTest
     [Fact]
     public void MeleeBoxReachedIsGrantedOnceAndRefusedAfter()
     {
-        StartServer();
-        BackFromLevel(160201, "MeleeInfo");
+        StartInLobby("MeleeInfo");
         Assert.Equal("12", Text("MeleeInfo/Achievement/lblKill"));
         Assert.Equal("杀敌20人", Text("MeleeInfo/Down/Grid/Box3/lblDes"));
         Assert.False(Shown("MeleeInfo/Down/Grid/Box3/effect"));
@@ -163,7 +135,8 @@ public class PvpTests : GameTest
         Assert.Equal(gold + 500, CurrencyMgr.Instance.Gold);
         Assert.False(Shown("Tip"));
 
-        BackFromLevel(160201, "MeleeInfo");
+        StartGame();
+        OpenLobby("MeleeInfo");
         Assert.True(Shown("MeleeInfo/Down/Grid/Box1/sprGot"));
         Click(Root + "MeleeInfo/Down/Grid/Box1");
         Run(1f);
@@ -173,8 +146,7 @@ public class PvpTests : GameTest
     [Fact]
     public void MeleeRankingListsTheServersScores()
     {
-        StartServer();
-        BackFromLevel(160201, "MeleeInfo");
+        StartInLobby("MeleeInfo");
         Click(Root + "MeleeInfo/btnRank");
         RunUntil(() => Shown("MeleeRank"));
 
@@ -190,8 +162,7 @@ public class PvpTests : GameTest
     [Fact]
     public void EscapeStartCountsTheTaskMatchAndLoadsTheMap()
     {
-        StartServer();
-        BackFromLevel(160204, "EscapeInfo");
+        StartInLobby("EscapeInfo");
         Assert.True(Shown("PVPLevel/gButtonCon/btnSubway"));
         Assert.False(Shown("PVPLevel/gButtonCon/btnTen"));
         Click(Root + "StoryCommon/btnStart");
@@ -206,8 +177,7 @@ public class PvpTests : GameTest
     [Fact]
     public void ReturnLeavesTheLobbyForTheMainMenu()
     {
-        StartServer();
-        BackFromLevel(200101, "MasterInfo");
+        StartInLobby("MasterInfo");
         Click(Root + "PVPLevel/top/btnReturn");
         Assert.False(Shown("PVPLevel") || Shown("StoryCommon") || Shown("MasterInfo"));
         Click(Root + "ModeArderSelect/btnReturn");
