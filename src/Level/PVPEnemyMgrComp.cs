@@ -52,8 +52,12 @@ public class PVPEnemyMgrComp : ModeCompBase
                 role.defaultWeapons.Insert(0, gunData);
                 Vector3 pos = points.Count > 0 ? points[i % points.Count].Position : Vector3.zero;
                 agent = LevelSys.Instance.CreateEnemy(role, pos);
-                // The player's teammates fight on his side.
-                agent.Team = own != null && own.teamType != TeamType.None && player.teamType == own.teamType ? TeamType.Good : TeamType.Bad;
+                // A match bot senses every fighter, not the hero alone, as the escape bots do.
+                UnityEngine.Object.Destroy(agent.GetComponent<ComponentSensors>());
+                agent.SensorsComponent = agent.gameObject.AddComponent<PvPComponentSensors>();
+                // The player's teammates fight on his side; a bot of no team (melee, gun king) fights everyone.
+                agent.Team = player.teamType == TeamType.None ? TeamType.None
+                    : own != null && player.teamType == own.teamType ? TeamType.Good : TeamType.Bad;
             }
             m_matchAgentDict[agent] = player;
             m_entities[player] = new PVPEntity();

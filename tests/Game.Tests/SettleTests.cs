@@ -62,28 +62,34 @@ public class SettleTests : GameTest
         Assert.Equal(10, Enumerable.Range(1, 10).Count(i => Shown("MeleeClearance/Team/Grid/Item" + i)));
     }
 
-    // The melee bots all fire at the hero, whose fall ends the match before he takes one of them down: his killer ranks
-    // first, he last; the lost match adds a fight to the lobby's and the ranking's figures, and no kill.
+    // The melee bots fight each other and the hero, who turns onto those on his right, then onto those on his left,
+    // until the match ends: his row on the clearance gives his kills, which the lobby's and the ranking's figures take
+    // up with the fight.
     [Fact]
     public void AMeleeMatchEndsOnTheMeleeClearanceWithEachFightersKillsAndChangesTheLobbysAndTheRankingsFigures()
     {
         StartInLobby("MeleeInfo");
         Assert.Equal("0", Text("MeleeInfo/Achievement/lblVictory"));
-        PlayMatch();
+        Click(Root + "PVPLevel/gButtonCon/btnTen");
+        Click(Root + "StoryCommon/btnStart");
+        RunUntil(() => Shown("Battle"), 30f);
+        Drag(Root + "Battle/RockerMove", 180, 0);
+        PlayUntil(() => Shown("MeleeClearance") || LevelSys.Instance.GetAllAliveNPC().All(bot => bot.Position.x < 0), 300f);
+        if (!Shown("MeleeClearance")) Drag(Root + "Battle/RockerMove", -360, 0);
+        PlayUntil(() => Shown("MeleeClearance"), 300f);
 
-        string screen = Screen();
-        Assert.Contains("Item1\n            sprMVP\n            lblNickname: ", screen);
-        Assert.Contains("lblKillInfo: 1/0\n            lblRank: 1\n", screen);
-        Assert.Contains("Item10\n            sprOwn\n            lblNickname: " + GameServer.PlayerName + "\n            lblLevel: Lv.1\n            lblKillInfo: 0/1\n            lblRank: 10", screen);
-        StorageAthleticsData record = Record(StorageAthleticsModel.AthleticsMode.MeleeMode);
-        Assert.Equal(1, record.TotalDefeat);
+        string own = Screen().Split("sprOwn\n")[1];
+        string[] killInfo = own.Substring(own.IndexOf("lblKillInfo: ") + 13).Split('\n')[0].Split('/');
+        int kills = int.Parse(killInfo[0]);
+        Assert.True(kills > 0, "the hero took no fighter down");
+        Assert.Equal(kills, Record(StorageAthleticsModel.AthleticsMode.MeleeMode).TotalKill);
         Click(Root + "MeleeClearance/btnReturn");
         RunUntil(() => Shown("MeleeInfo"), 30f);
         Assert.Equal("1", Text("MeleeInfo/Achievement/lblVictory"));   // the lobby's victory label counts fights
-        Assert.Equal("12", Text("MeleeInfo/Achievement/lblKill"));
+        Assert.Equal((12 + kills).ToString(), Text("MeleeInfo/Achievement/lblKill"));
         Click(Root + "MeleeInfo/btnRank");
         RunUntil(() => Shown("MeleeRank"));
-        Assert.Equal("12", Text("MeleeRank/MyRank/lblScore"));
+        Assert.Equal((12 + kills).ToString(), Text("MeleeRank/MyRank/lblScore"));
         Assert.Equal("1", Text("MeleeRank/MyRank/lblFightNum"));
     }
 
