@@ -348,10 +348,10 @@ public class EventTests : GameTest
     public void CoolSummerBattleDropsItsItemAndTheRankingRises()
     {
         Begin(true);
-        // The level as the hall's routing test enters it; standing still, the hero's auto-fire kills the enemy
-        // ahead, then the enemies' fire downs him.
-        LevelSys.Instance.GotoScene(110101);
-        RunUntil(() => Find("LevelClearance") != null, 60f);
+        // The first story level; standing still, the hero's auto-fire kills the enemy ahead, then the enemies' fire
+        // downs him.
+        EnterStoryLevel(110101);
+        PlayUntil(() => Find("LevelClearance") != null);
         int ices = ItemMgr.Instance.GetItemNum(2101);
         Assert.True(ices > 0);
         Click(UI + "LevelClearance/btn_back");
@@ -371,11 +371,11 @@ public class EventTests : GameTest
         // A registered player with an advanced pistol: grade 5 crits one shot in ten, and a crit hits the head.
         PlayerPrefs.SetString("TFire_Gun", "{\"Datas\":[{\"UniqueID\":1,\"WeaponID\":1101,\"Level\":1,\"Quality\":0,\"QualityGrade\":5,\"State\":true}]}");
         Begin(true);
-        // The level's first fight (entered as the hall's routing test enters it), played anew until its kill is a
-        // head shot: the hero's auto-fire takes the enemy ahead.
+        // The first story level's first fight, played anew until its kill is a head shot: the hero's auto-fire takes
+        // the enemy ahead.
         for (int fight = 1; ; fight++)
         {
-            LevelSys.Instance.GotoScene(110101);
+            EnterStoryLevel(110101);
             RunUntil(() => Find("Battle/WinConditionPanel/KillNumber/Label") != null && Text("Battle/WinConditionPanel/KillNumber/Label") == "1/3", 30f);
             if (ActiveLimitMag.Instance.Load() > 0) break;
             Assert.True(fight < 100, "no head shot in 100 fights");

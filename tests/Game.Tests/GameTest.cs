@@ -89,6 +89,16 @@ public abstract class GameTest : IDisposable
         Run(1f);
     }
 
+    // Main menu → story screen → the level's button → its preparation screen's start, then frames until the battle
+    // screen shows the hero's weapon.
+    protected static void EnterStoryLevel(int levelId)
+    {
+        Click("Client/UI Root/MainMenu/Container/btn_story");
+        Click("Client/UI Root/StoryLevel/Grid/" + levelId);
+        Click("Client/UI Root/StoryCommon/btnStart");
+        RunUntil(() => GameObject.Find("Client/UI Root/Battle/weapon") != null, 20f);
+    }
+
     protected static void Run(float seconds) { Engine.Run(seconds); }
 
     // Runs frames until the condition holds, giving the server's replies time to arrive.

@@ -16,12 +16,6 @@ public class GuideTests : GameTest
     // The tap effect the kill step moves onto the fire button.
     static GameObject FireEffect() { return BattleMgr.Ins.uiBattle.transform.Find("RockerFire/ef_dianji_kaihuo").gameObject; }
 
-    static void EnterFirstLevel()
-    {
-        LevelSys.Instance.GotoScene(110101);
-        PlayUntil(() => GameObject.Find(Root + "Battle/weapon") != null);
-    }
-
     // The hero's auto-fire takes the enemy ahead of him.
     static void KillTheEnemyAhead()
     {
@@ -101,13 +95,13 @@ public class GuideTests : GameTest
         Assert.Null(GameObject.Find(Root + "Guide"));
         Assert.NotNull(GameObject.Find(Root + "MainMenu/GiftGrid/btnNewComer"));
 
-        EnterFirstLevel();
+        EnterStoryLevel(110101);
         Assert.True(FireEffect().activeSelf);
         KillTheEnemyAhead();
         Assert.Equal(3, GuideRecordMgr.Instance.GetGuideStep());
 
         StartGame();
-        EnterFirstLevel();
+        EnterStoryLevel(110101);
         Assert.Null(GameObject.Find(Root + "Guide"));
         Assert.False(AISystem.Instance.IsPaused);
     }
@@ -116,7 +110,7 @@ public class GuideTests : GameTest
     public void InTheFirstLevelTheKillStepPointsAtTheShownFireStickAndFinishesOnAKill()
     {
         StartGame();
-        EnterFirstLevel();
+        EnterStoryLevel(110101);
 
         Assert.NotNull(GameObject.Find(Root + "Battle/RockerFire/ef_dianji_kaihuo"));
         Assert.Equal(90f, FireEffect().transform.localRotation.eulerAngles.z, 1);
@@ -134,12 +128,13 @@ public class GuideTests : GameTest
     public void LeavingTheFirstLevelUnfinishedAndEnteringAgainRunsTheKillStepAgain()
     {
         StartGame();
-        EnterFirstLevel();
+        EnterStoryLevel(110101);
         Click(Root + "Battle/view_option");
         Run(300f);
         Click(Root + "LevelClearance/btn_back");
+        Click(Root + "StoryLevel/btnReturn");
 
-        EnterFirstLevel();
+        EnterStoryLevel(110101);
         Assert.NotNull(GameObject.Find(Root + "Battle/RockerFire/ef_dianji_kaihuo"));
         FireAtTheEnemyAhead();
 
@@ -151,7 +146,7 @@ public class GuideTests : GameTest
     public void AnAimStepFinishesWhenTheSightIsOnAnEnemyAndRunsItsPostActionEitherWay()
     {
         StartGame();
-        EnterFirstLevel();
+        EnterStoryLevel(110101);
         Agent hero = LevelSys.Instance.GetHero();
         Agent enemy = LevelSys.Instance.GetAllAliveNPC().Last();
         var aim = new GuideAttr { guideStep = 9, guideSubStep = 1, actionType = "aim", postActionType = "hideui", postActionParam = "Battle/LevelTarget" };
@@ -177,7 +172,7 @@ public class GuideTests : GameTest
     public void TheLevelTargetTipShowsOnceWhenItsWaveIsOver()
     {
         StartGame();
-        EnterFirstLevel();
+        EnterStoryLevel(110101);
         Assert.Null(GameObject.Find(Root + "Battle/TargetPanel/tip"));
 
         KillFirstWave();
@@ -204,7 +199,7 @@ public class GuideTests : GameTest
     public void ANewEnemyWithACloseUpRowNarrowsTheCloseUpCameraAndTheMainCameraComesBack()
     {
         StartGame();
-        EnterFirstLevel();
+        EnterStoryLevel(110101);
         Camera main = GameCamera.Instance.MainCamera;
 
         KillFirstWave();

@@ -118,30 +118,43 @@ public class HallTests : GameTest
         Assert.True(Shown("Client/UI Root/ChallengeModeSelect"));
     }
 
-    // The player leaves the hall for a level and plays it.
-    static void LastLevel(int levelId)
+    // A named player's save with the story won, as the player would have left it.
+    void StartWithStoryWon()
     {
-        LevelSys.Instance.GotoScene(levelId);
-        RunUntil(() => LevelSys.Instance.IsActive());
-        Run(0.1f);
+        PlayerPrefs.SetString("TFire_LevelPattern", "110101,110102,110103,110104,110105,110201,110202,110203,110204,110205");
+        PlayerPrefs.SetString("TFire_NickName", GameServer.PlayerName);
+        PlayerPrefs.SetString("TFire_PVPGuide", "false");
+        StartGame();
     }
 
+    // From the main menu the player clicks through to a level's preparation screen and starts it; standing still,
+    // he plays it until the clearance's button shows.
+    static void PlayUntilClearance(string route, string leave)
+    {
+        foreach (string button in (route + " StoryCommon/btnStart").Split(' '))
+        {
+            RunUntil(() => Shown("Client/UI Root/" + button));
+            Click("Client/UI Root/" + button);
+        }
+        RunUntil(() => LevelSys.Instance.IsActive(), 30f);
+        PlayUntil(() => Shown("Client/UI Root/" + leave), 400f);
+    }
+
+    // The story's and the boss's returns are their levels' tests'.
     [Theory]
-    [InlineData(110101, "StoryLevel")]
-    [InlineData(210301, "Endless")]
-    [InlineData(170101, "Arder")]
-    [InlineData(180101, "BossChallenge")]
-    [InlineData(190101, "MainMenu")]
-    public void AfterABattleTheHallOpensTheMenuOfTheModePlayed(int levelId, string view)
+    [InlineData("MainMenu/Container/btn_endless ChallengeModeSelect/btnEndless Endless/btnStart", "LevelClearance/btn_back", "Endless")]
+    [InlineData("MainMenu/Container/btn_challenge ModeArderSelect/btnTreasure Arder/btnStart", "LevelClearance/btn_back", "Arder")]
+    [InlineData("MainMenu/Container/btn_endless ChallengeModeSelect/btnBking", "MeleeClearance/btnReturn", "MainMenu")]
+    public void AfterABattleTheClearancesReturnOpensTheMenuOfTheModePlayed(string route, string leave, string view)
     {
         StartServer();
-        StartGame();
-        LastLevel(levelId);
-        HallSys.Instance.GotoScene();
+        StartWithStoryWon();
+        PlayUntilClearance(route, leave);
+        Click("Client/UI Root/" + leave);
         RunUntil(() => Shown("Client/UI Root/" + view));
         Run(0.5f);
-        // The new player's guide may lie over the screen; it is no screen of its own.
-        Assert.Single(GameObject.Find("Client/UI Root").GetComponentsInChildren<UIBase>(), ui => !(ui is UIGuide));
+        // The guide and the menu's red packet pop-up may lie over the screen; they are no screens of their own.
+        Assert.Single(GameObject.Find("Client/UI Root").GetComponentsInChildren<UIBase>(), ui => !(ui is UIGuide || ui is UISignInDrawInfo));
     }
 
     [Fact]
@@ -223,14 +236,15 @@ public class HallTests : GameTest
     [Fact]
     public void AnUndecodableMeleeBoxReplyAfterAMeleeBattleShowsTheMainMenu()
     {
-        StartGame();
+        StartServer();
+        StartWithStoryWon();
+        PlayUntilClearance("MainMenu/Container/btn_relax PVPSelectMode/btnMelee", "MeleeClearance/btnReturn");
         using (var fake = new FakeServer())
         {
             fake.Replies[CSCmdType.CS_GET_ACTIVEINFO_REQ] = new CSGetActiveInfoRes { active_type = 2 };
             fake.Replies[CSCmdType.CS_QUERY_MYRANK_REQ] = new CSQueryMyRankRes();
             Net.HttpHelper.HH.Url = fake.Url;
-            LastLevel(160201);
-            HallSys.Instance.GotoScene();
+            Click("Client/UI Root/MeleeClearance/btnReturn");
             RunUntil(() => Shown("Client/UI Root/MainMenu"));
         }
     }

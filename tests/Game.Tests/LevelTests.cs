@@ -6,19 +6,19 @@ using Xunit;
 /// <summary>
 /// A story level (110101: an enemy ahead and one to the left, then a sniper ahead; won at the third kill) played as
 /// the Player plays it: the hero's auto-fire takes the foe in his sight, the move stick turns him, the fire stick
-/// shoots, and the enemies shoot back. The level is entered as the hall's routing test enters it.
+/// shoots, and the enemies shoot back. The level is entered from the main menu's story screen.
 /// </summary>
 public class LevelTests : GameTest
 {
     const int ActiveId = 77;
-    const string Battle = "Client/UI Root/Battle/";
+    const string Root = "Client/UI Root/";
+    const string Battle = Root + "Battle/";
     const float ToTheLeft = -67f;   // a drag turning the hero from the enemy ahead onto the one at (-10, 15)
 
     void StartLevel()
     {
         StartGame();
-        LevelSys.Instance.GotoScene(110101);
-        PlayUntil(() => GameObject.Find(Battle + "weapon") != null);
+        EnterStoryLevel(110101);
     }
 
     static List<Agent> Enemies()
@@ -45,6 +45,8 @@ public class LevelTests : GameTest
         PlayUntil(() => GameObject.Find(Battle + "muzzle_sight") != null);
     }
 
+    static string Label(string path) { return GameObject.Find(Root + path).GetComponent<UILabel>().text; }
+
     static string Hp() { return GameObject.Find(Battle + "player_status/hp").GetComponent<UILabel>().text; }
 
     [Fact]
@@ -55,8 +57,7 @@ public class LevelTests : GameTest
         info.timed_challenge_info = new tf.TimedChallengeInfo { active_id = ActiveId };
         info.timed_challenge_info.timed_challenge_reward_list.Add(new tf.TimedChallengeRewardInfo { challenge_id = 1, challenge_type = (int)tf.EnmActiveType.EnmActiveTypeTimedChallengeKill });
         OperateCenter.Instance.SetActiveInfo(info, 0);
-        LevelSys.Instance.GotoScene(110101);
-        PlayUntil(() => GameObject.Find(Battle + "weapon") != null);
+        EnterStoryLevel(110101);
         string screen = Screen();
         Assert.Contains("hp: 520/520", screen);
         Assert.Contains("LevelTarget: 消灭所有敌人", screen);
@@ -80,9 +81,19 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void TurningOntoEachEnemyAndShootingWinsAndTheClearanceReturnsToTheStoryScreen()
+    public void TurningOntoEachEnemyAndShootingWinsAndTheClearanceReturnsToTheStoryScreenWithTheNextLevelOpen()
     {
-        StartLevel();
+        StartGame();
+        Click(Root + "MainMenu/Container/btn_story");
+        Assert.NotNull(GameObject.Find(Root + "StoryLevel/Grid/110102/Lock"));
+        Click(Root + "StoryLevel/Grid/110102");
+        Assert.Null(GameObject.Find(Root + "StoryCommon"));
+        Click(Root + "StoryLevel/Grid/110101");
+        Assert.Equal("1." + DataCenter.Instance.LevelAttrDB[110101].mission1explain, Label("StoryCommon/task/lblTask1"));
+        Click(Root + "StoryCommon/btnStart");
+        PlayUntil(() => GameObject.Find(Battle + "weapon") != null);
+        Assert.Null(GameObject.Find(Root + "StoryLevel"));
+        Assert.Null(GameObject.Find(Root + "StoryCommon"));
         int gold = CurrencyMgr.Instance.Gold;
         WaitKills(1);
 
@@ -116,7 +127,12 @@ public class LevelTests : GameTest
         Assert.False(LevelSys.Instance.IsActive());
         Assert.Null(GameObject.Find("Hero"));
         Assert.Null(GameObject.Find("Client/UI Root/Battle"));
-        Assert.NotNull(GameObject.Find("Client/UI Root/StoryLevel"));
+        // The story screen alone (the new player's guide is no screen of its own), with the next level open.
+        Assert.Single(GameObject.Find("Client/UI Root").GetComponentsInChildren<UIBase>(), ui => !(ui is UIGuide));
+        Assert.Null(GameObject.Find(Root + "StoryLevel/Grid/110102/Lock"));
+        Assert.NotNull(GameObject.Find(Root + "StoryLevel/Grid/110103/Lock"));
+        Click(Root + "StoryLevel/Grid/110102");
+        Assert.Equal("1." + DataCenter.Instance.LevelAttrDB[110102].mission1explain, Label("StoryCommon/task/lblTask1"));
     }
 
     [Fact]

@@ -4,9 +4,9 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The screens between the main menu and the levels, each reached by clicks: the story list, the challenge select
-/// with the endless screen and the gun-king lobby, the challenge mode select with the treasure screen and the escape
-/// tutorial, and the PVP mode select.
+/// The screens between the main menu and the levels, each reached by clicks (the story list in LevelTests): the
+/// challenge select with the endless screen and the gun-king lobby, the challenge mode select with the treasure
+/// screen and the escape tutorial, and the PVP mode select.
 /// </summary>
 public class ModeScreenTests : GameTest
 {
@@ -43,40 +43,6 @@ public class ModeScreenTests : GameTest
         Click(Root + "StoryCommon/btnStart");
         StartsLevel(levelId);
         Assert.False(Shown("StoryCommon"));
-    }
-
-    [Fact]
-    public void ANewPlayerWins110101FromTheStoryScreenByFightingAndTheNextLevelOpens()
-    {
-        const string Battle = Root + "Battle/";
-        StartGame();
-        Click(Root + "MainMenu/Container/btn_story");
-        Assert.True(Shown("StoryLevel/Grid/110102/Lock"));
-        Click(Root + "StoryLevel/Grid/110102");
-        Assert.False(Shown("StoryCommon"));
-        StartThroughPreparation("StoryLevel/Grid/110101", 110101);
-        Assert.False(Shown("StoryLevel"));
-
-        // Auto-fire takes the enemy ahead; then the hero turns onto the one on the left and holds the fire stick, and
-        // back onto the sniper ahead once his entrance is over.
-        PlayUntil(() => LevelSys.Instance.GetAllAliveNPC().Count == 1);
-        Click(Battle + "view_option");
-        Drag(Battle + "RockerMove", -67f, 0);
-        Press(Battle + "RockerFire");
-        PlayUntil(() => LevelSys.Instance.GetAllAliveNPC().Any(e => e.BlackBoard.ModelData.EAttr.id == 100003));
-        Release(Battle + "RockerFire");
-        PlayUntil(() => GameObject.Find(Battle + "muzzle_sight") == null);
-        PlayUntil(() => GameObject.Find(Battle + "muzzle_sight") != null);
-        Click(Battle + "view_option");
-        Drag(Battle + "RockerMove", 67f, 0);
-        PlayUntil(() => Shown("LevelClearance"));
-        Click(Root + "LevelClearance/btn_back");
-
-        RunUntil(() => Shown("StoryLevel/Grid/110102"));
-        Assert.False(Shown("StoryLevel/Grid/110102/Lock"));
-        Assert.True(Shown("StoryLevel/Grid/110103/Lock"));
-        Click(Root + "StoryLevel/Grid/110102");
-        Assert.Equal("1." + DataCenter.Instance.LevelAttrDB[110102].mission1explain, Label("StoryCommon/task/lblTask1"));
     }
 
     [Fact]
