@@ -96,7 +96,7 @@ public abstract class GameTest : IDisposable
         Click("Client/UI Root/MainMenu/Container/btn_story");
         Click("Client/UI Root/StoryLevel/Grid/" + levelId);
         Click("Client/UI Root/StoryCommon/btnStart");
-        RunUntil(() => GameObject.Find("Client/UI Root/Battle/weapon") != null, 20f);
+        PlayUntil(() => GameObject.Find("Client/UI Root/Battle/weapon") != null);
     }
 
     protected static void Run(float seconds) { Engine.Run(seconds); }
