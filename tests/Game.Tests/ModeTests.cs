@@ -195,9 +195,9 @@ public class ModeTests : GameTest
             return back > 0 && fell > 0;
         });
         Assert.InRange(back - killed, 5f, 5.1f);
-        PlayUntil(() => Time.time > fell + 6f);
-        Assert.True(hero.IsAlive);
-        Assert.False(Shown("PVPReborn"));
+        // Back after the reborn countdown (a bot's fire may take him down again as he comes back).
+        PlayUntil(() => hero.IsAlive && !Shown("PVPReborn"), 20f);
+        Assert.True(Time.time - fell >= 5f);
     }
 
     // The tutorial's guide brings a bandit when the hero turns, and the last three once he has shot it; he turns onto
