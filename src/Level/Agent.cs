@@ -24,6 +24,7 @@ public class Agent : MonoBehaviour
     private bool m_isDead;
     private Quaternion m_appliedRotation = Quaternion.identity;
     private bool m_reloading;
+    private bool m_autoFiring;
     private float m_nextShotTime;
 
     public AgentBlackBoard BlackBoard
@@ -228,9 +229,15 @@ public class Agent : MonoBehaviour
             weapon.WeaponAmmo = weapon.MaxAmmoInWeapon;
             BroadcastWeaponData();
         }
-        bool trigger = m_blackBoard.Desires.WeaponTriggerOn
-            || (IsOwner && m_blackBoard.DangerousEnemy != null && m_blackBoard.DangerousEnemy.IsAlive && CVar.GetSafeCvar("EnableAutoFire").Boolean);
-        if (trigger && now >= m_nextShotTime)
+        // Auto-fire holds the trigger while a foe is in the sight, as the fire stick does, so the battle screen
+        // sees the gun in use and keeps its idle auto-reload for the pauses.
+        bool autoFire = IsOwner && m_blackBoard.DangerousEnemy != null && m_blackBoard.DangerousEnemy.IsAlive && CVar.GetSafeCvar("EnableAutoFire").Boolean;
+        if (autoFire != m_autoFiring)
+        {
+            m_autoFiring = autoFire;
+            m_blackBoard.Desires.WeaponTriggerOn = autoFire;
+        }
+        if (m_blackBoard.Desires.WeaponTriggerOn && now >= m_nextShotTime)
         {
             FireOnce();
         }

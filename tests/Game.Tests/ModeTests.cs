@@ -133,6 +133,7 @@ public class ModeTests : GameTest
         Agent boss = Enemies().Single();
         Assert.Equal(100121, boss.BlackBoard.ModelData.EAttr.id);
         PlayUntil(() => Label("Battle/NormalEffect/blood_item_boss/count") == "x4");   // the boss bar follows its health
+        PlayUntil(() => Label("Battle/weapon/ammo").StartsWith("0/"), 20f);   // auto-fire empties the magazine, no idle reload
         PlayUntil(() => Shown("LevelClearance"), 90f);
         Run(0.5f);
         Assert.True(Shown("LevelClearance/win"));
