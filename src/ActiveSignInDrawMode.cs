@@ -28,7 +28,8 @@ public class ActiveSignInDrawMode : IActiveMode
 
     public ActiveSignInDrawMode()
     {
-        // The red packet pops up over the main menu and goes with it.
+        // The red packet pops up over the main menu and goes with it (not through Close, which turns the
+        // leaving menu's effects back on).
         Messenger.AddListener<string>("MSG_LOAD_MAIN_EXIT", (string msg) =>
         {
             if (m_window != null)
