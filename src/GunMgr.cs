@@ -436,6 +436,9 @@ public class GunMgr
             EquipBagCon.Add(CreationBackpack(bag));
         }
         InitEquipGun();
+        // A backpack without a main gun gets the starter gun, as the first one does.
+        if (GetEquipGunByType(GunType.Regula) == null)
+            ReplaceGun(GetGunByWeaponID(1101).UniqueID);
         // Switching backpack always records Regula as the last used gun type, whatever is in the
         // new loadout.
         UseGugFileServe(GunType.Regula);

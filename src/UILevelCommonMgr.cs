@@ -180,6 +180,8 @@ public class UILevelCommonMgr
                 }
                 break;
         }
+        // A backpack switched to may have got the starter gun.
+        common.RefreshWeaponInfo();
     }
 
     public void Close()

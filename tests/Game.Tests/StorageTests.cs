@@ -270,6 +270,20 @@ public class StorageTests : GameTest
     }
 
     [Fact]
+    public void ALevelStartedFromANewSecondBackpackIsFoughtWithTheStarterGun()
+    {
+        SavedPastTheStory();
+        PreparationScreen();
+        Click(Root + "StoryCommon/weapons/weaponType3");
+        Click(Root + "BagCommon/btnReturn");
+        Assert.Equal("weapon_1101", GameObject.Find(Root + "StoryCommon/weapons/weaponType3/icon").GetComponent<UITexture>().mainTexture.name);
+        Click(Root + "StoryCommon/btnStart");
+        PlayUntil(() => Shown(Root + "Battle/weapon"), 10f);
+
+        Assert.Equal("加特林", Text(Root + "Battle/weapon/name"));
+    }
+
+    [Fact]
     public void BagHeroPageShowsMaxForAnOwnedHeroWhoseTalentsCannotRise()
     {
         PreparationScreen();
