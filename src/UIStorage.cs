@@ -1041,6 +1041,7 @@ public class UIStorage : UIBase
         {
             go.GetComponent<UIToggle>().Set(true, true);
             GunMgr.Instance.ReplaceBackpack(ge);
+            uitop.RefreshCombat();
 
             OnDataUpdate(true);
         }

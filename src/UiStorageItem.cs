@@ -110,6 +110,8 @@ public class UiStorageItem : MonoBehaviour
         else
         {
             m_default.gameObject.SetActive(true);
+            // An emptied tile drops its old gun's name and combat.
+            lblName.text = lblFight.text = string.Empty;
         }
 
     }

@@ -284,6 +284,21 @@ public class StorageTests : GameTest
     }
 
     [Fact]
+    public void SwitchingBagsShowsTheNewBagsCombatAndEmptiesTheSubTile()
+    {
+        SavedPastTheStory();
+        Saved(0, 1101, 1, 1201, 1);
+        OpenStorage();
+        Click(Store + "up_grid/2");
+        Click(List + "1201/btn_dress");
+        Click(Store + "EquipBag/bagGrid/1");
+
+        Assert.Equal(GunMgr.Instance.GetGunByWeaponID(1101).curCombatPower.ToString(), Text(Store + "Top/lblCombat"));
+        Assert.Equal("", Text(Store + "EquipBag/1201/lbl_name"));
+        Assert.Equal("", Text(Store + "EquipBag/1201/lbl_fight"));
+    }
+
+    [Fact]
     public void BagHeroPageShowsMaxForAnOwnedHeroWhoseTalentsCannotRise()
     {
         PreparationScreen();
