@@ -224,6 +224,9 @@ public class UIBagCommonMgr
                 datas = RoleMgr.Instance.GetTotalRole();
                 datas = SortRoles(datas);
                 bagCommon.lblTitle.text = "角色库";
+                // The hero page shows its title, not the gun category tabs.
+                bagCommon.lblTitle.gameObject.SetActive(true);
+                bagCommon.up_grid.gameObject.SetActive(false);
                 break;
             case ShowType.Regular:
                 datas = GunMgr.Instance.GetTotalGunFromAll(GunMgr.GunType.Regula);             

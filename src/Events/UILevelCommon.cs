@@ -55,6 +55,13 @@ public class UILevelCommon : UIBase
         lblTask3 = transform.Find("task/lblTask3").GetComponent<UILabel>();
         lblReward = transform.Find("reward/lblReward").GetComponent<UILabel>();
         UIEventListener.Get(btnStart).onClick = OnClickStart;
+        UIEventListener.Get(transform.Find("role").gameObject).onClick = OnClickRole;
+    }
+
+    // The hero opens the bag on its hero page.
+    void OnClickRole(GameObject go)
+    {
+        UIBagCommonMgr.Instance.LoadUIFromRight(UIBagCommonMgr.ShowType.Role);
     }
 
     void OnClickStart(GameObject go)

@@ -101,8 +101,9 @@ public class NewPlayerTests : GameTest
         const string Bag = "BagCommon/scrollview/grid/";
         StartServer();
         StartGame();
-        UIBagCommonMgr.Instance.LoadUIFromRight(UIBagCommonMgr.ShowType.Role);
-        Run(0.5f);
+        Click(Menu + "Container/btn_story");
+        Click(Root + "StoryLevel/Grid/110101");
+        Click(Root + "StoryCommon/role");
         Assert.False(Shown(Bag + "1002/sprFor"));
 
         ChannelSdk.Payment.AnswerPaid(true);

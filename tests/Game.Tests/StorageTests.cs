@@ -270,6 +270,22 @@ public class StorageTests : GameTest
     }
 
     [Fact]
+    public void AHeroEquippedFromThePreparationScreenIsTheOneInBattle()
+    {
+        PlayerPrefs.SetString("TFire_Role", "1001|1001,1002");
+        PreparationScreen();
+        Click(Root + "StoryCommon/role");
+        Click(Bag + "1002/btn_dress");
+        Assert.Equal("莉莉", Text(Root + "StoryCommon/role/lblRoleName"));
+        Click(Root + "BagCommon/btnReturn");
+        Click(Root + "StoryCommon/btnStart");
+        PlayUntil(() => Shown(Root + "Battle/weapon"));
+
+        Assert.Equal("莉莉", Text(Root + "Battle/player_status/name"));
+        Assert.EndsWith("/572", Text(Root + "Battle/player_status/hp"));
+    }
+
+    [Fact]
     public void ALevelStartedFromANewSecondBackpackIsFoughtWithTheStarterGun()
     {
         SavedPastTheStory();
@@ -302,10 +318,10 @@ public class StorageTests : GameTest
     public void BagHeroPageShowsMaxForAnOwnedHeroWhoseTalentsCannotRise()
     {
         PreparationScreen();
-        UIBagCommonMgr.Instance.LoadUIFromRight(UIBagCommonMgr.ShowType.Role);
-        Run(0.5f);
+        Click(Root + "StoryCommon/role");
 
         Assert.Equal("角色库", Text(Root + "BagCommon/lblTitle"));
+        Assert.False(Shown(Root + "BagCommon/up_grid"));
         Assert.True(Shown(Bag + "1001/sprMax"));
         Assert.False(Shown(Bag + "1001/btnStrengthen"));
         Assert.False(Shown(Bag + "1002/sprMax"));
