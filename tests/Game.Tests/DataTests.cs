@@ -47,11 +47,9 @@ public class DataTests : GameTest
     public void BackpackHoldingOnlyASecondaryGunLoadsAfterRestart()
     {
         PlayerPrefs.SetString("TFire_LevelPattern", "110205");   // level 2-5 won: backpack 2 is open
-        StartGame();
-        GunData shotgun = GunMgr.Instance.AddGun(M870, 1, 1, 1);
-
-        Assert.True(GunMgr.Instance.ReplaceBackpack(GunMgr.BackpackId.B_No2));
-        GunMgr.Instance.ReplaceGun(shotgun.UniqueID);
+        // As an earlier build left it: backpack 2 in use with only the shotgun (a switch now gives it the starter gun).
+        PlayerPrefs.SetString("TFire_Gun", "{\"Datas\":[{\"UniqueID\":1,\"WeaponID\":1101,\"Level\":1},{\"UniqueID\":2,\"WeaponID\":" + M870
+            + ",\"Level\":1}],\"Backpack\":[{\"ID\":0,\"Backpack\":[{\"Key\":0,\"Value\":1101}]},{\"ID\":1,\"Backpack\":[{\"Key\":1,\"Value\":" + M870 + "}]}],\"curUseBackpack\":1,\"isArchive\":true}");
         StartGame();
 
         Assert.Equal(1, GunMgr.Instance.m_curEquipBagId);
