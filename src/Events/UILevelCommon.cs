@@ -121,18 +121,23 @@ public class UILevelCommon : UIBase
             for (int i = 0; i < ids.Length; i++)
             {
                 int dropId;
-                int goodsId;
                 if (!int.TryParse(ids[i], out dropId))
                 {
                     continue;
                 }
                 GameplayDrop drop = DataCenter.Instance.GameplayDropDB[dropId];
-                if (drop == null || !int.TryParse(drop.id1, out goodsId))
+                if (drop == null)
                 {
                     continue;
                 }
-                string goodsName = GoodsFactory.GetGoodsName(GoodsFactory.Goods(drop.type1, goodsId));
-                text = string.IsNullOrEmpty(text) ? goodsName : text + " " + goodsName;
+                // A row's goods (of type drop.type) are a comma list, as the battle's drops read them; a dropped
+                // gun's id packs its weapon's id (id / 1000) with its level and grade.
+                foreach (string id in drop.id1.Split(','))
+                {
+                    int goodsId = int.Parse(id) / (drop.type == (int)GoodsFactory.Types.TFire_Gun ? 1000 : 1);
+                    string goodsName = GoodsFactory.GetGoodsName(GoodsFactory.Goods(drop.type, goodsId));
+                    text = string.IsNullOrEmpty(text) ? goodsName : text + " " + goodsName;
+                }
             }
         }
         lblReward.text = text;

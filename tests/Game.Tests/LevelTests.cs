@@ -139,6 +139,16 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void ThePreparationScreenListsTheGoodsTheLevelsDropsGive()
+    {
+        StartGame();
+        Click(Root + "MainMenu/Container/btn_story");
+        Click(Root + "StoryLevel/Grid/110101");
+
+        Assert.Equal("加特林 M249 AK47 M870 医疗包 手雷 燃料", Label("StoryCommon/reward/lblReward"));
+    }
+
+    [Fact]
     public void StandingStillTheHeroFallsToTheEnemysFireAndTheFailedClearanceOpens()
     {
         StartLevel();
