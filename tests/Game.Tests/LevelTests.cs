@@ -149,6 +149,27 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void TheSecondLevelTalksAtTheFirstKillShowsTheWaveFinishedAndItsClearanceHasItsMissions()
+    {
+        // The first level won; the second has two enemies at (±5, 15), then one ahead.
+        PlayerPrefs.SetString("TFire_LevelPattern", "110101");
+        StartGame();
+        EnterStoryLevel(110102);
+        Turn(37f);
+        PlayUntil(() => GameObject.Find(Battle + "TargetPanel/dialogue") != null);
+        Assert.Equal("干得好！继续消灭敌人", Label("Battle/TargetPanel/dialogue/Label"));
+
+        Turn(-74f);
+        PlayUntil(() => GameObject.Find(Battle + "TargetPanel/finish") != null);
+        Assert.Equal("第一波敌人已消灭", Label("Battle/TargetPanel/finish/Label"));
+        Turn(37f);
+        PlayUntil(() => GameObject.Find("Client/UI Root/LevelClearance") != null);
+        Run(0.5f);
+
+        Assert.Contains("mission1: 1.击杀3名敌人 完成\n        mission2: 2.120秒内通关 完成\n        mission3: 3.赢得比赛 完成", Screen());
+    }
+
+    [Fact]
     public void StandingStillTheHeroFallsToTheEnemysFireAndTheFailedClearanceOpens()
     {
         StartLevel();
