@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The game's start: sits on the kept "Client" object (with the "UI Root" under it), creates the systems, asks the
-/// server for its running events and then loads the Main scene; ticks the systems each frame and runs the game's
-/// coroutines for classes that are not MonoBehaviours.
+/// server for its running events (and a running timed challenge's details) and then loads the Main scene; ticks the
+/// systems each frame and runs the game's coroutines for classes that are not MonoBehaviours.
 /// </summary>
 public class Client : MonoBehaviour
 {
@@ -35,8 +35,26 @@ public class Client : MonoBehaviour
         if (res != null && res.RetCode == 0)
         {
             OperateCenter.Instance.SetActiveCenter(res, msg.Head.timestamp);
+            // A running timed challenge's details come along, so that the battles count toward its rewards before
+            // the event centre is opened.
+            foreach (tf.EnmActiveType type in new[] { tf.EnmActiveType.EnmActiveTypeTimedChallengeHeadshot, tf.EnmActiveType.EnmActiveTypeTimedChallengeKill })
+            {
+                if (OperateCenter.Instance.ActiveIsDuring(type))
+                {
+                    Net.HttpHelper.HH.SendMsg(tf.CSCmdType.CS_GET_ACTIVEINFO_REQ, new tf.CSGetActiveInfoReq() { active_type = (int)type }, OnChallengeInfo);
+                }
+            }
         }
         SceneMgr.Instance.LoadLevel("Main");
+    }
+
+    void OnChallengeInfo(Net.Message msg)
+    {
+        tf.CSGetActiveInfoRes res = msg != null ? msg.Body<tf.CSGetActiveInfoRes>() : null;
+        if (res != null && res.RetCode == 0 && res.timed_challenge_info != null)
+        {
+            OperateCenter.Instance.SetActiveInfo(res, msg.Head.timestamp);
+        }
     }
 
     void Update()

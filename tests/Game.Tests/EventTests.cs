@@ -365,22 +365,33 @@ public class EventTests : GameTest
         Assert.Equal(ices, server.Ranked(4).Single(r => r.name == GameServer.PlayerName).score);
     }
 
+    // The first story level's first fight, from the main menu: the hero's auto-fire takes the enemy ahead.
+    static void FirstKill()
+    {
+        EnterStoryLevel(110101);
+        RunUntil(() => Find("Battle/WinConditionPanel/KillNumber/Label") != null && Text("Battle/WinConditionPanel/KillNumber/Label") == "1/3", 30f);
+    }
+
+    // A registered player with an advanced pistol (grade 5 crits one shot in ten, and a crit hits the head) plays the
+    // first fight anew, starting the game again, until its kill is a head shot.
+    void FightUntilAHeadshot(Func<string, string> serverData = null)
+    {
+        PlayerPrefs.SetString("TFire_Gun", "{\"Datas\":[{\"UniqueID\":1,\"WeaponID\":1101,\"Level\":1,\"Quality\":0,\"QualityGrade\":5,\"State\":true}]}");
+        PlayerPrefs.SetString("TFire_NickName", GameServer.PlayerName);
+        StartServer(serverData);
+        for (int fight = 1; ; fight++)
+        {
+            StartGame();
+            FirstKill();
+            if (ActiveLimitMag.Instance.Load() > 0) break;
+            Assert.True(fight < 100, "no head shot in 100 fights");
+        }
+    }
+
     [Fact]
     public void TimedChallengeCountsAHeadshotKillAndUploadsIt()
     {
-        // A registered player with an advanced pistol: grade 5 crits one shot in ten, and a crit hits the head.
-        PlayerPrefs.SetString("TFire_Gun", "{\"Datas\":[{\"UniqueID\":1,\"WeaponID\":1101,\"Level\":1,\"Quality\":0,\"QualityGrade\":5,\"State\":true}]}");
-        Begin(true);
-        // The first story level's first fight, played anew until its kill is a head shot: the hero's auto-fire takes
-        // the enemy ahead.
-        for (int fight = 1; ; fight++)
-        {
-            EnterStoryLevel(110101);
-            RunUntil(() => Find("Battle/WinConditionPanel/KillNumber/Label") != null && Text("Battle/WinConditionPanel/KillNumber/Label") == "1/3", 30f);
-            if (ActiveLimitMag.Instance.Load() > 0) break;
-            Assert.True(fight < 100, "no head shot in 100 fights");
-            StartGame();
-        }
+        FightUntilAHeadshot();
         Assert.Equal(1, (int)ActiveLimitMag.Instance.Load());
 
         StartGame();
@@ -390,5 +401,18 @@ public class EventTests : GameTest
         Assert.Equal(1, server.Ranked(5).Single(r => r.name == GameServer.PlayerName).score);
         Assert.Equal("爆头挑战排行", Text("LimitChallengeInfo/Title/lblRankTitle"));
         Assert.Equal("1/5", Player.Find(UI + "LimitChallengeInfo/RewardInfo/RewardView/RewardGrid/RewardItem[1]/lblNum").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void AHeadshotBeforeTheEventCentreIsOpenedCountsTowardTheChallengesReward()
+    {
+        // The challenge's first reward at one headshot; the centre is first opened in a later session.
+        FightUntilAHeadshot(data => data.Replace("\"target\": 5", "\"target\": 1"));
+        int stones = ItemMgr.Instance.GetItemNum(3002);
+        StartGame();
+        OpenEvents();
+
+        Click(UI + "LimitChallengeInfo/RewardInfo/RewardView/RewardGrid/RewardItem[1]/btnGet");
+        RunUntil(() => ItemMgr.Instance.GetItemNum(3002) == stones + 2);
     }
 }
