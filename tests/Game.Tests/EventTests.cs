@@ -415,4 +415,17 @@ public class EventTests : GameTest
         Click(UI + "LimitChallengeInfo/RewardInfo/RewardView/RewardGrid/RewardItem[1]/btnGet");
         RunUntil(() => ItemMgr.Instance.GetItemNum(3002) == stones + 2);
     }
+
+    [Fact]
+    public void CoolSummerAddsOneToAFewOfItsItemADeath()
+    {
+        Begin(false);
+        for (int fight = 0; fight < 8; fight++)
+        {
+            int ices = ItemMgr.Instance.GetItemNum(2101);
+            FirstKill();
+            Assert.InRange(ItemMgr.Instance.GetItemNum(2101) - ices, 1, 3);
+            StartGame();
+        }
+    }
 }

@@ -1,3 +1,3 @@
 CREATE TABLE DropConfig (id INTEGER PRIMARY KEY, "type1" INTEGER, "id1" INTEGER, "num1" INTEGER, "type2" INTEGER, "id2" INTEGER, "num2" INTEGER, "type3" INTEGER, "id3" INTEGER, "num3" INTEGER, "type4" INTEGER, "id4" INTEGER, "num4" INTEGER, "type5" INTEGER, "id5" INTEGER, "num5" INTEGER);
-INSERT INTO DropConfig (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4", "type5", "id5", "num5") VALUES (130000, 4, 2101, 1, 1, 2222, 100, 2, 8888, 10, 4, 1001, 1, 4, 1002, 1);
+INSERT INTO DropConfig (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4", "type5", "id5", "num5") VALUES (130000, 4, 2101, 1, 4, 2101, 1, 4, 2101, 2, 4, 2101, 2, 4, 2101, 3);
 INSERT INTO DropConfig (id, "type1", "id1", "num1", "type2", "id2", "num2", "type3", "id3", "num3", "type4", "id4", "num4", "type5", "id5", "num5") VALUES (1, 2, 0, 20, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
