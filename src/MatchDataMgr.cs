@@ -228,8 +228,8 @@ public class MatchDataMgr
 
     /// <summary>
     /// Robot and Escape build the list locally and call GenerateFinish before returning. The ranked
-    /// modes only send a request, and GenerateFinish fires later from OnMatchRes. Master calls it
-    /// at once without building a list, so matchPlayerList keeps its previous contents.
+    /// modes only send a request, and GenerateFinish fires later from OnMatchRes. Master takes
+    /// MasterActorMgr's roster and calls it at once.
     /// </summary>
     void GenerateData()
     {
@@ -259,6 +259,7 @@ public class MatchDataMgr
                 RequestMatch(3);
                 break;
             case MatchType.Master:
+                matchPlayerList = MasterActorMgr.Instance.CreateMatchPlayers();
                 if (GenerateFinish != null)
                 {
                     GenerateFinish();

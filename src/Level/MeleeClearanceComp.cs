@@ -67,8 +67,7 @@ public class MeleeClearanceComp : ModeCompBase
         m_elapse.End();
         AISystem.Instance.PauseAllAI();
         PVPEnemyMgrComp enemyMgr = LevelSys.Instance.GetPlayMode().GetComponent<PVPEnemyMgrComp>(ModeComponentType.COMP_ENEMYMGR);
-        // A master match in a new game has no roster: the hero alone, with nothing to rank or store.
-        List<MatchPlayer> ranking = (MatchDataMgr.Instance.GetMatchDataList() ?? new List<MatchPlayer>()).OrderByDescending(p => enemyMgr.GetEntity(p).killCount).ThenBy(p => enemyMgr.GetEntity(p).deadCount).ToList();
+        List<MatchPlayer> ranking = MatchDataMgr.Instance.GetMatchDataList().OrderByDescending(p => enemyMgr.GetEntity(p).killCount).ThenBy(p => enemyMgr.GetEntity(p).deadCount).ToList();
         MatchPlayer own = ranking.Find(p => p.isOwn);
         PVPEntity mine = own != null ? enemyMgr.GetEntity(own) : new PVPEntity();
         bool win = own != null && ranking[0] == own;

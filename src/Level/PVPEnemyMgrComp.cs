@@ -30,9 +30,7 @@ public class PVPEnemyMgrComp : ModeCompBase
         {
             points.AddRange(info.sparePoints);
         }
-        // A master match builds no roster (MatchDataMgr keeps whatever the last match left, nothing in a
-        // new game): then the hero plays the map alone.
-        List<MatchPlayer> list = MatchDataMgr.Instance.GetMatchDataList() ?? new List<MatchPlayer>();
+        List<MatchPlayer> list = MatchDataMgr.Instance.GetMatchDataList();
         MatchPlayer own = list.Find(p => p.isOwn);
         for (int i = 0; i < list.Count; i++)
         {
@@ -120,7 +118,7 @@ public class PVPEnemyMgrComp : ModeCompBase
         UIManager.Instance.LoadUI(melee ? "UI/Prefab/MeleeMatchInfo" : "UI/Prefab/MatchInfo", (UIBase ui) =>
         {
             m_matchInfo = ui;
-            List<MatchPlayer> list = MatchDataMgr.Instance.GetMatchDataList() ?? new List<MatchPlayer>();
+            List<MatchPlayer> list = MatchDataMgr.Instance.GetMatchDataList();
             UIMatchInfoItem[] items;
             GameObject btnClose;
             if (melee)

@@ -63,6 +63,32 @@ public class PvpTests : GameTest
         RunUntil(() => Shown("Battle"));
     }
 
+    // The hero fights the fighters the matching screen showed, turning onto those on his right, then on his left; the
+    // clearance ranks them with him first, and the win counts for the master tasks.
+    [Fact]
+    public void AMasterMatchIsFoughtAgainstTheMatchedFightersAndAWinCountsForItsTasks()
+    {
+        StartInLobby("MasterInfo");
+        Click(Root + "PVPLevel/gButtonCon/btnTen");
+        Click(Root + "StoryCommon/btnStart");
+        RunUntil(() => Text("Matching/Grid/Item9/lbl_name") != "", 30f);
+        string[] matched = Enumerable.Range(0, 10).Select(i => Text("Matching/Grid/Item" + i + "/lbl_name")).ToArray();
+        RunUntil(() => Shown("Battle"), 30f);
+        Assert.Equal(9, LevelSys.Instance.GetAllAliveNPC().Count);
+        Drag(Root + "Battle/RockerMove", 180, 0);
+        PlayUntil(() => Shown("MeleeClearance") || LevelSys.Instance.GetAllAliveNPC().All(bot => bot.Position.x < 0), 300f);
+        if (!Shown("MeleeClearance")) Drag(Root + "Battle/RockerMove", -360, 0);
+        PlayUntil(() => Shown("MeleeClearance"), 300f);
+
+        string[] ranked = Enumerable.Range(1, 10).Select(i => Text("MeleeClearance/Team/Grid/Item" + i + "/lblNickname")).ToArray();
+        Assert.Equal(matched.OrderBy(n => n), ranked.OrderBy(n => n));
+        Assert.True(Shown("MeleeClearance/Team/Grid/Item1/sprOwn"), "the hero was not ranked first");
+        Click(Root + "MeleeClearance/btnReturn");
+        RunUntil(() => Shown("MasterInfo"), 30f);
+        Click(Root + "MasterInfo/btnAchieve");
+        Assert.Equal("1/1", Text("Achievement/svTask/taskGrid/Task0/lblProgress"));
+    }
+
     [Fact]
     public void RobotStartFillsTheSlotsWithBotsAndLoadsTheMap()
     {
