@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Gun-king panel of the PVP lobby: today's wins and losses.
+/// Gun-king panel of the PVP lobby: the gun king record's wins and losses.
 /// </summary>
 public class UIBkingInfo : UIBase
 {

@@ -107,8 +107,7 @@ public class UIChallengeModeSelectMgr
 
     /// <summary>
     /// Once the gun king mode is unlocked (else a tip names the level to clear), its lobby replaces
-    /// this one. No command fetches the gun king record, so a player without one starts from an
-    /// empty record (no matches yet).
+    /// this one, with the gun king record (wins, matches) that the game stores from the matches played.
     /// </summary>
     void OnClickGunKing(GameObject go)
     {
@@ -116,10 +115,8 @@ public class UIChallengeModeSelectMgr
         {
             return;
         }
-        if (MatchDataMgr.Instance.GunKingRes == null)
-        {
-            MatchDataMgr.Instance.SetNetData(new CSGetDoubletapRecordRes());
-        }
+        StorageAthleticsData record = LocalStorageMgr.Instance.GetLocalData<StorageAthleticsModel>(GoodsFactory.Types.TFire_Athletics).GetLocalData(StorageAthleticsModel.AthleticsMode.GunKing);
+        MatchDataMgr.Instance.SetNetData(new CSGetDoubletapRecordRes { win_num = record.TotalVictory, total_num = record.TotalBattle });
         modeSelect.Close(20);
         modeSelect = null;
         isExist = false;

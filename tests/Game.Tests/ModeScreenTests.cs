@@ -78,6 +78,30 @@ public class ModeScreenTests : GameTest
         Assert.Equal((int)LevelType.Level_GunKing_type, LevelSys.Instance.GetCurLevelAttr().levelType);
     }
 
+    // A gun-king match fought (the hero turns onto the fighters on his right, then on his left) and won: the lobby,
+    // opened again, counts it.
+    [Fact]
+    public void TheGunKingLobbyCountsAMatchWon()
+    {
+        StartWonUpTo(110205);
+        Click(Root + "MainMenu/Container/btn_endless");
+        Click(Root + "ChallengeModeSelect/btnBking");
+        Click(Root + "StoryCommon/btnStart");
+        RunUntil(() => Shown("Battle"), 30f);
+        Drag(Root + "Battle/RockerMove", 180, 0);
+        PlayUntil(() => Shown("MeleeClearance") || LevelSys.Instance.GetAllAliveNPC().All(bot => bot.Position.x < 0), 300f);
+        if (!Shown("MeleeClearance")) Drag(Root + "Battle/RockerMove", -360, 0);
+        PlayUntil(() => Shown("MeleeClearance"), 300f);
+        Assert.True(Shown("MeleeClearance/Team/Grid/Item1/sprOwn"), "the hero was not ranked first");
+
+        Click(Root + "MeleeClearance/btnReturn");
+        RunUntil(() => Shown("MainMenu"), 30f);
+        Click(Root + "MainMenu/Container/btn_endless");
+        Click(Root + "ChallengeModeSelect/btnBking");
+        Assert.Equal("1", Label("BKingInfo/lblWin"));
+        Assert.Equal("0", Label("BKingInfo/lblFailed"));
+    }
+
     [Fact]
     public void TheTreasureScreenPlaysTheMapItsToggleNames()
     {
