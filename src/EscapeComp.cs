@@ -296,8 +296,10 @@ public class EscapeComp : ModeCompBase
     public void GameOvers()
     {
         GameOver = true;
-        Messenger.Broadcast<LevelType, int>("MSG_BATTLE_VICTORY",
-            LevelSys.Instance.GetLevelType(), LevelSys.Instance.GetCurLevelID());
+        // Only a won match (or the tutorial's end) counts as a victory.
+        if (isVictory || IsGuid)
+            Messenger.Broadcast<LevelType, int>("MSG_BATTLE_VICTORY",
+                LevelSys.Instance.GetLevelType(), LevelSys.Instance.GetCurLevelID());
         System.Action<UIBase> loadClear = (UIBase ui) =>
         {
             UIClearance clearUI = ui as UIClearance;

@@ -64,6 +64,7 @@ public class GuidEscape
 		Messenger.AddListener<string, UIBase>("MSG_UI_Load_accomplish", OnLoadUI);
 		Messenger.AddListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
 		Messenger.AddListener<Agent, AgentActionDeath>("MSG_PLAYER_DEATH", onMSG_PLAYER_DEATH);
+		Messenger.AddListener<Agent, AgentActionInjury>("MSG_PLAYER_DAMAGE", onMSG_PLAYER_DAMAGE);
 		Messenger.AddListener<LevelType, int>("MSG_BATTLE_VICTORY", StopReborn);
 		Messenger.AddListener<BattleDropMgr.DropItemData>("MSG_Battle_Drop_Item_Prepared_Completed", SetSupplyPackagePos);
 		Messenger.AddListener<int, int>("MSG_GUIDE_STR", GuidStr);
@@ -79,6 +80,7 @@ public class GuidEscape
 		Messenger.RemoveListener<string, UIBase>("MSG_UI_Load_accomplish", OnLoadUI);
 		Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
 		Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_PLAYER_DEATH", onMSG_PLAYER_DEATH);
+		Messenger.RemoveListener<Agent, AgentActionInjury>("MSG_PLAYER_DAMAGE", onMSG_PLAYER_DAMAGE);
 		Messenger.RemoveListener<LevelType, int>("MSG_BATTLE_VICTORY", StopReborn);
 		Messenger.RemoveListener<BattleDropMgr.DropItemData>("MSG_Battle_Drop_Item_Prepared_Completed", SetSupplyPackagePos);
 		Messenger.RemoveListener<int, int>("MSG_GUIDE_STR", GuidStr);
@@ -145,6 +147,14 @@ public class GuidEscape
 
 	private void onMSG_PLAYER_DEATH(Agent arg1, AgentActionDeath arg2)
 	{
+	}
+
+	/// <summary>
+	/// The tutorial has no death for the hero: a hit leaves him 1 hp at least.
+	/// </summary>
+	private void onMSG_PLAYER_DAMAGE(Agent hero, AgentActionInjury injury)
+	{
+		hero.BlackBoard.Health = Mathf.Max(hero.BlackBoard.Health, 1f);
 	}
 
 	private void onMSG_ENEMY_DEATH(Agent arg1, AgentActionDeath arg2)

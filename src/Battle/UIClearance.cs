@@ -35,13 +35,15 @@ public class UIClearance : UIBase
     }
 
     /// <summary>
-    /// Escape mode: shows the hero's place; only first place is a win.
+    /// Escape mode: shows the hero's place; only first place is a win. An escape match keeps no
+    /// missions, so the task rows are hidden.
     /// </summary>
     public void Escape(int rank)
     {
         Show(rank == 1);
         normalTitle.SetActive(false);
         endlessTitle.SetActive(false);
+        task.SetActive(false);
         rankLabel.gameObject.SetActive(true);
         rankLabel.text = "第" + rank.ToString() + "名";
     }

@@ -201,6 +201,40 @@ public class ModeTests : GameTest
         Assert.True(Time.time - fell >= 5f);
     }
 
+    // The bots shoot the hero down three times: the match is lost, and counts for no task and no level won; the result
+    // shows the place without task rows.
+    [Fact]
+    public void ALostEscapeCountsAsNoVictory()
+    {
+        StartEscape();
+        PlayUntil(() => Shown("LevelClearance"), 300f);
+        Assert.True(Shown("LevelClearance/lose"));
+        Assert.False(Shown("LevelClearance/task"));
+        Assert.StartsWith("第", Label("LevelClearance/rank"));
+        foreach (TaskTarget target in new[] { TaskTarget.ESCAPE_VICTORY, TaskTarget.BATTLE_VICTORY, TaskTarget.DAILY_VICTORY })
+            Assert.Equal(0, TaskMgr.Instance.GetTaskTypeDate((int)target));
+        Assert.False(LevelPatternMgr.Instance.IslevelSuccess(160204));
+    }
+
+    // The tutorial's bandits can't kill the hero: left standing among them, he is worn down to 1 hp and no further.
+    [Fact]
+    public void TheEscapeTutorialsBanditsCannotKillTheHero()
+    {
+        SavedPastTheStory();
+        PlayerPrefs.DeleteKey("TFire_EscapeGuide");
+        StartServer();
+        StartGame();
+        Click(Root + "MainMenu/Container/btn_challenge");
+        Click(Root + "ModeArderSelect/btnEscape");
+        RunUntil(() => Shown("Battle/weapon"), 30f);
+        Agent hero = LevelSys.Instance.GetHero();
+        Turn(-90);
+        PlayUntil(() => hero.BlackBoard.Health <= 1, 120f);
+        Run(10f);
+        Assert.True(hero.IsAlive);
+        Assert.Equal("1/520", Label("Battle/player_status/hp"));
+    }
+
     // The tutorial's guide brings a bandit when the hero turns, and the last three once he has shot it; he turns onto
     // each of them in turn.
     [Fact]
