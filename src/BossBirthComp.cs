@@ -59,6 +59,7 @@ public class BossBirthComp : ModeCompBase
 
     private void GenerateBoss()
     {
-        LevelSys.Instance.CreateEnemy(curBoss.enemyId, birthPoint.Position,curBoss.iconName);
+        Agent boss = LevelSys.Instance.CreateEnemy(curBoss.enemyId, birthPoint.Position,curBoss.iconName);
+        LevelSys.Instance.SwitchAgentGun(boss, curBoss.gunId);
     }
 }

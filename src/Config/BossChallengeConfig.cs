@@ -10,4 +10,6 @@ public class BossChallengeConfig
     public int subType;
     public int enemyId;
     public string iconName;
+    /// <summary>The boss's gun, as a level's monster row names it.</summary>
+    public int gunId;
 }

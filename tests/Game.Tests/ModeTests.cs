@@ -144,6 +144,25 @@ public class ModeTests : GameTest
         Assert.Equal("首领挑战1 难度3", Label("BossChallenge/Grid/180101/Label"));
     }
 
+    // The hardest boss at its first difficulty shoots the hero down before his auto-fire can take it: a fight lost.
+    [Fact]
+    public void ABossShootsBackAndItsFightIsLostByTheHerosDeath()
+    {
+        SavedPastTheStory();
+        StartServer();
+        StartGame();
+        Click(Root + "MainMenu/Container/btn_endless");
+        Click(Root + "ChallengeModeSelect/btnBoss");
+        Click(Root + "BossChallenge/Grid/180104");
+        Run(1f);
+        Agent hero = LevelSys.Instance.GetHero();
+
+        PlayUntil(() => Shown("LevelClearance"), 150f);
+        Assert.False(hero.IsAlive);
+        Assert.True(Enemies().Single().IsAlive);
+        Assert.True(Shown("LevelClearance/lose"));
+    }
+
     // The escape lobby from the main menu, its start and the matching.
     void StartEscape()
     {
