@@ -470,7 +470,8 @@ public class EndlessEnemyMgrComp : ModeCompBase
             for (int i = 0; i < waveLessConfigs.Count; i++)
             {
                 LevelEndless info = waveLessConfigs[i];
-                if (info.wave == curWave)
+                // Past the last configured wave, the last wave's rows are replayed.
+                if (info.wave == Mathf.Min(curWave, maxWave))
                 {
                     ++waveEnemys;
                 }

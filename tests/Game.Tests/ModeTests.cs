@@ -98,6 +98,28 @@ public class ModeTests : GameTest
         Assert.True(Shown("LevelClearance"));
     }
 
+    // Past the last configured wave (3) its rows come again: the hero turns from side to side, relived at each fall,
+    // and the fourth wave's count runs down from its two enemies to none.
+    [Fact]
+    public void TheEndlessCountOfAReplayedWaveRunsDownToNone()
+    {
+        StartEndless();
+        var counts = new List<string>();
+        Turn(180);
+        for (float dx = -360; Label("Battle/OtherEffect/waveBG/wave") != "5"; dx = -dx)
+        {
+            if (Shown("ClearanceFail")) Click(Root + "ClearanceFail/btn_relive");
+            Turn(dx);
+            for (int i = 0; i < 30; i++)
+            {
+                Run(0.1f);
+                if (Shown("ClearanceFail")) break;
+                if (Label("Battle/OtherEffect/waveBG/wave") == "4") counts.Add(Label("Battle/OtherEffect/left_enemys/Label"));
+            }
+        }
+        Assert.Equal(new[] { "2", "1", "0" }, counts.Distinct());
+    }
+
     [Fact]
     public void TheEndlessTimerRunningOutEndsTheRunWithTheBestScoreKept()
     {
