@@ -98,6 +98,28 @@ public class ModeTests : GameTest
         Assert.True(Shown("LevelClearance"));
     }
 
+    // Past the last configured wave (3) its rows come again: the hero turns from side to side, relived at each fall,
+    // and the fourth wave's count runs down from its two enemies to none.
+    [Fact]
+    public void TheEndlessCountOfAReplayedWaveRunsDownToNone()
+    {
+        StartEndless();
+        var counts = new List<string>();
+        Turn(180);
+        for (float dx = -360; Label("Battle/OtherEffect/waveBG/wave") != "5"; dx = -dx)
+        {
+            if (Shown("ClearanceFail")) Click(Root + "ClearanceFail/btn_relive");
+            Turn(dx);
+            for (int i = 0; i < 30; i++)
+            {
+                Run(0.1f);
+                if (Shown("ClearanceFail")) break;
+                if (Label("Battle/OtherEffect/waveBG/wave") == "4") counts.Add(Label("Battle/OtherEffect/left_enemys/Label"));
+            }
+        }
+        Assert.Equal(new[] { "2", "1", "0" }, counts.Distinct());
+    }
+
     [Fact]
     public void TheEndlessTimerRunningOutEndsTheRunWithTheBestScoreKept()
     {
@@ -142,6 +164,25 @@ public class ModeTests : GameTest
         Click(Root + "LevelClearance/btn_back");
         RunUntil(() => Shown("BossChallenge/Grid/180101"));
         Assert.Equal("首领挑战1 难度3", Label("BossChallenge/Grid/180101/Label"));
+    }
+
+    // The hardest boss at its first difficulty shoots the hero down before his auto-fire can take it: a fight lost.
+    [Fact]
+    public void ABossShootsBackAndItsFightIsLostByTheHerosDeath()
+    {
+        SavedPastTheStory();
+        StartServer();
+        StartGame();
+        Click(Root + "MainMenu/Container/btn_endless");
+        Click(Root + "ChallengeModeSelect/btnBoss");
+        Click(Root + "BossChallenge/Grid/180104");
+        Run(1f);
+        Agent hero = LevelSys.Instance.GetHero();
+
+        PlayUntil(() => Shown("LevelClearance"), 150f);
+        Assert.False(hero.IsAlive);
+        Assert.True(Enemies().Single().IsAlive);
+        Assert.True(Shown("LevelClearance/lose"));
     }
 
     // The escape lobby from the main menu, its start and the matching.
@@ -199,6 +240,40 @@ public class ModeTests : GameTest
         // Back after the reborn countdown (a bot's fire may take him down again as he comes back).
         PlayUntil(() => hero.IsAlive && !Shown("PVPReborn"), 20f);
         Assert.True(Time.time - fell >= 5f);
+    }
+
+    // The bots shoot the hero down three times: the match is lost, and counts for no task and no level won; the result
+    // shows the place without task rows.
+    [Fact]
+    public void ALostEscapeCountsAsNoVictory()
+    {
+        StartEscape();
+        PlayUntil(() => Shown("LevelClearance"), 300f);
+        Assert.True(Shown("LevelClearance/lose"));
+        Assert.False(Shown("LevelClearance/task"));
+        Assert.StartsWith("第", Label("LevelClearance/rank"));
+        foreach (TaskTarget target in new[] { TaskTarget.ESCAPE_VICTORY, TaskTarget.BATTLE_VICTORY, TaskTarget.DAILY_VICTORY })
+            Assert.Equal(0, TaskMgr.Instance.GetTaskTypeDate((int)target));
+        Assert.False(LevelPatternMgr.Instance.IslevelSuccess(160204));
+    }
+
+    // The tutorial's bandits can't kill the hero: left standing among them, he is worn down to 1 hp and no further.
+    [Fact]
+    public void TheEscapeTutorialsBanditsCannotKillTheHero()
+    {
+        SavedPastTheStory();
+        PlayerPrefs.DeleteKey("TFire_EscapeGuide");
+        StartServer();
+        StartGame();
+        Click(Root + "MainMenu/Container/btn_challenge");
+        Click(Root + "ModeArderSelect/btnEscape");
+        RunUntil(() => Shown("Battle/weapon"), 30f);
+        Agent hero = LevelSys.Instance.GetHero();
+        Turn(-90);
+        PlayUntil(() => hero.BlackBoard.Health <= 1, 120f);
+        Run(10f);
+        Assert.True(hero.IsAlive);
+        Assert.Equal("1/520", Label("Battle/player_status/hp"));
     }
 
     // The tutorial's guide brings a bandit when the hero turns, and the last three once he has shot it; he turns onto
