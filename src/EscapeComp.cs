@@ -20,6 +20,8 @@ public class EscapeComp : ModeCompBase
     bool fintNum = true;
     int fintNums = 3;
     bool isVictory = false;
+    /// <summary>The match ends with MSG_BATTLE_VICTORY won or lost: it is won by the last fighter left, and the tutorial always is.</summary>
+    public bool Escaped { get { return isVictory || IsGuid; } }
     Agent m_AgentActionDeath;
     MatchPlayer m_matchPlayer;
     UIPVPReborn uiPVPReborn;
@@ -296,10 +298,8 @@ public class EscapeComp : ModeCompBase
     public void GameOvers()
     {
         GameOver = true;
-        // Only a won match (or the tutorial's end) counts as a victory.
-        if (isVictory || IsGuid)
-            Messenger.Broadcast<LevelType, int>("MSG_BATTLE_VICTORY",
-                LevelSys.Instance.GetLevelType(), LevelSys.Instance.GetCurLevelID());
+        Messenger.Broadcast<LevelType, int>("MSG_BATTLE_VICTORY",
+            LevelSys.Instance.GetLevelType(), LevelSys.Instance.GetCurLevelID());
         System.Action<UIBase> loadClear = (UIBase ui) =>
         {
             UIClearance clearUI = ui as UIClearance;

@@ -49,6 +49,11 @@ public class TaskMgr
     /// </summary>
     void OnBattleVictory(LevelType type, int levelID)
     {
+        // An escape ends with this broadcast won or lost; a lost one counts for nothing.
+        if (type == LevelType.Level_Escape_Type && !LevelSys.Instance.GetPlayMode().GetComponent<EscapeComp>(ModeComponentType.COMP_ESCAPE).Escaped)
+        {
+            return;
+        }
         switch (type)
         {
             case LevelType.Level_Endless_Type:

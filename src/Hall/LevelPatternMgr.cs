@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// Level progress: the levels won, kept in local storage ("TFire_LevelPattern", ids joined by ','),
 /// and from them the levels unlocked. Within one level type (LevelAttr.levelType), in id order,
 /// the first level is open and each later one opens when the one before it is won. A level counts
-/// as won when MSG_BATTLE_VICTORY is broadcast for it.
+/// as won when MSG_BATTLE_VICTORY is broadcast for it (for an escape, when it was won).
 /// </summary>
 public class LevelPatternMgr
 {
@@ -43,6 +43,11 @@ public class LevelPatternMgr
 
     void OnBattleVictory(LevelType type, int levelID)
     {
+        // An escape ends with this broadcast won or lost; a lost one counts for nothing.
+        if (type == LevelType.Level_Escape_Type && !LevelSys.Instance.GetPlayMode().GetComponent<EscapeComp>(ModeComponentType.COMP_ESCAPE).Escaped)
+        {
+            return;
+        }
         SetLevelSuccess(levelID);
     }
 
