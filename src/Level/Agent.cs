@@ -6,7 +6,7 @@ using UnityEngine;
 /// position, carries out the actions queued on its blackboard, and dies through its own
 /// AgentActionDeath when its health reaches zero: the hero broadcasts MSG_PLAYER_DEATH, every
 /// other agent MSG_ENEMY_DEATH (both &lt;Agent, AgentActionDeath&gt;); the body stays in the scene.
-/// It turns to its Desires.Rotation, and the gun in hand fires while the trigger is on (the hero's also
+/// It turns to its Desires.Rotation, walks its Desires.Walk at WalkSpeed, and the gun in hand fires while the trigger is on (the hero's also
 /// while auto-fire is on with a foe in the sight; the AI fires single shots): a round a 1/fireRate s
 /// at the blackboard's DangerousEnemy, through Injure; an empty magazine reloads in the gun's reload
 /// time.
@@ -18,6 +18,11 @@ public class Agent : MonoBehaviour
     public bool IsOwner;
     public ComponentSensors SensorsComponent;
     public SkinnedMeshRenderer[] BodySkinnerMeshs = new SkinnedMeshRenderer[0];
+
+    /// <summary>
+    /// Units a second an agent walks.
+    /// </summary>
+    public const float WalkSpeed = 5f;
 
     private AgentBlackBoard m_blackBoard;
     private WeaponComponent m_weaponComponent;
@@ -193,6 +198,12 @@ public class Agent : MonoBehaviour
         {
             m_appliedRotation = m_blackBoard.Desires.Rotation;
             transform.rotation = m_appliedRotation;
+        }
+        if (m_blackBoard.Desires.Walk != 0f)
+        {
+            float step = Mathf.Clamp(m_blackBoard.Desires.Walk, -WalkSpeed * Time.deltaTime, WalkSpeed * Time.deltaTime);
+            m_blackBoard.Desires.Walk -= step;
+            transform.position += transform.forward * step;
         }
         UpdateWeapon();
     }

@@ -17,6 +17,7 @@ public class AgentBlackBoard
     {
         public Quaternion Rotation = Quaternion.identity;
         public bool WeaponTriggerOn;
+        public float Walk;  // units still to walk along the facing, back if negative
     }
 
     public Agent Owner;

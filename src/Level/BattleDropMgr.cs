@@ -135,7 +135,7 @@ public class BattleDropMgr
         }
         Transform trans = item.transform;
         trans.SetParent(UsePonl.transform);
-        trans.position = data.setPos;
+        trans.position = data.isExercise ? data.setPos : data.endPos;
         trans.localScale = data.scaling;
         data.m_thisObj = trans;
         data.m_ChildTransform = trans.Find("model");

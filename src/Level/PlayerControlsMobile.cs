@@ -14,13 +14,19 @@ public static class PlayerControlsMobile
     /// </summary>
     public const float TurnPerPixel = 0.5f;
 
+    /// <summary>
+    /// Units the hero walks along his facing for each pixel the move stick is dragged up (forward) or down (back).
+    /// </summary>
+    public const float WalkPerPixel = 0.1f;
+
     private static Agent Hero
     {
         get { return LevelSys.Instance != null ? LevelSys.Instance.GetHero() : null; }
     }
 
     /// <summary>
-    /// The fire stick holds the trigger while pressed; a drag of any other stick turns the hero.
+    /// The fire stick holds the trigger while pressed; a drag of any other stick turns the hero (sideways) and walks
+    /// him (up or down).
     /// </summary>
     public static void OnRockerEvent(Rocker.RockerData data)
     {
@@ -34,9 +40,13 @@ public static class PlayerControlsMobile
         {
             hero.BlackBoard.Desires.WeaponTriggerOn = data.isPress;
         }
-        else if (data.delta.x != 0f)
+        else
         {
-            hero.BlackBoard.Desires.Rotation = Quaternion.Euler(0f, data.delta.x * TurnPerPixel, 0f) * hero.Transform.rotation;
+            if (data.delta.x != 0f)
+            {
+                hero.BlackBoard.Desires.Rotation = Quaternion.Euler(0f, data.delta.x * TurnPerPixel, 0f) * hero.Transform.rotation;
+            }
+            hero.BlackBoard.Desires.Walk += data.delta.y * WalkPerPixel;
         }
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity player (the host program): puts the game's start class on a kept GameObject, runs frames,
 // and reads typed lines: "click <path>", "press <path>", "release <path>", "drag <path> <dx> <dy>", "type <path> <text>",
-// "wait <seconds>", "screen", "quit". A path names objects from a root down; a segment "name[n]" is the n-th active
+// "wait <seconds>", "screen", "where <path>", "quit". A path names objects from a root down; a segment "name[n]" is the n-th active
 // child of that name (from 1). Touches are sent as NGUI's UICamera sends them: OnPress(true/false), OnDrag(delta).
 using System;
 using System.Globalization;
@@ -38,7 +38,7 @@ public static class Player
                 rest = arg.Substring(cut).Trim();
             }
             GameObject target = null;
-            if (command == "click" || command == "press" || command == "release" || command == "drag" || command == "type")
+            if (command == "click" || command == "press" || command == "release" || command == "drag" || command == "type" || command == "where")
             {
                 target = Find(path);
                 if (target == null)
@@ -76,12 +76,15 @@ public static class Player
                 case "screen":
                     PrintScreen(output);
                     break;
+                case "where":
+                    Where(target, output);
+                    break;
                 case "quit":
                     return;
                 case "":
                     break;
                 default:
-                    output.WriteLine("commands: click <path>, press <path>, release <path>, drag <path> <dx> <dy>, type <path> <text>, wait <seconds>, screen, quit");
+                    output.WriteLine("commands: click <path>, press <path>, release <path>, drag <path> <dx> <dy>, type <path> <text>, wait <seconds>, screen, where <path>, quit");
                     break;
             }
         }
@@ -166,6 +169,13 @@ public static class Player
             Engine.Tick();
             Thread.Sleep((int)(Time.fixedStep * 1000));
         }
+    }
+
+    // An object's world position and facing (degrees from +z toward +x, as the move stick turns it), to walk to it.
+    public static void Where(GameObject target, TextWriter output)
+    {
+        Vector3 p = target.transform.position;
+        output.WriteLine(string.Format(CultureInfo.InvariantCulture, "position ({0:0.##}, {1:0.##}, {2:0.##}) facing {3:0.#}", p.x, p.y, p.z, target.transform.eulerAngles.y));
     }
 
     // The active hierarchy, one object a line, indented by depth, with each label's text.

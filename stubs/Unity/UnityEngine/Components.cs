@@ -1,5 +1,5 @@
 // Stand-ins for the Unity engine's rendering, physics, audio and animation components: they keep the values the
-// game sets and do nothing else.
+// game sets and do nothing else, but for the colliders' bounds that trigger contacts take (Engine).
 using System;
 
 namespace UnityEngine
@@ -27,10 +27,26 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
     public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
 
-    public class Collider : Component { public bool enabled = true; public bool isTrigger; public Bounds bounds; }
-    public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
-    public class SphereCollider : Collider { public float radius = 0.5f; }
-    public class CapsuleCollider : Collider { public float radius = 0.5f, height = 2f; }
+    // A collider's bounds are its shape's, scaled by its transform, about its centre (axis-aligned); the engine's
+    // fixed steps send trigger contacts from them.
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        public Bounds bounds { get { return new Bounds(transform.TransformPoint(Center()), Vector3.Scale(Shape(), transform.lossyScale)); } }
+        protected virtual Vector3 Center() { return Vector3.zero; }
+        protected virtual Vector3 Shape() { return Vector3.zero; }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center, size = Vector3.one;
+        protected override Vector3 Center() { return center; }
+        protected override Vector3 Shape() { return size; }
+    }
+
+    public class SphereCollider : Collider { public float radius = 0.5f; protected override Vector3 Shape() { return Vector3.one * radius * 2; } }
+    public class CapsuleCollider : Collider { public float radius = 0.5f, height = 2f; protected override Vector3 Shape() { return new Vector3(radius * 2, height, radius * 2); } }
 
     public class Rigidbody : Component { public bool isKinematic, useGravity = true; public Vector3 velocity; }
 

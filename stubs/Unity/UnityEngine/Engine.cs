@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop: the scene's roots, MonoBehaviour messages by reflection on the most-derived
-// declaration, coroutines, Invoke, deferred Destroy and scene loading. Engine.Tick() runs one frame.
+// declaration, coroutines, Invoke, deferred Destroy, scene loading and trigger contacts. Engine.Tick() runs one frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -140,11 +140,41 @@ namespace UnityEngine
             go.destroyed = true;
         }
 
-        static void Behaviours(GameObject go, List<MonoBehaviour> list)
+        static void Behaviours(GameObject go, List<MonoBehaviour> list, List<Collider> colliders)
         {
             if (!go.activeSelf) return;
-            foreach (Component c in go.components) if (c is MonoBehaviour mb && mb.enabled) list.Add(mb);
-            foreach (Transform child in go.transform.children) Behaviours(child.gameObject, list);
+            foreach (Component c in go.components)
+            {
+                if (c is MonoBehaviour mb && mb.enabled) list.Add(mb);
+                else if (c is Collider collider) colliders.Add(collider);
+            }
+            foreach (Transform child in go.transform.children) Behaviours(child.gameObject, list, colliders);
+        }
+
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        // Trigger contacts at a fixed step: a collider that has come to overlap a trigger collider sends OnTriggerEnter
+        // to the behaviours of both objects, each given the other's collider.
+        static void Contacts(List<Collider> colliders)
+        {
+            var now = new HashSet<(Collider, Collider)>();
+            List<Collider> live = colliders.FindAll(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy);
+            for (int i = 0; i < live.Count; i++)
+                for (int j = i + 1; j < live.Count; j++)
+                {
+                    Collider a = live[i], b = live[j];
+                    if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject || !a.bounds.Intersects(b.bounds)) continue;
+                    now.Add((a, b));
+                    if (touching.Contains((a, b)) || touching.Contains((b, a))) continue;
+                    TriggerEnter(a, b);
+                    TriggerEnter(b, a);
+                }
+            touching = now;
+        }
+
+        static void TriggerEnter(Collider self, Collider other)
+        {
+            foreach (Component c in self.gameObject.components.ToArray()) if (c is MonoBehaviour mb && Alive(mb)) Call(mb, "OnTriggerEnter", other);
         }
 
         static float fixedTime;
@@ -154,14 +184,18 @@ namespace UnityEngine
         {
             if (pendingScene != null) SceneManagement.SceneManager.DoLoad();
             var list = new List<MonoBehaviour>();
-            foreach (GameObject root in roots.ToArray()) Behaviours(root, list);
+            var colliders = new List<Collider>();
+            foreach (GameObject root in roots.ToArray()) Behaviours(root, list, colliders);
             foreach (MonoBehaviour mb in list)
             {
                 if (!mb.started && Alive(mb)) { mb.started = true; Call(mb, "Start", null); }
             }
-            // FixedUpdate as often as fixed steps of game time have passed since the last ones, before Update.
+            // FixedUpdate and trigger contacts as often as fixed steps of game time have passed since the last ones, before Update.
             for (; fixedTime <= Time.time; fixedTime += Time.fixedDeltaTime)
+            {
                 foreach (MonoBehaviour mb in list) if (Alive(mb)) Call(mb, "FixedUpdate", null);
+                Contacts(colliders);
+            }
             foreach (MonoBehaviour mb in list) if (Alive(mb)) Call(mb, "Update", null);
             foreach (MonoBehaviour mb in list)
             {
@@ -237,6 +271,7 @@ namespace UnityEngine
             pendingScene = null;
             Time.ResetClock();
             fixedTime = 0;
+            touching.Clear();
             SceneManagement.SceneManager.ResetScene();
             Resources.ClearViews();
         }

@@ -173,6 +173,11 @@ namespace UnityEngine
         public Vector3 center, size;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
         public Vector3 extents { get { return size * 0.5f; } }
+        public bool Intersects(Bounds b)
+        {
+            Vector3 d = center - b.center, e = extents + b.extents;
+            return Math.Abs(d.x) <= e.x && Math.Abs(d.y) <= e.y && Math.Abs(d.z) <= e.z;
+        }
     }
 
     public struct Rect
