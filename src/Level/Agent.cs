@@ -353,6 +353,7 @@ public class Agent : MonoBehaviour
         death.DisappearTime = m_blackBoard.BaseSetup.disappearTime;
         m_isDead = true;
         m_blackBoard.Health = 0;
+        m_blackBoard.Desires.Walk = 0f;
         if (IsOwner)
         {
             Messenger.Broadcast<Agent, AgentActionDeath>("MSG_PLAYER_DEATH", this, death);

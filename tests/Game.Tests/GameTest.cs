@@ -147,6 +147,15 @@ public abstract class GameTest : IDisposable
         Run(0.5f);
     }
 
+    // Turns the hero onto a point and walks him there with one drag of the move stick, as a player does from `where`.
+    protected static void WalkTo(Vector3 to)
+    {
+        Transform hero = LevelSys.Instance.GetHero().Transform;
+        Vector3 d = to - hero.position;
+        float turn = Mathf.Repeat(Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg - hero.eulerAngles.y + 180f, 360f) - 180f;
+        Drag("Client/UI Root/Battle/RockerMove", turn / PlayerControlsMobile.TurnPerPixel, new Vector2(d.x, d.z).magnitude / PlayerControlsMobile.WalkPerPixel);
+    }
+
     protected static void Type(string path, string text) { Player.Type(Touched(path), text); }
 
     protected static string Screen()

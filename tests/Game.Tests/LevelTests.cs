@@ -5,8 +5,8 @@ using Xunit;
 
 /// <summary>
 /// A story level (110101: an enemy ahead and one to the left, then a sniper ahead; won at the third kill) played as
-/// the Player plays it: the hero's auto-fire takes the foe in his sight, the move stick turns him, the fire stick
-/// shoots, and the enemies shoot back. The level is entered from the main menu's story screen.
+/// the Player plays it: the hero's auto-fire takes the foe in his sight, the move stick turns and walks him, the fire
+/// stick shoots, and the enemies shoot back. The level is entered from the main menu's story screen.
 /// </summary>
 public class LevelTests : GameTest
 {
@@ -177,21 +177,28 @@ public class LevelTests : GameTest
         Assert.Contains("mission3: 3.赢得比赛 完成", Screen());
     }
 
+    // The first enemy's gun lies on its body, which doesn't take it; the hero walks onto it, the swap prompt offers it
+    // and its change button puts it in his hand and on the HUD; the pick-up counts for a pick-up mission.
     [Fact]
-    public void OnlyTheHeroPickingUpADropCountsForThePickUpMission()
+    public void TheHeroWalksOntoTheDroppedGunAndTheSwapPutsItOnTheHud()
     {
         StartLevel();
         var mission = new LevelMissionCondition((int)LevelMissionConditionType.GetBattleItem, "2");
         mission.Init();
         WaitKills(1);
-        GameObject drop = Drops().GetChild(0).gameObject;
+        Transform drop = Drops().GetChild(0);
+        int gunId = (int)drop.GetComponent<ItemDrop>().data.m_Attribute.GoodsID;
+        Run(1f);
+        Assert.Equal(1, Drops().childCount);
 
-        drop.SendMessage("OnTriggerEnter", Enemies()[0].GetComponent<Collider>());
-        Assert.Equal(0f, (float)mission.number);
-
-        drop.SendMessage("OnTriggerEnter", LevelSys.Instance.GetHero().GetComponent<Collider>());
+        WalkTo(drop.position);
+        PlayUntil(() => GameObject.Find(Root + "MasterWeapon") != null, 5f);
         Assert.Equal(1f, (float)mission.number);
         Assert.Equal(0, Drops().childCount);
+        Click(Root + "MasterWeapon/btnChange");
+
+        Assert.Null(GameObject.Find(Root + "MasterWeapon"));
+        Assert.Equal(DataCenter.Instance.WeaponConfigDB[gunId / 1000].weaponName, Label("Battle/weapon/name"));
         mission.UnInit();
     }
 

@@ -7,7 +7,7 @@ using Xunit;
 /// The battle modes beyond the story levels, reached from the main menu and fought with the battle screen's sticks:
 /// endless waves (210301) from the endless screen, the boss challenge (180101) from the challenge select, escape
 /// (160204) against the roster's bots from its lobby and its tutorial (160205), and the melee match's info; plus the
-/// weapon-swap prompt.
+/// drops walked onto: a gun's swap prompt and the airdrops.
 /// </summary>
 public class ModeTests : GameTest
 {
@@ -230,20 +230,41 @@ public class ModeTests : GameTest
         Assert.True(CVar.GetSafeCvar("EnableAutoFire", false).Boolean);
     }
 
-    // With no physics here, the hero's touching the drop is sent as the engine would send it.
+    // The airdrop lying in the field, once it has landed.
+    static Transform Airdrop()
+    {
+        foreach (ItemDrop drop in BattleDropMgr.Ins.UsePonl.GetComponentsInChildren<ItemDrop>())
+            if (drop.data.isExercise && drop.data.m_thisObj.position == drop.data.endPos) return drop.transform;
+        return null;
+    }
+
+    // Walks the hero onto a drop till it is taken; shot down on the way, he is back at his spawn point after the reborn
+    // screen and walks there again.
+    static void WalkOnto(Transform drop, System.Func<bool> taken)
+    {
+        Agent hero = LevelSys.Instance.GetHero();
+        for (int lives = 3; !taken(); lives--)
+        {
+            Assert.True(lives > 0, "shot down on each walk");
+            PlayUntil(() => hero.IsAlive && !Shown("PVPReborn"), 20f);
+            WalkTo(drop.position);
+            PlayUntil(() => taken() || !hero.IsAlive, 25f);
+        }
+    }
+
+    static string Airdrops() { return Label("Battle/OtherEffect/waveBG/time"); }
+
     [Fact]
-    public void AGunPickedUpInEscapeOffersTheSwapAndTheChangeButtonTakesIt()
+    public void AGunWalkedOntoInEscapeOffersTheSwapAndTheChangeButtonTakesIt()
     {
         StartEscape();
         Agent hero = LevelSys.Instance.GetHero();
-        FirstKill();
-        ItemDrop drop = BattleDropMgr.Ins.UsePonl.transform.GetChild(0).GetComponent<ItemDrop>();
+        Vector3 fell = FirstKill().Position;
+        ItemDrop drop = BattleDropMgr.Ins.UsePonl.GetComponentsInChildren<ItemDrop>().Single(d => d.transform.position == fell + Vector3.up * 0.5f);
         int gunId = (int)drop.data.m_Attribute.GoodsID;
 
-        drop.gameObject.SendMessage("OnTriggerEnter", hero.GetComponent<Collider>());
-        Run(0.35f);
+        WalkOnto(drop.transform, () => !drop.gameObject.activeSelf && Shown("MasterWeapon"));
 
-        Assert.Equal("4.6", Label("MasterWeapon/time/Label"));
         WeaponConfig offered = DataCenter.Instance.WeaponConfigDB[gunId / 1000];
         Assert.EndsWith(offered.weaponName, Label("MasterWeapon/Escape/PickWeaponInfo/TNmae"));
         Assert.EndsWith("加特林", Label("MasterWeapon/Escape/MyWeaponInfo/TNmae"));
@@ -253,6 +274,40 @@ public class ModeTests : GameTest
         Assert.Equal(gunId / 1000, (int)hero.BlackBoard.GunData.WeaponID);
         Assert.Equal(gunId / 1000, (int)hero.WeaponComponent.CurrentWeapon);
         Assert.Equal(offered.weaponName, Label("Battle/weapon/name"));
+    }
+
+    // The tutorial's airdrop lands after its first bandit; the hero walks to it and holds it.
+    [Fact]
+    public void InTheEscapeTutorialTheHeroWalksToTheAirdropAndHoldsIt()
+    {
+        SavedPastTheStory();
+        PlayerPrefs.DeleteKey("TFire_EscapeGuide");
+        StartServer();
+        StartGame();
+        Click(Root + "MainMenu/Container/btn_challenge");
+        Click(Root + "ModeArderSelect/btnEscape");
+        RunUntil(() => Shown("Battle/weapon"), 30f);
+        Turn(-90);
+        PlayUntil(() => Airdrop() != null);
+        Assert.Equal("所持空投:0/3", Airdrops());
+
+        WalkTo(Airdrop().position);
+        PlayUntil(() => Airdrops() == "所持空投:1/3", 5f);
+        Assert.Null(Airdrop());
+    }
+
+    // The hero walks out of the bots' sight (30) beyond the roster's edge and waits for the airdrop (a minute in), then
+    // walks to it.
+    [Fact]
+    public void InAnEscapeMatchTheHeroWalksToTheAirdropAndHoldsIt()
+    {
+        StartEscape();
+        Vector3 p = LevelSys.Instance.GetHero().Position;
+        WalkTo(p.x != 0 ? new Vector3(Mathf.Sign(p.x) * 65, 0, p.z) : Mathf.Abs(p.z) == 30 ? new Vector3(0, 0, Mathf.Sign(p.z) * 65) : new Vector3(65, 0, p.z));
+        PlayUntil(() => Airdrop() != null, 90f);
+        Assert.Equal("所持空投:0/3", Airdrops());
+
+        WalkOnto(Airdrop(), () => Airdrops() == "所持空投:1/3");
     }
 
     // The melee bots all fire at the hero, whose fall ends the match before anyone else falls: while it runs, the info
