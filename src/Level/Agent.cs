@@ -6,8 +6,9 @@ using UnityEngine;
 /// position, carries out the actions queued on its blackboard, and dies through its own
 /// AgentActionDeath when its health reaches zero: the hero broadcasts MSG_PLAYER_DEATH, every
 /// other agent MSG_ENEMY_DEATH (both &lt;Agent, AgentActionDeath&gt;); the body stays in the scene.
-/// It turns to its Desires.Rotation, walks its Desires.Walk at WalkSpeed, and the gun in hand fires while the trigger is on (the hero's also
-/// while auto-fire is on with a foe in the sight; the AI fires single shots): a round a 1/fireRate s
+/// It turns to its Desires.Rotation, walks its Desires.Walk at WalkSpeed, and the gun in hand fires
+/// while the trigger is on (the hero's also while auto-fire is on with a foe in the sight; the AI
+/// fires single shots): a round a 1/fireRate s
 /// at the blackboard's DangerousEnemy, through Injure; an empty magazine reloads in the gun's reload
 /// time.
 /// </summary>

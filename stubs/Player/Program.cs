@@ -1,7 +1,7 @@
 // Stand-in for the Unity player (the host program): puts the game's start class on a kept GameObject, runs frames,
 // and reads typed lines: "click <path>", "press <path>", "release <path>", "drag <path> <dx> <dy>", "type <path> <text>",
-// "wait <seconds>", "screen", "where <path>", "quit". A path names objects from a root down; a segment "name[n]" is the n-th active
-// child of that name (from 1). Touches are sent as NGUI's UICamera sends them: OnPress(true/false), OnDrag(delta).
+// "wait <seconds>", "screen", "where <path>", "quit". A path names objects from a root down; a segment "name[n]" is the
+// n-th active child of that name (from 1). Touches are sent as NGUI's UICamera sends them: OnPress(true/false), OnDrag(delta).
 using System;
 using System.Globalization;
 using System.IO;
