@@ -5,7 +5,7 @@ using UnityEngine;
 /// A fighter in a level (the hero, an enemy, an object). It keeps team, health, weapons and
 /// position, carries out the actions queued on its blackboard, and dies through its own
 /// AgentActionDeath when its health reaches zero: the hero broadcasts MSG_PLAYER_DEATH, every
-/// other agent MSG_ENEMY_DEATH (both &lt;Agent, AgentActionDeath&gt;); the body stays in the scene.
+/// other agent MSG_ENEMY_DEATH (both &lt;Agent, AgentActionDeath&gt;); the body stays in the scene, its collider off.
 /// It turns to its Desires.Rotation, walks its Desires.Walk at WalkSpeed, and the gun in hand fires
 /// while the trigger is on (the hero's also while auto-fire is on with a foe in the sight; the AI
 /// fires single shots): a round a 1/fireRate s
@@ -167,6 +167,7 @@ public class Agent : MonoBehaviour
         board.Health = board.BaseSetup.MaxHealth;
         board.Actions.Clear();
         m_isDead = false;
+        SetBodyContacts(true);
         board.bRealiving = false;
         if (IsOwner)
         {
@@ -345,6 +346,15 @@ public class Agent : MonoBehaviour
         }
     }
 
+    private void SetBodyContacts(bool on)
+    {
+        Collider body = GetComponent<Collider>();
+        if (body != null)
+        {
+            body.enabled = on;
+        }
+    }
+
     private void Die(Agent attacker, BodyPart bodyPart, int weaponID)
     {
         AgentActionDeath death = AgentActionFactory.Create(AgentActionFactory.Type.Death) as AgentActionDeath;
@@ -355,6 +365,8 @@ public class Agent : MonoBehaviour
         m_isDead = true;
         m_blackBoard.Health = 0;
         m_blackBoard.Desires.Walk = 0f;
+        // The body takes no more contacts: the drop it leaves appears on it.
+        SetBodyContacts(false);
         if (IsOwner)
         {
             Messenger.Broadcast<Agent, AgentActionDeath>("MSG_PLAYER_DEATH", this, death);

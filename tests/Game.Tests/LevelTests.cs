@@ -209,13 +209,11 @@ public class LevelTests : GameTest
     }
 
     // The first enemy's gun lies on its body, which doesn't take it; the hero walks onto it, the swap prompt offers it
-    // and its change button puts it in his hand and on the HUD; the pick-up counts for a pick-up mission.
+    // and its change button puts it in his hand and on the HUD.
     [Fact]
     public void TheHeroWalksOntoTheDroppedGunAndTheSwapPutsItOnTheHud()
     {
         StartLevel();
-        var mission = new LevelMissionCondition((int)LevelMissionConditionType.GetBattleItem, "2");
-        mission.Init();
         WaitKills(1);
         Transform drop = Drops().GetChild(0);
         int gunId = (int)drop.GetComponent<ItemDrop>().data.m_Attribute.GoodsID;
@@ -224,13 +222,34 @@ public class LevelTests : GameTest
 
         WalkTo(drop.position);
         PlayUntil(() => GameObject.Find(Root + "MasterWeapon") != null, 5f);
-        Assert.Equal(1f, (float)mission.number);
         Assert.Equal(0, Drops().childCount);
         Click(Root + "MasterWeapon/btnChange");
 
         Assert.Null(GameObject.Find(Root + "MasterWeapon"));
         Assert.Equal(DataCenter.Instance.WeaponConfigDB[gunId / 1000].weaponName, Label("Battle/weapon/name"));
-        mission.UnInit();
+    }
+
+    // 110103's enemies (at (±5, 15)) drop gold; the first one's lies on its body until the hero walks over it, which
+    // meets the level's pick-up mission.
+    [Fact]
+    public void AGoldDropWalkedOverCountsForThePickUpMission()
+    {
+        PlayerPrefs.SetString("TFire_LevelPattern", "110101,110102");
+        StartGame();
+        EnterStoryLevel(110103);
+        Turn(37f);
+        PlayUntil(() => Enemies().Count == 1);
+        Run(1f);
+        ItemDrop gold = Drops().GetComponentInChildren<ItemDrop>();
+        Assert.Equal(GoodsFactory.Types.TFire_Gold, gold.data.m_Attribute.GoodsType);
+
+        WalkTo(gold.transform.position);
+        PlayUntil(() => Drops().childCount == 0, 5f);
+        WalkTo(Enemies()[0].Position);
+        PlayUntil(() => GameObject.Find(Root + "LevelClearance") != null);
+        Run(0.5f);
+
+        Assert.Contains("mission2: 2.拾取1个掉落物 完成", Screen());
     }
 
     [Fact]
