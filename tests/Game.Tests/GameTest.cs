@@ -178,6 +178,17 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.SetString("TFire_EscapeGuide", "false");
     }
 
+    // A melee-type match fought to its clearance: the hero turns onto the bots on his right, then, while any is left
+    // there, onto those on his left.
+    protected static void FightToTheMeleeClearance()
+    {
+        Func<bool> over = () => GameObject.Find("Client/UI Root/MeleeClearance") != null;
+        Drag("Client/UI Root/Battle/RockerMove", 180, 0);
+        PlayUntil(() => over() || LevelSys.Instance.GetAllAliveNPC().TrueForAll(bot => bot.Position.x < 0), 300f);
+        if (!over()) Drag("Client/UI Root/Battle/RockerMove", -360, 0);
+        PlayUntil(over, 300f);
+    }
+
     // From the main menu to a mode's lobby (its panel: ECSInfo, RobotInfo, MeleeInfo, MasterInfo, EscapeInfo) by the
     // menu's and the mode select's buttons.
     protected static void OpenLobby(string panel)

@@ -88,10 +88,7 @@ public class ModeScreenTests : GameTest
         Click(Root + "ChallengeModeSelect/btnBking");
         Click(Root + "StoryCommon/btnStart");
         RunUntil(() => Shown("Battle"), 30f);
-        Drag(Root + "Battle/RockerMove", 180, 0);
-        PlayUntil(() => Shown("MeleeClearance") || LevelSys.Instance.GetAllAliveNPC().All(bot => bot.Position.x < 0), 300f);
-        if (!Shown("MeleeClearance")) Drag(Root + "Battle/RockerMove", -360, 0);
-        PlayUntil(() => Shown("MeleeClearance"), 300f);
+        FightToTheMeleeClearance();
         Assert.True(Shown("MeleeClearance/Team/Grid/Item1/sprOwn"), "the hero was not ranked first");
 
         Click(Root + "MeleeClearance/btnReturn");

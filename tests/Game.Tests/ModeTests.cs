@@ -186,6 +186,18 @@ public class ModeTests : GameTest
         Assert.True(Shown("LevelClearance/lose"));
     }
 
+    // A player past the story who hasn't had the escape tutorial: the mode select's escape starts it.
+    void StartEscapeTutorial()
+    {
+        SavedPastTheStory();
+        PlayerPrefs.DeleteKey("TFire_EscapeGuide");
+        StartServer();
+        StartGame();
+        Click(Root + "MainMenu/Container/btn_challenge");
+        Click(Root + "ModeArderSelect/btnEscape");
+        RunUntil(() => Shown("Battle/weapon"), 30f);
+    }
+
     // The escape lobby from the main menu, its start and the matching.
     void StartEscape()
     {
@@ -262,13 +274,7 @@ public class ModeTests : GameTest
     [Fact]
     public void TheEscapeTutorialsBanditsCannotKillTheHero()
     {
-        SavedPastTheStory();
-        PlayerPrefs.DeleteKey("TFire_EscapeGuide");
-        StartServer();
-        StartGame();
-        Click(Root + "MainMenu/Container/btn_challenge");
-        Click(Root + "ModeArderSelect/btnEscape");
-        RunUntil(() => Shown("Battle/weapon"), 30f);
+        StartEscapeTutorial();
         Agent hero = LevelSys.Instance.GetHero();
         Turn(-90);
         PlayUntil(() => hero.BlackBoard.Health <= 1, 120f);
@@ -282,13 +288,7 @@ public class ModeTests : GameTest
     [Fact]
     public void TheEscapeTutorialSpawnsItsBanditsOnTheGuidesStepsAndEndsAtTheFourthKill()
     {
-        SavedPastTheStory();
-        PlayerPrefs.DeleteKey("TFire_EscapeGuide");
-        StartServer();
-        StartGame();
-        Click(Root + "MainMenu/Container/btn_challenge");
-        Click(Root + "ModeArderSelect/btnEscape");
-        RunUntil(() => Shown("Battle/weapon"), 30f);
+        StartEscapeTutorial();
         Assert.Empty(Enemies());
         Player.Drag(Touched(Root + "Battle/RockerMove"), new Vector2(-90, 0));
         PlayUntil(() => Enemies().Count > 0);
@@ -356,13 +356,7 @@ public class ModeTests : GameTest
     [Fact]
     public void InTheEscapeTutorialTheHeroWalksToTheAirdropAndHoldsIt()
     {
-        SavedPastTheStory();
-        PlayerPrefs.DeleteKey("TFire_EscapeGuide");
-        StartServer();
-        StartGame();
-        Click(Root + "MainMenu/Container/btn_challenge");
-        Click(Root + "ModeArderSelect/btnEscape");
-        RunUntil(() => Shown("Battle/weapon"), 30f);
+        StartEscapeTutorial();
         Turn(-90);
         PlayUntil(() => Airdrop() != null);
         Assert.Equal("所持空投:0/3", Airdrops());

@@ -75,10 +75,7 @@ public class PvpTests : GameTest
         string[] matched = Enumerable.Range(0, 10).Select(i => Text("Matching/Grid/Item" + i + "/lbl_name")).ToArray();
         RunUntil(() => Shown("Battle"), 30f);
         Assert.Equal(9, LevelSys.Instance.GetAllAliveNPC().Count);
-        Drag(Root + "Battle/RockerMove", 180, 0);
-        PlayUntil(() => Shown("MeleeClearance") || LevelSys.Instance.GetAllAliveNPC().All(bot => bot.Position.x < 0), 300f);
-        if (!Shown("MeleeClearance")) Drag(Root + "Battle/RockerMove", -360, 0);
-        PlayUntil(() => Shown("MeleeClearance"), 300f);
+        FightToTheMeleeClearance();
 
         string[] ranked = Enumerable.Range(1, 10).Select(i => Text("MeleeClearance/Team/Grid/Item" + i + "/lblNickname")).ToArray();
         Assert.Equal(matched.OrderBy(n => n), ranked.OrderBy(n => n));

@@ -73,10 +73,7 @@ public class SettleTests : GameTest
         Click(Root + "PVPLevel/gButtonCon/btnTen");
         Click(Root + "StoryCommon/btnStart");
         RunUntil(() => Shown("Battle"), 30f);
-        Drag(Root + "Battle/RockerMove", 180, 0);
-        PlayUntil(() => Shown("MeleeClearance") || LevelSys.Instance.GetAllAliveNPC().All(bot => bot.Position.x < 0), 300f);
-        if (!Shown("MeleeClearance")) Drag(Root + "Battle/RockerMove", -360, 0);
-        PlayUntil(() => Shown("MeleeClearance"), 300f);
+        FightToTheMeleeClearance();
 
         string own = Screen().Split("sprOwn\n")[1];
         string[] killInfo = own.Substring(own.IndexOf("lblKillInfo: ") + 13).Split('\n')[0].Split('/');
