@@ -20,8 +20,19 @@ public class EscapeComp : ModeCompBase
     bool fintNum = true;
     int fintNums = 3;
     bool isVictory = false;
-    /// <summary>The match ends with MSG_BATTLE_VICTORY won or lost: it is won by the last fighter left, and the tutorial always is.</summary>
-    public bool Escaped { get { return isVictory || IsGuid; } }
+    /// <summary>
+    /// Whether a MSG_BATTLE_VICTORY of this level type counts as a win: an escape ends with it won or lost, and is won
+    /// by the last fighter left (the tutorial always is); any other type counts.
+    /// </summary>
+    public static bool CountsAsVictory(LevelType type)
+    {
+        if (type != LevelType.Level_Escape_Type)
+        {
+            return true;
+        }
+        EscapeComp escape = LevelSys.Instance.GetPlayMode().GetComponent<EscapeComp>(ModeComponentType.COMP_ESCAPE);
+        return escape.isVictory || escape.IsGuid;
+    }
     Agent m_AgentActionDeath;
     MatchPlayer m_matchPlayer;
     UIPVPReborn uiPVPReborn;

@@ -50,7 +50,7 @@ public class TaskMgr
     void OnBattleVictory(LevelType type, int levelID)
     {
         // An escape ends with this broadcast won or lost; a lost one counts for nothing.
-        if (type == LevelType.Level_Escape_Type && !LevelSys.Instance.GetPlayMode().GetComponent<EscapeComp>(ModeComponentType.COMP_ESCAPE).Escaped)
+        if (!EscapeComp.CountsAsVictory(type))
         {
             return;
         }
