@@ -69,8 +69,8 @@ public class MeleeClearanceComp : ModeCompBase
         PVPEnemyMgrComp enemyMgr = LevelSys.Instance.GetPlayMode().GetComponent<PVPEnemyMgrComp>(ModeComponentType.COMP_ENEMYMGR);
         List<MatchPlayer> ranking = MatchDataMgr.Instance.GetMatchDataList().OrderByDescending(p => enemyMgr.GetEntity(p).killCount).ThenBy(p => enemyMgr.GetEntity(p).deadCount).ToList();
         MatchPlayer own = ranking.Find(p => p.isOwn);
-        PVPEntity mine = own != null ? enemyMgr.GetEntity(own) : new PVPEntity();
-        bool win = own != null && ranking[0] == own;
+        PVPEntity mine = enemyMgr.GetEntity(own);
+        bool win = ranking[0] == own;
         LevelSys levelSys = LevelSys.Instance;
         if (win)
         {
@@ -79,13 +79,13 @@ public class MeleeClearanceComp : ModeCompBase
         int bonus = (int)levelSys.GetBonus(win, mine.killCount);
         MatchDataMgr matchData = MatchDataMgr.Instance;
         MatchDataMgr.MatchType matchType = matchData.GetMatchType();
-        if (own != null && matchType != MatchDataMgr.MatchType.Master)
+        if (matchType != MatchDataMgr.MatchType.Master)
         {
             matchData.SetLocalData(mine.killCount, win, win);
             matchData.SetScore(own.score + bonus);
             matchData.SetCurMatchDataHighestScore(own.score + bonus);
         }
-        if (own != null && (matchType == MatchDataMgr.MatchType.PVP || matchType == MatchDataMgr.MatchType.Melee))
+        if (matchType == MatchDataMgr.MatchType.PVP || matchType == MatchDataMgr.MatchType.Melee)
         {
             tf.CSUploadScoreReq req = new tf.CSUploadScoreReq();
             req.rank_type = (int)(matchType == MatchDataMgr.MatchType.PVP ? tf.EnmRankType.EnmRankPvp : tf.EnmRankType.EnmRankScuffle);
