@@ -255,12 +255,13 @@ public class ModeTests : GameTest
         Assert.True(Time.time - fell >= 5f);
     }
 
-    // The bots shoot the hero down three times: the match is lost, and counts for no task and no level won; the result
-    // shows the place without task rows.
+    // With auto-fire off, the bots shoot the hero down three times: the match is lost, and counts for no task and no
+    // level won; the result shows the place without task rows.
     [Fact]
     public void ALostEscapeCountsAsNoVictory()
     {
         StartEscape();
+        Click(Root + "Battle/view_option");
         PlayUntil(() => Shown("LevelClearance"), 300f);
         Assert.True(Shown("LevelClearance/lose"));
         Assert.False(Shown("LevelClearance/task"));
