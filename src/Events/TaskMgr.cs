@@ -67,6 +67,8 @@ public class TaskMgr
                 break;
         }
         AddMissionTypeDate((int)TaskTarget.BATTLE_VICTORY, 1);
+        // The daily counter counts for the day it is kept under.
+        DectDailyTask();
         AddMissionTypeDate((int)TaskTarget.DAILY_VICTORY, 1);
     }
 
@@ -151,7 +153,7 @@ public class TaskMgr
         }
     }
 
-    Dictionary<int, TaskEntry> GetShowList(TaskType type)
+    public Dictionary<int, TaskEntry> GetShowList(TaskType type)
     {
         Dictionary<int, TaskEntry> list = new Dictionary<int, TaskEntry>();
         for (int i = 0; i < allTask.Count; i++)
@@ -209,5 +211,7 @@ public class TaskMgr
         GoodsFactory.AddGoods(entry.reward);
         UIRewardMgr.Instance.LoadUIByReward(new GoodsFactory.GoodsStandard[] { entry.reward }, null, true, "任务奖励", UIRewardMgr.ShowState.Get);
         Messenger.Broadcast("MSG_UP_TASK_UI");
+        // The goods held changed (the main menu's seven-day dot follows this).
+        Messenger.Broadcast("MSG_DATA_UPDATE");
     }
 }

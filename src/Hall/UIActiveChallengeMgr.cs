@@ -1,11 +1,10 @@
 using System;
 
 /// <summary>
-/// Manager of the seven-day challenge screen.
-/// The screen itself is not part of this build: LoadUI opens its view ("UI/Prefab/ActiveChallenge"),
-/// whose return button closes it and shows the main menu again.
+/// Manager of the seven-day challenge screen: LoadUI opens its view ("UI/Prefab/ActiveChallenge"),
+/// which lists the seven-day tasks to claim; its return button closes it and shows the main menu again.
 /// </summary>
-public class UIActiveChallengeMgr : PlainScreenMgr
+public class UIActiveChallengeMgr : TaskListScreenMgr
 {
     private static UIActiveChallengeMgr instance;
 
@@ -13,6 +12,10 @@ public class UIActiveChallengeMgr : PlainScreenMgr
     /// The server time the screen was opened with.
     /// </summary>
     private int curServerTime;
+
+    private UIActiveChallengeMgr() : base(TaskType.SevenDay)
+    {
+    }
 
     public static UIActiveChallengeMgr Instance
     {

@@ -1,13 +1,16 @@
 using System;
 
 /// <summary>
-/// Manager of the task (jobs) screen.
-/// The screen itself is not part of this build: LoadUI opens its view ("UI/Prefab/Jobs"),
-/// whose return button closes it and shows the main menu again.
+/// Manager of the task (jobs) screen: LoadUI opens its view ("UI/Prefab/Jobs"), which lists the
+/// daily tasks to claim; its return button closes it and shows the main menu again.
 /// </summary>
-public class UIJobsMgr : PlainScreenMgr
+public class UIJobsMgr : TaskListScreenMgr
 {
     private static UIJobsMgr instance;
+
+    private UIJobsMgr() : base(TaskType.Daily)
+    {
+    }
 
     public static UIJobsMgr Instance
     {

@@ -344,6 +344,62 @@ public class EventTests : GameTest
         Assert.NotNull(Find("MainMenu/GiftGrid/btnSevenDay/Dot"));
     }
 
+    // Past the story, the second level won by turning onto each enemy, then back on the main menu.
+    void WinTheSecondLevelFromTheMenu()
+    {
+        SavedPastTheStory();
+        Begin(false);
+        EnterStoryLevel(110102);
+        Drag(UI + "Battle/RockerMove", 37, 0);
+        PlayUntil(() => Find("Battle/TargetPanel/dialogue") != null);
+        Drag(UI + "Battle/RockerMove", -74, 0);
+        PlayUntil(() => Find("Battle/TargetPanel/finish") != null);
+        Drag(UI + "Battle/RockerMove", 37, 0);
+        PlayUntil(() => Find("LevelClearance") != null);
+        Click(UI + "LevelClearance/btn_back");
+        Click(UI + "StoryLevel/btnReturn");
+    }
+
+    [Fact]
+    public void DailyAndSevenDayTasksAreClaimedOnceFromTheirScreensAndTheirDotsGoOut()
+    {
+        // Two battles won earlier today.
+        PlayerPrefs.SetInt("TFire_TaskTarget" + (int)TaskTarget.DAILY_VICTORY, 2);
+        PlayerPrefs.SetString("TFire_TaskDay", DateTime.Now.ToString("yyyyMMdd"));
+        WinTheSecondLevelFromTheMenu();
+        Assert.NotNull(Find("MainMenu/base/btn_task/dot"));
+        Assert.NotNull(Find("MainMenu/GiftGrid/btnSevenDay/Dot"));
+
+        int gold = CurrencyMgr.Instance.Gold;
+        Click(UI + "MainMenu/base/btn_task");
+        Assert.Equal("今日胜利3场战斗 3/3", Text("Jobs/svTask/taskGrid/Task0/lblDesc") + " " + Text("Jobs/svTask/taskGrid/Task0/lblProgress"));
+        Click(UI + "Jobs/svTask/taskGrid/Task0/btnGet");
+        Assert.Equal(gold + 500, CurrencyMgr.Instance.Gold);
+        Assert.Null(Find("Jobs/svTask/taskGrid/Task0/btnGet"));
+        Assert.NotNull(Find("Jobs/svTask/taskGrid/Task0/btnDone"));
+        Click(UI + "Reward/btnClose");
+        Click(UI + "Jobs/btnReturn");
+        Assert.Null(Find("MainMenu/base/btn_task/dot"));
+
+        int diamonds = CurrencyMgr.Instance.Diamond;
+        Click(UI + "MainMenu/GiftGrid/btnSevenDay");
+        RunUntil(() => Find("ActiveChallenge") != null);
+        Click(UI + "ActiveChallenge/svTask/taskGrid/Task0/btnGet");
+        Assert.Equal(diamonds + 20, CurrencyMgr.Instance.Diamond);
+        Assert.Null(Find("ActiveChallenge/svTask/taskGrid/Task0/btnGet"));
+        Click(UI + "Reward/btnClose");
+        Click(UI + "ActiveChallenge/btnReturn");
+        Assert.Null(Find("MainMenu/GiftGrid/btnSevenDay/Dot"));
+    }
+
+    [Fact]
+    public void AWinBeforeTheFirstLookAtTheTasksCountsForToday()
+    {
+        WinTheSecondLevelFromTheMenu();
+        Click(UI + "MainMenu/base/btn_task");
+        Assert.Equal("1/3", Text("Jobs/svTask/taskGrid/Task0/lblProgress"));
+    }
+
     [Fact]
     public void CoolSummerBattleDropsItsItemAndTheRankingRises()
     {
