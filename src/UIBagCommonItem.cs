@@ -443,7 +443,7 @@ public class UIBagCommonItem : MonoBehaviour
 	{
 		if (curType == 1)
 		{
-			BuyMgr.Instance.Push(RoleMgr.Instance.GetRole(int.Parse(go.transform.parent.name)).GetPlayerConfigAttr().goods_id,SdkSys.GetSDKPosition(SdkSys.SDKPosition.levelWindow));
+			BuyMgr.Instance.Buy(RoleMgr.Instance.GetRole(int.Parse(go.transform.parent.name)).GetPlayerConfigAttr().goods_id,SdkSys.GetSDKPosition(SdkSys.SDKPosition.levelWindow));
 		}
 		else if (curType == 2)
 		{

@@ -95,22 +95,45 @@ public class NewPlayerTests : GameTest
         Assert.Equal("左轮 " + crafted.WeaponQualityGrade, Text("Storage/Success/lblName") + " " + Text("Storage/Success/lblGrade"));
     }
 
-    [Fact]
-    public void APaidHeroOnTheBagsHeroPageIsOwnedAndKept()
+    const string Bag = "BagCommon/scrollview/grid/";
+
+    void OpenTheBagsHeroPage()
     {
-        const string Bag = "BagCommon/scrollview/grid/";
-        StartServer();
         StartGame();
         Click(Menu + "Container/btn_story");
         Click(Root + "StoryLevel/Grid/110101");
         Click(Root + "StoryCommon/role");
-        Assert.False(Shown(Bag + "1002/sprFor"));
+    }
+
+    [Fact]
+    public void AHeroPricedInMoneyIsOwnedOncePaidAndKept()
+    {
+        StartServer();
+        OpenTheBagsHeroPage();
+        Assert.False(Shown(Bag + "1003/sprFor"));
 
         ChannelSdk.Payment.AnswerPaid(true);
+        Click(Root + Bag + "1003/btnBuy");
+        Assert.True(Shown(Bag + "1003/btn_dress"));
+        StartGame();
+        Assert.True(RoleMgr.Instance.HaveRole(1003));
+    }
+
+    [Fact]
+    public void AHeroPricedInDiamondsIsRefusedWithTooFewAndBoughtWithThem()
+    {
+        StartServer();
+        PlayerPrefs.SetString("TFire_Diamond", "299");
+        OpenTheBagsHeroPage();
+        Click(Root + Bag + "1002/btnBuy");
+        Assert.Equal("钻石不足", Text("Tip"));
+        Assert.True(Shown(Bag + "1002/btnBuy"));
+
+        PlayerPrefs.SetString("TFire_Diamond", "400");
+        OpenTheBagsHeroPage();
         Click(Root + Bag + "1002/btnBuy");
         Assert.True(Shown(Bag + "1002/btn_dress"));
-        StartGame();
-        Assert.True(RoleMgr.Instance.HaveRole(1002));
+        Assert.Equal(100, CurrencyMgr.Instance.Diamond);
     }
 
     [Fact]
