@@ -8,6 +8,7 @@ public static class PlayerControlsMobile
 {
     public static Rocker.RockerData LastRocker;
     public static bool JumpRequested;
+    private static int walkFrame = -1;
 
     /// <summary>
     /// Degrees the hero turns for each pixel the move stick is dragged sideways.
@@ -46,7 +47,12 @@ public static class PlayerControlsMobile
             {
                 hero.BlackBoard.Desires.Rotation = Quaternion.Euler(0f, data.delta.x * TurnPerPixel, 0f) * hero.Transform.rotation;
             }
-            hero.BlackBoard.Desires.Walk += data.delta.y * WalkPerPixel;
+            // A stick sends one drag a frame; each handler hooked to it delivers that drag again.
+            if (data.delta.y != 0f && walkFrame != Time.frameCount)
+            {
+                walkFrame = Time.frameCount;
+                hero.BlackBoard.Desires.Walk += data.delta.y * WalkPerPixel;
+            }
         }
     }
 

@@ -125,6 +125,20 @@ public class GuideTests : GameTest
     }
 
     [Fact]
+    public void AfterTheKillStepADragWalksItsDistanceOnce()
+    {
+        // The menu's guided clicks lead to the story.
+        StartGame();
+        Click(Root + "MainMenu/GiftGrid/btnNewComer");
+        EnterStoryLevel(110101);
+        FireAtTheEnemyAhead();
+
+        Drag(Root + "Battle/RockerMove", 0, 100);
+        Run(3f);
+        Assert.Equal(100 * PlayerControlsMobile.WalkPerPixel, LevelSys.Instance.GetHero().Transform.position.z, 1);
+    }
+
+    [Fact]
     public void LeavingTheFirstLevelUnfinishedAndEnteringAgainRunsTheKillStepAgain()
     {
         StartGame();
