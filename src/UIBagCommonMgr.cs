@@ -105,13 +105,20 @@ public class UIBagCommonMgr
 
     /// <summary>
     /// After equipping, the combat figure is pushed to the screen of the current level type. Level
-    /// types not listed here only get RefreshFromBagCommon.
+    /// types not listed in RefreshLevelCombat only get RefreshFromBagCommon.
     /// </summary>
     void RefreshAll()
     {
         RefreshUINotSort();
         UILevelCommonMgr.Instance.RefreshFromBagCommon();
+        RefreshLevelCombat();
+    }
 
+    /// <summary>
+    /// Pushes the combat figure of the equipped guns to the screen of the current level type.
+    /// </summary>
+    public void RefreshLevelCombat()
+    {
         if (UILevelCommonMgr.Instance.curType == LevelType.Level_Normal_Type)
         {
             UIStoryLevelMgr.Instance.RefreshCombat();

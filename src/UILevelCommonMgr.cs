@@ -180,8 +180,9 @@ public class UILevelCommonMgr
                 }
                 break;
         }
-        // A backpack switched to may have got the starter gun.
+        // A backpack switched to may have got the starter gun, and its guns make another combat.
         common.RefreshWeaponInfo();
+        UIBagCommonMgr.Instance.RefreshLevelCombat();
     }
 
     public void Close()

@@ -300,6 +300,22 @@ public class StorageTests : GameTest
     }
 
     [Fact]
+    public void SwitchingBagsOnThePreparationScreenShowsTheNewBagsCombat()
+    {
+        SavedPastTheStory();
+        PlayerPrefs.SetString("TFire_Gun", "{\"Datas\":[{\"UniqueID\":1,\"WeaponID\":1101,\"Level\":1,\"Quality\":1,\"QualityGrade\":1,\"State\":true},{\"UniqueID\":2,\"WeaponID\":1202,\"Level\":1,\"Quality\":2,\"QualityGrade\":2}],"
+            + "\"Backpack\":[{\"ID\":0,\"Backpack\":[{\"Key\":0,\"Value\":1101},{\"Key\":1,\"Value\":1202}]}],\"curUseBackpack\":0,\"isArchive\":true}");
+        PreparationScreen();
+        string bag1 = Text(Root + "StoryLevel/lblCombat");
+        Click(Root + "StoryCommon/weapons/weaponType3");
+        Click(Root + "BagCommon/btnReturn");
+
+        Assert.Equal(GunMgr.Instance.GetGunByWeaponID(1101).curCombatPower.ToString(), Text(Root + "StoryLevel/lblCombat"));
+        Click(Root + "StoryCommon/weapons/weaponType1");
+        Assert.Equal(bag1, Text(Root + "StoryLevel/lblCombat"));
+    }
+
+    [Fact]
     public void SwitchingBagsShowsTheNewBagsCombatAndEmptiesTheSubTile()
     {
         SavedPastTheStory();
