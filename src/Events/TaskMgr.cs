@@ -73,11 +73,15 @@ public class TaskMgr
     }
 
     /// <summary>
-    /// Claimable daily tasks (the red dot of the task button).
+    /// Claimable daily tasks of today (the red dot of the task button).
     /// </summary>
     public int canGetCount
     {
-        get { return CountCanGet(TaskType.Daily); }
+        get
+        {
+            DectDailyTask();
+            return CountCanGet(TaskType.Daily);
+        }
     }
 
     /// <summary>

@@ -327,17 +327,18 @@ public class EventTests : GameTest
     }
 
     [Fact]
-    public void SevenDayVictoryTaskKeepsItsProgressNextDay()
+    public void SevenDayVictoryTaskKeepsItsProgressNextDayWhileTheDailyListStartsAfresh()
     {
-        // A battle won yesterday.
-        PlayerPrefs.SetInt("TFire_TaskTarget" + (int)TaskTarget.BATTLE_VICTORY, 1);
-        PlayerPrefs.SetInt("TFire_TaskTarget" + (int)TaskTarget.DAILY_VICTORY, 1);
+        // Three battles won yesterday, the daily task left unclaimed.
+        PlayerPrefs.SetInt("TFire_TaskTarget" + (int)TaskTarget.BATTLE_VICTORY, 3);
+        PlayerPrefs.SetInt("TFire_TaskTarget" + (int)TaskTarget.DAILY_VICTORY, 3);
         PlayerPrefs.SetString("TFire_TaskDay", DateTime.Now.AddDays(-1).ToString("yyyyMMdd"));
         Begin(false);
         Assert.NotNull(Find("MainMenu/GiftGrid/btnSevenDay/Dot"));
+        Assert.Null(Find("MainMenu/base/btn_task/dot"));
 
-        // Today's first look at the tasks starts the daily list afresh.
         Click(UI + "MainMenu/base/btn_task");
+        Assert.Equal("0/3", Text("Jobs/svTask/taskGrid/Task0/lblProgress"));
         Click(UI + "Jobs/btnReturn");
 
         Assert.Equal(0, TaskMgr.Instance.GetTaskTypeDate((int)TaskTarget.DAILY_VICTORY));
