@@ -552,8 +552,8 @@ public class GunMgr
     }
     /// <summary>
     /// Dictionary enumeration order is not defined by the API, so an index means nothing more than
-    /// the order the current entries happen to come back in. If idx is past the end, i stops short
-    /// of idx and the method returns null; a negative idx also returns null.
+    /// the order the current entries happen to come back in. If idx is at or past the end, no entry
+    /// is taken and the method returns null; a negative idx also returns null.
     /// </summary>
     public GunData GetEquipWeaponByIndex(int idx)
     {
@@ -562,9 +562,11 @@ public class GunMgr
         GunData cons = null;
         while (itor.MoveNext())
         {
-            cons = itor.Current.Value;
             if (i >= idx)
+            {
+                cons = itor.Current.Value;
                 break;
+            }
             i++;
         }
         if(i != idx)

@@ -80,10 +80,9 @@ public class weapon_select : MonoBehaviour
     public void UpWeaponBag()
     {
         m_Guns.Clear();
-        // GetEquipWeaponByIndex hands the last gun back once more for the index just past the
-        // end, so the walk stops at the first repeat.
+        // GetEquipWeaponByIndex returns null for the index just past the end, where the walk stops.
         GunData gun = GunMgr.Instance.GetEquipWeaponByIndex(0);
-        for (int i = 1; gun != null && !m_Guns.Contains(gun); i++)
+        for (int i = 1; gun != null; i++)
         {
             m_Guns.Add(gun);
             gun = GunMgr.Instance.GetEquipWeaponByIndex(i);
