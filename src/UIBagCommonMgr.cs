@@ -57,17 +57,21 @@ public class UIBagCommonMgr
         }
        
         // If the view is already open, it only switches category; the lists are cleared first
-        // because sorting appends to dataSortBefore.
+        // because sorting appends to dataSortBefore. While it is still loading, OnLoadBagCommon
+        // shows the category set here.
         if (isExist)
         {
             curType = type;
             datas.Clear();
             dataSortBefore.Clear();
-            RefreshUI();
+            if (bagCommon != null)
+                RefreshUI();
         }
         else
         {
             isExist = true;
+            // A finish callback of an earlier LoadUI is not run again for this load.
+            OnLoadFinish = null;
             curType = type;
             UIManager.Instance.LoadUI("UI/Prefab/BagCommon", OnLoadBagCommon);
         }
