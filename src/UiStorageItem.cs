@@ -67,6 +67,7 @@ public class UiStorageItem : MonoBehaviour
             attributeTag.gameObject.SetActive(true);
             if (gun.WeaponQualityGrade < gun.WeaponMaxQualityGrade)
             {
+                material.SetActive(true);
                 bool isMeetGreenUpCondition = isCompound(gun);
             }
             else
@@ -144,7 +145,7 @@ public class UiStorageItem : MonoBehaviour
         }
 
 
-        sprLevel.gameObject.SetActive(false);
+        sprLevel.gameObject.SetActive(true);
 
         if (gun.WeaponConfig.weaponOrder == 1)
         {
@@ -174,7 +175,7 @@ public class UiStorageItem : MonoBehaviour
 
     private void uiSprType(GunData gun)
     {
-        sprType.gameObject.SetActive(false);
+        sprType.gameObject.SetActive(true);
 
         if (gun.WeaponConfig.weaponType == 1)
         {

@@ -188,6 +188,10 @@ public class StorageTests : GameTest
         Click(List + "1102/btn_dress");
 
         Assert.Equal("沙漠之鹰  Lv.4", Text(Store + "EquipBag/1102/lbl_name"));
+        // The tile shows the gun's rank and type, and, below the top grade, its material for the next grade.
+        Assert.Equal("c", GameObject.Find(Store + "EquipBag/1102/spr_level").GetComponent<UISprite>().spriteName);
+        Assert.Equal("tu", GameObject.Find(Store + "EquipBag/1102/spr_type").GetComponent<UISprite>().spriteName);
+        Assert.Equal("0/5", Text(Store + "EquipBag/1102/mat/slider/lbl_left") + "/" + Text(Store + "EquipBag/1102/mat/slider/lbl_right"));
         Assert.False(Shown(Store + "EquipBag/1101"));
         Assert.True(Shown(List + "1102/btn_undress"));
         Assert.True(GunMgr.Instance.IsEquipGun(1102));
