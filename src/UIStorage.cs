@@ -1343,7 +1343,7 @@ public class UIStorage : UIBase
             }
             else
             {
-                itemList[i].transform.Find("mat").gameObject.SetActive(false);
+                itemList[i].transform.Find("mat").gameObject.SetActive(true);
 
                 if (GunMgr.Instance.CanCompoundGun((int)gunData.WeaponID) == true)
                 {
