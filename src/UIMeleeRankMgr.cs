@@ -72,9 +72,9 @@ public class UIMeleeRankMgr
 
 	public void CloseSelf()
 	{
-        RemoveEvent();
 		if (cacheUI != null)
 		{
+			RemoveEvent();
 			cacheUI.Close();
 			cacheUI = null;
 			// Dropping the singleton makes the next Instance call start from fresh state.

@@ -161,9 +161,9 @@ public class UIPVPActiveRewardMgr
     {
         // The singleton is cleared along with the window so the next LoadUI starts from fresh
         // state.
-        RemoveEvent();
         if (uiPVPActiveReward != null)
         {
+            RemoveEvent();
             uiPVPActiveReward.Close();
             uiPVPActiveReward = null;
             instance = null;
