@@ -626,7 +626,7 @@ public class UIPVPMgr
 		curLevelID = GetMapLevelID(160103, 160203, 190201, 200201, 220301, 160204);
 		UILevelCommonMgr.Instance.RefreshUIOfPVP(curLevelID);
 		cacheUIPVPLevel.SetMapName("地铁站");
-		cacheUIPVPLevel.SetMapTexture("UI/Texture/mapIconsiwanghuilang");
+		cacheUIPVPLevel.SetMapTexture("UI/Texture/mapIconditiezhan");
 	}
 	#endregion
 
