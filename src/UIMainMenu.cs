@@ -477,7 +477,7 @@ public class UIMainMenu : UIBase
                 int.Parse((string)newComerCanGetIDModel.SaveValue) : 1;
             StorageNewGiftData newComerData = newComerDataModel.GetLocalData(newComerCanGetID - 1);
             DateTime lastTime = DateTime.Now;
-            long lastLongTime = long.Parse(lastTime.ToString("yyyyMMddHHmmss"));
+            long lastLongTime = UnGfx.GenerateTimeStamp(lastTime);
             long delayTime = (int)newComerData.NextDelay - (lastLongTime - (long)newComerData.Time);
             CountDownMgr.Instance.InitDelayTime = delayTime;
             CountDownMgr.Instance.InitCountDown(lblNewComer, OnCountDownFinish);
