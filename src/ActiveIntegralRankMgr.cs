@@ -103,7 +103,11 @@ public class ActiveIntegralRankMgr
     }
     void HairReward()
     {
-        ActiveCoolSummerMgr.Instance.GetActiveReward(OnGetActiveReward);
+        // A physical prize whose phone upload did not go through is claimed again from the reward the server gave.
+        if (ActiveCoolSummerMgr.Instance.m_GoodsInfoList != null)
+            OnGetActiveReward();
+        else
+            ActiveCoolSummerMgr.Instance.GetActiveReward(OnGetActiveReward);
     }
 
     void OnGetActiveReward()
@@ -116,7 +120,9 @@ public class ActiveIntegralRankMgr
             {
                 if (care[0].GoodsType == GoodsFactory.Types.TFire_TrueItem)
                 {
+                    // Received, and the button hidden, once the phone upload succeeds.
                     UIActiveMgr.Instance.UploadPhone("领取奖励", OnClickCommit);
+                    return;
                 }
                 else
                 {
@@ -153,6 +159,7 @@ public class ActiveIntegralRankMgr
                 if (res.RetCode == 0)
                 {
                     TipMgr.Instance.setTipInfo("上传成功");
+                    m_storageModel.SetReceive();
                     m_window.m_btnAward.gameObject.SetActive(false);
                 }
                 else

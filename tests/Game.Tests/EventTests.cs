@@ -279,6 +279,40 @@ public class EventTests : GameTest
     }
 
     [Fact]
+    public void CoolSummerPhysicalRewardCanBeClaimedAgainAfterItsPhoneUploadFails()
+    {
+        // A later day: the ranking has ended, and its reward is a physical prize (goods type 10).
+        StartServer(text =>
+        {
+            JsonNode data = JsonNode.Parse(text);
+            JsonNode summer = data["events"].AsArray().First(e => (int)e["type"] == 16);
+            summer["rankEnd"] = -1;
+            summer["rankRewards"] = JsonNode.Parse("[[10, 9001, 1]]");
+            return data.ToJsonString();
+        });
+        PlayerPrefs.SetString("TFire_NickName", GameServer.PlayerName);
+        StartGame();
+        OpenEvents();
+        Click(UI + "Active/tagScrollView/tagGrid/清凉一夏");
+        RunUntil(() => Find("ActiveIntegralRank/BtnAward") != null);
+
+        // Eleven characters pass the window but not the server.
+        Click(UI + "ActiveIntegralRank/BtnAward");
+        RunUntil(() => Find("UploadPhone") != null);
+        Type(UI + "UploadPhone/iptPhone", "1380013800a");
+        Click(UI + "UploadPhone/btnCommit");
+        RunUntil(() => Find("Tip") != null && Text("Tip") == "网络错误(1)");
+        Click(UI + "ActiveIntegralRank/BtnAward");
+        RunUntil(() => Find("UploadPhone") != null);
+        Type(UI + "UploadPhone/iptPhone", "13800138000");
+        Click(UI + "UploadPhone/btnCommit");
+        RunUntil(() => Find("ActiveIntegralRank/BtnAward") == null);
+
+        Assert.Equal("13800138000", Assert.Single(server.PhoneUploads).phone_num);
+        Assert.True(LocalStorageMgr.Instance.GetLocalData<StorageCoolSummerRecordModel>(GoodsFactory.Types.TFire_ActiveCoolSummer).IsReceive());
+    }
+
+    [Fact]
     public void EventButtonsShowAtStartAndTheRedPacketPopsUp()
     {
         StartServer();
