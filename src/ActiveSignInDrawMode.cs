@@ -201,7 +201,9 @@ public class ActiveSignInDrawMode : IActiveMode
             m_Storage.SaveInfo(EnmActiveType.EnmActiveTypeNewCheckin, sSignInDrawTime, OperateCenter.Instance.curTimeStamp.ToString());
             m_Storage.SaveInfo(EnmActiveType.EnmActiveTypeNewCheckin, sSignInDrawNum, UIHelper.Num(m_SignInDrawNum));
 
-            this.RefreshUI(m_activeData);
+            // The window may have been closed before the server time came back.
+            if (m_window != null)
+                this.RefreshUI(m_activeData);
         }
     }
 }

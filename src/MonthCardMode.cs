@@ -100,6 +100,9 @@ public class MonthCardMode
     //刷新显示方式
     public void RefreshUI()
     {
+        // The server time may come back after the window was closed.
+        if (m_window == null)
+            return;
         if (m_Mag.IsShowBuy())
             GotoUI(GoUi.main);
         else

@@ -171,6 +171,25 @@ public class EventTests : GameTest
     }
 
     [Fact]
+    public void RedPacketClosedBeforeTheServerTimeComesStillGrantsTodaysGoods()
+    {
+        Begin(false);
+        OpenFromMenu("btn_RedPacket", "ActiveSignInDrawInfo");
+        int diamonds = CurrencyMgr.Instance.Diamond;
+
+        string faults = Faults(() =>
+        {
+            Player.Click(Touched(UI + "ActiveSignInDrawInfo/BReceive"));
+            Click(UI + "ActiveSignInDrawInfo/BClose");
+            RunUntil(() => CurrencyMgr.Instance.Diamond == diamonds + 30);
+            Run(0.5f);
+        });
+
+        Assert.Equal("", faults);
+        Assert.Null(Find("ActiveSignInDrawInfo"));
+    }
+
+    [Fact]
     public void ScoreExchangeTradesPointsForItsReward()
     {
         Begin(false);

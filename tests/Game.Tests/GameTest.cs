@@ -158,6 +158,18 @@ public abstract class GameTest : IDisposable
 
     protected static void Type(string path, string text) { Player.Type(Touched(path), text); }
 
+    // What the game logs to the error stream while the action runs: an exception that a frame meets is logged there and
+    // the frame goes on, as in Unity.
+    protected static string Faults(Action action)
+    {
+        TextWriter stderr = Console.Error;
+        var faults = new StringWriter();
+        Console.SetError(faults);
+        try { action(); }
+        finally { Console.SetError(stderr); }
+        return faults.ToString();
+    }
+
     protected static string Screen()
     {
         var output = new StringWriter();

@@ -114,6 +114,24 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void AMonthCardClosedBeforeTheServerTimeComesTakesTheReplyQuietly()
+    {
+        StartServer();
+        StartGame();
+
+        string faults = Faults(() =>
+        {
+            // Closed in the same frame it opened, before the reply to its server-time request.
+            Player.Click(Touched(Root + "MainMenu/GiftGrid_3/btn_UnicomVIP"));
+            Tap(Card + "Mianu/BtnClose");
+            OpenCard();
+        });
+
+        Assert.Equal("", faults);
+        Assert.Equal("购买月卡", Text(Card + "Mianu/Btnbuy/BtnYesLabel"));
+    }
+
+    [Fact]
     public void BoughtMonthCardGivesTheDailyRewardOnceADay()
     {
         StartServer();
