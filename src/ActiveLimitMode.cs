@@ -43,9 +43,12 @@ public class ActiveLimitMode : IActiveMode
 
     public void Close()
     {
-        allRankItems.Clear();
+        // The lists are null before the window has loaded and after a first Close.
+        if (allRankItems != null)
+            allRankItems.Clear();
         allRankItems = null;
-        allRewardItems.Clear();
+        if (allRewardItems != null)
+            allRewardItems.Clear();
         allRewardItems = null;
         operateCenter = null;
         if (limitWin != null)
@@ -148,7 +151,7 @@ public class ActiveLimitMode : IActiveMode
                 };
                 POPMgr.POPWindow(POPMgr.POPTYPE.ChangeName, new string[] { res.Name });
             }
-            else
+            else if (res != null)
             {
                 TipMgr.Instance.SetNetTipInfo(res.RetCode);
             }
@@ -404,7 +407,7 @@ public class ActiveLimitMode : IActiveMode
             {
                 if (l.challenge_id > r.challenge_id)
                     state = 1;
-                else
+                else if (l.challenge_id < r.challenge_id)
                     state = -1;
             }
             return state;
