@@ -198,6 +198,10 @@ public class ActiveCoolSummerMgr
                     m_ActiveInfo = res;
                     CallBack();
                 }
+                else
+                {
+                    TipMgr.Instance.SetNetTipInfo(res.RetCode);
+                }
             }
         }
     }
@@ -252,8 +256,15 @@ public class ActiveCoolSummerMgr
             var res = msg.Body<CSQueryRankRes>();
             if (res != null)
             {
-                m_rankingInfo = res;
-                CallBack();
+                if (res.RetCode == 0)
+                {
+                    m_rankingInfo = res;
+                    CallBack();
+                }
+                else
+                {
+                    TipMgr.Instance.SetNetTipInfo(res.RetCode);
+                }
             }
         }
         HttpHelper.HH.RemoveListener(CSCmdType.CS_QUERY_RANK_RES, OnGetMyRankList);

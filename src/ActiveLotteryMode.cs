@@ -272,7 +272,9 @@ public class ActiveLotteryMode : IActiveMode
             }
             DataStatistics.changeType = ChangeType.SmashEeggs;
             GoodsFactory.CostGoods(m_Hammer);
-            RefreshUI(m_activeData);
+            // The window may have been closed or hidden before the draw came back.
+            if (m_window && m_activeData != null)
+                RefreshUI(m_activeData);
         }
     }
     private void AddLuckyDraw()

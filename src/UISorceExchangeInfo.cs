@@ -59,6 +59,8 @@ public class UISorceExchangeInfo : UIBase
             UIIntegralItem uiItem = new UIIntegralItem();
             uiItem.m_id = listdata[i].m_id;
             uiItem.Init(listItems[i].transform);
+            // A reused row may still wear another reward's frame; the template's is the row's own.
+            uiItem.m_sBgDefault = UIHelper.ComponentGet<UITexture>(m_IntegralIv.mItem.transform).mainTexture;
 			uiItem.mReset(listdata[i]);
             // Rows are renamed to their index, e.g. row 3 becomes UIHelper.Num(3), so they keep a
             // stable name after being moved in the hierarchy.
@@ -214,6 +216,7 @@ public class UISorceExchangeInfo : UIBase
         public GameObject m_bIntegralEn;
         public UITexture m_sIco;
         public UITexture m_sBg;
+        public Texture m_sBgDefault;
         public UILabel m_tResidue;
         public UILabel m_tName;
         public UILabel m_tCon;
@@ -243,7 +246,8 @@ public class UISorceExchangeInfo : UIBase
         {
 			var mData = updateData as SorceExchangeMag.IntegraInfoData;
             // TrueItem rewards get a fixed background frame and show the remaining count; other
-            // types keep whatever background was there.
+            // types get the row's own background back.
+            m_sBg.mainTexture = m_sBgDefault;
             if (mData.m_GetItem.GoodsType == GoodsFactory.Types.TFire_TrueItem)
             {
                 UIHelper.SetTexture(m_sBg, "UI/Texture/dikuang5",false);
