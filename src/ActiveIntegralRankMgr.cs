@@ -132,7 +132,9 @@ public class ActiveIntegralRankMgr
             }
             m_storageModel.SetReceive();
         }
-        m_window.m_btnAward.gameObject.SetActive(false);
+        // The window may have been closed before the reply came.
+        if (m_window != null)
+            m_window.m_btnAward.gameObject.SetActive(false);
     }
 
 
@@ -160,7 +162,8 @@ public class ActiveIntegralRankMgr
                 {
                     TipMgr.Instance.setTipInfo("上传成功");
                     m_storageModel.SetReceive();
-                    m_window.m_btnAward.gameObject.SetActive(false);
+                    if (m_window != null)
+                        m_window.m_btnAward.gameObject.SetActive(false);
                 }
                 else
                 {

@@ -168,7 +168,8 @@ public class ActiveLimitMode : IActiveMode
                 switch (res.rank_type)
                 {
                     case 5:
-                        if (limitWin != null)
+                        // A hidden window's rows don't wake for it; showing it again asks for the ranks anew.
+                        if (limitWin != null && limitWin.gameObject.activeInHierarchy)
                         {
                             SetRankItem(res);
                             limitWin.SetMyRank(res);

@@ -298,22 +298,70 @@ public class EventTests : GameTest
     }
 
     [Fact]
-    public void CoolSummerPhysicalRewardCanBeClaimedAgainAfterItsPhoneUploadFails()
+    public void ChallengeRanksThatComeAfterASwitchToAnotherTabAreListedWhenItsTabIsBack()
     {
-        // A later day: the ranking has ended, and its reward is a physical prize (goods type 10).
+        Begin(true);
+        string faults = Faults(() =>
+        {
+            OpenEvents();
+            Click(UI + "Active/tagScrollView/tagGrid/清凉一夏");
+            RunUntil(() => Find("ActiveIntegralRank") != null);
+            // The challenge uploads its score and asks for its ranks about a second after it shows.
+            for (int i = 0; i < 20; i++)
+            {
+                System.Threading.Thread.Sleep(20);
+                Run(0.1f);
+            }
+        });
+        Click(UI + "Active/tagScrollView/tagGrid/爆头挑战");
+        RunUntil(() => Find("LimitChallengeInfo") != null && Rows("LimitChallengeInfo/RankInfoView/RankGrid").Count > 0);
+
+        Assert.Equal("", faults);
+        Assert.Equal(server.Ranked(5).First().name, Rows("LimitChallengeInfo/RankInfoView/RankGrid")[0].Find("lblName").GetComponent<UILabel>().text);
+    }
+
+    // A later day of the cool summer, its ranking over with the registered player in it, and its reward the given goods:
+    // the ranking window opened from the event centre shows the award button.
+    void OpenCoolSummerAward(string rewards)
+    {
         StartServer(text =>
         {
             JsonNode data = JsonNode.Parse(text);
             JsonNode summer = data["events"].AsArray().First(e => (int)e["type"] == 16);
             summer["rankEnd"] = -1;
-            summer["rankRewards"] = JsonNode.Parse("[[10, 9001, 1]]");
+            summer["rankRewards"] = JsonNode.Parse(rewards);
             return data.ToJsonString();
         });
         PlayerPrefs.SetString("TFire_NickName", GameServer.PlayerName);
         StartGame();
         OpenEvents();
+        RunUntil(() => Rows("LimitChallengeInfo/RankInfoView/RankGrid").Count > 0);
         Click(UI + "Active/tagScrollView/tagGrid/清凉一夏");
         RunUntil(() => Find("ActiveIntegralRank/BtnAward") != null);
+    }
+
+    [Fact]
+    public void CoolSummerAwardClosedBeforeItsReplyIsStillGranted()
+    {
+        OpenCoolSummerAward("[[4, 3002, 5]]");
+        int stones = ItemMgr.Instance.GetItemNum(3002);
+
+        string faults = Faults(() =>
+        {
+            Player.Click(Touched(UI + "ActiveIntegralRank/BtnAward"));
+            Click(UI + "ActiveIntegralRank/BtnClose");
+            RunUntil(() => ItemMgr.Instance.GetItemNum(3002) == stones + 5);
+            Run(0.5f);
+        });
+
+        Assert.Equal("", faults);
+    }
+
+    [Fact]
+    public void CoolSummerPhysicalRewardCanBeClaimedAgainAfterItsPhoneUploadFails()
+    {
+        // A physical prize (goods type 10).
+        OpenCoolSummerAward("[[10, 9001, 1]]");
 
         // Eleven characters pass the window but not the server.
         Click(UI + "ActiveIntegralRank/BtnAward");
