@@ -171,6 +171,25 @@ public class EventTests : GameTest
     }
 
     [Fact]
+    public void RedPacketClosedBeforeTheServerTimeComesStillGrantsTodaysGoods()
+    {
+        Begin(false);
+        OpenFromMenu("btn_RedPacket", "ActiveSignInDrawInfo");
+        int diamonds = CurrencyMgr.Instance.Diamond;
+
+        string faults = Faults(() =>
+        {
+            Player.Click(Touched(UI + "ActiveSignInDrawInfo/BReceive"));
+            Click(UI + "ActiveSignInDrawInfo/BClose");
+            RunUntil(() => CurrencyMgr.Instance.Diamond == diamonds + 30);
+            Run(0.5f);
+        });
+
+        Assert.Equal("", faults);
+        Assert.Null(Find("ActiveSignInDrawInfo"));
+    }
+
+    [Fact]
     public void ScoreExchangeTradesPointsForItsReward()
     {
         Begin(false);
@@ -276,6 +295,88 @@ public class EventTests : GameTest
         Assert.Equal("收集冰棍冲击排行", Text("ActiveIntegralRank/Rule"));
         Assert.Null(Find("LimitChallengeInfo"));
         Assert.Null(Find("ActiveIntegralRank/BtnAward"));
+    }
+
+    [Fact]
+    public void ChallengeRanksThatComeAfterASwitchToAnotherTabAreListedWhenItsTabIsBack()
+    {
+        Begin(true);
+        string faults = Faults(() =>
+        {
+            OpenEvents();
+            Click(UI + "Active/tagScrollView/tagGrid/清凉一夏");
+            RunUntil(() => Find("ActiveIntegralRank") != null);
+            // The challenge uploads its score and asks for its ranks about a second after it shows.
+            for (int i = 0; i < 20; i++)
+            {
+                System.Threading.Thread.Sleep(20);
+                Run(0.1f);
+            }
+        });
+        Click(UI + "Active/tagScrollView/tagGrid/爆头挑战");
+        RunUntil(() => Find("LimitChallengeInfo") != null && Rows("LimitChallengeInfo/RankInfoView/RankGrid").Count > 0);
+
+        Assert.Equal("", faults);
+        Assert.Equal(server.Ranked(5).First().name, Rows("LimitChallengeInfo/RankInfoView/RankGrid")[0].Find("lblName").GetComponent<UILabel>().text);
+    }
+
+    // A later day of the cool summer, its ranking over with the registered player in it, and its reward the given goods:
+    // the ranking window opened from the event centre shows the award button.
+    void OpenCoolSummerAward(string rewards)
+    {
+        StartServer(text =>
+        {
+            JsonNode data = JsonNode.Parse(text);
+            JsonNode summer = data["events"].AsArray().First(e => (int)e["type"] == 16);
+            summer["rankEnd"] = -1;
+            summer["rankRewards"] = JsonNode.Parse(rewards);
+            return data.ToJsonString();
+        });
+        PlayerPrefs.SetString("TFire_NickName", GameServer.PlayerName);
+        StartGame();
+        OpenEvents();
+        RunUntil(() => Rows("LimitChallengeInfo/RankInfoView/RankGrid").Count > 0);
+        Click(UI + "Active/tagScrollView/tagGrid/清凉一夏");
+        RunUntil(() => Find("ActiveIntegralRank/BtnAward") != null);
+    }
+
+    [Fact]
+    public void CoolSummerAwardClosedBeforeItsReplyIsStillGranted()
+    {
+        OpenCoolSummerAward("[[4, 3002, 5]]");
+        int stones = ItemMgr.Instance.GetItemNum(3002);
+
+        string faults = Faults(() =>
+        {
+            Player.Click(Touched(UI + "ActiveIntegralRank/BtnAward"));
+            Click(UI + "ActiveIntegralRank/BtnClose");
+            RunUntil(() => ItemMgr.Instance.GetItemNum(3002) == stones + 5);
+            Run(0.5f);
+        });
+
+        Assert.Equal("", faults);
+    }
+
+    [Fact]
+    public void CoolSummerPhysicalRewardCanBeClaimedAgainAfterItsPhoneUploadFails()
+    {
+        // A physical prize (goods type 10).
+        OpenCoolSummerAward("[[10, 9001, 1]]");
+
+        // Eleven characters pass the window but not the server.
+        Click(UI + "ActiveIntegralRank/BtnAward");
+        RunUntil(() => Find("UploadPhone") != null);
+        Type(UI + "UploadPhone/iptPhone", "1380013800a");
+        Click(UI + "UploadPhone/btnCommit");
+        RunUntil(() => Find("Tip") != null && Text("Tip") == "网络错误(1)");
+        Click(UI + "ActiveIntegralRank/BtnAward");
+        RunUntil(() => Find("UploadPhone") != null);
+        Type(UI + "UploadPhone/iptPhone", "13800138000");
+        Click(UI + "UploadPhone/btnCommit");
+        RunUntil(() => Find("ActiveIntegralRank/BtnAward") == null);
+
+        Assert.Equal("13800138000", Assert.Single(server.PhoneUploads).phone_num);
+        Assert.True(LocalStorageMgr.Instance.GetLocalData<StorageCoolSummerRecordModel>(GoodsFactory.Types.TFire_ActiveCoolSummer).IsReceive());
     }
 
     [Fact]
