@@ -168,6 +168,7 @@ public class EndlessClearanceComp : ModeCompBase
             });
             return;
         }
+        StopTimer();
         Messenger.Broadcast<LevelType, int>("MSG_BATTLE_VICTORY",
           LevelSys.Instance.GetLevelType(), LevelSys.Instance.GetCurLevelID());
         Messenger.Broadcast<bool>("MSG_LEVEL_CLEARANCE", true);
@@ -501,6 +502,11 @@ public class EndlessEnemyMgrComp : ModeCompBase
                 break;
             }
             curRound = info.round;
+            // The round's count exists from its first row on, though its enemies may all spawn late.
+            if (!roundCount.ContainsKey(curRound))
+            {
+                roundCount[curRound] = 0;
+            }
             List<int> enemys = Utility.Str2IntList(waveLessConfigs[startIdx].enemy);
             int index = 0;
             if (enemys.Count > 1)

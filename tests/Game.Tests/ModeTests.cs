@@ -96,6 +96,10 @@ public class ModeTests : GameTest
         Run(0.5f);
         Assert.False(Shown("ClearanceFail"));
         Assert.True(Shown("LevelClearance"));
+
+        // The wave's time runs out later behind the clearance: the run is not won a second time.
+        Run(181f);
+        Assert.Equal(1, TaskMgr.Instance.GetTaskTypeDate((int)TaskTarget.ENDLESS_VICTORY));
     }
 
     // Past the last configured wave (3) its rows come again: the hero turns from side to side, relived at each fall,
