@@ -9,6 +9,8 @@ public class ClickAction : GuideBaseAction
 
 	private GameObject clickObject;
 
+	private List<GameObject> clickObjects = new List<GameObject>();
+
 	private GameObject fire;
 
 	private Transform fireParent;
@@ -35,8 +37,9 @@ public class ClickAction : GuideBaseAction
 				StorageMgr.Instance.storage.ShowGunById(1101);
 			}
 		}
-		// Comma lists add ClickListener alongside existing handlers. A single name replaces the
-		// handler and keeps the old one in CallBack to call later.
+		// Comma lists add ClickListener alongside existing handlers, and a click on any of them
+		// takes it off them all. A single name replaces the handler and keeps the old one in
+		// CallBack to call later.
 		if (param.Contains(","))
 		{
 			string[] widgetNames = param.Split(',');
@@ -47,11 +50,13 @@ public class ClickAction : GuideBaseAction
 				{
 					clickObject = GameObject.Find(clickName);
 					UIEventListener.Get(clickObject).onClick += ClickListener;
+					clickObjects.Add(clickObject);
 				}
 				else
 				{
 					GameObject gameObject = GameObject.Find(clickName);
 					UIEventListener.Get(gameObject).onClick += ClickListener;
+					clickObjects.Add(gameObject);
 				}
 			}
 		}
@@ -61,6 +66,10 @@ public class ClickAction : GuideBaseAction
 			if (clickObject == null)
 			{
 				Debugger.Log("guideAttr--->" + guideAttr.guideStep + "   " + guideAttr.guideSubStep + "   " + param);
+				// Nothing to point at: the joystick comes back and the step stays pending, as for a
+				// screen that has closed.
+				Rocker.RockerEvent = PlayerControlsMobile.OnRockerEvent;
+				yield break;
 			}
 			if (clickObject != null)
 			{
@@ -119,7 +128,8 @@ public class ClickAction : GuideBaseAction
 			SoundMgr.Instance.PlayGuideClip(guideAttr.voice);
 		}
 		Routine = Client.StartMonoCoroutine(DealClick(param));
-		// Joystick input is cut while a click step is pending; ClickListener restores it.
+		// Joystick input is cut while a click step is pending; ClickListener restores it, as does a
+		// widget that is not there.
 		Rocker.RockerEvent = null;
 	}
 
@@ -142,6 +152,10 @@ public class ClickAction : GuideBaseAction
 	{
 		Rocker.RockerEvent = PlayerControlsMobile.OnRockerEvent;
 		UIEventListener.Get(go).onClick -= ClickListener;
+		for (int i = 0; i < clickObjects.Count; i++)
+		{
+			UIEventListener.Get(clickObjects[i]).onClick -= ClickListener;
+		}
 		GuideActionMgr.Instance.DealPostAction(guideAttr);
 		switch (guideAttr.maskType)
 		{

@@ -39,7 +39,7 @@ public class GuideActionMgr
 			Debugger.Log("引导步骤 开始--->" + attr.guideStep + "   " + attr.guideSubStep + "   ");
 		});
 		Messenger.Broadcast<int, int>("MSG_GUIDE_STR", attr.guideStep, attr.guideSubStep);
-		if (!attr.actionType.Equals("camera") && GuideMgr.Instance.uiGuide != null)
+		if (!"camera".Equals(attr.actionType) && GuideMgr.Instance.uiGuide != null)
 		{
 			GuideMgr.Instance.uiGuide.dealGuideAttrLayout(attr);
 		}
