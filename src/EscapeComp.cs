@@ -109,10 +109,12 @@ public class EscapeComp : ModeCompBase
         // entities either.
         if (uiBattleInfo == null) { return; }
 
-        // The indexer throws if the victim or attacker was not mapped during setup.
+        // The indexer throws if the victim was not mapped during setup; a death with no fighter of
+        // the match behind it counts no kill and shows no kill info.
         PVPEntity entity = agentEntityDict[agent];
         entity.AddDead(actionDeath.Attacker, agent, actionDeath.BodyPart);
-        PVPEntity killerEntity = agentEntityDict[actionDeath.Attacker];
+        PVPEntity killerEntity;
+        if (actionDeath.Attacker == null || !agentEntityDict.TryGetValue(actionDeath.Attacker, out killerEntity)) { return; }
         killerEntity.AddOneCombo(5.0f);
         killerEntity.AddKill(actionDeath.Attacker, agent, actionDeath.BodyPart);
 
@@ -223,14 +225,18 @@ public class EscapeComp : ModeCompBase
 
     void UpData()
     {
-        string name = m_matchPlayer.name;
+        // A death with no fighter of the match behind it names no killer and no gun.
+        string name = m_matchPlayer != null ? m_matchPlayer.name : string.Empty;
         Agent actionDeath = m_AgentActionDeath;
 
         uiPVPReborn.lblKillNumber.gameObject.SetActive(false);
         uiPVPReborn.lblLevel.gameObject.SetActive(false);
         uiPVPReborn.lblName.text = name;
-        uiPVPReborn.lblGunName.text = actionDeath.BlackBoard.GunData.WeaponConfig.weaponName;
-        UIHelper.SetTexture(uiPVPReborn.txtGun, actionDeath.BlackBoard.GunData.WeaponConfig.weaponPic);
+        if (m_matchPlayer != null)
+        {
+            uiPVPReborn.lblGunName.text = actionDeath.BlackBoard.GunData.WeaponConfig.weaponName;
+            UIHelper.SetTexture(uiPVPReborn.txtGun, actionDeath.BlackBoard.GunData.WeaponConfig.weaponPic);
+        }
         uiPVPReborn.OnFinish = ClosePVPReborn;
         uiPVPReborn.StartCountDown(5);
     }

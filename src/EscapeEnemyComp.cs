@@ -118,8 +118,13 @@ public class EscapeEnemyComp : ModeCompBase
     {
         if (m_ecapeComp.GameOver)
             return;
-        // 死亡通知
-        if (m_ecapeComp.DeathResetToBorn(agent, actionDeath, m_matchAgentDict[actionDeath.Attacker]))
+        // 死亡通知: the reborn screen names the killer, when he is one of the match's fighters.
+        MatchPlayer killer = null;
+        if (actionDeath.Attacker != null)
+        {
+            m_matchAgentDict.TryGetValue(actionDeath.Attacker, out killer);
+        }
+        if (m_ecapeComp.DeathResetToBorn(agent, actionDeath, killer))
         {
             // 死亡等待再生
             m_cacheAgentList.Add(agent);
@@ -137,7 +142,7 @@ public class EscapeEnemyComp : ModeCompBase
         if (m_ecapeComp.GameOver)
             return;
         // Only kills made by the owning player count toward MonstersKilled.
-        if (actionDeath.Attacker.IsOwner)
+        if (actionDeath.Attacker != null && actionDeath.Attacker.IsOwner)
         {
             MonstersKilled++;
         }
