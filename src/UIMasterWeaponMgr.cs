@@ -44,10 +44,12 @@ public class UIMasterWeaponMgr
     {
         gunID = id;
         // isExist becomes true before the asynchronous load finishes, so a repeat call never
-        // requests a second copy of the prefab.
+        // requests a second copy of the prefab; until the load is back, its callback shows the
+        // latest gunID.
         if(isExist)
         {
-            InitData(true);
+            if(null != master)
+                InitData(true);
         }
         else
         {
