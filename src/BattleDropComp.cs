@@ -407,6 +407,7 @@ public class BattleDropComp : ModeCompBase
         Vector3 toward = pos.normalized;
         Vector3 zoomout = toward;
         zoomout.y = 0;
+        zoomout.Normalize();
         Vector3 posStr = zoomout * planeScope + Vector3.up * 30;
         Vector3 posEnd = zoomout * planeScope * -1 + Vector3.up * 30;
         AerialRoute.Clear();

@@ -379,6 +379,10 @@ public class ModeTests : GameTest
         StartEscape();
         Vector3 p = LevelSys.Instance.GetHero().Position;
         WalkTo(p.x != 0 ? new Vector3(Mathf.Sign(p.x) * 65, 0, p.z) : Mathf.Abs(p.z) == 30 ? new Vector3(0, 0, Mathf.Sign(p.z) * 65) : new Vector3(65, 0, p.z));
+        // The plane comes in at its height of 30, its range (200) away across the drop point.
+        PlayUntil(() => GameObject.Find("Aaircraft") != null, 90f);
+        Vector3 plane = GameObject.Find("Aaircraft").transform.position;
+        Assert.Equal(200f, new Vector2(plane.x, plane.z).magnitude, 0);
         PlayUntil(() => Airdrop() != null, 90f);
         Assert.Equal("所持空投:0/3", Airdrops());
 
