@@ -435,6 +435,7 @@ public class UIBattle : UIBase
 
         //设置 开关 射击 默认值
         Messenger.RemoveListener<bool>("MSG_AUTOFIRE_CONTROL", OnSetAutoFire);
+        Messenger.RemoveListener<UIEfxType, float>("MSG_PLAY_UI_FULLSCREEN_EFX", OnFullScreenEfx);
         //物品数量 发生改变时 传递
         Messenger.RemoveListener("MSG_DATA_UPDATE", OnBuyGoods);
 
@@ -872,6 +873,9 @@ public class UIBattle : UIBase
         m_CurWeaponType = m_BlackBoard.GunData.WeaponConfig.weaponType;
         if (m_LastWeaponType != m_CurWeaponType)
         {
+            // Only a normal gun leaves the player's own auto-fire setting in the cvar; the scoped
+            // and grenade branches below have set it to false.
+            bool fromNormalGun = m_LastWeaponType != 4 && m_LastWeaponType != 99;
             // Reload time and the auto-reload threshold are recomputed only when the weapon type
             // changes. Two guns of the same type keep the values taken when that type was first
             // equipped.
@@ -884,12 +888,14 @@ public class UIBattle : UIBase
                 // The saved auto-fire preference is read before UIAutoFireSwitchs writes false to
                 // the cvar. That way m_AutomaticAttack still holds the earlier setting when a
                 // later weapon change takes the else branch.
-                m_AutomaticAttack = CVar.GetSafeCvar("EnableAutoFire").Boolean;
+                if (fromNormalGun)
+                    m_AutomaticAttack = CVar.GetSafeCvar("EnableAutoFire").Boolean;
                 UIAutoFireSwitchs("kaijing", true, false, false, false);
             }
             else if (m_CurWeaponType == 99)
             {
-                m_AutomaticAttack = CVar.GetSafeCvar("EnableAutoFire").Boolean;
+                if (fromNormalGun)
+                    m_AutomaticAttack = CVar.GetSafeCvar("EnableAutoFire").Boolean;
                 UIAutoFireSwitchs("shoulei", true, false, false, false);
             }
             else
