@@ -9,7 +9,8 @@ public class AimShotAction : GuideBaseAction
 	public delegate void AimedShotCall();
 
 	/// <summary>
-	/// Static hook cleared on first use, so at most one pending aim step is answered per Perform.
+	/// Static hook cleared on first use or when the step is freed, so at most one pending aim step
+	/// is answered per Perform.
 	/// </summary>
 	public static AimedShotCall aimeShotCall = null;
 
@@ -40,6 +41,8 @@ public class AimShotAction : GuideBaseAction
 	public override void FreeAction()
 	{
 		base.FreeAction();
+		// A freed step lets go of the hook, so a later aim finishes no stale substep.
+		aimeShotCall = null;
 		if (guideAttr.voice != null)
 		{
 			SoundMgr.Instance.StopGuideVoice();

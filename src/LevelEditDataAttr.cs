@@ -84,7 +84,7 @@ public class LevelEditDataAttr : MonoBehaviour
             case EditType.Enemy: return "Enemy_";
             case EditType.Trigger: return "TriggerObject_";
             case EditType.SceneEnemy: return "SceneEnemy_";
-            case EditType.SceneFlock: return "SceneBlock_";
+            case EditType.SceneFlock: return "SceneFlock_";
             case EditType.SceneFlockGroup: return "SceneFlockGroup_";
             case EditType.SceneSwitch: return "SceneSwitch_";
             case EditType.PatrolPoint: return "PatrolPoint_";
