@@ -31,10 +31,10 @@ public class ActiveIntegralRankMgr
         }
         else
         {
-            UIManager.Instance.LoadUI("UI/Prefab/ActiveIntegralRank", OnLoadRechargeInfo);
+            UIManager.Instance.LoadUI("UI/Prefab/ActiveIntegralRank", OnLoadIntegralRank);
         }
     }
-    void OnLoadRechargeInfo(UIBase obj)
+    void OnLoadIntegralRank(UIBase obj)
     {
         m_window = obj as UIIntegralRankInfo;
         AddListener();

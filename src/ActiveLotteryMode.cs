@@ -39,10 +39,10 @@ public class ActiveLotteryMode : IActiveMode
             RefreshUI(activeData);
         }
         else
-            UIManager.Instance.LoadUI("UI/Prefab/ActiveLotteryInfo", OnLoadRechargeInfo);
+            UIManager.Instance.LoadUI("UI/Prefab/ActiveLotteryInfo", OnLoadLotteryInfo);
     }
 
-    private void OnLoadRechargeInfo(UIBase obj)
+    private void OnLoadLotteryInfo(UIBase obj)
     {
         m_window = obj as UILotteryInfo;
         Init();

@@ -53,11 +53,11 @@ public class ActiveSignInDrawMode : IActiveMode
         }
         else
         {
-            UIManager.Instance.LoadUI("UI/Prefab/ActiveSignInDrawInfo", OnLoadRechargeInfo);
+            UIManager.Instance.LoadUI("UI/Prefab/ActiveSignInDrawInfo", OnLoadSignInDrawInfo);
         }
     }
 
-    void OnLoadRechargeInfo(UIBase obj)
+    void OnLoadSignInDrawInfo(UIBase obj)
     {
         m_window = obj as UISignInDrawInfo;
 

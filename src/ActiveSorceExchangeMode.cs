@@ -29,11 +29,11 @@ public class ActiveSorceExchangeMode : IActiveMode
         }
         else
         {
-            UIManager.Instance.LoadUI("UI/Prefab/ActiveSorceExchangeInfo", OnLoadRechargeInfo);
+            UIManager.Instance.LoadUI("UI/Prefab/ActiveSorceExchangeInfo", OnLoadSorceExchangeInfo);
         }
     }
 
-    void OnLoadRechargeInfo(UIBase obj)
+    void OnLoadSorceExchangeInfo(UIBase obj)
     {
         m_window = obj as UISorceExchangeInfo;
         Init();

@@ -32,7 +32,7 @@ public class MonthCardMode
             m_Mag.GetServerTime(RefreshUI);
         }
         else
-            UIManager.Instance.LoadUI("UI/Prefab/MonthCard", OnLoadRechargeInfo);
+            UIManager.Instance.LoadUI("UI/Prefab/MonthCard", OnLoadMonthCard);
     }
 
     private void onEnable()
@@ -49,7 +49,7 @@ public class MonthCardMode
     /// The loaded window may already be enabled, so listeners are added directly instead of waiting
     /// for onEnable.
     /// </summary>
-    private void OnLoadRechargeInfo(UIBase obj)
+    private void OnLoadMonthCard(UIBase obj)
     {
         m_window = obj as UIMonthCard;
         m_itemList = new List<MonthCardItem>();
