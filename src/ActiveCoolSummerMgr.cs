@@ -182,7 +182,7 @@ public class ActiveCoolSummerMgr
     {
         CallBack = _CallBack;
         CSGetActiveInfoReq req = new CSGetActiveInfoReq();
-        req.active_type = 16;
+        req.active_type = (int)EnmActiveType.EnmActiveTypeCoolSummer;
         HttpHelper.HH.SendMsg(CSCmdType.CS_GET_ACTIVEINFO_REQ, req, ReceiveActiveInfo);
     }
 
@@ -306,7 +306,7 @@ public class ActiveCoolSummerMgr
     {
         CallBack = _CallBack;
         CSGetActiveRewardReq req = new CSGetActiveRewardReq();
-        req.active_type = 16;
+        req.active_type = (int)EnmActiveType.EnmActiveTypeCoolSummer;
         var activedata = OperateCenter.Instance.GetDuringActive(EnmActiveType.EnmActiveTypeCoolSummer);
         if (activedata == null) { return; }
         req.active_id = activedata.id;

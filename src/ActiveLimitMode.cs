@@ -167,7 +167,7 @@ public class ActiveLimitMode : IActiveMode
             {
                 switch (res.rank_type)
                 {
-                    case 5:
+                    case (int)EnmRankType.RankTypeAddUp:
                         // A hidden window's rows don't wake for it; showing it again asks for the ranks anew.
                         if (limitWin != null && limitWin.gameObject.activeInHierarchy)
                         {
@@ -237,7 +237,7 @@ public class ActiveLimitMode : IActiveMode
     {
         HttpHelper.HH.AddListener(CSCmdType.CS_QUERY_RANK_RES, OnQueryRankRes);
         CSQueryRankReq req = new CSQueryRankReq();
-        req.rank_type = 5;
+        req.rank_type = (int)EnmRankType.RankTypeAddUp;
         req.start = 1;
         req.end = 100;
         HttpHelper.HH.SendMsg(CSCmdType.CS_QUERY_RANK_REQ, req);
@@ -420,7 +420,7 @@ public class ActiveLimitMode : IActiveMode
     {
         bool ret = false;
         if (!ret)
-            ret = goodType == 10; //实体奖励
+            ret = goodType == (int)GoodsFactory.Types.TFire_TrueItem; //实体奖励
         return ret;
     }
 

@@ -256,9 +256,9 @@ public class ActiveLotteryMode : IActiveMode
             goods.Add(item);
             DataStatistics.changeType = ChangeType.SmashEeggs;
             GoodsFactory.AddGoods(item);
-            // For goods type 10, closing the reward popup also uploads the prize name through
+            // For a real-world prize, closing the reward popup also uploads the prize name through
             // UploadPhone.
-            if (drawInfo.goods_type == 10)
+            if (drawInfo.goods_type == (int)GoodsFactory.Types.TFire_TrueItem)
             {
                 UIRewardMgr.Instance.LoadUIByReward(goods.ToArray(), () =>
                 {

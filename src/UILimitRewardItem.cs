@@ -36,9 +36,9 @@ public class UILimitRewardItem : MonoBehaviour
         lblNum.text = string.Format("{0}/{1}", ActiveLimitMag.Instance.Load(), info.number);
         UIHelper.SetTexture(txtIcon, GoodsFactory.GetIconName(goodsStandard), false);//奖励图标
         lblDes.text = GoodsFactory.GetGoodsName(goodsStandard) + "*" + goodsStandard.Number;
-        lblNum.gameObject.SetActive(state == 0);
-        btnGet.SetActive(state == 1);
-        btnFinish.SetActive(state == 2);
+        lblNum.gameObject.SetActive(state == (int)StorageLevelRewardActionModel.MissionState.UnDone);
+        btnGet.SetActive(state == (int)StorageLevelRewardActionModel.MissionState.CanReward);
+        btnFinish.SetActive(state == (int)StorageLevelRewardActionModel.MissionState.Got);
     }
 
     void OnEnable()
