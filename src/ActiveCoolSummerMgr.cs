@@ -125,7 +125,7 @@ public class ActiveCoolSummerMgr
         for (var i = 0; i < itemInfos.Count; i++)
         {
             m_itemId = itemInfos[i].id;
-            m_itemType = (int)itemInfos[i].type;
+            m_itemType = itemInfos[i].type;
         }
 
         standard.GoodsID = m_itemId;

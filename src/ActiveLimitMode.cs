@@ -444,7 +444,7 @@ public class ActiveLimitMode : IActiveMode
             addGoodsArray = new GoodsFactory.GoodsStandard[] { standard };
             sb.Append(GoodsFactory.GetGoodsName(standard));
             sb.Append("*");
-            sb.Append((int)standard.Number);
+            sb.Append(standard.Number);
             sb.Append("_");
         }
         req.reward_info = sb.ToString();

@@ -123,7 +123,7 @@ public class ActiveLotteryMode : IActiveMode
             m_Storage.SaveInfo(sGetDay, UIHelper.Num(1));
             // Local hammer data is cleared before the three single hammers are added, so the daily
             // grant sets the count rather than adding to what was left over.
-            ItemMgr.Instance.ClearLocalData((int)m_Hammer.GoodsID);
+            ItemMgr.Instance.ClearLocalData(m_Hammer.GoodsID);
             GoodsFactory.AddGoods(m_Hammer);
             GoodsFactory.AddGoods(m_Hammer);
             GoodsFactory.AddGoods(m_Hammer);
@@ -133,7 +133,7 @@ public class ActiveLotteryMode : IActiveMode
     {
         HallSys.Instance.GetUIMainMenu().isShowEff(false);
         m_window.m_lAlready.text = "已砸金蛋:" + m_LuckyDraw;
-        m_window.m_lHave.text = "拥有锤子:" + ItemMgr.Instance.GetItemNum((int)m_Hammer.GoodsID);
+        m_window.m_lHave.text = "拥有锤子:" + ItemMgr.Instance.GetItemNum(m_Hammer.GoodsID);
         m_window.m_lConsume.text = "砸蛋消耗:" + m_Hammer.Number;
         // Smashes still needed before the next box; the outer modulo turns a full cycle into 0
         // rather than 5. Example: 7 smashes gives (5 - 7 % 5) % 5 = 3, and 10 smashes gives 0.

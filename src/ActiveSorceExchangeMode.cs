@@ -188,7 +188,7 @@ public class ActiveSorceExchangeMode : IActiveMode
     {
         // The point total shown is the item count of the scorecard goods, so it changes whenever
         // that item is added or spent.
-        m_window.m_tActiveIntegral.text = string.Format("x{0}", ItemMgr.Instance.GetItemNum((int)m_mgr.m_scorecard.GoodsID));
+        m_window.m_tActiveIntegral.text = string.Format("x{0}", ItemMgr.Instance.GetItemNum(m_mgr.m_scorecard.GoodsID));
     }
 
 }

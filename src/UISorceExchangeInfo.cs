@@ -161,7 +161,7 @@ public class UISorceExchangeInfo : UIBase
             {
                 // Icon size depends on the item's type; types without a case leave the texture as
                 // it was set before.
-                ItemMgr.ItemType itemType = (ItemMgr.ItemType)ItemMgr.Instance.GetItemInfo((int)mData.m_item.GoodsID).type;
+                ItemMgr.ItemType itemType = (ItemMgr.ItemType)ItemMgr.Instance.GetItemInfo(mData.m_item.GoodsID).type;
                 switch (itemType)
                 {
                     case ItemMgr.ItemType.T1_BattleCconsume:
@@ -256,7 +256,7 @@ public class UISorceExchangeInfo : UIBase
             }
             else if (mData.m_GetItem.GoodsType == GoodsFactory.Types.TFire_Item)
             {
-                ItemMgr.ItemType itemType = (ItemMgr.ItemType)ItemMgr.Instance.GetItemInfo((int)mData.m_GetItem.GoodsID).type;
+                ItemMgr.ItemType itemType = (ItemMgr.ItemType)ItemMgr.Instance.GetItemInfo(mData.m_GetItem.GoodsID).type;
                 switch (itemType)
                 {
                     case ItemMgr.ItemType.T1_BattleCconsume:
@@ -286,11 +286,11 @@ public class UISorceExchangeInfo : UIBase
             m_tResidue.gameObject.SetActive(mData.m_GetItem.GoodsType == GoodsFactory.Types.TFire_TrueItem);
             // Claimable only if completed and exchanges remain; completed with 0 left shows none
             // of the three buttons.
-            m_bIntegral.SetActive(mData.m_ScheduleType == SorceExchangeMag.ItemBtnType.HasBeenCompleted1 && (Int32)mData.m_RestExchangeNum > 0);
+            m_bIntegral.SetActive(mData.m_ScheduleType == SorceExchangeMag.ItemBtnType.HasBeenCompleted1 && mData.m_RestExchangeNum > 0);
             m_bNoIntegral.SetActive(mData.m_ScheduleType == SorceExchangeMag.ItemBtnType.Unfinished0);
             m_bIntegralEn.SetActive(mData.m_ScheduleType == SorceExchangeMag.ItemBtnType.HaveReceive2);
             // Rows that are claimed or completed with 0 exchanges left are moved to the end.
-            if (mData.m_ScheduleType == SorceExchangeMag.ItemBtnType.HaveReceive2 || (mData.m_ScheduleType == SorceExchangeMag.ItemBtnType.HasBeenCompleted1 && (Int32)mData.m_RestExchangeNum == 0))
+            if (mData.m_ScheduleType == SorceExchangeMag.ItemBtnType.HaveReceive2 || (mData.m_ScheduleType == SorceExchangeMag.ItemBtnType.HasBeenCompleted1 && mData.m_RestExchangeNum == 0))
             {
                 _transform.SetAsLastSibling();
             }
