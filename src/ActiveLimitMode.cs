@@ -418,10 +418,7 @@ public class ActiveLimitMode : IActiveMode
 
     bool CheckGoodsInfoHaveTrueItem(int goodType)
     {
-        bool ret = false;
-        if (!ret)
-            ret = goodType == (int)GoodsFactory.Types.TFire_TrueItem; //实体奖励
-        return ret;
+        return goodType == (int)GoodsFactory.Types.TFire_TrueItem; //实体奖励
     }
 
     void UploadPhone(string phoneNumber, string addr)

@@ -138,8 +138,7 @@ public class ActiveSignInDrawMode : IActiveMode
         long curtime = OperateCenter.Instance.curTimeStamp;
         long startime = m_ActiveInfo.start_timestamp;
         long endtime = m_ActiveInfo.end_timestamp;
-        bool b = UnGfx.WithTimeL(curtime, startime, endtime) == 0;
-        return b;
+        return UnGfx.WithTimeL(curtime, startime, endtime) == 0;
     }
     /// <summary>
     /// 是否显示 签到 按钮

@@ -58,16 +58,14 @@ public class UILimitActive : UIBase
     {
         var go = NGUITools.AddChild(rankGrid.gameObject, rankItemPrefab.gameObject);
         go.SetActive(true);
-        var c = go.GetComponent<UILimitRankItem>();
-        return c;
+        return go.GetComponent<UILimitRankItem>();
     }
 
     public UILimitRewardItem CreateRewardItem()
     {
         var go = NGUITools.AddChild(rewardGrid.gameObject, rewardItemPrefab.gameObject);
         go.SetActive(true);
-        var c = go.GetComponent<UILimitRewardItem>();
-        return c;
+        return go.GetComponent<UILimitRewardItem>();
     }
 
     public void SetMyRank(CSQueryRankRes res)
