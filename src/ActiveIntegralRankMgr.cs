@@ -44,13 +44,13 @@ public class ActiveIntegralRankMgr
     private void AddListener()
     {
         UIEventListener.Get(m_window.m_btnClose).onClick += Close;
-        UIEventListener.Get(m_window.m_btnAward).onClick += ResponseBtnParticipate;
+        UIEventListener.Get(m_window.m_btnAward).onClick += ResponseBtnAward;
         HttpHelper.HH.AddListener(CSCmdType.CS_RAND_NAME_RES, OnRandNameCallBack);
     }
     void RemoveListener()
     {
         UIEventListener.Get(m_window.m_btnClose).onClick -= Close;
-        UIEventListener.Get(m_window.m_btnAward).onClick -= ResponseBtnParticipate;
+        UIEventListener.Get(m_window.m_btnAward).onClick -= ResponseBtnAward;
         HttpHelper.HH.RemoveListener(CSCmdType.CS_RAND_NAME_RES, OnRandNameCallBack);
     }
     public void Close()
@@ -97,11 +97,11 @@ public class ActiveIntegralRankMgr
         Close();
     }
     /// 奖品 领奖
-    void ResponseBtnParticipate(GameObject go)
+    void ResponseBtnAward(GameObject go)
     {
-        HairReward();
+        ClaimReward();
     }
-    void HairReward()
+    void ClaimReward()
     {
         // A physical prize whose phone upload did not go through is claimed again from the reward the server gave.
         if (ActiveCoolSummerMgr.Instance.m_GoodsInfoList != null)
@@ -115,10 +115,10 @@ public class ActiveIntegralRankMgr
         if (!m_storageModel.IsReceive())
         {
             //发放奖励
-            List<GoodsFactory.GoodsStandard> care = ActiveCoolSummerMgr.Instance.GetGoodsInfoList();
-            if (care.Count > 0)
+            List<GoodsFactory.GoodsStandard> rewards = ActiveCoolSummerMgr.Instance.GetGoodsInfoList();
+            if (rewards.Count > 0)
             {
-                if (care[0].GoodsType == GoodsFactory.Types.TFire_TrueItem)
+                if (rewards[0].GoodsType == GoodsFactory.Types.TFire_TrueItem)
                 {
                     // Received, and the button hidden, once the phone upload succeeds.
                     UIActiveMgr.Instance.UploadPhone("领取奖励", OnClickCommit);
@@ -126,8 +126,8 @@ public class ActiveIntegralRankMgr
                 }
                 else
                 {
-                    GoodsFactory.AddGoods(care);
-                    UIRewardMgr.Instance.LoadUIByReward(care.ToArray(), null, true, "参赛奖励");
+                    GoodsFactory.AddGoods(rewards);
+                    UIRewardMgr.Instance.LoadUIByReward(rewards.ToArray(), null, true, "参赛奖励");
                 }
             }
             m_storageModel.SetReceive();
@@ -141,14 +141,14 @@ public class ActiveIntegralRankMgr
     void OnClickCommit(string phoneNumber, string address)
     {
         var activeData = OperateCenter.Instance.GetDuringActive(EnmActiveType.EnmActiveTypeCoolSummer);
-        List<GoodsFactory.GoodsStandard> care = ActiveCoolSummerMgr.Instance.GetGoodsInfoList();
+        List<GoodsFactory.GoodsStandard> rewards = ActiveCoolSummerMgr.Instance.GetGoodsInfoList();
         HttpHelper.HH.AddListener(CSCmdType.CS_UPLOAD_USER_PHONE_RES, OnUploadPhoneCallback);
         CSUploadUserPhoneReq req = new CSUploadUserPhoneReq();
         req.phone_num = phoneNumber;
         req.address = address;
         req.active_type = activeData.type;
         req.active_id = activeData.id;
-        req.reward_info = "清凉一夏排名奖励ID：" + care[0].GoodsID;
+        req.reward_info = "清凉一夏排名奖励ID：" + rewards[0].GoodsID;
         HttpHelper.HH.SendMsg(CSCmdType.CS_UPLOAD_USER_PHONE_REQ, req);
     }
     void OnUploadPhoneCallback(Message msg)
