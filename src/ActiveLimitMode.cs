@@ -121,7 +121,7 @@ public class ActiveLimitMode : IActiveMode
 
     void AddEvent()
     {
-        UIEventListener.Get(limitWin.btnRule).onClick += ShowRole;
+        UIEventListener.Get(limitWin.btnRule).onClick += ShowRule;
         UIEventListener.Get(limitWin.btnParticipation).onClick += Participation;
         HttpHelper.HH.AddListener(CSCmdType.CS_RAND_NAME_RES, OnRandNameCallBack);
         Messenger.AddListener("MSG_CREATE_ROLE_SUCCEED", ResponseBtnParticipate);
@@ -129,7 +129,7 @@ public class ActiveLimitMode : IActiveMode
 
     void RemoveEvent()
     {
-        UIEventListener.Get(limitWin.btnRule).onClick -= ShowRole;
+        UIEventListener.Get(limitWin.btnRule).onClick -= ShowRule;
         UIEventListener.Get(limitWin.btnParticipation).onClick -= Participation;
         HttpHelper.HH.RemoveListener(CSCmdType.CS_RAND_NAME_RES, OnRandNameCallBack);
         Messenger.RemoveListener("MSG_CREATE_ROLE_SUCCEED", ResponseBtnParticipate);
@@ -181,7 +181,7 @@ public class ActiveLimitMode : IActiveMode
         HttpHelper.HH.RemoveListener(CSCmdType.CS_QUERY_RANK_RES, OnQueryRankRes);
     }
 
-    void ShowRole(UnityEngine.GameObject GO)
+    void ShowRule(UnityEngine.GameObject GO)
     {
         UIRuleMgr.Instance.LoadUI("活动规则", OperateCenter.Instance.GetDuringActive((EnmActiveType)activeData.active_type).rule);
     }
