@@ -101,7 +101,7 @@ public class ActiveLotteryMode : IActiveMode
         m_LuckyDraw = int.Parse(m_Storage.LoadInfo(sLuckyDraw));
         m_EndAwardNum = int.Parse(m_Storage.LoadInfo(sAwardNum));
 
-        List<tf.JackpotGoodsInfo> lsit = m_activeData.draw_info.jockpots_list;
+        List<tf.JackpotGoodsInfo> jackpots = m_activeData.draw_info.jockpots_list;
         m_Hammer.GoodsID = 2037;
         m_Hammer.GoodsType = GoodsFactory.Types.TFire_Item;
         m_Hammer.Number = 1;
@@ -110,7 +110,7 @@ public class ActiveLotteryMode : IActiveMode
         m_consumeGoos.GoodsType = GoodsFactory.Types.TFire_Diamond;
         m_consumeGoos.Number = 1000;
 
-        m_window.CreateItem(lsit.ToArray());
+        m_window.CreateItem(jackpots.ToArray());
         // This reassigns the key field itself, so later lookups of sGetDay use the date string,
         // not "GetDay".
         sGetDay = UnGfx.ConvertIntDateTime(OperateCenter.Instance.curTimeStamp).ToString("yyyyMMdd");
@@ -137,7 +137,7 @@ public class ActiveLotteryMode : IActiveMode
         m_window.m_lConsume.text = "砸蛋消耗:" + m_Hammer.Number;
         // Smashes still needed before the next box; the outer modulo turns a full cycle into 0
         // rather than 5. Example: 7 smashes gives (5 - 7 % 5) % 5 = 3, and 10 smashes gives 0.
-        int m_NoAwardNum = ((int)m_AwardNum - (int)m_LuckyDraw % (int)m_AwardNum) % (int)m_AwardNum;
+        int noAwardNum = ((int)m_AwardNum - (int)m_LuckyDraw % (int)m_AwardNum) % (int)m_AwardNum;
         m_window.m_effect.SetActive(false);
 
         // A box can be claimed when the completed five-smash cycles exceed the boxes already
@@ -160,10 +160,10 @@ public class ActiveLotteryMode : IActiveMode
         }
         else
         {
-            if (m_NoAwardNum == 0)
+            if (noAwardNum == 0)
                 m_window.m_lReceive.text = "在砸5次可以领取";
             else
-                m_window.m_lReceive.text = "在砸" + m_NoAwardNum + "次可以领取";
+                m_window.m_lReceive.text = "在砸" + noAwardNum + "次可以领取";
         }
         m_window.m_lActTime.text = string.Format("活动时间:{0} - {1}", UnGfx.ConvertIntDateTime(m_activeData.draw_info.start_time_stamp).ToString("yyyy/MM/dd"), UnGfx.ConvertIntDateTime(m_activeData.draw_info.end_time_stamp).ToString("yyyy/MM/dd"));
     }
@@ -240,9 +240,9 @@ public class ActiveLotteryMode : IActiveMode
     {
         UIRuleMgr.Instance.LoadUI("活动规则", m_activeData.draw_info.rule);
     }
-    void OnGoldEgg(UIActiveMgr.ActiveNetStatus str)
+    void OnGoldEgg(UIActiveMgr.ActiveNetStatus status)
     {
-        if (str == UIActiveMgr.ActiveNetStatus.S1_Successful)
+        if (status == UIActiveMgr.ActiveNetStatus.S1_Successful)
         {
             // The count is increased before the reward is shown, so the RefreshUI at the end sees
             // the new total for box progress.
