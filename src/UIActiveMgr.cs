@@ -237,23 +237,23 @@ public class UIActiveMgr{
     /// </summary>
     public static int GetActiveDropNumber()
     {
-        int[] array_0 = new int[] { 20, 30, 50 };
-        int[] array_1 = new int[array_0.Length];
+        int[] weights = new int[] { 20, 30, 50 };
+        int[] bounds = new int[weights.Length];
         int roll = UnityEngine.Random.Range(0, 100);
-        for (int i = 0; i < array_0.Length; i++)
+        for (int i = 0; i < weights.Length; i++)
         {
             if (i == 0)
             {
-                array_1[i] = array_0[i];
+                bounds[i] = weights[i];
             }
             else
             {
-                array_1[i] = array_0[i] + array_1[i - 1];
+                bounds[i] = weights[i] + bounds[i - 1];
             }
 
-            if (roll < array_1[i])
+            if (roll < bounds[i])
             {
-                return (array_0.Length - i);
+                return (weights.Length - i);
             }
         }
 
@@ -311,7 +311,7 @@ public class UIActiveMgr{
 
                     // The message header's timestamp is passed on as the server time for this
                     // event.
-                    IntActiveData(res,msg.Head.timestamp);
+                    InitActiveData(res,msg.Head.timestamp);
                 }
                 else
                 {
@@ -321,7 +321,7 @@ public class UIActiveMgr{
         }
     }
 
-    void IntActiveData(tf.CSGetActiveInfoRes res, uint serverTime)
+    void InitActiveData(tf.CSGetActiveInfoRes res, uint serverTime)
     {
         curActiveInfo = res;
         OperateCenter.Instance.SetActiveInfo(res, serverTime);
@@ -406,7 +406,7 @@ public class UIActiveMgr{
     Action onCancel;
     string strTitle;//领取还是兑换
     UIUploadPhone phoneWindow = null;
-    bool phoneExit = false;
+    bool phoneExist = false;
     void OnLoadUploadPhone(UIBase basec)
     {
         phoneWindow = basec as UIUploadPhone;
@@ -423,20 +423,20 @@ public class UIActiveMgr{
 
         // Callbacks and title are replaced on every call. The title label is written only when the
         // window finishes loading.
-        if (phoneExit)
+        if (phoneExist)
         {
             return;
         }
 
-        phoneExit = true;
+        phoneExist = true;
         UIManager.Instance.LoadUI("UI/Prefab/UploadPhone", OnLoadUploadPhone);
     }
 
     void ClosePhoneWindow()
     {
-        // phoneExit is cleared even if the window never arrived, so a later UploadPhone can load
+        // phoneExist is cleared even if the window never arrived, so a later UploadPhone can load
         // it again.
-        phoneExit = false;
+        phoneExist = false;
         if (phoneWindow != null)
         {
             onCommit = null;
@@ -449,11 +449,11 @@ public class UIActiveMgr{
 
     void OnClickClose(GameObject go)
     {
-        UIBuyConfirmMgr.Instance.OnClickCall = NoAwardGotoBattle;
+        UIBuyConfirmMgr.Instance.OnClickCall = GiveUpReward;
         UIBuyConfirmMgr.Instance.LoadUI("你确定要放弃奖励吗?");
     }
 
-    void NoAwardGotoBattle(GameObject go)
+    void GiveUpReward(GameObject go)
     {
         UIBuyConfirmMgr.Instance.CloseSelf();
 
