@@ -81,7 +81,7 @@ public class UIAchievementMgr
         else if (curType == (int)TaskType.Escape)
         {
             masterTaskItemList = new List<UIAchievementItem>();
-            SetEsacapeTask();
+            SetEscapeTask();
         }
     }
 
@@ -132,7 +132,7 @@ public class UIAchievementMgr
         achievement.svTask.ResetPosition();
     }
 
-    void SetEsacapeTask()
+    void SetEscapeTask()
     {
         Dictionary<int, TaskEntry> all = TaskMgr.Instance.GetEsacpeShowAchieveList();
         Dictionary<int, TaskEntry>.Enumerator its = all.GetEnumerator();
@@ -293,7 +293,7 @@ public class UIAchievementMgr
         }
         else if (curType == (int)TaskType.Escape)
         {
-            SetEsacapeTask();
+            SetEscapeTask();
             UIPVPMgr.Instance.RefreshEscapeRedDot();
         }
     }
