@@ -119,9 +119,9 @@ public class MonthCardMode
         int len = m_rewardList.Count - m_itemList.Count;
         for (int i = 0; i < len; i++)
         {
-            GameObject mgosp = m_window.CreateItem();
-            MonthCardItem mcard = UIHelper.ComponentGet<MonthCardItem>(mgosp.transform);
-            m_itemList.Add(mcard);
+            GameObject itemObject = m_window.CreateItem();
+            MonthCardItem item = UIHelper.ComponentGet<MonthCardItem>(itemObject.transform);
+            m_itemList.Add(item);
         }
         // Lays out the grid again after children are added.
         m_window.m_prize.Reposition();
