@@ -127,12 +127,12 @@ public class UIExchangeShop : UIBase {
         List<BasicItemView> lis = m_IntegralIv.Create(listdata.Count);
         for (int i = 0; i < lis.Count; i++)
         {
-            UIitem xj = new UIitem();
-            xj.m_id = listdata[i].m_id;
-            xj.Init(lis[i].transform);
-            xj.mReset(listdata[i]);
-            lis[i].transform.name = UIHelper.Num(xj.m_id);
-            m_lisIntegralItem.Add(xj);
+            UIitem item = new UIitem();
+            item.m_id = listdata[i].m_id;
+            item.Init(lis[i].transform);
+            item.mReset(listdata[i]);
+            lis[i].transform.name = UIHelper.Num(item.m_id);
+            m_lisIntegralItem.Add(item);
         }
         m_IntegralIv.mGrid.Reposition();
     }
