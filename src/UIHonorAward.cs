@@ -90,13 +90,13 @@ public class UIHonorAward : UIBase {
         if(go.name.CompareTo("left") == 0)
         {
             curGradReward = HonorAwardMgr.Instance.GetGradData(curGradReward.id-1);
-            RefreshScorllView(curGradReward);
+            RefreshScrollView(curGradReward);
             UpTxtInfo(curGradReward);
         }
         else
         {
             curGradReward = HonorAwardMgr.Instance.GetGradData(curGradReward.id+1);
-            RefreshScorllView(curGradReward);
+            RefreshScrollView(curGradReward);
             UpTxtInfo(curGradReward);
         }
         RefreshButton();
@@ -158,12 +158,12 @@ public class UIHonorAward : UIBase {
         {
             curGradReward = gradReward;
             trueGradReward = gradReward;
-            RefreshScorllView(curGradReward);
+            RefreshScrollView(curGradReward);
             UpTxtInfo(curGradReward);
         }   
     }
 
-    void RefreshScorllView(PVPGradReward gradReward)
+    void RefreshScrollView(PVPGradReward gradReward)
     {
         Reward reward = HonorAwardMgr.Instance.GetRewardData(gradReward.reward);
         GoodsFactory.GoodsStandard[] rewards = GoodsFactory.RewardConvertGoods(reward);
