@@ -26,23 +26,23 @@ public class UIAwardItem : MonoBehaviour
     /// </summary>
     public void UpdateItem(GoodsFactory.GoodsStandard goods)
     {
-        bool isBigConut = false;
+        bool makePixelPerfect = false;
         if (goods.GoodsType == GoodsFactory.Types.TFire_Diamond ||
             goods.GoodsType == GoodsFactory.Types.TFire_Honor ||
             goods.GoodsType == GoodsFactory.Types.TFire_Gold)
         {
-            isBigConut = true;
+            makePixelPerfect = true;
         }
-        UIHelper.SetTexture(txtIcon, GoodsFactory.GetIconName(goods), isBigConut);
+        UIHelper.SetTexture(txtIcon, GoodsFactory.GetIconName(goods), makePixelPerfect);
         // Name is followed by "*" and the count, so 5 gold reads as name + "*5".
         lblName.text = GoodsFactory.GetGoodsName(goods) + "*" + goods.Number;
     }
 
     /// <summary>
-    /// Currency types ignore width and heght and take the same path as the single-argument
+    /// Currency types ignore width and height and take the same path as the single-argument
     /// overload.
     /// </summary>
-    public void UpdateItem(GoodsFactory.GoodsStandard goods, int width, int heght)
+    public void UpdateItem(GoodsFactory.GoodsStandard goods, int width, int height)
     {
         if (goods.GoodsType == GoodsFactory.Types.TFire_Diamond ||
             goods.GoodsType == GoodsFactory.Types.TFire_Honor ||
@@ -52,7 +52,7 @@ public class UIAwardItem : MonoBehaviour
         }
         else
         {
-            UIHelper.SetTexture(txtIcon, GoodsFactory.GetIconName(goods), width, heght);
+            UIHelper.SetTexture(txtIcon, GoodsFactory.GetIconName(goods), width, height);
         }
         lblName.text = GoodsFactory.GetGoodsName(goods) + "*" + goods.Number;
     }
