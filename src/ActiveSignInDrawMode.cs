@@ -133,7 +133,7 @@ public class ActiveSignInDrawMode : IActiveMode
         UIRuleMgr.Instance.LoadUI("活动规则", m_activeData.checkin_info.rule);
     }
 
-    public bool isRule()
+    public bool isInActiveTime()
     {
         long curtime = OperateCenter.Instance.curTimeStamp;
         long startime = m_ActiveInfo.start_timestamp;
@@ -159,11 +159,11 @@ public class ActiveSignInDrawMode : IActiveMode
             // the button stays hidden for good.
             if (m_SignInDrawNum < m_activeData.checkin_info.checkin_goods_info_list.Count)
             {
-                DateTime StrTime = UnGfx.ConvertIntDateTime(OperateCenter.Instance.curTimeStamp);
-                DateTime tim = UnGfx.ConvertIntDateTime(m_SignInDrawTime);
+                DateTime now = UnGfx.ConvertIntDateTime(OperateCenter.Instance.curTimeStamp);
+                DateTime lastClaimTime = UnGfx.ConvertIntDateTime(m_SignInDrawTime);
                 // Only a positive day difference from the stored claim time reopens the button, so
                 // a second claim on the same day is refused.
-                ObscuredInt day = UnGfx.DateDiffDay(StrTime, tim);
+                ObscuredInt day = UnGfx.DateDiffDay(now, lastClaimTime);
                 if (day > 0)
                 {
                     return true;
@@ -177,7 +177,7 @@ public class ActiveSignInDrawMode : IActiveMode
     {
         // Server time is fetched first and the claim is granted only inside the activity window
         // and while a claim is open, so a second reply of a double tap grants nothing.
-        if (isRule() && isShowBtn())
+        if (isInActiveTime() && isShowBtn())
         {
             // Indexes with the current count, which isShowBtn has just kept below the list length.
             CheckinGoodsInfo tem = m_activeData.checkin_info.checkin_goods_info_list[m_SignInDrawNum];
