@@ -7,7 +7,7 @@ public class UIActive : UIBase
 {
     public UITop windowTop;               // 顶部
 
-    public UIScrollView tagScorllView;      // 显示标签的滚动条
+    public UIScrollView tagScrollView;      // 显示标签的滚动条
     public UIGrid tagGrid;                // 显示标签列表
     private Transform cacheTr;
     public UIActiveTagItem tagPrefab;     // 标签预制件
@@ -19,7 +19,7 @@ public class UIActive : UIBase
         cacheTr = transform;
         windowTop = cacheTr.Find("windowTop").GetComponent<UITop>();
 
-        tagScorllView = cacheTr.Find("tagScrollView").GetComponent<UIScrollView>();
+        tagScrollView = cacheTr.Find("tagScrollView").GetComponent<UIScrollView>();
         tagGrid = cacheTr.Find("tagScrollView/tagGrid").GetComponent<UIGrid>();
         // The tag template is the first child inside the grid itself, so it is counted by the grid
         // unless hidden.

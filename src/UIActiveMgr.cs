@@ -95,7 +95,7 @@ public class UIActiveMgr{
     private void InitUI(){
         if (!OperateCenter.Instance.HaveDuringActive())
         {
-            windowActive.tagScorllView.gameObject.SetActive(false);
+            windowActive.tagScrollView.gameObject.SetActive(false);
             windowActive.noActive.SetActive(true);
             return;
         }
