@@ -96,8 +96,8 @@ public class ActiveSorceExchangeMode : IActiveMode
         {
             // The id is copied into a local for each pass, so every closure keeps its own item's
             // id.
-            int x = m_window.m_lisIntegralItem[i].m_id;
-            UIEventListener.Get(m_window.m_lisIntegralItem[i].m_bIntegral).onClick = delegate (GameObject go) { ResponseIntegral(go, x); };
+            int id = m_window.m_lisIntegralItem[i].m_id;
+            UIEventListener.Get(m_window.m_lisIntegralItem[i].m_bIntegral).onClick = delegate (GameObject go) { ResponseIntegral(go, id); };
         }
     }
 
@@ -107,8 +107,8 @@ public class ActiveSorceExchangeMode : IActiveMode
 
         for (int i = 0; i < m_window.m_lisTaskItem.Count; i++)
         {
-            int x = m_window.m_lisTaskItem[i].m_id;
-            UIEventListener.Get(m_window.m_lisTaskItem[i].m_bReceive).onClick = delegate (GameObject go) { ResponseReceive(go, x); };
+            int id = m_window.m_lisTaskItem[i].m_id;
+            UIEventListener.Get(m_window.m_lisTaskItem[i].m_bReceive).onClick = delegate (GameObject go) { ResponseReceive(go, id); };
         }
     }
 
