@@ -180,15 +180,15 @@ public class ActiveSignInDrawMode : IActiveMode
         if (isInActiveTime() && isShowBtn())
         {
             // Indexes with the current count, which isShowBtn has just kept below the list length.
-            CheckinGoodsInfo tem = m_activeData.checkin_info.checkin_goods_info_list[m_SignInDrawNum];
-            GoodsStandard[] goods = new GoodsStandard[tem.goods_info_list.Count];
+            CheckinGoodsInfo dayGoods = m_activeData.checkin_info.checkin_goods_info_list[m_SignInDrawNum];
+            GoodsStandard[] goods = new GoodsStandard[dayGoods.goods_info_list.Count];
 
-            for (int i = 0; i < tem.goods_info_list.Count; i++)
+            for (int i = 0; i < dayGoods.goods_info_list.Count; i++)
             {
                 goods[i] = new GoodsStandard();
-                goods[i].GoodsID = tem.goods_info_list[i].goods_id;
-                goods[i].GoodsType = (Types)tem.goods_info_list[i].goods_type;
-                goods[i].Number = tem.goods_info_list[i].goods_num;
+                goods[i].GoodsID = dayGoods.goods_info_list[i].goods_id;
+                goods[i].GoodsType = (Types)dayGoods.goods_info_list[i].goods_type;
+                goods[i].Number = dayGoods.goods_info_list[i].goods_num;
             }
 
             GoodsFactory.AddGoods(goods);
