@@ -121,16 +121,16 @@ public class UILotteryInfo : UIBase
         }
         public void mReset(System.Object updateData)
         {
-            // The data must be a tf.JackpotGoodsInfo; any other type leaves kData null, and the
+            // The data must be a tf.JackpotGoodsInfo; any other type leaves jackpot null, and the
             // next line throws.
-            tf.JackpotGoodsInfo kData = updateData as tf.JackpotGoodsInfo;
+            tf.JackpotGoodsInfo jackpot = updateData as tf.JackpotGoodsInfo;
             GoodsFactory.GoodsStandard goods = new GoodsFactory.GoodsStandard();
-            goods.GoodsID = kData.goods_id;
-            goods.goType = kData.goods_type;
+            goods.GoodsID = jackpot.goods_id;
+            goods.goType = jackpot.goods_type;
             // The icon is scaled to fit the given bounds of 160 and 60.
             UIHelper.SetTextureAdaptive(m_sIco, GoodsFactory.GetIconName(goods), 160, 60);
             // The label takes the form "name x count" with no spaces, for example "Gold x100".
-            m_lName.text = string.Format("{0}x{1}", GoodsFactory.GetGoodsName(goods), kData.goods_num);
+            m_lName.text = string.Format("{0}x{1}", GoodsFactory.GetGoodsName(goods), jackpot.goods_num);
         }
         public class Data
         {
