@@ -117,7 +117,7 @@ public class UILotteryInfo : UIBase
             m_lbitem = UIHelper.ComponentGet<BasicItemView>(_transform);
             // The row's refresh callback is mReset, so recycled scroll rows redraw from the object
             // they receive.
-            m_lbitem.upData = new LoopBaseItem._UpdateData(mReset);
+            m_lbitem.upData = mReset;
         }
         public void mReset(System.Object updateData)
         {
