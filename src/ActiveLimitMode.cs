@@ -121,7 +121,7 @@ public class ActiveLimitMode : IActiveMode
 
     void AddEvent()
     {
-        UIEventListener.Get(limitWin.btnRule).onClick += ShowRole;
+        UIEventListener.Get(limitWin.btnRule).onClick += ShowRule;
         UIEventListener.Get(limitWin.btnParticipation).onClick += Participation;
         HttpHelper.HH.AddListener(CSCmdType.CS_RAND_NAME_RES, OnRandNameCallBack);
         Messenger.AddListener("MSG_CREATE_ROLE_SUCCEED", ResponseBtnParticipate);
@@ -129,7 +129,7 @@ public class ActiveLimitMode : IActiveMode
 
     void RemoveEvent()
     {
-        UIEventListener.Get(limitWin.btnRule).onClick -= ShowRole;
+        UIEventListener.Get(limitWin.btnRule).onClick -= ShowRule;
         UIEventListener.Get(limitWin.btnParticipation).onClick -= Participation;
         HttpHelper.HH.RemoveListener(CSCmdType.CS_RAND_NAME_RES, OnRandNameCallBack);
         Messenger.RemoveListener("MSG_CREATE_ROLE_SUCCEED", ResponseBtnParticipate);
@@ -167,7 +167,7 @@ public class ActiveLimitMode : IActiveMode
             {
                 switch (res.rank_type)
                 {
-                    case 5:
+                    case (int)EnmRankType.RankTypeAddUp:
                         // A hidden window's rows don't wake for it; showing it again asks for the ranks anew.
                         if (limitWin != null && limitWin.gameObject.activeInHierarchy)
                         {
@@ -181,7 +181,7 @@ public class ActiveLimitMode : IActiveMode
         HttpHelper.HH.RemoveListener(CSCmdType.CS_QUERY_RANK_RES, OnQueryRankRes);
     }
 
-    void ShowRole(UnityEngine.GameObject GO)
+    void ShowRule(UnityEngine.GameObject GO)
     {
         UIRuleMgr.Instance.LoadUI("活动规则", OperateCenter.Instance.GetDuringActive((EnmActiveType)activeData.active_type).rule);
     }
@@ -237,7 +237,7 @@ public class ActiveLimitMode : IActiveMode
     {
         HttpHelper.HH.AddListener(CSCmdType.CS_QUERY_RANK_RES, OnQueryRankRes);
         CSQueryRankReq req = new CSQueryRankReq();
-        req.rank_type = 5;
+        req.rank_type = (int)EnmRankType.RankTypeAddUp;
         req.start = 1;
         req.end = 100;
         HttpHelper.HH.SendMsg(CSCmdType.CS_QUERY_RANK_REQ, req);
@@ -418,10 +418,7 @@ public class ActiveLimitMode : IActiveMode
 
     bool CheckGoodsInfoHaveTrueItem(int goodType)
     {
-        bool ret = false;
-        if (!ret)
-            ret = goodType == 10; //实体奖励
-        return ret;
+        return goodType == (int)GoodsFactory.Types.TFire_TrueItem; //实体奖励
     }
 
     void UploadPhone(string phoneNumber, string addr)
@@ -444,7 +441,7 @@ public class ActiveLimitMode : IActiveMode
             addGoodsArray = new GoodsFactory.GoodsStandard[] { standard };
             sb.Append(GoodsFactory.GetGoodsName(standard));
             sb.Append("*");
-            sb.Append((int)standard.Number);
+            sb.Append(standard.Number);
             sb.Append("_");
         }
         req.reward_info = sb.ToString();

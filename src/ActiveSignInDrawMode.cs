@@ -53,11 +53,11 @@ public class ActiveSignInDrawMode : IActiveMode
         }
         else
         {
-            UIManager.Instance.LoadUI("UI/Prefab/ActiveSignInDrawInfo", OnLoadRechargeInfo);
+            UIManager.Instance.LoadUI("UI/Prefab/ActiveSignInDrawInfo", OnLoadSignInDrawInfo);
         }
     }
 
-    void OnLoadRechargeInfo(UIBase obj)
+    void OnLoadSignInDrawInfo(UIBase obj)
     {
         m_window = obj as UISignInDrawInfo;
 
@@ -133,13 +133,12 @@ public class ActiveSignInDrawMode : IActiveMode
         UIRuleMgr.Instance.LoadUI("活动规则", m_activeData.checkin_info.rule);
     }
 
-    public bool isRule()
+    public bool isInActiveTime()
     {
         long curtime = OperateCenter.Instance.curTimeStamp;
         long startime = m_ActiveInfo.start_timestamp;
         long endtime = m_ActiveInfo.end_timestamp;
-        bool b = UnGfx.WithTimeL(curtime, startime, endtime) == 0;
-        return b;
+        return UnGfx.WithTimeL(curtime, startime, endtime) == 0;
     }
     /// <summary>
     /// 是否显示 签到 按钮
@@ -160,11 +159,11 @@ public class ActiveSignInDrawMode : IActiveMode
             // the button stays hidden for good.
             if (m_SignInDrawNum < m_activeData.checkin_info.checkin_goods_info_list.Count)
             {
-                DateTime StrTime = UnGfx.ConvertIntDateTime(OperateCenter.Instance.curTimeStamp);
-                DateTime tim = UnGfx.ConvertIntDateTime(m_SignInDrawTime);
+                DateTime now = UnGfx.ConvertIntDateTime(OperateCenter.Instance.curTimeStamp);
+                DateTime lastClaimTime = UnGfx.ConvertIntDateTime(m_SignInDrawTime);
                 // Only a positive day difference from the stored claim time reopens the button, so
                 // a second claim on the same day is refused.
-                ObscuredInt day = UnGfx.DateDiffDay(StrTime, tim);
+                ObscuredInt day = UnGfx.DateDiffDay(now, lastClaimTime);
                 if (day > 0)
                 {
                     return true;
@@ -178,18 +177,18 @@ public class ActiveSignInDrawMode : IActiveMode
     {
         // Server time is fetched first and the claim is granted only inside the activity window
         // and while a claim is open, so a second reply of a double tap grants nothing.
-        if (isRule() && isShowBtn())
+        if (isInActiveTime() && isShowBtn())
         {
             // Indexes with the current count, which isShowBtn has just kept below the list length.
-            CheckinGoodsInfo tem = m_activeData.checkin_info.checkin_goods_info_list[m_SignInDrawNum];
-            GoodsStandard[] goods = new GoodsStandard[tem.goods_info_list.Count];
+            CheckinGoodsInfo dayGoods = m_activeData.checkin_info.checkin_goods_info_list[m_SignInDrawNum];
+            GoodsStandard[] goods = new GoodsStandard[dayGoods.goods_info_list.Count];
 
-            for (int i = 0; i < tem.goods_info_list.Count; i++)
+            for (int i = 0; i < dayGoods.goods_info_list.Count; i++)
             {
                 goods[i] = new GoodsStandard();
-                goods[i].GoodsID = tem.goods_info_list[i].goods_id;
-                goods[i].GoodsType = (Types)tem.goods_info_list[i].goods_type;
-                goods[i].Number = tem.goods_info_list[i].goods_num;
+                goods[i].GoodsID = dayGoods.goods_info_list[i].goods_id;
+                goods[i].GoodsType = (Types)dayGoods.goods_info_list[i].goods_type;
+                goods[i].Number = dayGoods.goods_info_list[i].goods_num;
             }
 
             GoodsFactory.AddGoods(goods);

@@ -29,11 +29,11 @@ public class ActiveSorceExchangeMode : IActiveMode
         }
         else
         {
-            UIManager.Instance.LoadUI("UI/Prefab/ActiveSorceExchangeInfo", OnLoadRechargeInfo);
+            UIManager.Instance.LoadUI("UI/Prefab/ActiveSorceExchangeInfo", OnLoadSorceExchangeInfo);
         }
     }
 
-    void OnLoadRechargeInfo(UIBase obj)
+    void OnLoadSorceExchangeInfo(UIBase obj)
     {
         m_window = obj as UISorceExchangeInfo;
         Init();
@@ -96,8 +96,8 @@ public class ActiveSorceExchangeMode : IActiveMode
         {
             // The id is copied into a local for each pass, so every closure keeps its own item's
             // id.
-            int x = m_window.m_lisIntegralItem[i].m_id;
-            UIEventListener.Get(m_window.m_lisIntegralItem[i].m_bIntegral).onClick = delegate (GameObject go) { ResponseIntegral(go, x); };
+            int id = m_window.m_lisIntegralItem[i].m_id;
+            UIEventListener.Get(m_window.m_lisIntegralItem[i].m_bIntegral).onClick = delegate (GameObject go) { ResponseIntegral(go, id); };
         }
     }
 
@@ -107,8 +107,8 @@ public class ActiveSorceExchangeMode : IActiveMode
 
         for (int i = 0; i < m_window.m_lisTaskItem.Count; i++)
         {
-            int x = m_window.m_lisTaskItem[i].m_id;
-            UIEventListener.Get(m_window.m_lisTaskItem[i].m_bReceive).onClick = delegate (GameObject go) { ResponseReceive(go, x); };
+            int id = m_window.m_lisTaskItem[i].m_id;
+            UIEventListener.Get(m_window.m_lisTaskItem[i].m_bReceive).onClick = delegate (GameObject go) { ResponseReceive(go, id); };
         }
     }
 
@@ -188,7 +188,7 @@ public class ActiveSorceExchangeMode : IActiveMode
     {
         // The point total shown is the item count of the scorecard goods, so it changes whenever
         // that item is added or spent.
-        m_window.m_tActiveIntegral.text = string.Format("x{0}", ItemMgr.Instance.GetItemNum((int)m_mgr.m_scorecard.GoodsID));
+        m_window.m_tActiveIntegral.text = string.Format("x{0}", ItemMgr.Instance.GetItemNum(m_mgr.m_scorecard.GoodsID));
     }
 
 }

@@ -32,7 +32,7 @@ public class MonthCardMode
             m_Mag.GetServerTime(RefreshUI);
         }
         else
-            UIManager.Instance.LoadUI("UI/Prefab/MonthCard", OnLoadRechargeInfo);
+            UIManager.Instance.LoadUI("UI/Prefab/MonthCard", OnLoadMonthCard);
     }
 
     private void onEnable()
@@ -49,7 +49,7 @@ public class MonthCardMode
     /// The loaded window may already be enabled, so listeners are added directly instead of waiting
     /// for onEnable.
     /// </summary>
-    private void OnLoadRechargeInfo(UIBase obj)
+    private void OnLoadMonthCard(UIBase obj)
     {
         m_window = obj as UIMonthCard;
         m_itemList = new List<MonthCardItem>();
@@ -119,9 +119,9 @@ public class MonthCardMode
         int len = m_rewardList.Count - m_itemList.Count;
         for (int i = 0; i < len; i++)
         {
-            GameObject mgosp = m_window.CreateItem();
-            MonthCardItem mcard = UIHelper.ComponentGet<MonthCardItem>(mgosp.transform);
-            m_itemList.Add(mcard);
+            GameObject itemObject = m_window.CreateItem();
+            MonthCardItem item = UIHelper.ComponentGet<MonthCardItem>(itemObject.transform);
+            m_itemList.Add(item);
         }
         // Lays out the grid again after children are added.
         m_window.m_prize.Reposition();
