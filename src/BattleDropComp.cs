@@ -109,7 +109,7 @@ public class BattleDropComp : ModeCompBase
                     for (int k = 0; k < DropCacheID.Count; k++)
                     {
                         GoodsFactory.GoodsStandard gl = DropCacheID[k];
-                        if ((int)gl.GoodsID == id)
+                        if (gl.GoodsID == id)
                         {
                             IsContained = true;
                             break;
@@ -396,7 +396,7 @@ public class BattleDropComp : ModeCompBase
     //空投
     public void Paradrop()
     {
-        TipMgr.Instance.setTipTextInfo("空投即将出现!", 24, new Vector3(0, 152, 0), new Color32((byte)255, (byte)248, 0, 255), false, 5f);
+        TipMgr.Instance.setTipTextInfo("空投即将出现!", 24, new Vector3(0, 152, 0), new Color32(255, 248, 0, 255), false, 5f);
         ParaDropAaircraft.m_speed = planeSpeed;
         // The plane flies at height 30 through the drop point. Its start and end lie planeScope
         // away on the horizontal line from the origin toward the point. For point (100,0,0) that

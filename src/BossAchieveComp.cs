@@ -41,11 +41,11 @@ public class BossAchieveComp : ModeCompBase
         // Whenever the player is still at full health, kills raise the full-health clear goal to
         // this difficulty; it is only raised, never lowered.
         if (isLifeFull)
-            if ((int)bossData.Difficulty > TaskMgr.Instance.GetTaskTypeDate((int)TaskTarget.LIFEFULL_CLEAR))
-                TaskMgr.Instance.SetMissionTypeDate((int)TaskTarget.LIFEFULL_CLEAR, (int)bossData.Difficulty);
+            if (bossData.Difficulty > TaskMgr.Instance.GetTaskTypeDate((int)TaskTarget.LIFEFULL_CLEAR))
+                TaskMgr.Instance.SetMissionTypeDate((int)TaskTarget.LIFEFULL_CLEAR, bossData.Difficulty);
 
-        if ((int)bossData.Difficulty > TaskMgr.Instance.GetTaskTypeDate((int)TaskTarget.ANYTIME_CLEAR))
-            TaskMgr.Instance.SetMissionTypeDate((int)TaskTarget.ANYTIME_CLEAR, (int)bossData.Difficulty);
+        if (bossData.Difficulty > TaskMgr.Instance.GetTaskTypeDate((int)TaskTarget.ANYTIME_CLEAR))
+            TaskMgr.Instance.SetMissionTypeDate((int)TaskTarget.ANYTIME_CLEAR, bossData.Difficulty);
 
         // Only enemies flagged as boss (boss == 1) broadcast their configured drop.
         if (dead.BlackBoard.ModelData.EAttr.boss == 1)

@@ -29,8 +29,8 @@ public class BossBirthComp : ModeCompBase
         // The boss config is chosen by the level id stored in challenge data and the current
         // difficulty; the first row is used, and no matching row throws.
         string sql = LuaInterface.StringBuilderCache.GetStringAndRelease(LuaInterface.StringBuilderCache.Acquire(256).Append("select * from ").Append(BossChallengeConfig.tableName)
-            .Append(" where bossType = ").Append((int)bossData.LevelID)
-            .Append(" and subType = ").Append((int)bossData.Difficulty));
+            .Append(" where bossType = ").Append(bossData.LevelID)
+            .Append(" and subType = ").Append(bossData.Difficulty));
         curBoss = DataCenter.Instance.BossChallengeConfigDB.Query(sql)[0];
         GenerateBirthPos();
         GenerateBoss();

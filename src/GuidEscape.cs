@@ -28,8 +28,8 @@ public class GuidEscape
 		// timer tick are not missed.
 		init();
 		m_escapeComp = comp;
-		m_escapeComp.MaxNumberPeople = (ObscuredInt)5;
-		m_escapeComp.CurNumberPeople = (ObscuredInt)5;
+		m_escapeComp.MaxNumberPeople = 5;
+		m_escapeComp.CurNumberPeople = 5;
 		// Component lookup is deferred to a zero-delay timer tick, so the play mode components
 		// exist before they are read.
 		Timer.Instance.Add(0f, 1, delegate
@@ -162,14 +162,14 @@ public class GuidEscape
 		enemyNum--;
 		// The displayed count includes the player: after three of four kills it reads 2, and after
 		// the last kill it reads 1.
-		m_escapeComp.CurNumberPeople = (ObscuredInt)(enemyNum + 1);
+		m_escapeComp.CurNumberPeople = enemyNum + 1;
 		BattleMgr.Ins.UpEscapeData();
 		// Only the fourth kill ends the match. Further deaths push enemyNum below zero without
 		// ending it again.
 		if (enemyNum == 0)
 		{
 			GuideMgr.Instance.SetExiteGame();
-			m_escapeComp.CurNumberPeople = (ObscuredInt)1;
+			m_escapeComp.CurNumberPeople = 1;
 			Messenger.Broadcast("MSG_Backup_Task_1", (ObscuredFloat)1f);
 			m_escapeComp.GameOvers();
 			CVar.GetSafeCvar("EnableAutoFire", true).Boolean = true;

@@ -263,7 +263,7 @@ public class LevelMissionCondition
         // Here finishNumber holds an enemy id rather than a count; killing that enemy sets number
         // to the id, which then equals the target.
         EnemyAttr enemyAttr = agent.BlackBoard.ModelData.EAttr;
-        if ((int)enemyAttr.id == this.finishNumber)
+        if (enemyAttr.id == this.finishNumber)
         {
             this.number = enemyAttr.id;
         }

@@ -772,7 +772,7 @@ public class LevelSys : IUpdateable
         data.EnemyInit(gunID / 1000 , 99);
 
        
-        if (agent.WeaponComponent.Weapons.ContainsKey((int)data.WeaponID) == false)
+        if (agent.WeaponComponent.Weapons.ContainsKey(data.WeaponID) == false)
         {
             agent.WeaponComponent.AddWeapon(gunID / 1000, 99);
             // Insert at index 0 puts the new gun at the head of the default weapon list.
@@ -784,13 +784,13 @@ public class LevelSys : IUpdateable
         if (agent.IsAlive)
         {
             AgentActionWeaponChange action = AgentActionFactory.Create(AgentActionFactory.Type.WeaponChange) as AgentActionWeaponChange;
-            action.weaponID = (int)data.WeaponID;            
+            action.weaponID = data.WeaponID;            
             agent.BlackBoard.GunData = data;
             agent.BlackBoard.ActionAdd(action);
         }
         else
         {
-            agent.WeaponComponent.SwitchWeapons((int)data.WeaponID);
+            agent.WeaponComponent.SwitchWeapons(data.WeaponID);
         }
 
         // The ammo refill runs after the switch, so it uses whichever weapon is current at that
@@ -804,7 +804,7 @@ public class LevelSys : IUpdateable
         Agent player = GetHero();
         // This is the weapon held before the switch. Its model is hidden when the player is dead.
         ObscuredInt weaponid = Instance.GetHero().WeaponComponent.CurrentWeapon;
-        if (player.WeaponComponent.Weapons.ContainsKey((int)gun.WeaponID) == false)
+        if (player.WeaponComponent.Weapons.ContainsKey(gun.WeaponID) == false)
         {
             player.WeaponComponent.AddWeapon(gun); 
         }
@@ -812,7 +812,7 @@ public class LevelSys : IUpdateable
         if (player.IsAlive)
         {
             AgentActionWeaponChange action = AgentActionFactory.Create(AgentActionFactory.Type.WeaponChange) as AgentActionWeaponChange;
-            action.weaponID = (int)gun.WeaponID;
+            action.weaponID = gun.WeaponID;
             player.BlackBoard.GunData = gun;
             player.BlackBoard.TempGunData = gun;
             player.BlackBoard.ActionAdd(action); 

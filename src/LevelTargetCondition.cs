@@ -95,7 +95,7 @@ public class LevelTargetCondition
     {
         EnemyAttr enemyAttr = enemy.BlackBoard.ModelData.EAttr;
         // param[0] must be an integer enemy id, or int.Parse throws on every enemy death.
-        if ((int)enemyAttr.id == (int.Parse(param[0])))
+        if (enemyAttr.id == int.Parse(param[0]))
             IsMatched = true;
 
     }

@@ -880,7 +880,7 @@ public class UIBattle : UIBase
             // changes. Two guns of the same type keep the values taken when that type was first
             // equipped.
             m_AutoMagazineCd = m_BlackBoard.GunData.WeaponConfig.reloadTime;
-            m_AutoAmmoInClip = (int)m_BlackBoard.GunData.curAttr.magazineSize * m_BlackBoard.GunData.WeaponConfig.reloadSize;
+            m_AutoAmmoInClip = m_BlackBoard.GunData.curAttr.magazineSize * m_BlackBoard.GunData.WeaponConfig.reloadSize;
             m_LastWeaponType = m_CurWeaponType;
 
             if (m_CurWeaponType == 4)
@@ -1124,7 +1124,7 @@ public class UIBattle : UIBase
                     {
                         for (int i = 0; i < aimAgents.Count; i++)
                         {
-                            GameObject skull = GameObject.Instantiate(hint) as GameObject;
+                            GameObject skull = GameObject.Instantiate(hint);
                             skull.transform.parent = hint.transform.parent;
                             skull.transform.localScale = Vector3.one;
                             skull.transform.localRotation = hint.transform.localRotation;
@@ -1207,7 +1207,7 @@ public class UIBattle : UIBase
             {
                 for (int i = 0; i < aimAgents.Count; i++)
                 {
-                    GameObject skull = GameObject.Instantiate(hint) as GameObject;
+                    GameObject skull = GameObject.Instantiate(hint);
                     skull.transform.parent = hint.transform.parent;
                     skull.transform.localScale = Vector3.one;
                     skull.transform.localRotation = hint.transform.localRotation;
@@ -1250,7 +1250,7 @@ public class UIBattle : UIBase
     {
         if (m_BlackBoard.ReloadEndTime - Time.timeSinceLevelLoad >= 0)
         {
-            Reload.UpdatePro(m_BlackBoard.ReloadEndTime - Time.timeSinceLevelLoad, (float)m_BlackBoard.GunData.curAttr.reloadSpeed);
+            Reload.UpdatePro(m_BlackBoard.ReloadEndTime - Time.timeSinceLevelLoad, m_BlackBoard.GunData.curAttr.reloadSpeed);
             Sight.Hide();
             Weapon_Selection.CanChange = false;
             bReloadProj = true;
@@ -1683,7 +1683,7 @@ public class UIBattle : UIBase
             UIHelper.SetTexture(m_battleItem, GoodsFactory.GetIconName(goodsData));
             UIHelper.SetTexture(m_battleItemEff, GoodsFactory.GetIconName(goodsData));
             m_battleItemEff.gameObject.SetActive(false);
-            m_battleItemNum.text = "x" + ItemMgr.Instance.GetItemNum((int)goodsData.GoodsID);
+            m_battleItemNum.text = "x" + ItemMgr.Instance.GetItemNum(goodsData.GoodsID);
         }
     }
     /// <summary>
@@ -1703,7 +1703,7 @@ public class UIBattle : UIBase
             {
                 // The count is rewritten when the 0.4 s flight ends, so the number changes as the
                 // effect lands.
-                m_battleItemNum.text = "x" + ItemMgr.Instance.GetItemNum((int)goodsData.GoodsID);
+                m_battleItemNum.text = "x" + ItemMgr.Instance.GetItemNum(goodsData.GoodsID);
                 m_battleItemEff.gameObject.SetActive(false);
             });
             TweenScale.Begin(m_battleItemEff.gameObject, 0.4f, Vector3.one);

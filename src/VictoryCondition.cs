@@ -100,11 +100,11 @@ public class VictoryCondition
         // that fits the level type.
         if (LevelSys.Instance.GetLevelType() == LevelType.Level_Boss_type)
         {
-            if ((int)enemyAttr.modelId == enemyID) IsMatched = true;
+            if (enemyAttr.modelId == enemyID) IsMatched = true;
         }
         else
         {
-            if ((int)enemyAttr.id == enemyID) IsMatched = true;
+            if (enemyAttr.id == enemyID) IsMatched = true;
         }
     }
 
