@@ -317,8 +317,8 @@ public class LevelMissionCondition
                 return;
             }
 
-            // Kills count here only when the weapon type is MainWeaponType.Voice.
-            if (wc.weaponType == (int)MainWeaponType.Voice) {
+            // Kills count here only when the weapon type is MainWeaponType.Grenade.
+            if (wc.weaponType == (int)MainWeaponType.Grenade) {
                 this.number += 1;
             }
         }

@@ -346,9 +346,9 @@ public class LevelSys : IUpdateable
         List<Agent> AliveActors = GetAllAliveNPC();
         for (int j = 0; j < AliveActors.Count; j++)
         {
-            // NPCs on team 0 are ignored. The level counts as cleared when no other living NPC is
+            // Teamless NPCs are ignored. The level counts as cleared when no other living NPC is
             // hostile to the hero.
-            if ((int)AliveActors[j].Team == 0)
+            if (AliveActors[j].Team == TeamType.None)
             {
                 continue;
             }

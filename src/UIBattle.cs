@@ -875,7 +875,7 @@ public class UIBattle : UIBase
         {
             // Only a normal gun leaves the player's own auto-fire setting in the cvar; the scoped
             // and grenade branches below have set it to false.
-            bool fromNormalGun = m_LastWeaponType != 4 && m_LastWeaponType != 99;
+            bool fromNormalGun = m_LastWeaponType != (int)MainWeaponType.Sniper && m_LastWeaponType != (int)MainWeaponType.Grenade;
             // Reload time and the auto-reload threshold are recomputed only when the weapon type
             // changes. Two guns of the same type keep the values taken when that type was first
             // equipped.
@@ -883,7 +883,7 @@ public class UIBattle : UIBase
             m_AutoAmmoInClip = m_BlackBoard.GunData.curAttr.magazineSize * m_BlackBoard.GunData.WeaponConfig.reloadSize;
             m_LastWeaponType = m_CurWeaponType;
 
-            if (m_CurWeaponType == 4)
+            if (m_CurWeaponType == (int)MainWeaponType.Sniper)
             {
                 // The saved auto-fire preference is read before UIAutoFireSwitchs writes false to
                 // the cvar. That way m_AutomaticAttack still holds the earlier setting when a
@@ -892,7 +892,7 @@ public class UIBattle : UIBase
                     m_AutomaticAttack = CVar.GetSafeCvar("EnableAutoFire").Boolean;
                 UIAutoFireSwitchs("kaijing", true, false, false, false);
             }
-            else if (m_CurWeaponType == 99)
+            else if (m_CurWeaponType == (int)MainWeaponType.Grenade)
             {
                 if (fromNormalGun)
                     m_AutomaticAttack = CVar.GetSafeCvar("EnableAutoFire").Boolean;
@@ -1271,11 +1271,11 @@ public class UIBattle : UIBase
     {
         //如果武器类型是 开镜属性，则直接返回。
         if (m_BlackBoard.GunData != null && m_BlackBoard.GunData.WeaponConfig != null 
-            && m_BlackBoard.GunData.WeaponConfig.weaponType == 4)
+            && m_BlackBoard.GunData.WeaponConfig.weaponType == (int)MainWeaponType.Sniper)
         {
             return;
         }
-        // Type 4 returns before this line, so its idle timer never advances and it never
+        // A sniper returns before this line, so its idle timer never advances and it never
         // auto-reloads.
         m_AutoMagazineTime += Time.deltaTime;
         // Holding the trigger keeps resetting the timer. The reload only fires after

@@ -7,5 +7,5 @@ public enum MainWeaponType
     Gravity = 2,
     Experimental = 3,
     Sniper = 4,
-    Voice = 99,
+    Grenade = 99,
 }
