@@ -23,7 +23,7 @@ public class BattleDropComp : ModeCompBase
     private ParaDrop ParaDropAaircraft;//空投飞机
     private ObscuredInt ParaDropAaircraftNum;
     private ObscuredInt ParaDropAaircraftTime;
-    private Timer.TimerProc realiveTimer;
+    private Timer.TimerProc paradropTimer;
     public float planeScope = 200f;//飞机横行范围
     public float planeSpeed = 20f;//飞机飞行速度
     private List<Vector3> AerialRoute = new List<Vector3>();//空投路线
@@ -54,7 +54,7 @@ public class BattleDropComp : ModeCompBase
 
         ItemMgr.Instance.InitBattleItemBag();
         
-        Messenger.AddListener<LevelType, int>("MSG_BATTLE_VICTORY", StopReborn);
+        Messenger.AddListener<LevelType, int>("MSG_BATTLE_VICTORY", StopParadrop);
         if (LevelSys.Instance.CanDropItem())
         {
             Messenger.AddListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", OnEnemyDeath);
@@ -162,7 +162,7 @@ public class BattleDropComp : ModeCompBase
     /// </summary>
     public void Uninit()
     {
-        Messenger.RemoveListener<LevelType, int>("MSG_BATTLE_VICTORY", StopReborn);
+        Messenger.RemoveListener<LevelType, int>("MSG_BATTLE_VICTORY", StopParadrop);
         if (LevelSys.Instance.CanDropItem())
         {
             Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", OnEnemyDeath);
@@ -170,10 +170,10 @@ public class BattleDropComp : ModeCompBase
         }
         BattleDropMgr.Ins.Close();
         ItemMgr.Instance.ClearBattleItemBag();
-        if (realiveTimer != null && Timer.Instance != null)
+        if (paradropTimer != null && Timer.Instance != null)
         {
-            Timer.Instance.Remove(realiveTimer);
-            realiveTimer = null;
+            Timer.Instance.Remove(paradropTimer);
+            paradropTimer = null;
         }
 
         if (LevelSys.Instance.CanAirdrop())
@@ -200,13 +200,13 @@ public class BattleDropComp : ModeCompBase
     /// <summary>
     /// Marks the battle over so a pending airdrop tick does nothing, and cancels the airdrop timer.
     /// </summary>
-    void StopReborn(LevelType arg1, int arg2)
+    void StopParadrop(LevelType arg1, int arg2)
     {
         IsOver = true;
-        if (realiveTimer != null && Timer.Instance != null)
+        if (paradropTimer != null && Timer.Instance != null)
         {
-            Timer.Instance.Remove(realiveTimer);
-            realiveTimer = null;
+            Timer.Instance.Remove(paradropTimer);
+            paradropTimer = null;
         }
     }
 
@@ -312,7 +312,7 @@ public class BattleDropComp : ModeCompBase
     void StrParadrop()
     {
         // The callback also checks that the plane still exists, because the timer can outlive it.
-        realiveTimer = Timer.Instance.Add(ParaDropAaircraftTime, ParaDropAaircraftNum, () =>
+        paradropTimer = Timer.Instance.Add(ParaDropAaircraftTime, ParaDropAaircraftNum, () =>
         {
             if (ParaDropAaircraft != null && ParaDropAaircraft.gameObject && !IsOver)
             {
@@ -367,9 +367,9 @@ public class BattleDropComp : ModeCompBase
     /// </summary>
     public int GetParadropTime()
     {
-        if (realiveTimer != null)
+        if (paradropTimer != null)
         {
-            return (int)realiveTimer.time;
+            return (int)paradropTimer.time;
         }
         else
         {

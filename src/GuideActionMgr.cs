@@ -55,14 +55,14 @@ public class GuideActionMgr
 		{
 			// Pre-actions are not kept, so FreeAction is never called on them and any AI pause
 			// they set stays until the main action is freed.
-			GuideBaseAction guideBaseAction = CreateAtion(preActionType);
+			GuideBaseAction guideBaseAction = CreateAction(preActionType);
 			guideBaseAction.InitGuideAttr(attr);
 			guideBaseAction.PerformAction(attr.preActionParam);
 		}
 		string actionType = attr.actionType;
 		if (actionType != null && !actionType.Equals(string.Empty))
 		{
-			guideAction = CreateAtion(actionType);
+			guideAction = CreateAction(actionType);
 			guideAction.InitGuideAttr(attr);
 			guideAction.PerformAction(attr.actionParam);
 		}
@@ -73,7 +73,7 @@ public class GuideActionMgr
 		string postActionType = attr.postActionType;
 		if (postActionType != null && !postActionType.Equals(string.Empty))
 		{
-			GuideBaseAction guideBaseAction = CreateAtion(postActionType);
+			GuideBaseAction guideBaseAction = CreateAction(postActionType);
 			guideBaseAction.InitGuideAttr(attr);
 			guideBaseAction.PerformAction(attr.postActionParam);
 		}
@@ -82,7 +82,7 @@ public class GuideActionMgr
 	/// <summary>
 	/// Unknown type names fall back to MovieAction, and "welcome" maps to SwitchWeaponAction.
 	/// </summary>
-	public GuideBaseAction CreateAtion(string actionType)
+	public GuideBaseAction CreateAction(string actionType)
 	{
 		GuideBaseAction result = null;
 		if (actionType.Equals("cutscene"))
