@@ -33,7 +33,7 @@ public class EscapeComp : ModeCompBase
         EscapeComp escape = LevelSys.Instance.GetPlayMode().GetComponent<EscapeComp>(ModeComponentType.COMP_ESCAPE);
         return escape.isVictory || escape.IsGuid;
     }
-    Agent m_AgentActionDeath;
+    Agent m_killer;
     MatchPlayer m_matchPlayer;
     UIPVPReborn uiPVPReborn;
     Dictionary<PVPEntity, MatchPlayer> entityDict = new Dictionary<PVPEntity, MatchPlayer>();
@@ -90,7 +90,7 @@ public class EscapeComp : ModeCompBase
         Messenger.RemoveListener("MSG_BATTLEUI_INITED", onMSG_BATTLEUI_INITED);
         Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
 
-        ClosePVPBatlleUI();
+        ClosePVPBattleUI();
     }
 
     public override void Update()
@@ -133,16 +133,16 @@ public class EscapeComp : ModeCompBase
 
     void onMSG_BATTLEUI_INITED()
     {
-        UIManager.Instance.LoadUI("UI/Prefab/PVPBattle", OnLoadPVPBatlleUI);    
+        UIManager.Instance.LoadUI("UI/Prefab/PVPBattle", OnLoadPVPBattleUI);    
     }
 
-    void OnLoadPVPBatlleUI(UIBase obj)
+    void OnLoadPVPBattleUI(UIBase obj)
     {
         uiBattleInfo = obj as UIPVPBattleInfo;
         uiBattleInfo.MatchInfo.SetActive(false);
     }
 
-    void ClosePVPBatlleUI()
+    void ClosePVPBattleUI()
     {
         if (uiBattleInfo != null)
         {
@@ -181,7 +181,7 @@ public class EscapeComp : ModeCompBase
             isResetToBorn = true;
             if (agent.IsOwner)
             {
-                m_AgentActionDeath = actionDeath.Attacker;
+                m_killer = actionDeath.Attacker;
                 m_matchPlayer = matchPlayer;
                 ShowReborn();
             }
@@ -227,15 +227,14 @@ public class EscapeComp : ModeCompBase
     {
         // A death with no fighter of the match behind it names no killer and no gun.
         string name = m_matchPlayer != null ? m_matchPlayer.name : string.Empty;
-        Agent actionDeath = m_AgentActionDeath;
 
         uiPVPReborn.lblKillNumber.gameObject.SetActive(false);
         uiPVPReborn.lblLevel.gameObject.SetActive(false);
         uiPVPReborn.lblName.text = name;
         if (m_matchPlayer != null)
         {
-            uiPVPReborn.lblGunName.text = actionDeath.BlackBoard.GunData.WeaponConfig.weaponName;
-            UIHelper.SetTexture(uiPVPReborn.txtGun, actionDeath.BlackBoard.GunData.WeaponConfig.weaponPic);
+            uiPVPReborn.lblGunName.text = m_killer.BlackBoard.GunData.WeaponConfig.weaponName;
+            UIHelper.SetTexture(uiPVPReborn.txtGun, m_killer.BlackBoard.GunData.WeaponConfig.weaponPic);
         }
         uiPVPReborn.OnFinish = ClosePVPReborn;
         uiPVPReborn.StartCountDown(5);
