@@ -14,7 +14,7 @@ public class EscapeEnemyComp : ModeCompBase
 
     private LevelSys m_levelSys;
     private LevelAttr m_curLevelAttr;
-    private EscapeComp m_ecapeComp;
+    private EscapeComp m_escapeComp;
 
     public List<NormalAttr> m_birthPoints = new List<NormalAttr>();
     private Dictionary<Agent, MatchPlayer> m_matchAgentDict = new Dictionary<Agent, MatchPlayer>();
@@ -31,20 +31,20 @@ public class EscapeEnemyComp : ModeCompBase
     {
         public int id = 0;
         public Vector3 pos;
-        public int enemNem = 0;
+        public int enemyNum = 0;
         public int orderNum = 0;
         public int maxNum = 0;
     }
-    private List<HiddenInfo> Hiddenlisy = new List<HiddenInfo>();
+    private List<HiddenInfo> HiddenList = new List<HiddenInfo>();
     private bool isinitHiddenInfo = false;
     public override void Initialize()
     {
         base.Initialize();
         m_type = ModeComponentType.COMP_ESCAPE_ENEMY;
-        m_ecapeComp = LevelSys.Instance.GetPlayMode().GetComponent<EscapeComp>(ModeComponentType.COMP_ESCAPE);
+        m_escapeComp = LevelSys.Instance.GetPlayMode().GetComponent<EscapeComp>(ModeComponentType.COMP_ESCAPE);
         // Guide mode skips spawning, arrows and death listeners entirely; Update returns early in
         // the same case.
-        if (m_ecapeComp.IsGuid)
+        if (m_escapeComp.IsGuid)
             return;
         Init();
     }
@@ -98,7 +98,7 @@ public class EscapeEnemyComp : ModeCompBase
         // the next is made.
         for (int i = 0; i < matchListCount; ++i)
         {
-            birth = RamdomBirthPoint();
+            birth = RandomBirthPoint();
             CreateActor(matchDataList[i], birth);
         }
         // Agentlist is filled only after all actors exist, so during initial placement the
@@ -116,7 +116,7 @@ public class EscapeEnemyComp : ModeCompBase
 
     private void onMSG_PLAYER_DEATH(Agent agent, AgentActionDeath actionDeath)
     {
-        if (m_ecapeComp.GameOver)
+        if (m_escapeComp.GameOver)
             return;
         // 死亡通知: the reborn screen names the killer, when he is one of the match's fighters.
         MatchPlayer killer = null;
@@ -124,7 +124,7 @@ public class EscapeEnemyComp : ModeCompBase
         {
             m_matchAgentDict.TryGetValue(actionDeath.Attacker, out killer);
         }
-        if (m_ecapeComp.DeathResetToBorn(agent, actionDeath, killer))
+        if (m_escapeComp.DeathResetToBorn(agent, actionDeath, killer))
         {
             // 死亡等待再生
             m_cacheAgentList.Add(agent);
@@ -132,14 +132,14 @@ public class EscapeEnemyComp : ModeCompBase
             m_bornLockList.Add(Time.time + waitBornTime);
         }
         // 隐藏箭头
-        var tempAgent = m_agentArrowDict[agent];
-        tempAgent.SetActive(false);
+        var arrow = m_agentArrowDict[agent];
+        arrow.SetActive(false);
         BattleMgr.Ins.ProccessPVPReborn(false);
     }
 
     private void onMSG_ENEMY_DEATH(Agent agent, AgentActionDeath actionDeath)
     {
-        if (m_ecapeComp.GameOver)
+        if (m_escapeComp.GameOver)
             return;
         // Only kills made by the owning player count toward MonstersKilled.
         if (actionDeath.Attacker != null && actionDeath.Attacker.IsOwner)
@@ -147,22 +147,22 @@ public class EscapeEnemyComp : ModeCompBase
             MonstersKilled++;
         }
         // 死亡通知
-        if (m_ecapeComp.DeathResetToBorn(agent, actionDeath, m_matchAgentDict[agent]))
+        if (m_escapeComp.DeathResetToBorn(agent, actionDeath, m_matchAgentDict[agent]))
         {
             // 死亡等待再生
             m_cacheAgentList.Add(agent);
             m_bornLockList.Add(Time.time + waitBornTime);
         }
         // 隐藏箭头
-        var tempAgent = m_agentArrowDict[agent];
-        tempAgent.SetActive(false);
+        var arrow = m_agentArrowDict[agent];
+        arrow.SetActive(false);
 
     }
 
     public override void Update()
     {
         base.Update();
-        if (m_ecapeComp.IsGuid)
+        if (m_escapeComp.IsGuid)
             return;
         // Set by the victory message; after it, no pending respawn or point unlock happens.
         if (GameOver)
@@ -214,7 +214,7 @@ public class EscapeEnemyComp : ModeCompBase
         }
     }
 
-    private NormalAttr RamdomBirthPoint()
+    private NormalAttr RandomBirthPoint()
     {
         List<HiddenInfo> templist = new List<HiddenInfo>();
         for (int i = 0; i < m_birthPoints.Count; i++)
@@ -232,7 +232,7 @@ public class EscapeEnemyComp : ModeCompBase
             }
             hidden.id = i;
             hidden.pos = tarpos.Position;
-            hidden.enemNem = num + UnityEngine.Random.Range(0, 3);
+            hidden.enemyNum = num + UnityEngine.Random.Range(0, 3);
             templist.Add(hidden);
         }
 
@@ -240,24 +240,24 @@ public class EscapeEnemyComp : ModeCompBase
         // Ascending by crowding score, so templist[0] is the point with the fewest fighters within
         // 20 units plus a random 0..2 bonus; the bonus breaks ties and spreads spawns across
         // similar points.
-        templist.Sort((HiddenInfo a, HiddenInfo b) => a.enemNem - b.enemNem);
+        templist.Sort((HiddenInfo a, HiddenInfo b) => a.enemyNum - b.enemyNum);
 
-        NormalAttr tmp = m_birthPoints[templist[0].id];
+        NormalAttr point = m_birthPoints[templist[0].id];
 
         int index = 1;
         // Skips points handed out in the last 5 seconds; if every point is locked, index runs past
         // the end of templist and throws.
-        while (m_cacheBirthList.Contains(tmp))
+        while (m_cacheBirthList.Contains(point))
         {
-            tmp = m_birthPoints[templist[index].id];
+            point = m_birthPoints[templist[index].id];
             index++;
         }
 
-        m_cacheBirthList.Add(tmp);
+        m_cacheBirthList.Add(point);
         // Locks the chosen point for 5 seconds; Update drops the entry and its point together, so
         // m_cacheBirthList and m_birthLockList must stay index-aligned.
         m_birthLockList.Add(Time.time + 5);
-        return tmp;
+        return point;
     }
 
     public void initHiddenInfo()
@@ -275,16 +275,16 @@ public class EscapeEnemyComp : ModeCompBase
                 }
             }
             hidden.pos = tarpos.Position;
-            hidden.enemNem = num;
-            hidden.maxNum = hidden.enemNem + hidden.orderNum;
-            Hiddenlisy.Add(hidden);
+            hidden.enemyNum = num;
+            hidden.maxNum = hidden.enemyNum + hidden.orderNum;
+            HiddenList.Add(hidden);
         }
 
     }
     public Vector3 GetHiddenPlace()
     {
         // Crowding is measured once, on first request; later fighter movement does not change
-        // enemNem.
+        // enemyNum.
         if (!isinitHiddenInfo)
         {
             isinitHiddenInfo = true;
@@ -293,12 +293,12 @@ public class EscapeEnemyComp : ModeCompBase
 
         // The place with the lowest sum of nearby fighters and times already handed out comes
         // first; e.g. one with 2 fighters and 0 uses (2) beats one with 0 fighters and 3 uses (3).
-        Hiddenlisy.Sort((HiddenInfo a, HiddenInfo b) => a.maxNum - b.maxNum);
-        Hiddenlisy[0].orderNum++;
+        HiddenList.Sort((HiddenInfo a, HiddenInfo b) => a.maxNum - b.maxNum);
+        HiddenList[0].orderNum++;
         // Counting this use pushes the place down the order so later calls spread across other
         // places.
-        Hiddenlisy[0].maxNum = Hiddenlisy[0].enemNem + Hiddenlisy[0].orderNum;
-        return Hiddenlisy[0].pos;
+        HiddenList[0].maxNum = HiddenList[0].enemyNum + HiddenList[0].orderNum;
+        return HiddenList[0].pos;
     }
 
     public Agent CreateActor(MatchPlayer _matchData, NormalAttr _birth)
@@ -314,7 +314,7 @@ public class EscapeEnemyComp : ModeCompBase
 
             m_matchAgentDict.Add(agent, _matchData);
 
-            m_ecapeComp.AddAgent(agent);
+            m_escapeComp.AddAgent(agent);
 
             return agent;
         }
@@ -338,21 +338,21 @@ public class EscapeEnemyComp : ModeCompBase
             agent.Team = TeamType.None;
             UnGfx.SetLayerRecursively(agent.WeaponComponent.hand, agent.GameObject.layer);
             GameObject tarObj = agent.gameObject;
-            Component temp = tarObj.GetComponent<ComponentEnemy>();
-            GameObject.Destroy(temp);
+            Component enemyAI = tarObj.GetComponent<ComponentEnemy>();
+            GameObject.Destroy(enemyAI);
             // Dead enemies are never removed by timeout, since the same agent is respawned.
             agent.BlackBoard.BaseSetup.disappearTime = float.MaxValue;
-            if (temp != null)
+            if (enemyAI != null)
             {
-                GameObject.Destroy(temp);
+                GameObject.Destroy(enemyAI);
                 ComponentRobotMelee comp = tarObj.AddComponent<ComponentRobotMelee>();
                 comp.GenAIData(_matchData.ai_id);
             }
-            ComponentSensors tempSun = tarObj.GetComponent<ComponentSensors>();
-            GameObject.Destroy(tempSun);
-            if (tempSun != null)
+            ComponentSensors sensors = tarObj.GetComponent<ComponentSensors>();
+            GameObject.Destroy(sensors);
+            if (sensors != null)
             {
-                GameObject.Destroy(tempSun);
+                GameObject.Destroy(sensors);
                 PvPComponentSensors comp = tarObj.AddComponent<PvPComponentSensors>();
                 agent.SensorsComponent = comp;
             }
@@ -361,14 +361,14 @@ public class EscapeEnemyComp : ModeCompBase
             agent.GameObject.SetActive(true);
             m_matchAgentDict.Add(agent, _matchData);
 
-            m_ecapeComp.AddAgent(agent);
+            m_escapeComp.AddAgent(agent);
             return agent;
         }
     }
 
     private void ResetToBorn(Agent agent)
     {
-        NormalAttr birth = RamdomBirthPoint();
+        NormalAttr birth = RandomBirthPoint();
         // The object is toggled off while it is moved, then back on, matching the placement done
         // at creation.
         agent.GameObject.SetActive(false);
@@ -426,15 +426,15 @@ public class EscapeEnemyComp : ModeCompBase
 
     private GameObject AddArrow(Transform parent, bool IsFriend)
     {
-        GameObject mGameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Effect/AentArrow")) as GameObject;
-        UnGfx.Attach(parent, mGameObject.transform, false);
+        GameObject arrow = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Effect/AentArrow")) as GameObject;
+        UnGfx.Attach(parent, arrow.transform, false);
         // Placed 2 units above the fighter's origin and doubled in size.
-        mGameObject.transform.localPosition = new Vector3(0, 2, 0);
-        mGameObject.transform.localScale = Vector3.one * 2;
+        arrow.transform.localPosition = new Vector3(0, 2, 0);
+        arrow.transform.localScale = Vector3.one * 2;
         // Exactly one of the red and green children is shown, chosen by IsFriend; every arrow made
         // here is red.
-        mGameObject.transform.Find("red").gameObject.SetActive(!IsFriend);
-        mGameObject.transform.Find("green").gameObject.SetActive(IsFriend);
-        return mGameObject;
+        arrow.transform.Find("red").gameObject.SetActive(!IsFriend);
+        arrow.transform.Find("green").gameObject.SetActive(IsFriend);
+        return arrow;
     }
 }
