@@ -94,7 +94,7 @@ internal class LevelEnemyContainer
 
     private void RegisterEvent()
     {
-        Messenger.AddListener<Agent>("MSG_ENEMY_BORN", onMSG_ENEMY_BOTH);
+        Messenger.AddListener<Agent>("MSG_ENEMY_BORN", onMSG_ENEMY_BORN);
         Messenger.AddListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
 
         enemyDieTimer = Timer.Instance.Add(intervalTime, -1, onTimer_ProcessDieEnemy);
@@ -102,7 +102,7 @@ internal class LevelEnemyContainer
 
     private void UnRegisterEvent()
     {
-        Messenger.RemoveListener<Agent>("MSG_ENEMY_BORN", onMSG_ENEMY_BOTH);
+        Messenger.RemoveListener<Agent>("MSG_ENEMY_BORN", onMSG_ENEMY_BORN);
         Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
 
         if (enemyDieTimer != null)
@@ -112,7 +112,7 @@ internal class LevelEnemyContainer
         }
     }
 
-    private void onMSG_ENEMY_BOTH(Agent target)
+    private void onMSG_ENEMY_BORN(Agent target)
     {
         if (target == null)
         {

@@ -22,7 +22,7 @@ public class LevelSys : IUpdateable
     private LevelSwitchMgr m_levelSwitchMgr;
     private LevelBatchMgr m_LevelBatchMgr = new LevelBatchMgr();
     private LevelBatchDataCenter m_LevelBatchDataCenter = new LevelBatchDataCenter();
-    private LevelEnemyContainer m_LevelEnemyDieProcess = new LevelEnemyContainer();    
+    private LevelEnemyContainer m_LevelEnemyContainer = new LevelEnemyContainer();    
 
     /// <summary>
     /// 关卡数据
@@ -46,7 +46,7 @@ public class LevelSys : IUpdateable
     /// <summary>
     /// 当前副本的怪物目标
     /// </summary>
-    private Agent m_mosntersTarget = null;
+    private Agent m_monstersTarget = null;
     
     /// <summary>
     /// 当前关卡武器使用者
@@ -84,14 +84,14 @@ public class LevelSys : IUpdateable
     /// <returns></returns>
     public Agent SetEnemysTarget(Agent actor)
     {
-        Agent nOld = m_mosntersTarget;
-        m_mosntersTarget = actor;
+        Agent nOld = m_monstersTarget;
+        m_monstersTarget = actor;
         return nOld;
     }
 
     public Agent GetEnemysTarget()
     {
-        return m_mosntersTarget;
+        return m_monstersTarget;
     }
 
     /// <summary>
@@ -292,12 +292,12 @@ public class LevelSys : IUpdateable
 
     public void AllEnemyDie()
     {
-        m_LevelEnemyDieProcess.AllEnemyDie();
+        m_LevelEnemyContainer.AllEnemyDie();
     }
 
     public void AllEnemyStand()
     {
-        m_LevelEnemyDieProcess.AllEnemyStand();
+        m_LevelEnemyContainer.AllEnemyStand();
     }
 
     public void RemoveAllOtherPlayer()
@@ -365,7 +365,7 @@ public class LevelSys : IUpdateable
     /// <returns></returns>
     public List<Agent> GetAllAliveNPC()
     {
-        return m_LevelEnemyDieProcess.GetAllAliveNPC();
+        return m_LevelEnemyContainer.GetAllAliveNPC();
     }
 
     public List<Agent> GetAllEnemysUnObj()
@@ -373,12 +373,12 @@ public class LevelSys : IUpdateable
         List<Agent> retList = new List<Agent>();
         // The alive list is fetched on every access here, so it must not change while this loop
         // runs.
-        for (int i = 0; i < m_LevelEnemyDieProcess.GetAllAliveNPC().Count; i++)
+        for (int i = 0; i < m_LevelEnemyContainer.GetAllAliveNPC().Count; i++)
         {
-            if (m_LevelEnemyDieProcess.GetAllAliveNPC()[i].AgentType != EAgentType.Objects &&
-                m_LevelEnemyDieProcess.GetAllAliveNPC()[i].AgentType != EAgentType.Laser)
+            if (m_LevelEnemyContainer.GetAllAliveNPC()[i].AgentType != EAgentType.Objects &&
+                m_LevelEnemyContainer.GetAllAliveNPC()[i].AgentType != EAgentType.Laser)
             {
-                retList.Add(m_LevelEnemyDieProcess.GetAllAliveNPC()[i]);
+                retList.Add(m_LevelEnemyContainer.GetAllAliveNPC()[i]);
             }
         }
         return retList;
@@ -389,7 +389,7 @@ public class LevelSys : IUpdateable
     /// </summary>
     public void HideAllAliveEnemy()
     {
-        m_LevelEnemyDieProcess.HideAllEnemy();
+        m_LevelEnemyContainer.HideAllEnemy();
     }
 
     /// <summary>
@@ -397,7 +397,7 @@ public class LevelSys : IUpdateable
     /// </summary>
     public void ShowAllAliveEnemy()
     {
-        m_LevelEnemyDieProcess.ShowAllEnemy();
+        m_LevelEnemyContainer.ShowAllEnemy();
     }
 
     public Agent FindAliveActor(ulong id)
@@ -467,7 +467,7 @@ public class LevelSys : IUpdateable
         // The drop cache and the enemy target are reset so nothing carries over from the previous
         // level.
         m_allEnemyItemDropIdx = null;
-        m_mosntersTarget = null;
+        m_monstersTarget = null;
 
         // A level ID of 0 is only logged. Setup still continues and may fail later on a missing
         // config.
@@ -481,14 +481,14 @@ public class LevelSys : IUpdateable
 
         //普通模式
         m_ActorObjectMgr.Initialize();
-        m_LevelEnemyDieProcess.Initialize(m_levelID, m_ActorObjectMgr);
+        m_LevelEnemyContainer.Initialize(m_levelID, m_ActorObjectMgr);
         m_LevelBatchDataCenter.Initialize(m_levelID, m_levelConfig, m_ActorObjectMgr, m_levelSwitchMgr);
         m_LevelBatchMgr.Initialize(m_LevelBatchDataCenter, m_levelConfig);
 
 
         //创建摄像机
-        GameObject obj = UnGfx.Load("Prefabs/Camera/cameraplayer") as GameObject;
-        GameObject camObj = GameObject.Instantiate<GameObject>(obj);
+        GameObject cameraPrefab = UnGfx.Load("Prefabs/Camera/cameraplayer") as GameObject;
+        GameObject camObj = GameObject.Instantiate<GameObject>(cameraPrefab);
         camObj.name = "CameraPlayer";
         camObj.transform.localPosition = Vector3.zero;
         camObj.transform.localScale = Vector3.one;
@@ -541,7 +541,7 @@ public class LevelSys : IUpdateable
         }
 
         m_LevelHero.Uninitialize();
-        m_LevelEnemyDieProcess.Uninitialize();
+        m_LevelEnemyContainer.Uninitialize();
 
         m_LevelBatchDataCenter.Uninitialize();
         m_LevelBatchMgr.Uninitialize();
