@@ -16,7 +16,7 @@ public class EndlessClearanceComp : ModeCompBase
     private object timer;
     private TimeElapse elapse;
     private int leftTime;
-    private int remindLeftTime;
+    private int savedLeftTime;
     private int waveTime = 180;
     private UIClearance clearUI;
     private ClearanceFailPanel clearFailUI;
@@ -37,10 +37,10 @@ public class EndlessClearanceComp : ModeCompBase
 
         // Row 1 of the common config holds the relive cap in param1; if the row is missing,
         // maxReliveTime stays 0 and reliveTime never increases.
-        CommonConfig loseStarPs = DataCenter.Instance.CommonConfigDB[1];
-        if (loseStarPs != null)
+        CommonConfig reliveConfig = DataCenter.Instance.CommonConfigDB[1];
+        if (reliveConfig != null)
         {
-            maxReliveTime = int.Parse(loseStarPs.param1);
+            maxReliveTime = int.Parse(reliveConfig.param1);
         }
     }
 
@@ -115,7 +115,7 @@ public class EndlessClearanceComp : ModeCompBase
     {
         if (elapse != null)
         {
-            remindLeftTime = elapse.GetLeftTime();
+            savedLeftTime = elapse.GetLeftTime();
             elapse.End();
         }
     }
@@ -200,7 +200,7 @@ public class EndlessClearanceComp : ModeCompBase
         }
         if (btnIdx == 1)
         {
-            StartTimer(remindLeftTime);
+            StartTimer(savedLeftTime);
             // continue
             LevelSys.Instance.Realive();
             AISystem.Instance.ResumeAllAI();
