@@ -67,21 +67,21 @@ public class BossAchieveComp : ModeCompBase
     public void GetDropItem(Agent dead)
     {
         EnemyAttr enemyAttr = dead.BlackBoard.ModelData.EAttr;
-        DropMgr.DropItem tempDrop = DropMgr.GetDrop(enemyAttr.dropId);
-        GoodsFactory.GoodsStandard GsObj = new GoodsFactory.GoodsStandard();
-        GsObj.GoodsID = tempDrop.UniqueID;
-        GsObj.GoodsType = tempDrop.type;
-        GsObj.Number = tempDrop.Count;
+        DropMgr.DropItem drop = DropMgr.GetDrop(enemyAttr.dropId);
+        GoodsFactory.GoodsStandard goods = new GoodsFactory.GoodsStandard();
+        goods.GoodsID = drop.UniqueID;
+        goods.GoodsType = drop.type;
+        goods.Number = drop.Count;
 
-        Messenger.Broadcast<GoodsFactory.GoodsStandard>("MSG_LEVEL_ENEMY_DROP", GsObj);
+        Messenger.Broadcast<GoodsFactory.GoodsStandard>("MSG_LEVEL_ENEMY_DROP", goods);
     }
 
     /// <summary>
     /// 过关
     /// </summary>
-    void OnClearance(bool isSec)
+    void OnClearance(bool isSuccess)
     {
-        if (isSec)
+        if (isSuccess)
         {
             TaskMgr.Instance.AddMissionTypeDate((int)TaskTarget.ANYTIME_COMPLETED, 1);
 

@@ -14,7 +14,7 @@ public class VictoryCondition
     /// </summary>
     public List<string> param;
     private bool isMatched;
-    private int tempInt;
+    private int killCount;
 
     public VictoryCondition(string triggerid, List<string> triList)
     {
@@ -49,7 +49,7 @@ public class VictoryCondition
                 break;
             case VictoryConditionType.KillEnemyNumber:
                 // The kill counter is reset on Init so each battle counts from zero.
-                tempInt = 0;
+                killCount = 0;
                 Messenger.AddListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", CalculateEnemyDeath);
                 break;
         }
@@ -75,10 +75,10 @@ public class VictoryCondition
     {
         // Every enemy death counts, whatever killed it; with param[0] of 10 the condition matches
         // on the tenth death.
-        tempInt++;
+        killCount++;
         int enemyNum = 0;
         int.TryParse(param[0], out enemyNum);
-        if (tempInt >= enemyNum)
+        if (killCount >= enemyNum)
         {
             isMatched = true;
         }
