@@ -81,11 +81,11 @@ public class ClickAction : GuideBaseAction
 		{
 		case 1:
 		{
-			GameObject gameObject2 = GameObject.Find("Client/UI Root/Guide/bg");
+			GameObject guideBg = GameObject.Find("Client/UI Root/Guide/bg");
 			// Mask type 1 reparents the button onto the guide background so it shows above the
 			// mask. Toggling it off and on makes the UI refresh under its new parent.
 			parent = clickObject.transform.parent.gameObject;
-			clickObject.transform.parent = gameObject2.transform;
+			clickObject.transform.parent = guideBg.transform;
 			clickObject.SetActive(false);
 			clickObject.SetActive(true);
 			break;
@@ -95,14 +95,13 @@ public class ClickAction : GuideBaseAction
 		{
 			// Only the last three digits of angle give the arrow's z rotation; for example, 1090
 			// becomes 90 degrees.
-			int num = guideAttr.angle % 1000;
+			int arrowAngle = guideAttr.angle % 1000;
 			fire = GuideMgr.Instance.uiGuide.fire;
 			fireParent = fire.transform.parent.transform;
 			fire.transform.parent = clickObject.transform.parent;
 			fire.transform.localPosition = clickObject.transform.localPosition;
-			float z = float.Parse(num.ToString());
 			Quaternion localRotation = default(Quaternion);
-			localRotation.eulerAngles = new Vector3(0f, 0f, z);
+			localRotation.eulerAngles = new Vector3(0f, 0f, arrowAngle);
 			fire.transform.localRotation = localRotation;
 			fire.SetActive(true);
 		}

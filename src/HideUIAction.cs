@@ -13,10 +13,10 @@ public class HideUIAction : GuideBaseAction
 		base.PerformAction(param);
 		// Names missing from the scene are skipped quietly; a leading or trailing comma yields the
 		// "UI Root/" path.
-		string[] array = param.Split(',');
-		for (int i = 0; i < array.Length; i++)
+		string[] widgetNames = param.Split(',');
+		for (int i = 0; i < widgetNames.Length; i++)
 		{
-			GameObject gameObject = GameObject.Find("Client/UI Root/" + array[i]);
+			GameObject gameObject = GameObject.Find("Client/UI Root/" + widgetNames[i]);
 			if (gameObject != null)
 			{
 				gameObject.SetActive(false);

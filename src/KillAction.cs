@@ -43,11 +43,11 @@ public class KillAction : GuideBaseAction
 		{
 		case 1:
 		{
-			GameObject gameObject = GameObject.Find("Client/UI Root/Guide/bg");
-			shootObject.transform.parent = gameObject.transform;
+			GameObject guideBg = GameObject.Find("Client/UI Root/Guide/bg");
+			shootObject.transform.parent = guideBg.transform;
 			shootObject.SetActive(false);
 			shootObject.SetActive(true);
-			gameObject.SetActive(true);
+			guideBg.SetActive(true);
 			break;
 		}
 		}
@@ -61,9 +61,8 @@ public class KillAction : GuideBaseAction
 		fireParent = fire.transform.parent;
 		fire.transform.parent = shootObject.transform;
 		fire.transform.localPosition = Vector3.zero;
-		float z = float.Parse(guideAttr.angle.ToString());
 		Quaternion localRotation = default(Quaternion);
-		localRotation.eulerAngles = new Vector3(0f, 0f, z);
+		localRotation.eulerAngles = new Vector3(0f, 0f, guideAttr.angle);
 		fire.transform.localRotation = localRotation;
 		fire.SetActive(true);
 		Messenger.AddListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", KillEnemy);

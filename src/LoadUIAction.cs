@@ -18,8 +18,7 @@ public class LoadUIAction : GuideBaseAction
 		}
 		// Reads guideAttr.actionParam, not param, so when used as a pre or post action it still
 		// targets the main action's widget.
-		string text = "Client/UI Root/" + guideAttr.actionParam;
-		clickObject = GameObject.Find(text);
+		clickObject = GameObject.Find("Client/UI Root/" + guideAttr.actionParam);
 		clickObject.SetActive(true);
 		// GameObject.Find does not return inactive objects, so the widget must already be active
 		// for this lookup to succeed.
