@@ -93,11 +93,11 @@ public class GuidEscape
 		MatchPlayer matchPlayer = MatchDataMgr.Instance.CreateEnemy(pVPMate);
 		// id indexes m_birthPoints, so it must be below that list's length; GuidEnd uses 0 to 3.
 		NormalAttr target = m_escapeEnemyComp.m_birthPoints[id];
-		Agent obj = m_escapeEnemyComp.CreateActor(matchPlayer, target);
-		Messenger.Broadcast("MSG_ENEMY_BORN", obj);
+		Agent enemy = m_escapeEnemyComp.CreateActor(matchPlayer, target);
+		Messenger.Broadcast("MSG_ENEMY_BORN", enemy);
 	}
 
-	public void GuidStr(int max, int mini)
+	public void GuidStr(int step, int subStep)
 	{
 	}
 
@@ -105,25 +105,25 @@ public class GuidEscape
 	/// Guide step 103 drives the level: substep 1 spawns the first enemy, 5 runs the supply
 	/// paradrop, 7 turns on auto fire, and 8 spawns the remaining three.
 	/// </summary>
-	public void GuidEnd(int max, int mini)
+	public void GuidEnd(int step, int subStep)
 	{
-		if (max == 103)
+		if (step == 103)
 		{
-			if (mini == 1)
+			if (subStep == 1)
 			{
 				CreateEnemy(0);
 			}
-			else if (mini == 5)
+			else if (subStep == 5)
 			{
 				m_dropComp.planeScope = 1f;
 				m_dropComp.planeSpeed = 20f;
 				m_dropComp.Paradrop();
 			}
-			else if (mini == 7)
+			else if (subStep == 7)
 			{
 				BattleMgr.Ins.uiBattle.OnAutoFireSwitch(isOn: true);
 			}
-			else if (mini == 8)
+			else if (subStep == 8)
 			{
 				CreateEnemy(1);
 				CreateEnemy(2);
@@ -133,9 +133,9 @@ public class GuidEscape
 		}
 	}
 
-	private void OnLoadUI(string arg1, UIBase arg1arg2)
+	private void OnLoadUI(string uiName, UIBase ui)
 	{
-		if (arg1 == "MasterWeapon")
+		if (uiName == "MasterWeapon")
 		{
 			Messenger.Broadcast("MSG_LOAD_MASTER_WEAPON", "MSG_LOAD_MASTER_WEAPON");
 		}
