@@ -175,7 +175,7 @@ public class UIBattle : UIBase
     UIFullScreenEfx fullScreenEfx;
     public UIReadLine loadingBar;   //读条
 
-    bool IsBranchFinish = false;    //a是否已经播放结束
+    bool IsBranchPlaying = false;   //true while an enemy intro plays
     bool LastAutoFire;              //记录a前的开火状态
 
     EnemyCloseup ABranch = null;
@@ -569,14 +569,11 @@ public class UIBattle : UIBase
                 break;
             case LevelType.Level_Endless_Type:
                 {
-                    var taskPanelTransform = taskPanel.transform.parent;
-                    taskPanelTransform.gameObject.SetActive(false);
+                    taskPanel.transform.parent.gameObject.SetActive(false);
                     highScore.transform.parent.gameObject.SetActive(true);
                     lastScore.transform.parent.gameObject.SetActive(true);
-                    var taskPanelTransform1 = timeCount.transform.parent;
-                    taskPanelTransform1.gameObject.SetActive(false);
-                    var taskPanelTransform2 = endlessTime.transform.parent;
-                    taskPanelTransform2.gameObject.SetActive(true);
+                    timeCount.transform.parent.gameObject.SetActive(false);
+                    endlessTime.transform.parent.gameObject.SetActive(true);
 
                     lblLevelTarget.gameObject.SetActive(false);
                     gold.GetComponentInChildren<UILabel>().text = string.Empty;
@@ -596,8 +593,7 @@ public class UIBattle : UIBase
                 break;
             case LevelType.Level_Boss_type:
                 {
-                    var taskPanelTransform3 = taskPanel.transform.parent;
-                    taskPanelTransform3.gameObject.SetActive(false);
+                    taskPanel.transform.parent.gameObject.SetActive(false);
                     lblLevelTarget.gameObject.SetActive(false);
                 }
                 break;
@@ -986,9 +982,9 @@ public class UIBattle : UIBase
             }
         }
     }
-    private void ShowDanger(bool isBool, int earlyWarningId)//所能看到的最远地方 ，会出现红屏
+    private void ShowDanger(bool isEnter, int earlyWarningId)//所能看到的最远地方 ，会出现红屏
     {
-        if (isBool)
+        if (isEnter)
         {
             // Ids are not de-duplicated. An id entered twice stays in the list until it has exited
             // twice, and the red screen stays on while any id remains.
@@ -1094,7 +1090,7 @@ public class UIBattle : UIBase
         Rocker.RockerEvent += PlayerControlsMobile.OnRockerEvent;
         VisibleBranch.BlackBoard.bRealiving = false;
         AppearLensMgr.Instance.FinishLens();
-        IsBranchFinish = false;
+        IsBranchPlaying = false;
         VisibleBranch = null;
         VisibleEnemyCloseConfig = null;
         //角色恢复
@@ -1298,12 +1294,12 @@ public class UIBattle : UIBase
     //对应出将 ，设置感叹号
     void UpdateBranch()     //绘图检测第一次接触到A后，停止游戏，播放A的动画，然后继续游戏。
     {
-        // IsBranchFinish stays true from here until OnBranchFinish. The intro therefore starts
+        // IsBranchPlaying stays true from here until OnBranchFinish. The intro therefore starts
         // once, even though the enemy stays visible on later frames.
-        if (VisibleBranch != null && !IsBranchFinish && PlayerStatus.IsVisibleFrom(VisibleBranch.Bounds, GameCamera.Instance.MainCamera))
+        if (VisibleBranch != null && !IsBranchPlaying && PlayerStatus.IsVisibleFrom(VisibleBranch.Bounds, GameCamera.Instance.MainCamera))
         {
             AISystem.Instance.PauseAllAI();
-            IsBranchFinish = true;
+            IsBranchPlaying = true;
             // The current auto-fire setting is saved and then turned off for the length of the
             // intro. OnBranchFinish writes LastAutoFire back.
             LastAutoFire = CVar.GetSafeCvar("EnableAutoFire").Boolean;    //a前关闭 自动开火
@@ -1349,8 +1345,7 @@ public class UIBattle : UIBase
         if (len != directLen)
         {
             directLen = len;
-            var numIntern = ConstStringTable.GetNumIntern(len);
-            directLabel.text = numIntern + "m";
+            directLabel.text = ConstStringTable.GetNumIntern(len) + "m";
         }
 
         Vector3 forward = Aim - m_BlackBoard.Owner.Position;
@@ -1522,7 +1517,7 @@ public class UIBattle : UIBase
         SniperUI();
     }
 
-    public void CloseSniper(bool isFr = true)
+    public void CloseSniper(bool fireShot = true)
     {
         Sniper.SetActive(false);
         Sight.Show();
@@ -1532,8 +1527,8 @@ public class UIBattle : UIBase
         }
         m_gebo.SetActive(true);
         m_BlackBoard.Owner.WeaponComponent.hand.gameObject.SetActive(true);
-        // Only a call with isFr true fires a shot before leaving. The close button passes false.
-        if (isFr)
+        // Only a call with fireShot true fires a shot before leaving. The close button passes false.
+        if (fireShot)
             PlayerControlsMobile.Fire(() =>
             {
                 PlayerControlsMobile.OnChangeWeapon(m_BlackBoard.GunData);
@@ -1717,8 +1712,7 @@ public class UIBattle : UIBase
     {
         // The main camera gives a screen point, and the NGUI camera turns it back into a world
         // position for the widget. Callers zero z because the screen point's z is depth.
-        Vector3 ret = UICamera.currentCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(position));
-        return ret;
+        return UICamera.currentCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(position));
     }
     public void SetBlackBoard(AgentBlackBoard userData)
     {
