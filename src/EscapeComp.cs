@@ -17,8 +17,8 @@ public class EscapeComp : ModeCompBase
     public ObscuredInt MaxNumberPeople = 30;
     public ObscuredInt CurNumberPeople = 0;
     public ObscuredInt MaxDropNumber = 3;
-    bool fintNum = true;
-    int fintNums = 3;
+    bool heroCountShrinking = true;
+    int heroCount = 3;
     bool isVictory = false;
     /// <summary>
     /// Whether a MSG_BATTLE_VICTORY of this level type counts as a win: an escape ends with it won or lost, and is won
@@ -118,16 +118,16 @@ public class EscapeComp : ModeCompBase
         killerEntity.AddOneCombo(5.0f);
         killerEntity.AddKill(actionDeath.Attacker, agent, actionDeath.BodyPart);
 
-        MatchPlayer entityObj = entityDict[entity];
-        MatchPlayer killerObj = entityDict[killerEntity];
+        MatchPlayer victimPlayer = entityDict[entity];
+        MatchPlayer killerPlayer = entityDict[killerEntity];
         if (actionDeath.Attacker.IsOwner)
         {
-            uiBattleInfo.ShowDeathInfo(killerObj.name, TeamType.Good, entityObj.name, TeamType.Bad, killerEntity.comboCount);
+            uiBattleInfo.ShowDeathInfo(killerPlayer.name, TeamType.Good, victimPlayer.name, TeamType.Bad, killerEntity.comboCount);
             uiBattleInfo.PlayKill(killerEntity);
         }
         else
         {
-            uiBattleInfo.ShowDeathInfo(killerObj.name, TeamType.Good, entityObj.name, TeamType.Bad, killerEntity.comboCount);
+            uiBattleInfo.ShowDeathInfo(killerPlayer.name, TeamType.Good, victimPlayer.name, TeamType.Bad, killerEntity.comboCount);
         }
     }
 
@@ -250,9 +250,9 @@ public class EscapeComp : ModeCompBase
     }
 
     /// <summary>
-    /// The number shown to the player is padded: the hero counts as fintNums, others count respawns
+    /// The number shown to the player is padded: the hero counts as heroCount, others count respawns
     /// plus one, and a lone survivor shows 2 until victory. Each call queues another timer that
-    /// lowers fintNums, down to a minimum of 1.
+    /// lowers heroCount, down to a minimum of 1.
     /// </summary>
     public int SurviveNum()
     {
@@ -262,17 +262,17 @@ public class EscapeComp : ModeCompBase
         }
 
         CurNumberPeople = 0;
-        if (fintNum)
+        if (heroCountShrinking)
         {
             Timer.Instance.Add(UnityEngine.Random.Range(3, 8), 1, () =>
             {
-                if (fintNums > 1)
+                if (heroCount > 1)
                 {
-                    fintNums--;
+                    heroCount--;
                 }
                 else
                 {
-                    fintNum = false;
+                    heroCountShrinking = false;
                 }
             });
         }
@@ -282,7 +282,7 @@ public class EscapeComp : ModeCompBase
             {
                 if (it.Key.IsOwner)
                 {
-                    CurNumberPeople += fintNums;
+                    CurNumberPeople += heroCount;
                 }
                 else
                 {
