@@ -31,7 +31,7 @@ public class CameraMomeFov : MonoBehaviour
 
 	public float bumperCameraHeight = 1f;
 
-	private bool smppthRotation;
+	private bool smoothRotation;
 
 	public float x_;
 
@@ -113,8 +113,8 @@ public class CameraMomeFov : MonoBehaviour
 			{
 				// The zoom snaps to the target once within 0.1 degrees; with a 0.1 threshold,
 				// stepping from 70 to 20 ends when the field of view drops below 20.1.
-				float num = Mathf.Abs(mcamera.fieldOfView - m_fovTo);
-				if (num > 0.1f)
+				float fovLeft = Mathf.Abs(mcamera.fieldOfView - m_fovTo);
+				if (fovLeft > 0.1f)
 				{
 					// The lerp factor grows by m_Aspeed each second, so the zoom accelerates; on
 					// the way out it shrinks, so it decelerates.
@@ -139,8 +139,8 @@ public class CameraMomeFov : MonoBehaviour
 			}
 			else if (rotate == 3)
 			{
-				float num2 = Mathf.Abs(mcamera.fieldOfView - m_fovFrom);
-				if (num2 > 0.1f)
+				float fovLeft = Mathf.Abs(mcamera.fieldOfView - m_fovFrom);
+				if (fovLeft > 0.1f)
 				{
 					m_fovSpeed -= m_Aspeed * Time.deltaTime;
 					mcamera.fieldOfView = Mathf.Lerp(mcamera.fieldOfView, m_fovFrom, m_fovSpeed * Time.deltaTime);
@@ -165,14 +165,14 @@ public class CameraMomeFov : MonoBehaviour
 		Vector3 vector = target.TransformPoint(x_, height, distance);
 		transform.position = vector;
 		Vector3 position = target.position;
-		Quaternion b = Quaternion.LookRotation(position - transform.position, target.up);
-		if (smppthRotation)
+		Quaternion lookRotation = Quaternion.LookRotation(position - transform.position, target.up);
+		if (smoothRotation)
 		{
-			transform.rotation = Quaternion.Slerp(transform.rotation, b, Time.deltaTime * rotationDamping);
+			transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, Time.deltaTime * rotationDamping);
 		}
 		else
 		{
-			transform.rotation = b;
+			transform.rotation = lookRotation;
 		}
 		// The camera is lifted one unit after the rotation is computed, so it still faces along
 		// the unraised line to the target.
