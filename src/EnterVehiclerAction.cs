@@ -21,7 +21,7 @@ public class EnterVehiclerAction : GuideBaseAction
 		{
 			SoundMgr.Instance.PlayGuideClip(guideAttr.voice);
 		}
-		enterVehiclerCall = AimedFinishListener;
+		enterVehiclerCall = EnteredFinishListener;
 	}
 
 	public override void FreeAction()
@@ -33,7 +33,7 @@ public class EnterVehiclerAction : GuideBaseAction
 		}
 	}
 
-	public void AimedFinishListener()
+	public void EnteredFinishListener()
 	{
 		enterVehiclerCall = null;
 		GuideActionMgr.Instance.DealPostAction(guideAttr);
