@@ -66,9 +66,9 @@ public class UIMasterWeapon : UIBase
             public string m_tTypeNameV = string.Empty;
         }
 
-        private const string colrs1 = "[15FF00]";
-        private const string colrs2 = "[FFFFFF]";
-        private const string colrs3 = "[FF0000]";
+        private const string colorGreen = "[15FF00]";
+        private const string colorWhite = "[FFFFFF]";
+        private const string colorRed = "[FF0000]";
 
         public void Init(Transform transform)
         {
@@ -85,28 +85,28 @@ public class UIMasterWeapon : UIBase
         {
             Data mData = updateData as Data;
             m_ilevel.spriteName = mData.m_ilevelV;
-            bool isBigConut = false;
+            bool makePixelPerfect = false;
             // Only this one icon path passes true as SetTexture's third argument.
             if(mData.m_iiconV == "UI/Texture/picShoulei")
             {
-                isBigConut = true;
+                makePixelPerfect = true;
             }
-            UIHelper.SetTexture(m_iicon, mData.m_iiconV, isBigConut);
+            UIHelper.SetTexture(m_iicon, mData.m_iiconV, makePixelPerfect);
             string mColor = string.Empty;
             // SHi is hidden first so it stays on only for the red (-1) case.
             m_sHi.SetActive(false);
             if (mData.m_Damage == 0)
             {
-                mColor = colrs2;
+                mColor = colorWhite;
             }
             if (mData.m_Damage == -1)
             {
-                mColor = colrs3;
+                mColor = colorRed;
                 m_sHi.SetActive(true);
             }
             if (mData.m_Damage == 1)
             {
-                mColor = colrs1;
+                mColor = colorGreen;
             }
             // The NGUI colour tag is prefixed to all three labels so they share one colour.
             m_tDamage.text = mColor + mData.m_tDamageV;
