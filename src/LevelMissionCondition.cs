@@ -269,11 +269,11 @@ public class LevelMissionCondition
         }
     }
 
-    void ProccessSuccessInTime(LevelType arg1, int arg2)
+    void ProccessSuccessInTime(LevelType levelType, int levelID)
     {
         // Only normal levels qualify; the seconds already spent (level lifetime minus time left)
         // must be at most finishNumber.
-        if (arg1 == LevelType.Level_Normal_Type && LevelSys.Instance.GetCurLevelAttr().lifeTimeInS - LevelSys.Instance.GetPlayMode().GetComponent<NormalClearanceComp>(ModeComponentType.COMP_CLEARANCE).elapse.GetLeftTime() <= this.finishNumber)
+        if (levelType == LevelType.Level_Normal_Type && LevelSys.Instance.GetCurLevelAttr().lifeTimeInS - LevelSys.Instance.GetPlayMode().GetComponent<NormalClearanceComp>(ModeComponentType.COMP_CLEARANCE).elapse.GetLeftTime() <= this.finishNumber)
         {
             this.number = this.finishNumber;
         }
@@ -290,7 +290,7 @@ public class LevelMissionCondition
     }
 
 
-    void ProccessUseItem(int arg1)
+    void ProccessUseItem(int itemId)
     {
         if (this.number >= this.finishNumber)
         {
@@ -298,7 +298,7 @@ public class LevelMissionCondition
         }
 
         // Only item id 1001 counts toward this mission.
-        if (arg1 == 1001)
+        if (itemId == 1001)
         {
             this.number += 1;
         }
@@ -398,7 +398,7 @@ public class LevelMissionCondition
         }
     }
 
-    void OnGetBattleItem(GoodsFactory.GoodsStandard goos)
+    void OnGetBattleItem(GoodsFactory.GoodsStandard goods)
     {
         if (this.number < this.finishNumber)
         {
