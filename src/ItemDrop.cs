@@ -122,17 +122,17 @@ public class ItemDrop : MonoBehaviour
                 {
                     if (agent.IsOwner)
                     {
-                        var tempItem = ItemMgr.Instance.GetItemInfo(data.m_Attribute.GoodsID);
-                        TipMgr.Instance.setTipTextInfo(string.Format("您获得{0}道具", tempItem.name), 24, new Vector3(0, -152), new Color32(255, 248, 0, 255), false, 1.0f);
+                        var item = ItemMgr.Instance.GetItemInfo(data.m_Attribute.GoodsID);
+                        TipMgr.Instance.setTipTextInfo(string.Format("您获得{0}道具", item.name), 24, new Vector3(0, -152), new Color32(255, 248, 0, 255), false, 1.0f);
 
                         //逃生模式
-                        if (tempItem.type == 1)
+                        if (item.type == 1)
                         {
                             ItemMgr.Instance.AddBattleItem(data.m_Attribute.GoodsID);
                             //刷新人物界面——道具提示
                             BattleMgr.Ins.UpEscapeData();
                         }//燃料
-                        else if (tempItem.type == 9)
+                        else if (item.type == 9)
                         {
                             ItemMgr.Instance.AddItem(data.m_Attribute.GoodsID, 1);
                             BattleMgr.Ins.UpBattleItem();

@@ -34,10 +34,10 @@ public class LevelHero{
         // spawn point.
         if (m_heroBornPosition == Vector3.zero)
         {
-            GameObject o = GameObject.Find("Player");
-            if (null != o)
+            GameObject spawnPoint = GameObject.Find("Player");
+            if (null != spawnPoint)
             {
-                m_heroBornPosition = o.transform.position;
+                m_heroBornPosition = spawnPoint.transform.position;
             }
         }
         if (m_heroBornPosition != Vector3.zero)

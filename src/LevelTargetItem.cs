@@ -9,10 +9,10 @@ public class LevelTargetItem
     public LevelTargetBehavior targetBehavior;
 
     //为string list 是为了兼容填写多个参数
-    public LevelTargetItem(string triggerType, List<string> triggerParam, string beaviorType, List<string> behaviorParam)
+    public LevelTargetItem(string triggerType, List<string> triggerParam, string behaviorType, List<string> behaviorParam)
     {
         targetCondition = new LevelTargetCondition(triggerType, triggerParam);
-        targetBehavior = new LevelTargetBehavior(beaviorType, behaviorParam);
+        targetBehavior = new LevelTargetBehavior(behaviorType, behaviorParam);
     }
 
     //初始化Item数据
