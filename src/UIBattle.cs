@@ -1505,11 +1505,11 @@ public class UIBattle : UIBase
         // result.
         m_gebo.SetActive(false);
         m_BlackBoard.Owner.WeaponComponent.hand.gameObject.SetActive(false);
-        float fov = m_BlackBoard.GunData.curAttr.diffuseRatio;
+        float zoomRatio = m_BlackBoard.GunData.curAttr.diffuseRatio;
         float orgFov = GameCamera.Instance.DefaultFOV;
         // The default FOV is divided by the gun's diffuseRatio, so a default of 60 with a ratio of
         // 4 gives 15.
-        GameCamera.Instance.SetFov(orgFov / fov, 200); //镜狙
+        GameCamera.Instance.SetFov(orgFov / zoomRatio, 200); //镜狙
     }
 
     public void SniperContinueUI()
