@@ -20,7 +20,7 @@ public class LevelTypeMgr
         }
 
         // unlockLevelID of -1 marks a mode with no unlocking level; this path then returns false.
-        int unLockid = (int)DataCenter.Instance.ModeRuleDB[(int)type].unlockLevelID;
+        int unLockid = DataCenter.Instance.ModeRuleDB[(int)type].unlockLevelID;
         //已经通关
         if (unLockid != -1 && LevelPatternMgr.Instance.IslevelSuccess(unLockid))
         {
