@@ -415,7 +415,7 @@ public class BattleDropComp : ModeCompBase
         AerialRoute.Add(pos);
         AerialRoute.Add(posEnd);
         ParaDropAaircraft.Drop = Drop;
-        ParaDropAaircraft.GetMoving(AerialRoute);
+        ParaDropAaircraft.StartMoving(AerialRoute);
     }
     /// <summary>
     /// 生成空投箱物资

@@ -37,7 +37,7 @@ public class ParaDrop : MonoBehaviour
     /// 获取空投运动轨迹点
     /// </summary>
     /// <param name="_paraDropPos"></param>
-    public void GetMoving(List<Vector3> _paraDropPos)
+    public void StartMoving(List<Vector3> _paraDropPos)
     {
         // Point 0 is the start and the last point ends the flight, so at least one drop point is
         // needed in between. With 4 points, drops happen at points 1 and 2.
