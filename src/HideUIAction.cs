@@ -33,10 +33,10 @@ public class HideUIAction : GuideBaseAction
 	{
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
-		string[] actionParamSplite = param.Split(',');
-		for (int i = 0; i < actionParamSplite.Length; i++)
+		string[] widgetNames = param.Split(',');
+		for (int i = 0; i < widgetNames.Length; i++)
 		{
-			GameObject gameObject = GameObject.Find("Client/UI Root/" + actionParamSplite[i]);
+			GameObject gameObject = GameObject.Find("Client/UI Root/" + widgetNames[i]);
 			if (gameObject != null)
 			{
 				gameObject.SetActive(false);
