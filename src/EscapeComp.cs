@@ -324,31 +324,31 @@ public class EscapeComp : ModeCompBase
 
             // The result id is 1 for a win and 2 for a loss, based on hero health when one
             // survivor remains. The guided level always reports 1.
-            int nUniqueID = 0;
+            int resultId = 0;
 			if (SurviveRealNum() == 1) {
-				nUniqueID = 1;
+				resultId = 1;
 			} else {
-				nUniqueID = SurviveNum ();
+				resultId = SurviveNum ();
 			}
 
-            if (nUniqueID == 1)
+            if (resultId == 1)
             {
                 if (LevelSys.Instance.GetHero().BlackBoard.Health > 1f)
                 {
-                    nUniqueID = 1;
+                    resultId = 1;
                 }
                 else
                 {
-                    nUniqueID = 2;
+                    resultId = 2;
                 }
             }
             if (IsGuid)
             {
-                nUniqueID = 1;
+                resultId = 1;
                 clearUI.task.SetActive(false);
             }
 
-            if (nUniqueID == 1)
+            if (resultId == 1)
             {
                 Messenger.Broadcast<ObscuredFloat>("MSG_Backup_Task_1", 1f);
             }
@@ -356,7 +356,7 @@ public class EscapeComp : ModeCompBase
             {
                 Messenger.Broadcast<ObscuredFloat>("MSG_Backup_Task_1", -1f);
             }
-            clearUI.Escape(nUniqueID);
+            clearUI.Escape(resultId);
         };
         UIManager.Instance.LoadUI("UI/Prefab/LevelClearance", loadClear);
     }
