@@ -23,7 +23,7 @@ public class BattleDropComp : ModeCompBase
     private ParaDrop ParaDropAaircraft;//空投飞机
     private ObscuredInt ParaDropAaircraftNum;
     private ObscuredInt ParaDropAaircraftTime;
-    private Timer.TimerProc realiveTimer;
+    private Timer.TimerProc paradropTimer;
     public float planeScope = 200f;//飞机横行范围
     public float planeSpeed = 20f;//飞机飞行速度
     private List<Vector3> AerialRoute = new List<Vector3>();//空投路线
@@ -54,7 +54,7 @@ public class BattleDropComp : ModeCompBase
 
         ItemMgr.Instance.InitBattleItemBag();
         
-        Messenger.AddListener<LevelType, int>("MSG_BATTLE_VICTORY", StopReborn);
+        Messenger.AddListener<LevelType, int>("MSG_BATTLE_VICTORY", StopParadrop);
         if (LevelSys.Instance.CanDropItem())
         {
             Messenger.AddListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", OnEnemyDeath);
@@ -109,7 +109,7 @@ public class BattleDropComp : ModeCompBase
                     for (int k = 0; k < DropCacheID.Count; k++)
                     {
                         GoodsFactory.GoodsStandard gl = DropCacheID[k];
-                        if ((int)gl.GoodsID == id)
+                        if (gl.GoodsID == id)
                         {
                             IsContained = true;
                             break;
@@ -162,7 +162,7 @@ public class BattleDropComp : ModeCompBase
     /// </summary>
     public void Uninit()
     {
-        Messenger.RemoveListener<LevelType, int>("MSG_BATTLE_VICTORY", StopReborn);
+        Messenger.RemoveListener<LevelType, int>("MSG_BATTLE_VICTORY", StopParadrop);
         if (LevelSys.Instance.CanDropItem())
         {
             Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", OnEnemyDeath);
@@ -170,10 +170,10 @@ public class BattleDropComp : ModeCompBase
         }
         BattleDropMgr.Ins.Close();
         ItemMgr.Instance.ClearBattleItemBag();
-        if (realiveTimer != null && Timer.Instance != null)
+        if (paradropTimer != null && Timer.Instance != null)
         {
-            Timer.Instance.Remove(realiveTimer);
-            realiveTimer = null;
+            Timer.Instance.Remove(paradropTimer);
+            paradropTimer = null;
         }
 
         if (LevelSys.Instance.CanAirdrop())
@@ -200,13 +200,13 @@ public class BattleDropComp : ModeCompBase
     /// <summary>
     /// Marks the battle over so a pending airdrop tick does nothing, and cancels the airdrop timer.
     /// </summary>
-    void StopReborn(LevelType arg1, int arg2)
+    void StopParadrop(LevelType arg1, int arg2)
     {
         IsOver = true;
-        if (realiveTimer != null && Timer.Instance != null)
+        if (paradropTimer != null && Timer.Instance != null)
         {
-            Timer.Instance.Remove(realiveTimer);
-            realiveTimer = null;
+            Timer.Instance.Remove(paradropTimer);
+            paradropTimer = null;
         }
     }
 
@@ -312,7 +312,7 @@ public class BattleDropComp : ModeCompBase
     void StrParadrop()
     {
         // The callback also checks that the plane still exists, because the timer can outlive it.
-        realiveTimer = Timer.Instance.Add(ParaDropAaircraftTime, ParaDropAaircraftNum, () =>
+        paradropTimer = Timer.Instance.Add(ParaDropAaircraftTime, ParaDropAaircraftNum, () =>
         {
             if (ParaDropAaircraft != null && ParaDropAaircraft.gameObject && !IsOver)
             {
@@ -367,9 +367,9 @@ public class BattleDropComp : ModeCompBase
     /// </summary>
     public int GetParadropTime()
     {
-        if (realiveTimer != null)
+        if (paradropTimer != null)
         {
-            return (int)realiveTimer.time;
+            return (int)paradropTimer.time;
         }
         else
         {
@@ -396,7 +396,7 @@ public class BattleDropComp : ModeCompBase
     //空投
     public void Paradrop()
     {
-        TipMgr.Instance.setTipTextInfo("空投即将出现!", 24, new Vector3(0, 152, 0), new Color32((byte)255, (byte)248, 0, 255), false, 5f);
+        TipMgr.Instance.setTipTextInfo("空投即将出现!", 24, new Vector3(0, 152, 0), new Color32(255, 248, 0, 255), false, 5f);
         ParaDropAaircraft.m_speed = planeSpeed;
         // The plane flies at height 30 through the drop point. Its start and end lie planeScope
         // away on the horizontal line from the origin toward the point. For point (100,0,0) that
@@ -415,7 +415,7 @@ public class BattleDropComp : ModeCompBase
         AerialRoute.Add(pos);
         AerialRoute.Add(posEnd);
         ParaDropAaircraft.Drop = Drop;
-        ParaDropAaircraft.GetMoving(AerialRoute);
+        ParaDropAaircraft.StartMoving(AerialRoute);
     }
     /// <summary>
     /// 生成空投箱物资

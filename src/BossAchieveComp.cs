@@ -41,11 +41,11 @@ public class BossAchieveComp : ModeCompBase
         // Whenever the player is still at full health, kills raise the full-health clear goal to
         // this difficulty; it is only raised, never lowered.
         if (isLifeFull)
-            if ((int)bossData.Difficulty > TaskMgr.Instance.GetTaskTypeDate((int)TaskTarget.LIFEFULL_CLEAR))
-                TaskMgr.Instance.SetMissionTypeDate((int)TaskTarget.LIFEFULL_CLEAR, (int)bossData.Difficulty);
+            if (bossData.Difficulty > TaskMgr.Instance.GetTaskTypeDate((int)TaskTarget.LIFEFULL_CLEAR))
+                TaskMgr.Instance.SetMissionTypeDate((int)TaskTarget.LIFEFULL_CLEAR, bossData.Difficulty);
 
-        if ((int)bossData.Difficulty > TaskMgr.Instance.GetTaskTypeDate((int)TaskTarget.ANYTIME_CLEAR))
-            TaskMgr.Instance.SetMissionTypeDate((int)TaskTarget.ANYTIME_CLEAR, (int)bossData.Difficulty);
+        if (bossData.Difficulty > TaskMgr.Instance.GetTaskTypeDate((int)TaskTarget.ANYTIME_CLEAR))
+            TaskMgr.Instance.SetMissionTypeDate((int)TaskTarget.ANYTIME_CLEAR, bossData.Difficulty);
 
         // Only enemies flagged as boss (boss == 1) broadcast their configured drop.
         if (dead.BlackBoard.ModelData.EAttr.boss == 1)
@@ -67,21 +67,21 @@ public class BossAchieveComp : ModeCompBase
     public void GetDropItem(Agent dead)
     {
         EnemyAttr enemyAttr = dead.BlackBoard.ModelData.EAttr;
-        DropMgr.DropItem tempDrop = DropMgr.GetDrop(enemyAttr.dropId);
-        GoodsFactory.GoodsStandard GsObj = new GoodsFactory.GoodsStandard();
-        GsObj.GoodsID = tempDrop.UniqueID;
-        GsObj.GoodsType = tempDrop.type;
-        GsObj.Number = tempDrop.Count;
+        DropMgr.DropItem drop = DropMgr.GetDrop(enemyAttr.dropId);
+        GoodsFactory.GoodsStandard goods = new GoodsFactory.GoodsStandard();
+        goods.GoodsID = drop.UniqueID;
+        goods.GoodsType = drop.type;
+        goods.Number = drop.Count;
 
-        Messenger.Broadcast<GoodsFactory.GoodsStandard>("MSG_LEVEL_ENEMY_DROP", GsObj);
+        Messenger.Broadcast<GoodsFactory.GoodsStandard>("MSG_LEVEL_ENEMY_DROP", goods);
     }
 
     /// <summary>
     /// 过关
     /// </summary>
-    void OnClearance(bool isSec)
+    void OnClearance(bool isSuccess)
     {
-        if (isSec)
+        if (isSuccess)
         {
             TaskMgr.Instance.AddMissionTypeDate((int)TaskTarget.ANYTIME_COMPLETED, 1);
 

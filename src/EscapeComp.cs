@@ -17,8 +17,8 @@ public class EscapeComp : ModeCompBase
     public ObscuredInt MaxNumberPeople = 30;
     public ObscuredInt CurNumberPeople = 0;
     public ObscuredInt MaxDropNumber = 3;
-    bool fintNum = true;
-    int fintNums = 3;
+    bool heroCountShrinking = true;
+    int heroCount = 3;
     bool isVictory = false;
     /// <summary>
     /// Whether a MSG_BATTLE_VICTORY of this level type counts as a win: an escape ends with it won or lost, and is won
@@ -33,7 +33,7 @@ public class EscapeComp : ModeCompBase
         EscapeComp escape = LevelSys.Instance.GetPlayMode().GetComponent<EscapeComp>(ModeComponentType.COMP_ESCAPE);
         return escape.isVictory || escape.IsGuid;
     }
-    Agent m_AgentActionDeath;
+    Agent m_killer;
     MatchPlayer m_matchPlayer;
     UIPVPReborn uiPVPReborn;
     Dictionary<PVPEntity, MatchPlayer> entityDict = new Dictionary<PVPEntity, MatchPlayer>();
@@ -90,7 +90,7 @@ public class EscapeComp : ModeCompBase
         Messenger.RemoveListener("MSG_BATTLEUI_INITED", onMSG_BATTLEUI_INITED);
         Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
 
-        ClosePVPBatlleUI();
+        ClosePVPBattleUI();
     }
 
     public override void Update()
@@ -118,31 +118,31 @@ public class EscapeComp : ModeCompBase
         killerEntity.AddOneCombo(5.0f);
         killerEntity.AddKill(actionDeath.Attacker, agent, actionDeath.BodyPart);
 
-        MatchPlayer entityObj = entityDict[entity];
-        MatchPlayer killerObj = entityDict[killerEntity];
+        MatchPlayer victimPlayer = entityDict[entity];
+        MatchPlayer killerPlayer = entityDict[killerEntity];
         if (actionDeath.Attacker.IsOwner)
         {
-            uiBattleInfo.ShowDeathInfo(killerObj.name, TeamType.Good, entityObj.name, TeamType.Bad, killerEntity.comboCount);
+            uiBattleInfo.ShowDeathInfo(killerPlayer.name, TeamType.Good, victimPlayer.name, TeamType.Bad, killerEntity.comboCount);
             uiBattleInfo.PlayKill(killerEntity);
         }
         else
         {
-            uiBattleInfo.ShowDeathInfo(killerObj.name, TeamType.Good, entityObj.name, TeamType.Bad, killerEntity.comboCount);
+            uiBattleInfo.ShowDeathInfo(killerPlayer.name, TeamType.Good, victimPlayer.name, TeamType.Bad, killerEntity.comboCount);
         }
     }
 
     void onMSG_BATTLEUI_INITED()
     {
-        UIManager.Instance.LoadUI("UI/Prefab/PVPBattle", OnLoadPVPBatlleUI);    
+        UIManager.Instance.LoadUI("UI/Prefab/PVPBattle", OnLoadPVPBattleUI);    
     }
 
-    void OnLoadPVPBatlleUI(UIBase obj)
+    void OnLoadPVPBattleUI(UIBase obj)
     {
         uiBattleInfo = obj as UIPVPBattleInfo;
         uiBattleInfo.MatchInfo.SetActive(false);
     }
 
-    void ClosePVPBatlleUI()
+    void ClosePVPBattleUI()
     {
         if (uiBattleInfo != null)
         {
@@ -181,7 +181,7 @@ public class EscapeComp : ModeCompBase
             isResetToBorn = true;
             if (agent.IsOwner)
             {
-                m_AgentActionDeath = actionDeath.Attacker;
+                m_killer = actionDeath.Attacker;
                 m_matchPlayer = matchPlayer;
                 ShowReborn();
             }
@@ -227,15 +227,14 @@ public class EscapeComp : ModeCompBase
     {
         // A death with no fighter of the match behind it names no killer and no gun.
         string name = m_matchPlayer != null ? m_matchPlayer.name : string.Empty;
-        Agent actionDeath = m_AgentActionDeath;
 
         uiPVPReborn.lblKillNumber.gameObject.SetActive(false);
         uiPVPReborn.lblLevel.gameObject.SetActive(false);
         uiPVPReborn.lblName.text = name;
         if (m_matchPlayer != null)
         {
-            uiPVPReborn.lblGunName.text = actionDeath.BlackBoard.GunData.WeaponConfig.weaponName;
-            UIHelper.SetTexture(uiPVPReborn.txtGun, actionDeath.BlackBoard.GunData.WeaponConfig.weaponPic);
+            uiPVPReborn.lblGunName.text = m_killer.BlackBoard.GunData.WeaponConfig.weaponName;
+            UIHelper.SetTexture(uiPVPReborn.txtGun, m_killer.BlackBoard.GunData.WeaponConfig.weaponPic);
         }
         uiPVPReborn.OnFinish = ClosePVPReborn;
         uiPVPReborn.StartCountDown(5);
@@ -251,9 +250,9 @@ public class EscapeComp : ModeCompBase
     }
 
     /// <summary>
-    /// The number shown to the player is padded: the hero counts as fintNums, others count respawns
+    /// The number shown to the player is padded: the hero counts as heroCount, others count respawns
     /// plus one, and a lone survivor shows 2 until victory. Each call queues another timer that
-    /// lowers fintNums, down to a minimum of 1.
+    /// lowers heroCount, down to a minimum of 1.
     /// </summary>
     public int SurviveNum()
     {
@@ -263,17 +262,17 @@ public class EscapeComp : ModeCompBase
         }
 
         CurNumberPeople = 0;
-        if (fintNum)
+        if (heroCountShrinking)
         {
             Timer.Instance.Add(UnityEngine.Random.Range(3, 8), 1, () =>
             {
-                if (fintNums > 1)
+                if (heroCount > 1)
                 {
-                    fintNums--;
+                    heroCount--;
                 }
                 else
                 {
-                    fintNum = false;
+                    heroCountShrinking = false;
                 }
             });
         }
@@ -283,7 +282,7 @@ public class EscapeComp : ModeCompBase
             {
                 if (it.Key.IsOwner)
                 {
-                    CurNumberPeople += fintNums;
+                    CurNumberPeople += heroCount;
                 }
                 else
                 {
@@ -325,31 +324,31 @@ public class EscapeComp : ModeCompBase
 
             // The result id is 1 for a win and 2 for a loss, based on hero health when one
             // survivor remains. The guided level always reports 1.
-            int nUniqueID = 0;
+            int resultId = 0;
 			if (SurviveRealNum() == 1) {
-				nUniqueID = 1;
+				resultId = 1;
 			} else {
-				nUniqueID = SurviveNum ();
+				resultId = SurviveNum ();
 			}
 
-            if (nUniqueID == 1)
+            if (resultId == 1)
             {
                 if (LevelSys.Instance.GetHero().BlackBoard.Health > 1f)
                 {
-                    nUniqueID = 1;
+                    resultId = 1;
                 }
                 else
                 {
-                    nUniqueID = 2;
+                    resultId = 2;
                 }
             }
             if (IsGuid)
             {
-                nUniqueID = 1;
+                resultId = 1;
                 clearUI.task.SetActive(false);
             }
 
-            if (nUniqueID == 1)
+            if (resultId == 1)
             {
                 Messenger.Broadcast<ObscuredFloat>("MSG_Backup_Task_1", 1f);
             }
@@ -357,7 +356,7 @@ public class EscapeComp : ModeCompBase
             {
                 Messenger.Broadcast<ObscuredFloat>("MSG_Backup_Task_1", -1f);
             }
-            clearUI.Escape(nUniqueID);
+            clearUI.Escape(resultId);
         };
         UIManager.Instance.LoadUI("UI/Prefab/LevelClearance", loadClear);
     }

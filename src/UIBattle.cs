@@ -175,7 +175,7 @@ public class UIBattle : UIBase
     UIFullScreenEfx fullScreenEfx;
     public UIReadLine loadingBar;   //读条
 
-    bool IsBranchFinish = false;    //a是否已经播放结束
+    bool IsBranchPlaying = false;   //true while an enemy intro plays
     bool LastAutoFire;              //记录a前的开火状态
 
     EnemyCloseup ABranch = null;
@@ -569,14 +569,11 @@ public class UIBattle : UIBase
                 break;
             case LevelType.Level_Endless_Type:
                 {
-                    var taskPanelTransform = taskPanel.transform.parent;
-                    taskPanelTransform.gameObject.SetActive(false);
+                    taskPanel.transform.parent.gameObject.SetActive(false);
                     highScore.transform.parent.gameObject.SetActive(true);
                     lastScore.transform.parent.gameObject.SetActive(true);
-                    var taskPanelTransform1 = timeCount.transform.parent;
-                    taskPanelTransform1.gameObject.SetActive(false);
-                    var taskPanelTransform2 = endlessTime.transform.parent;
-                    taskPanelTransform2.gameObject.SetActive(true);
+                    timeCount.transform.parent.gameObject.SetActive(false);
+                    endlessTime.transform.parent.gameObject.SetActive(true);
 
                     lblLevelTarget.gameObject.SetActive(false);
                     gold.GetComponentInChildren<UILabel>().text = string.Empty;
@@ -596,8 +593,7 @@ public class UIBattle : UIBase
                 break;
             case LevelType.Level_Boss_type:
                 {
-                    var taskPanelTransform3 = taskPanel.transform.parent;
-                    taskPanelTransform3.gameObject.SetActive(false);
+                    taskPanel.transform.parent.gameObject.SetActive(false);
                     lblLevelTarget.gameObject.SetActive(false);
                 }
                 break;
@@ -875,15 +871,15 @@ public class UIBattle : UIBase
         {
             // Only a normal gun leaves the player's own auto-fire setting in the cvar; the scoped
             // and grenade branches below have set it to false.
-            bool fromNormalGun = m_LastWeaponType != 4 && m_LastWeaponType != 99;
+            bool fromNormalGun = m_LastWeaponType != (int)MainWeaponType.Sniper && m_LastWeaponType != (int)MainWeaponType.Grenade;
             // Reload time and the auto-reload threshold are recomputed only when the weapon type
             // changes. Two guns of the same type keep the values taken when that type was first
             // equipped.
             m_AutoMagazineCd = m_BlackBoard.GunData.WeaponConfig.reloadTime;
-            m_AutoAmmoInClip = (int)m_BlackBoard.GunData.curAttr.magazineSize * m_BlackBoard.GunData.WeaponConfig.reloadSize;
+            m_AutoAmmoInClip = m_BlackBoard.GunData.curAttr.magazineSize * m_BlackBoard.GunData.WeaponConfig.reloadSize;
             m_LastWeaponType = m_CurWeaponType;
 
-            if (m_CurWeaponType == 4)
+            if (m_CurWeaponType == (int)MainWeaponType.Sniper)
             {
                 // The saved auto-fire preference is read before UIAutoFireSwitchs writes false to
                 // the cvar. That way m_AutomaticAttack still holds the earlier setting when a
@@ -892,7 +888,7 @@ public class UIBattle : UIBase
                     m_AutomaticAttack = CVar.GetSafeCvar("EnableAutoFire").Boolean;
                 UIAutoFireSwitchs("kaijing", true, false, false, false);
             }
-            else if (m_CurWeaponType == 99)
+            else if (m_CurWeaponType == (int)MainWeaponType.Grenade)
             {
                 if (fromNormalGun)
                     m_AutomaticAttack = CVar.GetSafeCvar("EnableAutoFire").Boolean;
@@ -986,9 +982,9 @@ public class UIBattle : UIBase
             }
         }
     }
-    private void ShowDanger(bool isBool, int earlyWarningId)//所能看到的最远地方 ，会出现红屏
+    private void ShowDanger(bool isEnter, int earlyWarningId)//所能看到的最远地方 ，会出现红屏
     {
-        if (isBool)
+        if (isEnter)
         {
             // Ids are not de-duplicated. An id entered twice stays in the list until it has exited
             // twice, and the red screen stays on while any id remains.
@@ -1094,7 +1090,7 @@ public class UIBattle : UIBase
         Rocker.RockerEvent += PlayerControlsMobile.OnRockerEvent;
         VisibleBranch.BlackBoard.bRealiving = false;
         AppearLensMgr.Instance.FinishLens();
-        IsBranchFinish = false;
+        IsBranchPlaying = false;
         VisibleBranch = null;
         VisibleEnemyCloseConfig = null;
         //角色恢复
@@ -1124,7 +1120,7 @@ public class UIBattle : UIBase
                     {
                         for (int i = 0; i < aimAgents.Count; i++)
                         {
-                            GameObject skull = GameObject.Instantiate(hint) as GameObject;
+                            GameObject skull = GameObject.Instantiate(hint);
                             skull.transform.parent = hint.transform.parent;
                             skull.transform.localScale = Vector3.one;
                             skull.transform.localRotation = hint.transform.localRotation;
@@ -1207,7 +1203,7 @@ public class UIBattle : UIBase
             {
                 for (int i = 0; i < aimAgents.Count; i++)
                 {
-                    GameObject skull = GameObject.Instantiate(hint) as GameObject;
+                    GameObject skull = GameObject.Instantiate(hint);
                     skull.transform.parent = hint.transform.parent;
                     skull.transform.localScale = Vector3.one;
                     skull.transform.localRotation = hint.transform.localRotation;
@@ -1250,7 +1246,7 @@ public class UIBattle : UIBase
     {
         if (m_BlackBoard.ReloadEndTime - Time.timeSinceLevelLoad >= 0)
         {
-            Reload.UpdatePro(m_BlackBoard.ReloadEndTime - Time.timeSinceLevelLoad, (float)m_BlackBoard.GunData.curAttr.reloadSpeed);
+            Reload.UpdatePro(m_BlackBoard.ReloadEndTime - Time.timeSinceLevelLoad, m_BlackBoard.GunData.curAttr.reloadSpeed);
             Sight.Hide();
             Weapon_Selection.CanChange = false;
             bReloadProj = true;
@@ -1271,11 +1267,11 @@ public class UIBattle : UIBase
     {
         //如果武器类型是 开镜属性，则直接返回。
         if (m_BlackBoard.GunData != null && m_BlackBoard.GunData.WeaponConfig != null 
-            && m_BlackBoard.GunData.WeaponConfig.weaponType == 4)
+            && m_BlackBoard.GunData.WeaponConfig.weaponType == (int)MainWeaponType.Sniper)
         {
             return;
         }
-        // Type 4 returns before this line, so its idle timer never advances and it never
+        // A sniper returns before this line, so its idle timer never advances and it never
         // auto-reloads.
         m_AutoMagazineTime += Time.deltaTime;
         // Holding the trigger keeps resetting the timer. The reload only fires after
@@ -1298,12 +1294,12 @@ public class UIBattle : UIBase
     //对应出将 ，设置感叹号
     void UpdateBranch()     //绘图检测第一次接触到A后，停止游戏，播放A的动画，然后继续游戏。
     {
-        // IsBranchFinish stays true from here until OnBranchFinish. The intro therefore starts
+        // IsBranchPlaying stays true from here until OnBranchFinish. The intro therefore starts
         // once, even though the enemy stays visible on later frames.
-        if (VisibleBranch != null && !IsBranchFinish && PlayerStatus.IsVisibleFrom(VisibleBranch.Bounds, GameCamera.Instance.MainCamera))
+        if (VisibleBranch != null && !IsBranchPlaying && PlayerStatus.IsVisibleFrom(VisibleBranch.Bounds, GameCamera.Instance.MainCamera))
         {
             AISystem.Instance.PauseAllAI();
-            IsBranchFinish = true;
+            IsBranchPlaying = true;
             // The current auto-fire setting is saved and then turned off for the length of the
             // intro. OnBranchFinish writes LastAutoFire back.
             LastAutoFire = CVar.GetSafeCvar("EnableAutoFire").Boolean;    //a前关闭 自动开火
@@ -1349,8 +1345,7 @@ public class UIBattle : UIBase
         if (len != directLen)
         {
             directLen = len;
-            var numIntern = ConstStringTable.GetNumIntern(len);
-            directLabel.text = numIntern + "m";
+            directLabel.text = ConstStringTable.GetNumIntern(len) + "m";
         }
 
         Vector3 forward = Aim - m_BlackBoard.Owner.Position;
@@ -1510,11 +1505,11 @@ public class UIBattle : UIBase
         // result.
         m_gebo.SetActive(false);
         m_BlackBoard.Owner.WeaponComponent.hand.gameObject.SetActive(false);
-        float fov = m_BlackBoard.GunData.curAttr.diffuseRatio;
+        float zoomRatio = m_BlackBoard.GunData.curAttr.diffuseRatio;
         float orgFov = GameCamera.Instance.DefaultFOV;
         // The default FOV is divided by the gun's diffuseRatio, so a default of 60 with a ratio of
         // 4 gives 15.
-        GameCamera.Instance.SetFov(orgFov / fov, 200); //镜狙
+        GameCamera.Instance.SetFov(orgFov / zoomRatio, 200); //镜狙
     }
 
     public void SniperContinueUI()
@@ -1522,7 +1517,7 @@ public class UIBattle : UIBase
         SniperUI();
     }
 
-    public void CloseSniper(bool isFr = true)
+    public void CloseSniper(bool fireShot = true)
     {
         Sniper.SetActive(false);
         Sight.Show();
@@ -1532,8 +1527,8 @@ public class UIBattle : UIBase
         }
         m_gebo.SetActive(true);
         m_BlackBoard.Owner.WeaponComponent.hand.gameObject.SetActive(true);
-        // Only a call with isFr true fires a shot before leaving. The close button passes false.
-        if (isFr)
+        // Only a call with fireShot true fires a shot before leaving. The close button passes false.
+        if (fireShot)
             PlayerControlsMobile.Fire(() =>
             {
                 PlayerControlsMobile.OnChangeWeapon(m_BlackBoard.GunData);
@@ -1683,7 +1678,7 @@ public class UIBattle : UIBase
             UIHelper.SetTexture(m_battleItem, GoodsFactory.GetIconName(goodsData));
             UIHelper.SetTexture(m_battleItemEff, GoodsFactory.GetIconName(goodsData));
             m_battleItemEff.gameObject.SetActive(false);
-            m_battleItemNum.text = "x" + ItemMgr.Instance.GetItemNum((int)goodsData.GoodsID);
+            m_battleItemNum.text = "x" + ItemMgr.Instance.GetItemNum(goodsData.GoodsID);
         }
     }
     /// <summary>
@@ -1703,7 +1698,7 @@ public class UIBattle : UIBase
             {
                 // The count is rewritten when the 0.4 s flight ends, so the number changes as the
                 // effect lands.
-                m_battleItemNum.text = "x" + ItemMgr.Instance.GetItemNum((int)goodsData.GoodsID);
+                m_battleItemNum.text = "x" + ItemMgr.Instance.GetItemNum(goodsData.GoodsID);
                 m_battleItemEff.gameObject.SetActive(false);
             });
             TweenScale.Begin(m_battleItemEff.gameObject, 0.4f, Vector3.one);
@@ -1717,8 +1712,7 @@ public class UIBattle : UIBase
     {
         // The main camera gives a screen point, and the NGUI camera turns it back into a world
         // position for the widget. Callers zero z because the screen point's z is depth.
-        Vector3 ret = UICamera.currentCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(position));
-        return ret;
+        return UICamera.currentCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(position));
     }
     public void SetBlackBoard(AgentBlackBoard userData)
     {
