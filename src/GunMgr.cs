@@ -414,7 +414,7 @@ public class GunMgr
     public bool ReplaceBackpack(GunMgr.BackpackId EquipBag)
     {
         string hint;
-        if (!isDdeblockingBackpack(EquipBag, out hint))
+        if (!isBackpackUnlocked(EquipBag, out hint))
         {
             return false;
         }
@@ -441,7 +441,7 @@ public class GunMgr
             ReplaceGun(GetGunByWeaponID(1101).UniqueID);
         // Switching backpack always records Regula as the last used gun type, whatever is in the
         // new loadout.
-        UseGugFileServe(GunType.Regula);
+        SaveLastUsedGunType(GunType.Regula);
         return true;
     }
     //是否处于可切换背包场景
@@ -454,7 +454,7 @@ public class GunMgr
         }
         return false;
     }
-    public bool isDdeblockingBackpack(BackpackId id, out string hint)
+    public bool isBackpackUnlocked(BackpackId id, out string hint)
     {
         hint = string.Empty;
         switch (id)
@@ -598,8 +598,6 @@ public class GunMgr
         int combat = 0;
         while (itor.MoveNext())
         {
-            // Stores the last used gun type through UIHelper.Num, so the saved value goes through
-            // that helper rather than being a plain int.
             combat +=itor.Current.Value.curCombatPower;
         }
         return combat;    
@@ -632,8 +630,10 @@ public class GunMgr
     public bool IsEquipGun(GunData data) {
         return EquipGun.ContainsValue(data);
     }
-    public void UseGugFileServe(GunType type) 
+    public void SaveLastUsedGunType(GunType type) 
     {
+        // Stores the last used gun type through UIHelper.Num, so the saved value goes through
+        // that helper rather than being a plain int.
         lastUseGunModel.SaveValue=UIHelper.Num((int)type);
         lastUseGunModel.Save();      
     }

@@ -653,7 +653,7 @@ public class UIBattle : UIBase
         // The switch is offered only when the mode allows it and the second bag is unlocked. The
         // out text is not used.
         m_switchBag.gameObject.SetActive(GunMgr.Instance.isSwitchBackpack(LevelSys.Instance.GetLevelType()) &&
-            GunMgr.Instance.isDdeblockingBackpack(GunMgr.BackpackId.B_No2, out lockUnlockStr));
+            GunMgr.Instance.isBackpackUnlocked(GunMgr.BackpackId.B_No2, out lockUnlockStr));
     }
 
     /// <summary>

@@ -98,7 +98,7 @@ public class UILevelCommonMgr
                 string lockInfo;
                 // When the backpack is locked, only the lock text is shown and the equipped weapon
                 // is not drawn.
-                if (GunMgr.Instance.isDdeblockingBackpack((GunMgr.BackpackId)i, out lockInfo))
+                if (GunMgr.Instance.isBackpackUnlocked((GunMgr.BackpackId)i, out lockInfo))
                 {
                     if (gData.WeaponConfig != null)
                     {

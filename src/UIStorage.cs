@@ -1037,7 +1037,7 @@ public class UIStorage : UIBase
         // The toggle name is the backpack id. A locked backpack resets the toggles to bag 1 and
         // shows the reason.
         GunMgr.BackpackId ge = (GunMgr.BackpackId)(System.Int32.Parse(go.name));
-        if (GunMgr.Instance.isDdeblockingBackpack(ge, out reason))
+        if (GunMgr.Instance.isBackpackUnlocked(ge, out reason))
         {
             go.GetComponent<UIToggle>().Set(true, true);
             GunMgr.Instance.ReplaceBackpack(ge);
