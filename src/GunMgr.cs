@@ -90,7 +90,7 @@ public class GunMgr
         {
             // Save entries whose unique id is already present, or whose weapon id is not in the
             // catalogue, are skipped without error.
-            if (!GunBag.ContainsKey((int)LocalModel.Datas[i].UniqueID))
+            if (!GunBag.ContainsKey(LocalModel.Datas[i].UniqueID))
             {
                 GunData gd;
                 if (AllPlayerGun.TryGetValue(LocalModel.Datas[i].WeaponID, out gd))

@@ -71,8 +71,8 @@ public class ItemMgr
             if (LocalModel.Datas[i].Number > 0)
             {
                 ItemData item = new ItemData();
-                item.ID = (int)LocalModel.Datas[i].ItemID;
-                item.Number = (int)LocalModel.Datas[i].Number;
+                item.ID = LocalModel.Datas[i].ItemID;
+                item.Number = LocalModel.Datas[i].Number;
                 item.Init(item.ID);
 
                 ItemBag.Add(LocalModel.Datas[i].ItemID, item);
@@ -100,7 +100,7 @@ public class ItemMgr
         {
             if (GunMgr.Instance.HaveGun(itemID))
             {
-                if (GunMgr.Instance.isMaxAll((int)GunMgr.Instance.GetGunByWeaponID(itemID).UniqueID))
+                if (GunMgr.Instance.isMaxAll(GunMgr.Instance.GetGunByWeaponID(itemID).UniqueID))
                 {
                     CurrencyMgr.Instance.AddDiamond(DataCenter.Instance.ItemsDB[itemID].equivalent * addNumber);
                     return;
@@ -124,8 +124,8 @@ public class ItemMgr
         {
             item = new ItemData();
             StorageItemData storage = LocalModel.GetLocalData(itemID);
-            item.ID = (int)storage.ItemID;
-            item.Number = (int)storage.Number;
+            item.ID = storage.ItemID;
+            item.Number = storage.Number;
             item.Init(item.ID);
 
             ItemBag.Add(itemID, item);

@@ -178,7 +178,7 @@ public class UIBagCommonItem : MonoBehaviour
 
 
 		name = item.WeaponID.ToString();
-		bool haveGun = GunMgr.Instance.HaveGun((int)item.WeaponID);
+		bool haveGun = GunMgr.Instance.HaveGun(item.WeaponID);
 		// isCompound also writes the material counts and slider, so it must run before any branch
 		// hides or reuses those widgets; it returns false at max quality without touching them.
 		bool isComount = isCompound (item) ;
@@ -197,7 +197,7 @@ public class UIBagCommonItem : MonoBehaviour
 		material.SetActive(true);
 		if (haveGun)
 		{
-			uilevel(item.WeaponConfig.weaponName,(int)item.WeaponLv);
+			uilevel(item.WeaponConfig.weaponName,item.WeaponLv);
 			if (item.WeaponQualityGrade >= item.WeaponMaxQualityGrade )
 			{
 				material.SetActive(false);
@@ -248,7 +248,7 @@ public class UIBagCommonItem : MonoBehaviour
 		UIHelper.SetTexture(txtIcon, item.WeaponConfig.weaponPic, 320, 160);
         uiSprLevel(item);
 
-		UIStorage.SetGunQualityTexture(txtSelf, (int)item.WeaponQualityGrade);
+		UIStorage.SetGunQualityTexture(txtSelf, item.WeaponQualityGrade);
 		uiSprType(item);
         
 		lblFight.text = item.curCombatPower.ToString();
@@ -332,20 +332,20 @@ public class UIBagCommonItem : MonoBehaviour
 			return false;
 		}
 		// These initial values are always overwritten by one of the two branches below.
-		float left = ItemMgr.Instance.GetItemNum((int)GoodsFactory.GetCostGoods((int)gun.curAttr.weaponQualityCostNum)[0].GoodsID);
-		float right = (int)GoodsFactory.GetCostGoods((int)gun.curAttr.weaponQualityCostNum)[0].Number;
-		bool hasGun = GunMgr.Instance.HaveGun((int)gun.WeaponID);
+		float left = ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(gun.curAttr.weaponQualityCostNum)[0].GoodsID);
+		float right = GoodsFactory.GetCostGoods(gun.curAttr.weaponQualityCostNum)[0].Number;
+		bool hasGun = GunMgr.Instance.HaveGun(gun.WeaponID);
 		if (hasGun)
 		{
-			left = ItemMgr.Instance.GetItemNum((int)GoodsFactory.GetCostGoods((int)gun.curAttr.weaponQualityCostNum)[0].GoodsID);
-			right = (int)GoodsFactory.GetCostGoods((int)gun.curAttr.weaponQualityCostNum)[0].Number;
+			left = ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(gun.curAttr.weaponQualityCostNum)[0].GoodsID);
+			right = GoodsFactory.GetCostGoods(gun.curAttr.weaponQualityCostNum)[0].Number;
 		}
 		else
 		{
 			// An unowned weapon is combined from pieces, so the cost comes from weaponPieces
 			// rather than the quality cost.
-			left = ItemMgr.Instance.GetItemNum((int)GoodsFactory.GetCostGoods(gun.WeaponConfig.weaponPieces)[0].GoodsID);
-			right = (int)GoodsFactory.GetCostGoods(gun.WeaponConfig.weaponPieces)[0].Number;
+			left = ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(gun.WeaponConfig.weaponPieces)[0].GoodsID);
+			right = GoodsFactory.GetCostGoods(gun.WeaponConfig.weaponPieces)[0].Number;
 		}
 
 		lblLeft.text = left.ToString();

@@ -318,7 +318,7 @@ public class UIBagCommonMgr
             GunData gunData = list[i] as GunData;
             // Dictionary.Add throws on a duplicate WeaponID. Lookups below use WeaponConfig.id, so
             // each WeaponID must equal its config id, or the lookup throws KeyNotFoundException.
-            datasDic.Add((int)gunData.WeaponID, list[i]);
+            datasDic.Add(gunData.WeaponID, list[i]);
             needSortList.Add(gunData.WeaponConfig);
         }
    

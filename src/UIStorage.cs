@@ -383,7 +383,7 @@ public class UIStorage : UIBase
         UIBuyConfirmMgr.Instance.OnClickCall = (GameObject obj) =>
         {
             GunData gunData = GunMgr.Instance.GetGunByWeaponID(weapom);
-            GunMgr.Instance.ReplaceGun((int)gunData.UniqueID);
+            GunMgr.Instance.ReplaceGun(gunData.UniqueID);
             UIBuyConfirmMgr.Instance.OnClickCall = null;
             UIBuyConfirmMgr.Instance.CloseSelf();
             OnDataUpdate(true);
@@ -411,7 +411,7 @@ public class UIStorage : UIBase
 
                 // Checks level and gold before spending. If either check fails, the player is sent
                 // to the gold purchase.
-                if ((int)gunData.WeaponLv <= (int)gunData.WeaponMaxLv && CurrencyMgr.Instance.CanCostGold(gunData.LevelUpCostNum))
+                if (gunData.WeaponLv <= gunData.WeaponMaxLv && CurrencyMgr.Instance.CanCostGold(gunData.LevelUpCostNum))
                 {
                     DataStatistics.changeType = ChangeType.StrenghtGun;
                     DataStatistics.changeItemName = gunData.WeaponConfig.weaponName;
@@ -419,9 +419,9 @@ public class UIStorage : UIBase
                     // Gold is taken before the upgrade is applied, so the shown balance and the
                     // gun level change together on one click.
                     CurrencyMgr.Instance.UseGold(gunData.LevelUpCostNum);
-                    GunMgr.Instance.UpgradeGun((int)gunData.UniqueID);
+                    GunMgr.Instance.UpgradeGun(gunData.UniqueID);
 
-                    uitop.RefreshGold((float)CurrencyMgr.Instance.Gold);
+                    uitop.RefreshGold(CurrencyMgr.Instance.Gold);
                     transform.Find("ef_qianghua").GetComponent<ParticleSystem>().Stop();
                     transform.Find("ef_qianghua").GetComponent<ParticleSystem>().Play();
 
@@ -442,16 +442,16 @@ public class UIStorage : UIBase
             case "Abtn_noob":
                 // Advancing with gold needs both the fragments and the gold. Missing fragments
                 // opens the Fail panel; missing gold opens the payment popup.
-                if ((int)gunData.WeaponQualityGrade <= (int)gunData.WeaponMaxQualityGrade && GoodsFactory.CanCostGoods((int)gunData.curAttr.weaponQualityCostNum))
+                if (gunData.WeaponQualityGrade <= gunData.WeaponMaxQualityGrade && GoodsFactory.CanCostGoods(gunData.curAttr.weaponQualityCostNum))
                 {
-                    if (CurrencyMgr.Instance.CanCostGold((int)gunData.curAttr.GoldCost))
+                    if (CurrencyMgr.Instance.CanCostGold(gunData.curAttr.GoldCost))
                     {
                         succ.gameObject.SetActive(true);
 
                         DataStatistics.changeType = ChangeType.RisingGun;
                         DataStatistics.changeItemName = gunData.WeaponConfig.weaponName;
 
-                        GunMgr.Instance.PremiumGun((int)gunData.UniqueID);
+                        GunMgr.Instance.PremiumGun(gunData.UniqueID);
                         succ.SetCurGunData(gunData);
 
                         OnDataUpdate(true);
@@ -475,14 +475,14 @@ public class UIStorage : UIBase
                 break;
 
             case "btnDiamond":
-                if ((int)gunData.WeaponQualityGrade <= (int)gunData.WeaponMaxQualityGrade && CurrencyMgr.Instance.CanCostDiamond((int)gunData.curAttr.DiamondCost))
+                if (gunData.WeaponQualityGrade <= gunData.WeaponMaxQualityGrade && CurrencyMgr.Instance.CanCostDiamond(gunData.curAttr.DiamondCost))
                 {
                     succ.gameObject.SetActive(true);
 
                     DataStatistics.changeType = ChangeType.RisingGun;
                     DataStatistics.changeItemName = gunData.WeaponConfig.weaponName;
 
-                    GunMgr.Instance.PremiumGunToDiamond((int)gunData.UniqueID);
+                    GunMgr.Instance.PremiumGunToDiamond(gunData.UniqueID);
                     succ.SetCurGunData(gunData);
 
                     OnDataUpdate(true);
@@ -705,13 +705,13 @@ public class UIStorage : UIBase
 
             lblLevel.text = "Lv." + gunData.WeaponLv;
             fightValue.text = gunData.curCombatPower.ToString();
-            lblName.text = SetStringColor(weapon.weaponName, (int)gunData.WeaponQualityGrade);
+            lblName.text = SetStringColor(weapon.weaponName, gunData.WeaponQualityGrade);
             
             m_nmaeT.text = lblName.text;
             
             // Stat deltas are shown only below max level. At max they are hidden and the max
             // marker is shown instead.
-            if ((int)gunData.WeaponLv < (int)gunData.WeaponMaxLv)
+            if (gunData.WeaponLv < gunData.WeaponMaxLv)
             {
                 ShowOrHideTheFuckingAttr(attrLabel2[0], gunData.nextAttr.firePower - gunData.curAttr.firePower);
                 ShowOrHideTheFuckingAttr(attrLabel2[1], gunData.nextAttr.magazineSize - gunData.curAttr.magazineSize);
@@ -742,14 +742,14 @@ public class UIStorage : UIBase
                 objp.SetActive(false);
             }
 
-            if ((int)gunData.WeaponQualityGrade < (int)gunData.WeaponMaxQualityGrade)
+            if (gunData.WeaponQualityGrade < gunData.WeaponMaxQualityGrade)
             {
-                objm.transform.Find("slider/lbl_left").GetComponent<UILabel>().text = ItemMgr.Instance.GetItemNum((int)(GoodsFactory.GetCostGoods((int)gunData.curAttr.weaponQualityCostNum)[0].GoodsID)).ToString();
-                objm.transform.Find("slider/lbl_right").GetComponent<UILabel>().text = GoodsFactory.GetCostGoods((int)gunData.curAttr.weaponQualityCostNum)[0].Number.ToString();
+                objm.transform.Find("slider/lbl_left").GetComponent<UILabel>().text = ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(gunData.curAttr.weaponQualityCostNum)[0].GoodsID).ToString();
+                objm.transform.Find("slider/lbl_right").GetComponent<UILabel>().text = GoodsFactory.GetCostGoods(gunData.curAttr.weaponQualityCostNum)[0].Number.ToString();
                 // Fraction of fragments held, capped at 1. For example 30 held of 20 needed gives
                 // 1.5, shown as 1.0. A required number of 0 would give infinity, which the cap
                 // also turns into 1.
-                float a = ((float)ItemMgr.Instance.GetItemNum((int)(GoodsFactory.GetCostGoods((int)gunData.curAttr.weaponQualityCostNum)[0].GoodsID)) / (float)(int)GoodsFactory.GetCostGoods((int)gunData.curAttr.weaponQualityCostNum)[0].Number);
+                float a = ((float)ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(gunData.curAttr.weaponQualityCostNum)[0].GoodsID) / (float)GoodsFactory.GetCostGoods(gunData.curAttr.weaponQualityCostNum)[0].Number);
                 if (a > 1) a = 1;
                 objm.transform.Find("slider").GetComponent<UISlider>().value = a;
                 objm.SetActive(true);
@@ -780,7 +780,7 @@ public class UIStorage : UIBase
 
             // When upgrading is possible, the list item's dot and the upgrade button badge are
             // both shown.
-            if (!GunMgr.Instance.CanUpgradeGun((int)gunData.UniqueID))
+            if (!GunMgr.Instance.CanUpgradeGun(gunData.UniqueID))
             {
                 go.transform.Find("dot").gameObject.SetActive(false);
                 levelup.transform.Find("Sprite").gameObject.SetActive(false);
@@ -788,17 +788,17 @@ public class UIStorage : UIBase
             else
             {
                 go.transform.Find("dot").gameObject.SetActive(true);
-                levelup.transform.Find("Sprite").gameObject.SetActive(GunMgr.Instance.CanUpgradeGun((int)gunData.UniqueID));
+                levelup.transform.Find("Sprite").gameObject.SetActive(GunMgr.Instance.CanUpgradeGun(gunData.UniqueID));
             }
 
             // When gold advance is possible, the diamond button is hidden; otherwise the diamond
             // option is shown with its cost.
-            if (GunMgr.Instance.CanPremiumGun((int)gunData.UniqueID))
+            if (GunMgr.Instance.CanPremiumGun(gunData.UniqueID))
             {
                
 
                 //金币足够
-                if (CurrencyMgr.Instance.CanCostGold((int)gunData.curAttr.GoldCost))
+                if (CurrencyMgr.Instance.CanCostGold(gunData.curAttr.GoldCost))
                 {
                     advance.transform.Find("Sprite").gameObject.SetActive(true);
                     m_AdvancedGoleNumT.color = Color.white;
@@ -810,7 +810,7 @@ public class UIStorage : UIBase
                 }
                 btnAdvanceDiamond.SetActive(false);
                 //金币显示
-                m_AdvancedGoleNumT.text = ConstStringTable.GetNumIntern((int)gunData.curAttr.GoldCost);
+                m_AdvancedGoleNumT.text = ConstStringTable.GetNumIntern(gunData.curAttr.GoldCost);
 
             }
             else
@@ -818,8 +818,8 @@ public class UIStorage : UIBase
                 advance.gameObject.SetActive(true);
                 advance.transform.Find("Sprite").gameObject.SetActive(false);
                 btnAdvanceDiamond.SetActive(true);
-                lblAdvanceDiamondNum.text = ConstStringTable.GetNumIntern((int)gunData.curAttr.DiamondCost);
-                if (CurrencyMgr.Instance.CanCostDiamond((int)gunData.curAttr.DiamondCost))
+                lblAdvanceDiamondNum.text = ConstStringTable.GetNumIntern(gunData.curAttr.DiamondCost);
+                if (CurrencyMgr.Instance.CanCostDiamond(gunData.curAttr.DiamondCost))
                 {
                     lblAdvanceDiamondNum.color = Color.white;
                 }
@@ -832,7 +832,7 @@ public class UIStorage : UIBase
 
 
             //刷新星级
-            int quality = (int)gunData.WeaponQualityGrade;
+            int quality = gunData.WeaponQualityGrade;
             for (int i = 0; i < stars.Length; i++)
             {
                 stars[i].gameObject.SetActive(true);
@@ -846,9 +846,9 @@ public class UIStorage : UIBase
                 }
             }
             //刷新已达到最大星级
-            if ((int)gunData.WeaponMaxQualityGrade < stars.Length)
+            if (gunData.WeaponMaxQualityGrade < stars.Length)
             {
-                for (int i = (int)gunData.WeaponMaxQualityGrade; i < stars.Length; i++)
+                for (int i = gunData.WeaponMaxQualityGrade; i < stars.Length; i++)
                 {
                     stars[i].gameObject.SetActive(false);
                 }
@@ -901,11 +901,11 @@ public class UIStorage : UIBase
             GunData graygun = GunMgr.Instance.GetGunById(weapon.id);
 
             fightValue.text = graygun.curCombatPower.ToString();
-            lblName.text = SetStringColor(weapon.weaponName, (int)graygun.WeaponQualityGrade);
+            lblName.text = SetStringColor(weapon.weaponName, graygun.WeaponQualityGrade);
             m_nmaeT.text = lblName.text;
 
-            float costNum = ItemMgr.Instance.GetItemNum((int)(GoodsFactory.GetCostGoods(graygun.WeaponConfig.weaponPieces)[0].GoodsID));
-            float totalNum = (int)(GoodsFactory.GetCostGoods(graygun.WeaponConfig.weaponPieces)[0].Number);
+            float costNum = ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(graygun.WeaponConfig.weaponPieces)[0].GoodsID);
+            float totalNum = GoodsFactory.GetCostGoods(graygun.WeaponConfig.weaponPieces)[0].Number;
             objm.transform.Find("slider/lbl_left").GetComponent<UILabel>().text = costNum.ToString();
             objm.transform.Find("slider/lbl_right").GetComponent<UILabel>().text = totalNum.ToString();
 
@@ -949,7 +949,7 @@ public class UIStorage : UIBase
 
 
             //刷新星级
-            int quality = (int)graygun.WeaponQualityGrade;
+            int quality = graygun.WeaponQualityGrade;
             for (int i = 0; i < stars.Length; i++)
             {
                 stars[i].gameObject.SetActive(true);
@@ -963,9 +963,9 @@ public class UIStorage : UIBase
                 }
             }
             //刷新已达到最大星级
-            if ((int)graygun.WeaponMaxQualityGrade < stars.Length)
+            if (graygun.WeaponMaxQualityGrade < stars.Length)
             {
-                for (int i = (int)graygun.WeaponMaxQualityGrade; i < stars.Length; i++)
+                for (int i = graygun.WeaponMaxQualityGrade; i < stars.Length; i++)
                 {
                     stars[i].gameObject.SetActive(false);
                 }
@@ -982,7 +982,7 @@ public class UIStorage : UIBase
         // The dress button sits under the list item, so the parent name is the weapon id.
         DressWeaponName = obj.transform.parent.name;
         GunData deGun = GunMgr.Instance.GetGunByWeaponID(System.Int32.Parse(DressWeaponName));
-        GunMgr.Instance.ReplaceGun((int)deGun.UniqueID);
+        GunMgr.Instance.ReplaceGun(deGun.UniqueID);
         uitop.RefreshCombat();
         // Refreshes the selected type with forbid set; the list then reopens on DressWeaponName
         // and the info panel is not closed.
@@ -1304,7 +1304,7 @@ public class UIStorage : UIBase
             UISprite spr_level = itemList[i].transform.Find("spr_level").GetComponent<UISprite>();
             spr_level.gameObject.SetActive(false);
 
-            SetGunQualityTexture(itemList[i].transform.GetComponent<UITexture>(), (int)GunMgr.Instance.GetGunById(weapon[i].id).WeaponQuality);
+            SetGunQualityTexture(itemList[i].transform.GetComponent<UITexture>(), GunMgr.Instance.GetGunById(weapon[i].id).WeaponQuality);
             UISprite type = itemList[i].transform.Find("spr_type").GetComponent<UISprite>();
             if (weapon[i].weaponType == (int)GunConsistDefine.GunType.Pistol)
             {
@@ -1336,7 +1336,7 @@ public class UIStorage : UIBase
                 itemList[i].transform.Find("btn_dress").gameObject.SetActive(!isEquiped);
                 itemList[i].transform.Find("mat").gameObject.SetActive(false);
 
-                if(GunMgr.Instance.CanPremiumGun((int)gunData.UniqueID) || GunMgr.Instance.CanUpgradeGun((int)gunData.UniqueID))
+                if(GunMgr.Instance.CanPremiumGun(gunData.UniqueID) || GunMgr.Instance.CanUpgradeGun(gunData.UniqueID))
                 {
                     itemList[i].transform.Find("dot").gameObject.SetActive(true);
                 }
@@ -1345,14 +1345,14 @@ public class UIStorage : UIBase
             {
                 itemList[i].transform.Find("mat").gameObject.SetActive(true);
 
-                if (GunMgr.Instance.CanCompoundGun((int)gunData.WeaponID) == true)
+                if (GunMgr.Instance.CanCompoundGun(gunData.WeaponID))
                 {
                     itemList[i].transform.Find("dot").gameObject.SetActive(true);
                 }
 
 
-                float costNum = ItemMgr.Instance.GetItemNum((int)(GoodsFactory.GetCostGoods(gunData.WeaponConfig.weaponPieces)[0].GoodsID));
-                float totalNum = (int)(GoodsFactory.GetCostGoods(gunData.WeaponConfig.weaponPieces)[0].Number);
+                float costNum = ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(gunData.WeaponConfig.weaponPieces)[0].GoodsID);
+                float totalNum = GoodsFactory.GetCostGoods(gunData.WeaponConfig.weaponPieces)[0].Number;
                 itemList[i].transform.Find("mat/slider/lbl_left").GetComponent<UILabel>().text = costNum.ToString();
                 itemList[i].transform.Find("mat/slider/lbl_right").GetComponent<UILabel>().text = totalNum.ToString();
 
@@ -1375,7 +1375,7 @@ public class UIStorage : UIBase
             itemList[i].Set(false, true);
 
             //刷新星级
-            int quality = (int)gunData.WeaponQualityGrade;
+            int quality = gunData.WeaponQualityGrade;
             for (int j = 0; j < stars.Length; j++)
             {
                 stars[j].gameObject.SetActive(true);
@@ -1390,9 +1390,9 @@ public class UIStorage : UIBase
             }
 
             //刷新已达到最大星级
-            if ((int)gunData.WeaponMaxQualityGrade < stars.Length)
+            if (gunData.WeaponMaxQualityGrade < stars.Length)
             {
-                for (int j = (int)gunData.WeaponMaxQualityGrade; j < stars.Length; j++)
+                for (int j = gunData.WeaponMaxQualityGrade; j < stars.Length; j++)
                 {
                     stars[j].gameObject.SetActive(false);
                 }

@@ -60,7 +60,7 @@ public class UiStorageItem : MonoBehaviour
             m_default.gameObject.SetActive(false);
             // The tile object takes the weapon ID as its name, replacing the name set above.
             this.name = gun.WeaponID.ToString();
-            bool isHave = GunMgr.Instance.HaveGun((int)(gun.WeaponID));
+            bool isHave = GunMgr.Instance.HaveGun(gun.WeaponID);
             material.SetActive(false);
             // The badge is turned back on first, because a tile that is reused may have been
             // hidden by an unknown attr on an earlier weapon.
@@ -101,10 +101,10 @@ public class UiStorageItem : MonoBehaviour
                 attributeTag.gameObject.SetActive(false);
             }
 
-            uilevel(gun.WeaponConfig.weaponName, (int)gun.WeaponLv);
+            uilevel(gun.WeaponConfig.weaponName, gun.WeaponLv);
             UIHelper.SetTexture(txtIcon, gun.WeaponConfig.weaponPic, 320, 160);
             uiSprLevel(gun);
-            UIStorage.SetGunQualityTexture(txtSelf, (int)(gun.WeaponQuality));
+            UIStorage.SetGunQualityTexture(txtSelf, gun.WeaponQuality);
             uiSprType(gun);
             lblFight.text = gun.curCombatPower.ToString();
         }
