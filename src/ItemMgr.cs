@@ -96,7 +96,7 @@ public class ItemMgr
         // Weapon fragments for a gun already at full level turn into diamonds at the item's
         // equivalent rate instead of being stored; for example, 3 fragments at 10 each give 30
         // diamonds.
-        if (DataCenter.Instance.ItemsDB[itemID].type == 2)
+        if (DataCenter.Instance.ItemsDB[itemID].type == (int)ItemType.T2_WeaponDebris)
         {
             if (GunMgr.Instance.HaveGun(itemID))
             {

@@ -115,23 +115,23 @@ public class StorageMgr
 
     public string GetGunAttrUiName(GunData gun)
     {
-        if (gun.WeaponConfig.attr == 1)
+        if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.BJ)
         {
             return "ggj_icon";
         }
-        else if (gun.WeaponConfig.attr == 2)
+        else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.GB)
         {
             return "gbj_icon";
         }
-        else if (gun.WeaponConfig.attr == 3)
+        else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.CN)
         {
             return "gjz_icon";
         }
-        else if (gun.WeaponConfig.attr == 4)
+        else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.MN)
         {
             return "fwsh_icon";
         }
-        else if (gun.WeaponConfig.attr == 5)
+        else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.JM)
         {
             return "js_icon";
         }

@@ -278,13 +278,13 @@ public class UIBagCommonItem : MonoBehaviour
     void uiSprType(GunData gun)
     {
         sprType.gameObject.SetActive(true);
-        if (gun.WeaponConfig.weaponType == 1)
+        if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.Pistol)
             sprType.spriteName = "tu";
-        else if (gun.WeaponConfig.weaponType == 2)
+        else if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.MachineGun)
             sprType.spriteName = "zhong";
-        else if (gun.WeaponConfig.weaponType == 3)
+        else if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.Rifle)
             sprType.spriteName = "ke";
-        else if (gun.WeaponConfig.weaponType == 4)
+        else if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.ShotGun)
             sprType.spriteName = "ju";
         else
             sprType.gameObject.SetActive(false);
@@ -302,17 +302,17 @@ public class UIBagCommonItem : MonoBehaviour
 			lblPrice.gameObject.SetActive (true);
 			btnBuy.SetActive (true);
 			
-			// Unit codes 8, 2 and 1 select the same icons as the Money, GrassIce and Diamond cases
+			// These units select the same icons as the Money, GrassIce and Diamond cases
 			// used for heroes; an unknown unit leaves whatever icon was set before.
-			if (good.unit == 8) {
+			if (good.unit == (int)Goods.UnitType.Money) {
 				sprPrice.spriteName = "rmb";
 				sprPrice.MakePixelPerfect ();
 				sprPrice.transform.rotation = Quaternion.identity;
-			} else if (good.unit == 2) {
+			} else if (good.unit == (int)Goods.UnitType.GrassIce) {
 				sprPrice.spriteName = "jinbi";
 				sprPrice.SetDimensions (41, 41);
 				sprPrice.transform.rotation = Quaternion.identity;
-			} else if (good.unit == 1) {
+			} else if (good.unit == (int)Goods.UnitType.Diamond) {
 				sprPrice.spriteName = "zuanshi";
 				sprPrice.SetDimensions (41, 41);
 				sprPrice.transform.rotation = Quaternion.Euler (0, 0, 45);

@@ -76,23 +76,23 @@ public class UiStorageItem : MonoBehaviour
             }
 
             // Only attr values 1 to 5 have a badge. Any other value hides it.
-            if (gun.WeaponConfig.attr == 1)
+            if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.BJ)
             {
                 attributeTag.spriteName = "ggj_icon";
             }
-            else if (gun.WeaponConfig.attr == 2)
+            else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.GB)
             {
                 attributeTag.spriteName = "gbj_icon";
             }
-            else if (gun.WeaponConfig.attr == 3)
+            else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.CN)
             {
                 attributeTag.spriteName = "gjz_icon";
             }
-            else if (gun.WeaponConfig.attr == 4)
+            else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.MN)
             {
                 attributeTag.spriteName = "fwsh_icon";
             }
-            else if (gun.WeaponConfig.attr == 5)
+            else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.JM)
             {
                 attributeTag.spriteName = "js_icon";
             }
@@ -177,19 +177,19 @@ public class UiStorageItem : MonoBehaviour
     {
         sprType.gameObject.SetActive(true);
 
-        if (gun.WeaponConfig.weaponType == 1)
+        if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.Pistol)
         {
             sprType.spriteName = "tu";
         }
-        else if (gun.WeaponConfig.weaponType == 2)
+        else if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.MachineGun)
         {
             sprType.spriteName = "zhong";
         }
-        else if (gun.WeaponConfig.weaponType == 3)
+        else if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.Rifle)
         {
             sprType.spriteName = "ke";
         }
-        else if (gun.WeaponConfig.weaponType == 4)
+        else if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.ShotGun)
         { 
             sprType.spriteName = "ju";
         }
