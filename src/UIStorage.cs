@@ -20,7 +20,7 @@ public class UIStorage : UIBase
     private UIToggle[] weapons;
     private UIGrid itemGrid;
     private UIPanel m_panel;
-    private UILabel m_nmaeT; private UILabel lblLevel;
+    private UILabel m_nameT; private UILabel lblLevel;
     private UISprite bg_Level;
 
     private UILabel lblName;
@@ -36,7 +36,7 @@ public class UIStorage : UIBase
     private UILabel[] attrLabel;
     private UILabel[] attrLabel2;
     private UILabel[] attrLabel3;
-    private UILabel m_AdvancedGoleNumT;
+    private UILabel m_AdvancedGoldNumT;
 
     private UILabel m_notSaleDes;
     private UISprite max;
@@ -49,9 +49,9 @@ public class UIStorage : UIBase
 
 
     private GameObject afterBuy;
-    private GameObject objc;
-    private GameObject objp;
-    private GameObject objm;
+    private GameObject objAttr;
+    private GameObject objPrice;
+    private GameObject objMat;
     private GameObject btnGotoLottery;
 
     private GameObject forbidSell;
@@ -87,7 +87,7 @@ public class UIStorage : UIBase
 
     private Renderer curGunRenderer;
 
-    public UiStorageItem m_EquipMianGun;
+    public UiStorageItem m_EquipMainGun;
     public UiStorageItem m_EquipSubgroupGun;
 
     public UIStorage()
@@ -144,9 +144,9 @@ public class UIStorage : UIBase
     /// </summary>
     private void InitComp()
     {
-        objc = transform.Find("info/attr").gameObject;
-        objp = transform.Find("info/underInfo/price").gameObject;
-        objm = transform.Find("info/underInfo/upMat").gameObject;
+        objAttr = transform.Find("info/attr").gameObject;
+        objPrice = transform.Find("info/underInfo/price").gameObject;
+        objMat = transform.Find("info/underInfo/upMat").gameObject;
         afterBuy = transform.Find("info/underInfo/afterBuy").gameObject;
         describe = transform.Find("show_item/describe").gameObject;
         forbidSell = transform.Find("info/underInfo/spr_F").gameObject;
@@ -162,7 +162,7 @@ public class UIStorage : UIBase
         dragWeapon = transform.Find("drag_weapon");
         gunParent = UIHelper.SubComponentGet<Transform>(transform, "show_item/model/gun");
 
-        int count = objc.transform.childCount;
+        int count = objAttr.transform.childCount;
         attrLabel = new UILabel[count];
         attrLabel2 = new UILabel[count];
         attrLabel3 = new UILabel[count];
@@ -182,7 +182,7 @@ public class UIStorage : UIBase
 
         btnClose = UIHelper.SubComponentGet<UIButton>(transform, "Fail/btn_close");
         btnRMBPremium = UIHelper.SubComponentGet<UIButton>(transform, "Fail/btn_RMBup");
-        m_nmaeT = transform.Find("info/tag/Nmae").GetComponent<UILabel>();
+        m_nameT = transform.Find("info/tag/Nmae").GetComponent<UILabel>();
         subTitleOne = UIHelper.SubComponentGet<UILabel>(transform, "info/subtitle1");
         subTitleTwo = UIHelper.SubComponentGet<UILabel>(transform, "info/subtitle2");
         lblLevel = UIHelper.SubComponentGet<UILabel>(transform, "show_item/bg_level/lbl_levelup");
@@ -191,15 +191,15 @@ public class UIStorage : UIBase
         lblGunDiscribe = UIHelper.SubComponentGet<UILabel>(transform, "show_item/describe/content");
         fightValue = UIHelper.SubComponentGet<UILabel>(transform, "show_item/bg_fight/lbl_fight");
         lblAdvanceDiamondNum = transform.Find("info/underInfo/afterBuy/advance/btnDiamond/lblNum").GetComponent<UILabel>();
-        upPrice = objp.transform.Find("lbl_num").GetComponent<UILabel>();
-        m_AdvancedGoleNumT = transform.Find("info/underInfo/afterBuy/advance/Abtn_noob/lblNum").GetComponent<UILabel>();
+        upPrice = objPrice.transform.Find("lbl_num").GetComponent<UILabel>();
+        m_AdvancedGoldNumT = transform.Find("info/underInfo/afterBuy/advance/Abtn_noob/lblNum").GetComponent<UILabel>();
         m_notSaleDes = transform.Find("info/underInfo/spr_F/notSaleDes").GetComponent<UILabel>();
 
         for (int n = 0; n < count; n++)
         {
-            attrLabel[n] = objc.transform.GetChild(n).Find("lbl_level").GetComponent<UILabel>();
-            attrLabel2[n] = objc.transform.GetChild(n).Find("lbl_change").GetComponent<UILabel>();
-            attrLabel3[n] = objc.transform.GetChild(n).Find("lbl_max").GetComponent<UILabel>();
+            attrLabel[n] = objAttr.transform.GetChild(n).Find("lbl_level").GetComponent<UILabel>();
+            attrLabel2[n] = objAttr.transform.GetChild(n).Find("lbl_change").GetComponent<UILabel>();
+            attrLabel3[n] = objAttr.transform.GetChild(n).Find("lbl_max").GetComponent<UILabel>();
         }
 
         uitop = UIHelper.SubComponentGet<UITop>(transform, "Top");
@@ -222,12 +222,12 @@ public class UIStorage : UIBase
         scrollView = UIHelper.SubComponentGet<UIScrollView>(transform, "down_scrollview");
         itemGrid = UIHelper.SubComponentGet<UIGrid>(transform, "down_scrollview/down_grid");
 
-        gold = objp.transform.Find("spr_gold").GetComponent<UISprite>();
-        diamond = objp.transform.Find("spr_diamond").GetComponent<UISprite>();
-        RMB = objp.transform.Find("spr_RMB").GetComponent<UISprite>();
+        gold = objPrice.transform.Find("spr_gold").GetComponent<UISprite>();
+        diamond = objPrice.transform.Find("spr_diamond").GetComponent<UISprite>();
+        RMB = objPrice.transform.Find("spr_RMB").GetComponent<UISprite>();
         max = UIHelper.SubComponentGet<UISprite>(transform, "info/underInfo/afterBuy/spr_max");
 
-        m_EquipMianGun = UIHelper.SubComponentGet<UiStorageItem>(transform, "EquipBag/MinaGun");
+        m_EquipMainGun = UIHelper.SubComponentGet<UiStorageItem>(transform, "EquipBag/MinaGun");
         m_EquipSubgroupGun = UIHelper.SubComponentGet<UiStorageItem>(transform, "EquipBag/SubgroupGun");
 
         UIHelper.AddClickCallbackSelf(btnClose.transform, CloseFailPanel);
@@ -247,7 +247,7 @@ public class UIStorage : UIBase
         UIHelper.AddClickCallbackSelf(m_bBag1.transform, OnSwitchBag);
         UIHelper.AddClickCallbackSelf(m_bBag2.transform, OnSwitchBag);
 
-        UIEventListener.Get(m_EquipMianGun.gameObject).onClick += OnEquipMianGun;
+        UIEventListener.Get(m_EquipMainGun.gameObject).onClick += OnEquipMainGun;
         UIEventListener.Get(m_EquipSubgroupGun.gameObject).onClick += OnEquipSubgroupGun;
 
 
@@ -327,7 +327,7 @@ public class UIStorage : UIBase
     {
         // Runs when the lottery screen closes. It closes this screen as well and releases the
         // input block set just below.
-        System.Action onClozeGamble = () =>
+        System.Action onCloseGamble = () =>
         {
             uiGun.UnInitialize();
             StorageMgr.Instance.CloseSelf();
@@ -336,7 +336,7 @@ public class UIStorage : UIBase
         };
 
         UIManager.Instance.BlockInput(true);
-        UIGambleMgr.Instance.LoadUI(onClozeGamble, null, 2);
+        UIGambleMgr.Instance.LoadUI(onCloseGamble, null, 2);
     }
 
     private void OnClickUpGetPiece(GameObject go)
@@ -375,14 +375,14 @@ public class UIStorage : UIBase
     {
         // Crafts the gun, then asks whether to equip it. The confirm callback clears itself so it
         // does not fire for a later, unrelated dialog.
-        int weapom = int.Parse(weaponName);
-        GunMgr.Instance.CompoundGun(weapom);
+        int weaponID = int.Parse(weaponName);
+        GunMgr.Instance.CompoundGun(weaponID);
         succ.gameObject.SetActive(true);
-        Messenger.Broadcast<GunData>("MSG_CREATE_WEAPON", GunMgr.Instance.GetGunByWeaponID(weapom));
+        Messenger.Broadcast<GunData>("MSG_CREATE_WEAPON", GunMgr.Instance.GetGunByWeaponID(weaponID));
         OnDataUpdate(true);
         UIBuyConfirmMgr.Instance.OnClickCall = (GameObject obj) =>
         {
-            GunData gunData = GunMgr.Instance.GetGunByWeaponID(weapom);
+            GunData gunData = GunMgr.Instance.GetGunByWeaponID(weaponID);
             GunMgr.Instance.ReplaceGun(gunData.UniqueID);
             UIBuyConfirmMgr.Instance.OnClickCall = null;
             UIBuyConfirmMgr.Instance.CloseSelf();
@@ -700,14 +700,14 @@ public class UIStorage : UIBase
             buy.gameObject.SetActive(false);
             weaponCreate.gameObject.SetActive(false);
             forbidSell.SetActive(false);
-            objm.transform.parent.Find("fuck").gameObject.SetActive(false);
+            objMat.transform.parent.Find("fuck").gameObject.SetActive(false);
             bg_Level.gameObject.SetActive(true);
 
             lblLevel.text = "Lv." + gunData.WeaponLv;
             fightValue.text = gunData.curCombatPower.ToString();
             lblName.text = SetStringColor(weapon.weaponName, gunData.WeaponQualityGrade);
             
-            m_nmaeT.text = lblName.text;
+            m_nameT.text = lblName.text;
             
             // Stat deltas are shown only below max level. At max they are hidden and the max
             // marker is shown instead.
@@ -726,7 +726,7 @@ public class UIStorage : UIBase
                                                "[FF0000]" + gunData.LevelUpCostNum.ToString();
 
                 afterBuy.transform.Find("levelup").gameObject.SetActive(true);
-                objp.SetActive(true);
+                objPrice.SetActive(true);
             }
             else
             {
@@ -739,20 +739,20 @@ public class UIStorage : UIBase
                 }
                 max.gameObject.SetActive(true);
                 afterBuy.transform.Find("levelup").gameObject.SetActive(false);
-                objp.SetActive(false);
+                objPrice.SetActive(false);
             }
 
             if (gunData.WeaponQualityGrade < gunData.WeaponMaxQualityGrade)
             {
-                objm.transform.Find("slider/lbl_left").GetComponent<UILabel>().text = ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(gunData.curAttr.weaponQualityCostNum)[0].GoodsID).ToString();
-                objm.transform.Find("slider/lbl_right").GetComponent<UILabel>().text = GoodsFactory.GetCostGoods(gunData.curAttr.weaponQualityCostNum)[0].Number.ToString();
+                objMat.transform.Find("slider/lbl_left").GetComponent<UILabel>().text = ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(gunData.curAttr.weaponQualityCostNum)[0].GoodsID).ToString();
+                objMat.transform.Find("slider/lbl_right").GetComponent<UILabel>().text = GoodsFactory.GetCostGoods(gunData.curAttr.weaponQualityCostNum)[0].Number.ToString();
                 // Fraction of fragments held, capped at 1. For example 30 held of 20 needed gives
                 // 1.5, shown as 1.0. A required number of 0 would give infinity, which the cap
                 // also turns into 1.
-                float a = ((float)ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(gunData.curAttr.weaponQualityCostNum)[0].GoodsID) / (float)GoodsFactory.GetCostGoods(gunData.curAttr.weaponQualityCostNum)[0].Number);
-                if (a > 1) a = 1;
-                objm.transform.Find("slider").GetComponent<UISlider>().value = a;
-                objm.SetActive(true);
+                float progress = ((float)ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(gunData.curAttr.weaponQualityCostNum)[0].GoodsID) / (float)GoodsFactory.GetCostGoods(gunData.curAttr.weaponQualityCostNum)[0].Number);
+                if (progress > 1) progress = 1;
+                objMat.transform.Find("slider").GetComponent<UISlider>().value = progress;
+                objMat.SetActive(true);
 
                 afterBuy.transform.Find("advance").gameObject.SetActive(true);
                 afterBuy.transform.Find("spr_S").gameObject.SetActive(false);
@@ -761,7 +761,7 @@ public class UIStorage : UIBase
             {
                 afterBuy.transform.Find("advance").gameObject.SetActive(false);
                 afterBuy.transform.Find("spr_S").gameObject.SetActive(true);
-                objm.SetActive(false);
+                objMat.SetActive(false);
             }
             afterBuy.SetActive(true);
 
@@ -801,16 +801,16 @@ public class UIStorage : UIBase
                 if (CurrencyMgr.Instance.CanCostGold(gunData.curAttr.GoldCost))
                 {
                     advance.transform.Find("Sprite").gameObject.SetActive(true);
-                    m_AdvancedGoleNumT.color = Color.white;
+                    m_AdvancedGoldNumT.color = Color.white;
                 }
                 else
                 {
                     advance.transform.Find("Sprite").gameObject.SetActive(false);
-                    m_AdvancedGoleNumT.color = Color.red;
+                    m_AdvancedGoldNumT.color = Color.red;
                 }
                 btnAdvanceDiamond.SetActive(false);
                 //金币显示
-                m_AdvancedGoleNumT.text = ConstStringTable.GetNumIntern(gunData.curAttr.GoldCost);
+                m_AdvancedGoldNumT.text = ConstStringTable.GetNumIntern(gunData.curAttr.GoldCost);
 
             }
             else
@@ -892,7 +892,7 @@ public class UIStorage : UIBase
 
 
                     upPrice.text = goods.price.ToString();
-                    objp.SetActive(true);
+                    objPrice.SetActive(true);
                 }
             }
             afterBuy.SetActive(false);
@@ -902,12 +902,12 @@ public class UIStorage : UIBase
 
             fightValue.text = graygun.curCombatPower.ToString();
             lblName.text = SetStringColor(weapon.weaponName, graygun.WeaponQualityGrade);
-            m_nmaeT.text = lblName.text;
+            m_nameT.text = lblName.text;
 
             float costNum = ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(graygun.WeaponConfig.weaponPieces)[0].GoodsID);
             float totalNum = GoodsFactory.GetCostGoods(graygun.WeaponConfig.weaponPieces)[0].Number;
-            objm.transform.Find("slider/lbl_left").GetComponent<UILabel>().text = costNum.ToString();
-            objm.transform.Find("slider/lbl_right").GetComponent<UILabel>().text = totalNum.ToString();
+            objMat.transform.Find("slider/lbl_left").GetComponent<UILabel>().text = costNum.ToString();
+            objMat.transform.Find("slider/lbl_right").GetComponent<UILabel>().text = totalNum.ToString();
 
 
             // Craft progress, capped at 1. The craft button appears only when the held count
@@ -915,19 +915,19 @@ public class UIStorage : UIBase
             float p = costNum / totalNum;
             if (p > 1) p = 1;
 
-            objm.transform.Find("slider").GetComponent<UISlider>().value = p;
+            objMat.transform.Find("slider").GetComponent<UISlider>().value = p;
             if (costNum < totalNum)
             {
-                objm.transform.parent.Find("fuck").gameObject.SetActive(true);
+                objMat.transform.parent.Find("fuck").gameObject.SetActive(true);
                 weaponCreate.gameObject.SetActive(false);
             }
             else
             {
-                objm.transform.parent.Find("fuck").gameObject.SetActive(false);
+                objMat.transform.parent.Find("fuck").gameObject.SetActive(false);
                 weaponCreate.gameObject.SetActive(true);
             }
 
-            objm.SetActive(true);
+            objMat.SetActive(true);
 
             attrLabel[0].text = graygun.curAttr.firePower.ToString();
             attrLabel[1].text = graygun.curAttr.magazineSize.ToString();
@@ -1007,12 +1007,12 @@ public class UIStorage : UIBase
         SetInfoUI(false);
     }
 
-    private void OnEquipMianGun(GameObject go)
+    private void OnEquipMainGun(GameObject go)
     {
         // Type index 1 is always used for the main gun; this relies on main guns being listed
         // under that toggle.
         OnToggleType(weapons[1].gameObject);
-        OnClickShow(m_EquipMianGun.gameObject);    
+        OnClickShow(m_EquipMainGun.gameObject);    
 
         SetInfoUI(true);
     }
@@ -1036,11 +1036,11 @@ public class UIStorage : UIBase
 
         // The toggle name is the backpack id. A locked backpack resets the toggles to bag 1 and
         // shows the reason.
-        GunMgr.BackpackId ge = (GunMgr.BackpackId)(System.Int32.Parse(go.name));
-        if (GunMgr.Instance.isBackpackUnlocked(ge, out reason))
+        GunMgr.BackpackId bagId = (GunMgr.BackpackId)(System.Int32.Parse(go.name));
+        if (GunMgr.Instance.isBackpackUnlocked(bagId, out reason))
         {
             go.GetComponent<UIToggle>().Set(true, true);
-            GunMgr.Instance.ReplaceBackpack(ge);
+            GunMgr.Instance.ReplaceBackpack(bagId);
             uitop.RefreshCombat();
 
             OnDataUpdate(true);
@@ -1458,7 +1458,7 @@ public class UIStorage : UIBase
             forbid = false;
         }
 
-        m_EquipMianGun.UiGunData(GunMgr.Instance.GetCurEquipBagGun(GunMgr.GunpLace.E_MinaGun));
+        m_EquipMainGun.UiGunData(GunMgr.Instance.GetCurEquipBagGun(GunMgr.GunpLace.E_MinaGun));
         m_EquipSubgroupGun.UiGunData(GunMgr.Instance.GetCurEquipBagGun(GunMgr.GunpLace.E_SubgroupGun));
     }
 
@@ -1510,7 +1510,7 @@ public class UIStorage : UIBase
     private void ItemInit()
     {
         max.gameObject.SetActive(false);
-        objp.SetActive(false);
+        objPrice.SetActive(false);
         RMB.gameObject.SetActive(false);
         gold.gameObject.SetActive(false);
         diamond.gameObject.SetActive(false);
