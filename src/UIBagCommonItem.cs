@@ -104,8 +104,8 @@ public class UIBagCommonItem : MonoBehaviour
 		name = item.GetPlayerConfigAttr().id.ToString();
 		lblName.text = (item.GetPlayerConfigAttr().heroName);
 	
-		bool b = RoleMgr.Instance.HaveRole(item.GetPlayerConfigAttr().id);
-		if (b)
+		bool haveRole = RoleMgr.Instance.HaveRole(item.GetPlayerConfigAttr().id);
+		if (haveRole)
 		{
 			if (RoleTalentMgr.Instance.CanUp(item.GetPlayerConfigAttr().id))
 			{
@@ -125,10 +125,10 @@ public class UIBagCommonItem : MonoBehaviour
 			sprMax.SetActive(false);
 		}
         
-		btnBuy.SetActive(!b);
+		btnBuy.SetActive(!haveRole);
 
 		
-		if (b)
+		if (haveRole)
 		{
 			bool dress = RoleMgr.Instance.isEquipRole(item.GetPlayerConfigAttr().id);
 			SetDressState(dress);
@@ -181,7 +181,7 @@ public class UIBagCommonItem : MonoBehaviour
 		bool haveGun = GunMgr.Instance.HaveGun(item.WeaponID);
 		// isCompound also writes the material counts and slider, so it must run before any branch
 		// hides or reuses those widgets; it returns false at max quality without touching them.
-		bool isComount = isCompound (item) ;
+		bool canCompound = isCompound (item) ;
 
 		// Every optional widget is reset first, since this item can be reused for another weapon
 		// and leftovers from the previous data would otherwise stay visible.
@@ -218,8 +218,7 @@ public class UIBagCommonItem : MonoBehaviour
 				uiIntensify();
 			}
 			
-			bool st = GunMgr.Instance.IsEquipGun(item);
-			SetDressState(st);
+			SetDressState(GunMgr.Instance.IsEquipGun(item));
 		}
 		else
 		{
@@ -227,7 +226,7 @@ public class UIBagCommonItem : MonoBehaviour
 			uilevel(item.WeaponConfig.weaponName,1);
 			// An unowned weapon with enough pieces shows combine instead of buy or the
 			// not-for-sale note.
-			if(isComount)
+			if(canCompound)
 			{
 				btnStrengthen.SetActive(true);
 			}
@@ -374,9 +373,9 @@ public class UIBagCommonItem : MonoBehaviour
 	/// <summary>
 	/// 装备等级
 	/// </summary>
-	void uilevel(string s,int i)
+	void uilevel(string gunName,int level)
 	{
-		lblName.text = s + "  Lv."+i.ToString();
+		lblName.text = gunName + "  Lv."+level.ToString();
 	}
 	/// <summary>
 	/// 不可购买
