@@ -227,12 +227,12 @@ public class ItemMgr
 
     public Items GetItemInfo(int itemid)
     {
-        Items ItemItem = DataCenter.Instance.ItemsDB[itemid];
-        if (ItemItem == null)
+        Items item = DataCenter.Instance.ItemsDB[itemid];
+        if (item == null)
         {
             Debugger.LogError("Items ID Null!");
         }
-        return ItemItem;
+        return item;
     }
 
     /// <summary>

@@ -38,7 +38,7 @@ public class StorageMgr
         }
     }
     //打开武器界面
-    public void LoadUI(System.Action finish, int selectTpye = 0)
+    public void LoadUI(System.Action finish, int selectType = 0)
     {
         OnLoadFinish = finish;
         // The callback is replaced even when the screen is already open, but it only runs when a
@@ -50,7 +50,7 @@ public class StorageMgr
         // Set before the asynchronous load so repeat calls made while loading don't load the
         // prefab twice.
         isExist = true;
-        SelectType = selectTpye;
+        SelectType = selectType;
         UIManager.Instance.LoadUI("UI/Prefab/Storage", OnLoadStorage);
     }
 
