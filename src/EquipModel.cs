@@ -19,7 +19,6 @@ public class EquipModel  {
         sbStr.Append(level);
         string sql = LuaInterface.StringBuilderCache.GetStringAndRelease(sbStr);
 
-        System.Collections.Generic.List<EquipConfig> equipConfigList = DataCenter.Instance.EquipConfigDB.Query(sql);
-        return equipConfigList;
+        return DataCenter.Instance.EquipConfigDB.Query(sql);
     }
 }

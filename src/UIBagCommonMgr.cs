@@ -325,8 +325,7 @@ public class UIBagCommonMgr
         needSortList = UIStorage.OrderWeapon(needSortList);
         for (int i = 0; i < needSortList.Count; i++)
         {
-            ActorDataComp tmp = datasDic[needSortList[i].id];
-            result.Add(tmp);
+            result.Add(datasDic[needSortList[i].id]);
         }
         // Records the order only when the view is loaded, because SortWeapons is public static and
         // may also be called without it.
@@ -357,8 +356,7 @@ public class UIBagCommonMgr
 
         for (int i = 0; i < needSortList.Count; i++)
         {
-            ActorDataComp tmp = datasDic[needSortList[i].GetPlayerConfigAttr().id];
-            result.Add(tmp);
+            result.Add(datasDic[needSortList[i].GetPlayerConfigAttr().id]);
         }
         if (instance.bagCommon != null)
         {

@@ -60,7 +60,6 @@ public class UiStorageItem : MonoBehaviour
             m_default.gameObject.SetActive(false);
             // The tile object takes the weapon ID as its name, replacing the name set above.
             this.name = gun.WeaponID.ToString();
-            bool isHave = GunMgr.Instance.HaveGun(gun.WeaponID);
             material.SetActive(false);
             // The badge is turned back on first, because a tile that is reused may have been
             // hidden by an unknown attr on an earlier weapon.
@@ -68,7 +67,7 @@ public class UiStorageItem : MonoBehaviour
             if (gun.WeaponQualityGrade < gun.WeaponMaxQualityGrade)
             {
                 material.SetActive(true);
-                bool isMeetGreenUpCondition = isCompound(gun);
+                isCompound(gun);
             }
             else
             {
