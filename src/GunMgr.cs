@@ -370,43 +370,43 @@ public class GunMgr
     /// Never returns null: a missing or null slot is filled with an empty GunData, which mutates
     /// the backpack. Callers test UniqueID != 0 to tell that placeholder apart from a real gun.
     /// </summary>
-    public GunData GetCurEquipBagGun(GunMgr.GunpLace Lace)
+    public GunData GetCurEquipBagGun(GunMgr.GunpLace place)
     {
-        if (!EquipBagCon[m_curEquipBagId].ContainsKey(Lace))
+        if (!EquipBagCon[m_curEquipBagId].ContainsKey(place))
         {
-            EquipBagCon[m_curEquipBagId].Add(Lace, new GunData());
+            EquipBagCon[m_curEquipBagId].Add(place, new GunData());
         };
-        if (EquipBagCon[m_curEquipBagId][Lace] == null)
+        if (EquipBagCon[m_curEquipBagId][place] == null)
         {
-            EquipBagCon[m_curEquipBagId][Lace] = new GunData(); 
+            EquipBagCon[m_curEquipBagId][place] = new GunData(); 
         }
-        return EquipBagCon[m_curEquipBagId][Lace];
+        return EquipBagCon[m_curEquipBagId][place];
     }
-    public GunData GetEquipBagGun(BackpackId EquipBag, GunMgr.GunpLace Lace)
+    public GunData GetEquipBagGun(BackpackId EquipBag, GunMgr.GunpLace place)
     {
-        if (!EquipBagCon[(int)EquipBag].ContainsKey(Lace))
+        if (!EquipBagCon[(int)EquipBag].ContainsKey(place))
         {
-            EquipBagCon[(int)EquipBag].Add(Lace, new GunData());
+            EquipBagCon[(int)EquipBag].Add(place, new GunData());
         }
-        if (EquipBagCon[(int)EquipBag][Lace] == null)
+        if (EquipBagCon[(int)EquipBag][place] == null)
         {
-            EquipBagCon[(int)EquipBag][Lace] = new GunData();
+            EquipBagCon[(int)EquipBag][place] = new GunData();
             
         }
-        return EquipBagCon[(int)EquipBag][Lace];
+        return EquipBagCon[(int)EquipBag][place];
     }
-    public void SetCurEquipBagGun(GunMgr.GunpLace Lace, GunData data)
+    public void SetCurEquipBagGun(GunMgr.GunpLace place, GunData data)
     {
         // Adds the key if needed and then assigns it. A null gun clears the slot in memory only,
         // and the save is left untouched.
-        if (!EquipBagCon[m_curEquipBagId].ContainsKey(Lace))
+        if (!EquipBagCon[m_curEquipBagId].ContainsKey(place))
         {
-            EquipBagCon[m_curEquipBagId].Add(Lace, data);
+            EquipBagCon[m_curEquipBagId].Add(place, data);
         }
-        EquipBagCon[m_curEquipBagId][Lace] = data;
+        EquipBagCon[m_curEquipBagId][place] = data;
         if (data != null)
         {
-            LocalModel.SetBackpack(m_curEquipBagId, (int)Lace, data.WeaponID);
+            LocalModel.SetBackpack(m_curEquipBagId, (int)place, data.WeaponID);
         }
                  
     }
