@@ -1020,12 +1020,12 @@ public class UIStorage : UIBase
     {
         // Falls back to type 0, the all-guns list, when no secondary gun is equipped. The equipped
         // gun's type is used directly as an index into weapons.
-        int lastType = 0;       
+        int subType = 0;       
         if (GunMgr.Instance.GetCurEquipBagGun(GunMgr.GunpLace.E_SubgroupGun).UniqueID != 0)
         {
-            lastType = GunMgr.Instance.GetCurEquipBagGun(GunMgr.GunpLace.E_SubgroupGun).WeaponConfig.weaponType;
+            subType = GunMgr.Instance.GetCurEquipBagGun(GunMgr.GunpLace.E_SubgroupGun).WeaponConfig.weaponType;
         }
-        OnToggleType(weapons[lastType].gameObject);
+        OnToggleType(weapons[subType].gameObject);
         OnClickShow(m_EquipSubgroupGun.gameObject);
         SetInfoUI(true);
     }
