@@ -90,7 +90,7 @@ public class GunMgr
         {
             // Save entries whose unique id is already present, or whose weapon id is not in the
             // catalogue, are skipped without error.
-            if (!GunBag.ContainsKey((int)LocalModel.Datas[i].UniqueID))
+            if (!GunBag.ContainsKey(LocalModel.Datas[i].UniqueID))
             {
                 GunData gd;
                 if (AllPlayerGun.TryGetValue(LocalModel.Datas[i].WeaponID, out gd))
@@ -370,43 +370,43 @@ public class GunMgr
     /// Never returns null: a missing or null slot is filled with an empty GunData, which mutates
     /// the backpack. Callers test UniqueID != 0 to tell that placeholder apart from a real gun.
     /// </summary>
-    public GunData GetCurEquipBagGun(GunMgr.GunpLace Lace)
+    public GunData GetCurEquipBagGun(GunMgr.GunpLace place)
     {
-        if (!EquipBagCon[m_curEquipBagId].ContainsKey(Lace))
+        if (!EquipBagCon[m_curEquipBagId].ContainsKey(place))
         {
-            EquipBagCon[m_curEquipBagId].Add(Lace, new GunData());
+            EquipBagCon[m_curEquipBagId].Add(place, new GunData());
         };
-        if (EquipBagCon[m_curEquipBagId][Lace] == null)
+        if (EquipBagCon[m_curEquipBagId][place] == null)
         {
-            EquipBagCon[m_curEquipBagId][Lace] = new GunData(); 
+            EquipBagCon[m_curEquipBagId][place] = new GunData(); 
         }
-        return EquipBagCon[m_curEquipBagId][Lace];
+        return EquipBagCon[m_curEquipBagId][place];
     }
-    public GunData GetEquipBagGun(BackpackId EquipBag, GunMgr.GunpLace Lace)
+    public GunData GetEquipBagGun(BackpackId EquipBag, GunMgr.GunpLace place)
     {
-        if (!EquipBagCon[(int)EquipBag].ContainsKey(Lace))
+        if (!EquipBagCon[(int)EquipBag].ContainsKey(place))
         {
-            EquipBagCon[(int)EquipBag].Add(Lace, new GunData());
+            EquipBagCon[(int)EquipBag].Add(place, new GunData());
         }
-        if (EquipBagCon[(int)EquipBag][Lace] == null)
+        if (EquipBagCon[(int)EquipBag][place] == null)
         {
-            EquipBagCon[(int)EquipBag][Lace] = new GunData();
+            EquipBagCon[(int)EquipBag][place] = new GunData();
             
         }
-        return EquipBagCon[(int)EquipBag][Lace];
+        return EquipBagCon[(int)EquipBag][place];
     }
-    public void SetCurEquipBagGun(GunMgr.GunpLace Lace, GunData data)
+    public void SetCurEquipBagGun(GunMgr.GunpLace place, GunData data)
     {
         // Adds the key if needed and then assigns it. A null gun clears the slot in memory only,
         // and the save is left untouched.
-        if (!EquipBagCon[m_curEquipBagId].ContainsKey(Lace))
+        if (!EquipBagCon[m_curEquipBagId].ContainsKey(place))
         {
-            EquipBagCon[m_curEquipBagId].Add(Lace, data);
+            EquipBagCon[m_curEquipBagId].Add(place, data);
         }
-        EquipBagCon[m_curEquipBagId][Lace] = data;
+        EquipBagCon[m_curEquipBagId][place] = data;
         if (data != null)
         {
-            LocalModel.SetBackpack(m_curEquipBagId, (int)Lace, data.WeaponID);
+            LocalModel.SetBackpack(m_curEquipBagId, (int)place, data.WeaponID);
         }
                  
     }
@@ -414,7 +414,7 @@ public class GunMgr
     public bool ReplaceBackpack(GunMgr.BackpackId EquipBag)
     {
         string hint;
-        if (!isDdeblockingBackpack(EquipBag, out hint))
+        if (!isBackpackUnlocked(EquipBag, out hint))
         {
             return false;
         }
@@ -441,7 +441,7 @@ public class GunMgr
             ReplaceGun(GetGunByWeaponID(1101).UniqueID);
         // Switching backpack always records Regula as the last used gun type, whatever is in the
         // new loadout.
-        UseGugFileServe(GunType.Regula);
+        SaveLastUsedGunType(GunType.Regula);
         return true;
     }
     //是否处于可切换背包场景
@@ -454,7 +454,7 @@ public class GunMgr
         }
         return false;
     }
-    public bool isDdeblockingBackpack(BackpackId id, out string hint)
+    public bool isBackpackUnlocked(BackpackId id, out string hint)
     {
         hint = string.Empty;
         switch (id)
@@ -598,8 +598,6 @@ public class GunMgr
         int combat = 0;
         while (itor.MoveNext())
         {
-            // Stores the last used gun type through UIHelper.Num, so the saved value goes through
-            // that helper rather than being a plain int.
             combat +=itor.Current.Value.curCombatPower;
         }
         return combat;    
@@ -632,8 +630,10 @@ public class GunMgr
     public bool IsEquipGun(GunData data) {
         return EquipGun.ContainsValue(data);
     }
-    public void UseGugFileServe(GunType type) 
+    public void SaveLastUsedGunType(GunType type) 
     {
+        // Stores the last used gun type through UIHelper.Num, so the saved value goes through
+        // that helper rather than being a plain int.
         lastUseGunModel.SaveValue=UIHelper.Num((int)type);
         lastUseGunModel.Save();      
     }

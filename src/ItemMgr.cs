@@ -71,8 +71,8 @@ public class ItemMgr
             if (LocalModel.Datas[i].Number > 0)
             {
                 ItemData item = new ItemData();
-                item.ID = (int)LocalModel.Datas[i].ItemID;
-                item.Number = (int)LocalModel.Datas[i].Number;
+                item.ID = LocalModel.Datas[i].ItemID;
+                item.Number = LocalModel.Datas[i].Number;
                 item.Init(item.ID);
 
                 ItemBag.Add(LocalModel.Datas[i].ItemID, item);
@@ -96,11 +96,11 @@ public class ItemMgr
         // Weapon fragments for a gun already at full level turn into diamonds at the item's
         // equivalent rate instead of being stored; for example, 3 fragments at 10 each give 30
         // diamonds.
-        if (DataCenter.Instance.ItemsDB[itemID].type == 2)
+        if (DataCenter.Instance.ItemsDB[itemID].type == (int)ItemType.T2_WeaponDebris)
         {
             if (GunMgr.Instance.HaveGun(itemID))
             {
-                if (GunMgr.Instance.isMaxAll((int)GunMgr.Instance.GetGunByWeaponID(itemID).UniqueID))
+                if (GunMgr.Instance.isMaxAll(GunMgr.Instance.GetGunByWeaponID(itemID).UniqueID))
                 {
                     CurrencyMgr.Instance.AddDiamond(DataCenter.Instance.ItemsDB[itemID].equivalent * addNumber);
                     return;
@@ -124,8 +124,8 @@ public class ItemMgr
         {
             item = new ItemData();
             StorageItemData storage = LocalModel.GetLocalData(itemID);
-            item.ID = (int)storage.ItemID;
-            item.Number = (int)storage.Number;
+            item.ID = storage.ItemID;
+            item.Number = storage.Number;
             item.Init(item.ID);
 
             ItemBag.Add(itemID, item);
@@ -227,12 +227,12 @@ public class ItemMgr
 
     public Items GetItemInfo(int itemid)
     {
-        Items ItemItem = DataCenter.Instance.ItemsDB[itemid];
-        if (ItemItem == null)
+        Items item = DataCenter.Instance.ItemsDB[itemid];
+        if (item == null)
         {
             Debugger.LogError("Items ID Null!");
         }
-        return ItemItem;
+        return item;
     }
 
     /// <summary>

@@ -38,7 +38,7 @@ public class StorageMgr
         }
     }
     //打开武器界面
-    public void LoadUI(System.Action finish, int selectTpye = 0)
+    public void LoadUI(System.Action finish, int selectType = 0)
     {
         OnLoadFinish = finish;
         // The callback is replaced even when the screen is already open, but it only runs when a
@@ -50,7 +50,7 @@ public class StorageMgr
         // Set before the asynchronous load so repeat calls made while loading don't load the
         // prefab twice.
         isExist = true;
-        SelectType = selectTpye;
+        SelectType = selectType;
         UIManager.Instance.LoadUI("UI/Prefab/Storage", OnLoadStorage);
     }
 
@@ -115,23 +115,23 @@ public class StorageMgr
 
     public string GetGunAttrUiName(GunData gun)
     {
-        if (gun.WeaponConfig.attr == 1)
+        if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.BJ)
         {
             return "ggj_icon";
         }
-        else if (gun.WeaponConfig.attr == 2)
+        else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.GB)
         {
             return "gbj_icon";
         }
-        else if (gun.WeaponConfig.attr == 3)
+        else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.CN)
         {
             return "gjz_icon";
         }
-        else if (gun.WeaponConfig.attr == 4)
+        else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.MN)
         {
             return "fwsh_icon";
         }
-        else if (gun.WeaponConfig.attr == 5)
+        else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.JM)
         {
             return "js_icon";
         }

@@ -104,8 +104,8 @@ public class UIBagCommonItem : MonoBehaviour
 		name = item.GetPlayerConfigAttr().id.ToString();
 		lblName.text = (item.GetPlayerConfigAttr().heroName);
 	
-		bool b = RoleMgr.Instance.HaveRole(item.GetPlayerConfigAttr().id);
-		if (b)
+		bool haveRole = RoleMgr.Instance.HaveRole(item.GetPlayerConfigAttr().id);
+		if (haveRole)
 		{
 			if (RoleTalentMgr.Instance.CanUp(item.GetPlayerConfigAttr().id))
 			{
@@ -125,10 +125,10 @@ public class UIBagCommonItem : MonoBehaviour
 			sprMax.SetActive(false);
 		}
         
-		btnBuy.SetActive(!b);
+		btnBuy.SetActive(!haveRole);
 
 		
-		if (b)
+		if (haveRole)
 		{
 			bool dress = RoleMgr.Instance.isEquipRole(item.GetPlayerConfigAttr().id);
 			SetDressState(dress);
@@ -178,10 +178,10 @@ public class UIBagCommonItem : MonoBehaviour
 
 
 		name = item.WeaponID.ToString();
-		bool haveGun = GunMgr.Instance.HaveGun((int)item.WeaponID);
+		bool haveGun = GunMgr.Instance.HaveGun(item.WeaponID);
 		// isCompound also writes the material counts and slider, so it must run before any branch
 		// hides or reuses those widgets; it returns false at max quality without touching them.
-		bool isComount = isCompound (item) ;
+		bool canCompound = isCompound (item) ;
 
 		// Every optional widget is reset first, since this item can be reused for another weapon
 		// and leftovers from the previous data would otherwise stay visible.
@@ -197,7 +197,7 @@ public class UIBagCommonItem : MonoBehaviour
 		material.SetActive(true);
 		if (haveGun)
 		{
-			uilevel(item.WeaponConfig.weaponName,(int)item.WeaponLv);
+			uilevel(item.WeaponConfig.weaponName,item.WeaponLv);
 			if (item.WeaponQualityGrade >= item.WeaponMaxQualityGrade )
 			{
 				material.SetActive(false);
@@ -218,8 +218,7 @@ public class UIBagCommonItem : MonoBehaviour
 				uiIntensify();
 			}
 			
-			bool st = GunMgr.Instance.IsEquipGun(item);
-			SetDressState(st);
+			SetDressState(GunMgr.Instance.IsEquipGun(item));
 		}
 		else
 		{
@@ -227,7 +226,7 @@ public class UIBagCommonItem : MonoBehaviour
 			uilevel(item.WeaponConfig.weaponName,1);
 			// An unowned weapon with enough pieces shows combine instead of buy or the
 			// not-for-sale note.
-			if(isComount)
+			if(canCompound)
 			{
 				btnStrengthen.SetActive(true);
 			}
@@ -248,7 +247,7 @@ public class UIBagCommonItem : MonoBehaviour
 		UIHelper.SetTexture(txtIcon, item.WeaponConfig.weaponPic, 320, 160);
         uiSprLevel(item);
 
-		UIStorage.SetGunQualityTexture(txtSelf, (int)item.WeaponQualityGrade);
+		UIStorage.SetGunQualityTexture(txtSelf, item.WeaponQualityGrade);
 		uiSprType(item);
         
 		lblFight.text = item.curCombatPower.ToString();
@@ -278,13 +277,13 @@ public class UIBagCommonItem : MonoBehaviour
     void uiSprType(GunData gun)
     {
         sprType.gameObject.SetActive(true);
-        if (gun.WeaponConfig.weaponType == 1)
+        if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.Pistol)
             sprType.spriteName = "tu";
-        else if (gun.WeaponConfig.weaponType == 2)
+        else if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.MachineGun)
             sprType.spriteName = "zhong";
-        else if (gun.WeaponConfig.weaponType == 3)
+        else if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.Rifle)
             sprType.spriteName = "ke";
-        else if (gun.WeaponConfig.weaponType == 4)
+        else if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.ShotGun)
             sprType.spriteName = "ju";
         else
             sprType.gameObject.SetActive(false);
@@ -302,17 +301,17 @@ public class UIBagCommonItem : MonoBehaviour
 			lblPrice.gameObject.SetActive (true);
 			btnBuy.SetActive (true);
 			
-			// Unit codes 8, 2 and 1 select the same icons as the Money, GrassIce and Diamond cases
+			// These units select the same icons as the Money, GrassIce and Diamond cases
 			// used for heroes; an unknown unit leaves whatever icon was set before.
-			if (good.unit == 8) {
+			if (good.unit == (int)Goods.UnitType.Money) {
 				sprPrice.spriteName = "rmb";
 				sprPrice.MakePixelPerfect ();
 				sprPrice.transform.rotation = Quaternion.identity;
-			} else if (good.unit == 2) {
+			} else if (good.unit == (int)Goods.UnitType.GrassIce) {
 				sprPrice.spriteName = "jinbi";
 				sprPrice.SetDimensions (41, 41);
 				sprPrice.transform.rotation = Quaternion.identity;
-			} else if (good.unit == 1) {
+			} else if (good.unit == (int)Goods.UnitType.Diamond) {
 				sprPrice.spriteName = "zuanshi";
 				sprPrice.SetDimensions (41, 41);
 				sprPrice.transform.rotation = Quaternion.Euler (0, 0, 45);
@@ -332,20 +331,20 @@ public class UIBagCommonItem : MonoBehaviour
 			return false;
 		}
 		// These initial values are always overwritten by one of the two branches below.
-		float left = ItemMgr.Instance.GetItemNum((int)GoodsFactory.GetCostGoods((int)gun.curAttr.weaponQualityCostNum)[0].GoodsID);
-		float right = (int)GoodsFactory.GetCostGoods((int)gun.curAttr.weaponQualityCostNum)[0].Number;
-		bool hasGun = GunMgr.Instance.HaveGun((int)gun.WeaponID);
+		float left = ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(gun.curAttr.weaponQualityCostNum)[0].GoodsID);
+		float right = GoodsFactory.GetCostGoods(gun.curAttr.weaponQualityCostNum)[0].Number;
+		bool hasGun = GunMgr.Instance.HaveGun(gun.WeaponID);
 		if (hasGun)
 		{
-			left = ItemMgr.Instance.GetItemNum((int)GoodsFactory.GetCostGoods((int)gun.curAttr.weaponQualityCostNum)[0].GoodsID);
-			right = (int)GoodsFactory.GetCostGoods((int)gun.curAttr.weaponQualityCostNum)[0].Number;
+			left = ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(gun.curAttr.weaponQualityCostNum)[0].GoodsID);
+			right = GoodsFactory.GetCostGoods(gun.curAttr.weaponQualityCostNum)[0].Number;
 		}
 		else
 		{
 			// An unowned weapon is combined from pieces, so the cost comes from weaponPieces
 			// rather than the quality cost.
-			left = ItemMgr.Instance.GetItemNum((int)GoodsFactory.GetCostGoods(gun.WeaponConfig.weaponPieces)[0].GoodsID);
-			right = (int)GoodsFactory.GetCostGoods(gun.WeaponConfig.weaponPieces)[0].Number;
+			left = ItemMgr.Instance.GetItemNum(GoodsFactory.GetCostGoods(gun.WeaponConfig.weaponPieces)[0].GoodsID);
+			right = GoodsFactory.GetCostGoods(gun.WeaponConfig.weaponPieces)[0].Number;
 		}
 
 		lblLeft.text = left.ToString();
@@ -374,9 +373,9 @@ public class UIBagCommonItem : MonoBehaviour
 	/// <summary>
 	/// 装备等级
 	/// </summary>
-	void uilevel(string s,int i)
+	void uilevel(string gunName,int level)
 	{
-		lblName.text = s + "  Lv."+i.ToString();
+		lblName.text = gunName + "  Lv."+level.ToString();
 	}
 	/// <summary>
 	/// 不可购买

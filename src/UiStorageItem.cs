@@ -60,7 +60,6 @@ public class UiStorageItem : MonoBehaviour
             m_default.gameObject.SetActive(false);
             // The tile object takes the weapon ID as its name, replacing the name set above.
             this.name = gun.WeaponID.ToString();
-            bool isHave = GunMgr.Instance.HaveGun((int)(gun.WeaponID));
             material.SetActive(false);
             // The badge is turned back on first, because a tile that is reused may have been
             // hidden by an unknown attr on an earlier weapon.
@@ -68,7 +67,7 @@ public class UiStorageItem : MonoBehaviour
             if (gun.WeaponQualityGrade < gun.WeaponMaxQualityGrade)
             {
                 material.SetActive(true);
-                bool isMeetGreenUpCondition = isCompound(gun);
+                isCompound(gun);
             }
             else
             {
@@ -76,23 +75,23 @@ public class UiStorageItem : MonoBehaviour
             }
 
             // Only attr values 1 to 5 have a badge. Any other value hides it.
-            if (gun.WeaponConfig.attr == 1)
+            if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.BJ)
             {
                 attributeTag.spriteName = "ggj_icon";
             }
-            else if (gun.WeaponConfig.attr == 2)
+            else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.GB)
             {
                 attributeTag.spriteName = "gbj_icon";
             }
-            else if (gun.WeaponConfig.attr == 3)
+            else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.CN)
             {
                 attributeTag.spriteName = "gjz_icon";
             }
-            else if (gun.WeaponConfig.attr == 4)
+            else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.MN)
             {
                 attributeTag.spriteName = "fwsh_icon";
             }
-            else if (gun.WeaponConfig.attr == 5)
+            else if (gun.WeaponConfig.attr == (int)GunConsistDefine.GunCornerBack.JM)
             {
                 attributeTag.spriteName = "js_icon";
             }
@@ -101,10 +100,10 @@ public class UiStorageItem : MonoBehaviour
                 attributeTag.gameObject.SetActive(false);
             }
 
-            uilevel(gun.WeaponConfig.weaponName, (int)gun.WeaponLv);
+            uilevel(gun.WeaponConfig.weaponName, gun.WeaponLv);
             UIHelper.SetTexture(txtIcon, gun.WeaponConfig.weaponPic, 320, 160);
             uiSprLevel(gun);
-            UIStorage.SetGunQualityTexture(txtSelf, (int)(gun.WeaponQuality));
+            UIStorage.SetGunQualityTexture(txtSelf, gun.WeaponQuality);
             uiSprType(gun);
             lblFight.text = gun.curCombatPower.ToString();
         }
@@ -177,19 +176,19 @@ public class UiStorageItem : MonoBehaviour
     {
         sprType.gameObject.SetActive(true);
 
-        if (gun.WeaponConfig.weaponType == 1)
+        if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.Pistol)
         {
             sprType.spriteName = "tu";
         }
-        else if (gun.WeaponConfig.weaponType == 2)
+        else if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.MachineGun)
         {
             sprType.spriteName = "zhong";
         }
-        else if (gun.WeaponConfig.weaponType == 3)
+        else if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.Rifle)
         {
             sprType.spriteName = "ke";
         }
-        else if (gun.WeaponConfig.weaponType == 4)
+        else if (gun.WeaponConfig.weaponType == (int)GunConsistDefine.GunType.ShotGun)
         { 
             sprType.spriteName = "ju";
         }
