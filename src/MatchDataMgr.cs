@@ -81,7 +81,7 @@ public class MatchDataMgr
                 StorageAthleticsData localData = athleticsModel.GetLocalData(StorageAthleticsModel.AthleticsMode.ScoreMode);
                 if (localData != null)
                 {
-                    if ((int)localData.HistoryHighestScore < res.my_rank.score)
+                    if (localData.HistoryHighestScore < res.my_rank.score)
                     {
                         localData.HistoryHighestScore = res.my_rank.score;
                         localData.Score = res.my_rank.score;
@@ -347,7 +347,7 @@ public class MatchDataMgr
     {
         tf.CSMatchReq req = new tf.CSMatchReq();
         req.match_type = matchType;
-        req.role_attack = (int)GunMgr.Instance.GetEquipGunByType(GunMgr.GunType.Regula).curAttr.firePower;
+        req.role_attack = GunMgr.Instance.GetEquipGunByType(GunMgr.GunType.Regula).curAttr.firePower;
         PlayerAttr heroAttr = RoleMgr.Instance.GetEquipRole().GetPlayerConfigAttr();
         // HP grows by hpExtra per level above 1, plus the equipment bonus. For example heroHp 500,
         // hpExtra 20, level 6 and extra 30 give 500 + 5 * 20 + 30 = 630.

@@ -374,7 +374,7 @@ public class UIMainMenu : UIBase
                 // State 0 means today is already signed and state 1 means the sign-in window
                 // should pop. The comparison uses the culture-dependent short date pattern "d", so
                 // SignTime must be saved with that same pattern on the same device culture.
-                if (string.Equals((string)lastSignTime.SaveValue, DateTime.Today.ToString("d")))
+                if (string.Equals(lastSignTime.SaveValue, DateTime.Today.ToString("d")))
                 {
                     signModel.SetLocalData(key, 0);
                 }
@@ -388,7 +388,7 @@ public class UIMainMenu : UIBase
             {
                 // An existing record is only ever lowered to 0 here, never raised. Once today is
                 // signed, the window stops popping for the rest of the day.
-                if (string.Equals((string)lastSignTime.SaveValue, DateTime.Today.ToString("d")))
+                if (string.Equals(lastSignTime.SaveValue, DateTime.Today.ToString("d")))
                 {
                     signModel.SetLocalData(key, 0);
                 }
@@ -396,7 +396,7 @@ public class UIMainMenu : UIBase
             }
             // State 1 opens sign-in through the same path as tapping the button, which asks the
             // server for its time first.
-            if ((int)data.State == 1)
+            if (data.State == 1)
             {
                 OnClickOther(sign.gameObject);
             }
@@ -442,11 +442,11 @@ public class UIMainMenu : UIBase
     //是否显示7日活动
     private void Days7Challenge()
     {
-        if (string.IsNullOrEmpty((string)startTimeModel.SaveValue))
+        if (string.IsNullOrEmpty(startTimeModel.SaveValue))
         {
             btnSevenDay.SetActive(true);
         }
-        else if (int.Parse((string)startTimeModel.SaveValue) == -1)
+        else if (int.Parse(startTimeModel.SaveValue) == -1)
         {
             btnSevenDay.SetActive(false);
         }
@@ -460,7 +460,7 @@ public class UIMainMenu : UIBase
     {
         // No stored claim id means no package has been claimed yet. The button then shows as
         // claimable immediately with no countdown.
-        if (string.IsNullOrEmpty((string)newComerCanGetIDModel.SaveValue))
+        if (string.IsNullOrEmpty(newComerCanGetIDModel.SaveValue))
         {
             InitNewComer();
         }
@@ -473,19 +473,19 @@ public class UIMainMenu : UIBase
         {
             // The claim id defaults to 1 when nothing is stored. Record id-1 holds the time and
             // next delay of the previous claim.
-            newComerCanGetID = !string.IsNullOrEmpty((string)newComerCanGetIDModel.SaveValue) ?
-                int.Parse((string)newComerCanGetIDModel.SaveValue) : 1;
+            newComerCanGetID = !string.IsNullOrEmpty(newComerCanGetIDModel.SaveValue) ?
+                int.Parse(newComerCanGetIDModel.SaveValue) : 1;
             StorageNewGiftData newComerData = newComerDataModel.GetLocalData(newComerCanGetID - 1);
             DateTime lastTime = DateTime.Now;
             long lastLongTime = UnGfx.GenerateTimeStamp(lastTime);
-            long delayTime = (int)newComerData.NextDelay - (lastLongTime - (long)newComerData.Time);
+            long delayTime = newComerData.NextDelay - (lastLongTime - newComerData.Time);
             CountDownMgr.Instance.InitDelayTime = delayTime;
             CountDownMgr.Instance.InitCountDown(lblNewComer, OnCountDownFinish);
         }
         else if (CountDownMgr.Instance.GetRemainTime() == 0)
         {
             // No countdown runs (as after a restart): the saved claim tells when the next gift is due.
-            StorageNewGiftData newComerData = newComerDataModel.GetLocalData(int.Parse((string)newComerCanGetIDModel.SaveValue) - 1);
+            StorageNewGiftData newComerData = newComerDataModel.GetLocalData(int.Parse(newComerCanGetIDModel.SaveValue) - 1);
             CountDownMgr.Instance.InitDelayTime = newComerData.Time + newComerData.NextDelay - UnGfx.GenerateTimeStamp(DateTime.Now);
             CountDownMgr.Instance.InitCountDown(lblNewComer, OnCountDownFinish);
         }
@@ -637,7 +637,7 @@ public class UIMainMenu : UIBase
     {
         // An empty start value means the player has never opened the challenge. The first
         // successful server-time reply then records today as the start day.
-        if (string.IsNullOrEmpty((string)startTimeModel.SaveValue))
+        if (string.IsNullOrEmpty(startTimeModel.SaveValue))
         {
             RequestSeverTimes(OnSetFirstTime);
         }
@@ -658,7 +658,7 @@ public class UIMainMenu : UIBase
     //进入7日活动
     public void OnEnterActive()
     {
-        int lastTime = int.Parse((string)startTimeModel.SaveValue);
+        int lastTime = int.Parse(startTimeModel.SaveValue);
         // Round-trips the stored yyyyMMdd number through a dashed string to get midnight of the
         // start day. This makes the difference with dt_Net count whole days from that midnight.
         string timestamp = System.DateTime.ParseExact(lastTime.ToString(), "yyyyMMdd", null).ToString("yyyy-MM-dd");
@@ -730,8 +730,8 @@ public class UIMainMenu : UIBase
     {
         // The id is clamped to start at 1, matching the server ids and the id-1 index used for the
         // previous-claim record.
-        newComerCanGetID = !string.IsNullOrEmpty((string)newComerCanGetIDModel.SaveValue) ?
-            int.Parse((string)newComerCanGetIDModel.SaveValue) : 1;
+        newComerCanGetID = !string.IsNullOrEmpty(newComerCanGetIDModel.SaveValue) ?
+            int.Parse(newComerCanGetIDModel.SaveValue) : 1;
 
         lblNewComer.text = "00:00:00";
         lblNewComer.gameObject.SetActive(false);
@@ -741,8 +741,8 @@ public class UIMainMenu : UIBase
     //领取新手礼包
     private void OnGetNewComer(GameObject go)
     {
-        newComerCanGetID = !string.IsNullOrEmpty((string)newComerCanGetIDModel.SaveValue) ?
-            int.Parse((string)newComerCanGetIDModel.SaveValue) : 1;
+        newComerCanGetID = !string.IsNullOrEmpty(newComerCanGetIDModel.SaveValue) ?
+            int.Parse(newComerCanGetIDModel.SaveValue) : 1;
         RequestNovice(OnGetNoviceSucc, newComerCanGetID);
     }
 
@@ -772,9 +772,9 @@ public class UIMainMenu : UIBase
                 {
                     GoodsFactory.GoodsStandard goodsStandard = new GoodsFactory.GoodsStandard();
 
-                    goodsStandard.GoodsID = (int)res.goods_list[i].goods_id;
+                    goodsStandard.GoodsID = res.goods_list[i].goods_id;
                     goodsStandard.GoodsType = (GoodsFactory.Types)res.goods_list[i].goods_type;
-                    goodsStandard.Number = (int)res.goods_list[i].goods_num;
+                    goodsStandard.Number = res.goods_list[i].goods_num;
                     goods[i] = goodsStandard;
                 }
 
@@ -782,7 +782,7 @@ public class UIMainMenu : UIBase
                 // record, lastTime is 0, so the elapsed time is the whole server timestamp and the
                 // first package is claimable at once.
                 StorageNewGiftData newComerData = newComerDataModel.GetLocalData(newComerCanGetID - 1);
-                long lastTime = newComerData == null ? 0L : (long)newComerData.Time;
+                long lastTime = newComerData == null ? 0L : newComerData.Time;
                 // Both values come from the server, in the units of msg.Head.timestamp. Example: a
                 // last claim at 1000, a reply at 1300 and a delay of 600 leave 300 remaining, so
                 // only a preview is shown.
@@ -888,7 +888,7 @@ public class UIMainMenu : UIBase
         // The chain counts as complete once the record at maxID (4) exists with a nonzero time. A
         // record saved with Time 0 still counts as unfinished.
         StorageNewGiftData lastNewComerData = newComerDataModel.GetLocalData(maxID);
-        if (lastNewComerData == null || (long)lastNewComerData.Time == 0L)
+        if (lastNewComerData == null || lastNewComerData.Time == 0L)
         {
             return false;
         }
@@ -1238,7 +1238,7 @@ public class UIMainMenu : UIBase
         int guideID = 1101;
         GunData needDelGun = GunMgr.Instance.GetGunByWeaponID(guideID);
 
-        GunMgr.Instance.ReplaceGun((int)needDelGun.UniqueID);
+        GunMgr.Instance.ReplaceGun(needDelGun.UniqueID);
 
         // The guide gun is granted only when the player lacks it, so repeating this never
         // duplicates it.
@@ -1250,7 +1250,7 @@ public class UIMainMenu : UIBase
 
         needDelGun = GunMgr.Instance.GetGunByWeaponID(guideGun);
 
-        GunMgr.Instance.ReplaceGun((int)needDelGun.UniqueID);
+        GunMgr.Instance.ReplaceGun(needDelGun.UniqueID);
 
         StorageModel s = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_LastBattleUseGun);
         s.SaveValue = "1";

@@ -49,8 +49,8 @@ public class UIPVPActiveRewardMgr
         uiPVPActiveReward.noReward.SetActive(activeRewardRes.reward_list.Count <= 0);
         // The claim button shows only at State 2 and the finished mark only at 3. Claiming sets
         // State to 3.
-        uiPVPActiveReward.btnGet.SetActive((int)localData.State == 2);
-        uiPVPActiveReward.btnFinish.SetActive((int)localData.State == 3);
+        uiPVPActiveReward.btnGet.SetActive(localData.State == 2);
+        uiPVPActiveReward.btnFinish.SetActive(localData.State == 3);
 
 
         var time = new StringBuilder();
@@ -127,7 +127,7 @@ public class UIPVPActiveRewardMgr
         {
             // In this branch nothing is granted or saved here. State and goods change only when
             // the upload calls CallBackGet.
-            LevelRewardActionMgr.Instance.LoadUIUploadPhone("排位赛奖励", 2, (int)localData.ID, activeRewardRes.reward_list, CallBackGet);
+            LevelRewardActionMgr.Instance.LoadUIUploadPhone("排位赛奖励", 2, localData.ID, activeRewardRes.reward_list, CallBackGet);
         }
         else
         {            
@@ -136,8 +136,8 @@ public class UIPVPActiveRewardMgr
             localData.State = 3;
             localData.Save();
             GoodsFactory.AddGoods(goodsArray);
-            uiPVPActiveReward.btnGet.SetActive((int)localData.State == 2);
-            uiPVPActiveReward.btnFinish.SetActive((int)localData.State == 3);
+            uiPVPActiveReward.btnGet.SetActive(localData.State == 2);
+            uiPVPActiveReward.btnFinish.SetActive(localData.State == 3);
             TipMgr.Instance.setTipInfo("领取成功");
         }
     }
@@ -147,8 +147,8 @@ public class UIPVPActiveRewardMgr
         localData.State = 3;
         localData.Save();
         GoodsFactory.AddGoods(goodsArray);
-        uiPVPActiveReward.btnGet.SetActive((int)localData.State == 2);
-        uiPVPActiveReward.btnFinish.SetActive((int)localData.State == 3);
+        uiPVPActiveReward.btnGet.SetActive(localData.State == 2);
+        uiPVPActiveReward.btnFinish.SetActive(localData.State == 3);
         TipMgr.Instance.setTipInfo("领取成功");
     }
 
