@@ -162,31 +162,31 @@ public class HallSys
 
         switch (LevelMode)
         {
-            case 1:
+            case (int)LevelType.Level_Normal_Type:
                 UIStoryLevelMgr.Instance.LoadUI();
                 DataStatistics.StatisticsChapterState(ChapterState.ExiteFinish, LevelSys.Instance.GetCurLevelID());
                 break;
-            case 2:
+            case (int)LevelType.Level_Endless_Type:
                 DataStatistics.StatisticsEndlessEnter(ChapterState.ExiteFinish);
                 RequestServerTime();
                 break;
-            case 7:
+            case (int)LevelType.Level_Boss_type:
                 RequestServerTime();
                 break;
-            case 4:
+            case (int)LevelType.Level_PVP_Type:
                 DataStatistics.StatisticsPvpEnter(ChapterState.ExiteFinish);
                 RequestPVPActive();
                 break;
-            case 6:
+            case (int)LevelType.Level_Melee_type:
                 RequestPVPActive();
                 break;
-            case 5:
+            case (int)LevelType.Level_Treasure_Type:
                 UIArderMgr.Instance.LoadUI(null, UIArderMgr.UIArderType.Treasure);
                 break;
-            case 9:
+            case (int)LevelType.Level_Weapon_Master:
                 UIPVPMgr.Instance.LoadUI(null, UIPVPMgr.UIPVPType.Master);
                 break;
-            case 11:
+            case (int)LevelType.Level_Escape_Type:
                 MatchDataMgr.Instance.SetMatchType(MatchDataMgr.MatchType.Escape);
                 UIPVPMgr.Instance.LoadUI(null, UIPVPMgr.UIPVPType.Escape);
                 break;
@@ -261,7 +261,7 @@ public class HallSys
     {
         HttpHelper.HH.AddListener(CSCmdType.CS_GET_ACTIVEINFO_RES, new HttpHelper.HandlerDelegate(ReceivePVPActive));
         CSGetActiveInfoReq body = new CSGetActiveInfoReq();
-        body.active_type = 2;
+        body.active_type = (int)EnmActiveType.EnmActiveType_PVPRank;
         HttpHelper.HH.SendMsg(CSCmdType.CS_GET_ACTIVEINFO_REQ, body);
     }
 
@@ -277,7 +277,7 @@ public class HallSys
                 {
                     // Only active type 2 is handled; any other type leaves the screen unchanged
                     // and the main menu is not shown.
-                    case 2:
+                    case (int)EnmActiveType.EnmActiveType_PVPRank:
                         SetPVPActiveInfo(response.pvp_rank_info);
                         RequestMyPVPRank();
                         break;
@@ -306,8 +306,8 @@ public class HallSys
         HttpHelper.HH.AddListener(CSCmdType.CS_QUERY_MYRANK_RES, new HttpHelper.HandlerDelegate(OnQueryMyRankRes));
         CSQueryMyRankReq body = new CSQueryMyRankReq();
         // Asks for rank types 1 and 3 in one request.
-        body.rank_type.Add(1);
-        body.rank_type.Add(3);
+        body.rank_type.Add((int)EnmRankType.EnmRankPvp);
+        body.rank_type.Add((int)EnmRankType.EnmRankScuffle);
         HttpHelper.HH.SendMsg(CSCmdType.CS_QUERY_MYRANK_REQ, body);
     }
 
@@ -319,7 +319,7 @@ public class HallSys
             if (response != null && response.RetCode == 0)
             {
                 MatchDataMgr.Instance.SetNetData(response.my_rank_info);
-                if (LevelMode == 4)
+                if (LevelMode == (int)LevelType.Level_PVP_Type)
                 {
                     // A match type still at its default value is treated as a robot match; any
                     // other type goes on to fetch the rank list.
@@ -333,7 +333,7 @@ public class HallSys
                         OnNetJudge(1);
                     }
                 }
-                else if (LevelMode == 6)
+                else if (LevelMode == (int)LevelType.Level_Melee_type)
                 {
                     HttpHelper.HH.AddListener(CSCmdType.CS_QUERY_SCUFFLE_BOX_RES, new HttpHelper.HandlerDelegate(OnQueryScuffleBoxRes));
                     CSQueryScuffleBoxReq sendData = new CSQueryScuffleBoxReq();
@@ -410,11 +410,11 @@ public class HallSys
                 int date = Int32.Parse(dateTime.ToString("yyyyMMdd"));
                 switch (LevelMode)
                 {
-                    case 2:
+                    case (int)LevelType.Level_Endless_Type:
                         ModeChallengeDataMgr.Instance.SetData(date);
                         OnNetJudge(2);
                         break;
-                    case 7:
+                    case (int)LevelType.Level_Boss_type:
                         UIChallengeModeSelectMgr.Instance.SetData(date);
                         UIBossChallengeMgr.Instance.LoadUI(() =>
                         {

@@ -1194,7 +1194,7 @@ public class UIMainMenu : UIBase
             if (res != null && res.RetCode == 0)
             {
                 // Only rank type 1 opens the ranking screen. Other successful types are ignored.
-                if (res.rank_type == 1)
+                if (res.rank_type == (int)EnmRankType.EnmRankPvp)
                 {
                     curPlayer.UnInitialize();
                     UIManager.Instance.BlockInput(true);
@@ -1266,7 +1266,7 @@ public class UIMainMenu : UIBase
     private void RequestPVPActive()
     {
         HttpHelper.HH.AddListener(CSCmdType.CS_GET_ACTIVEINFO_RES, ReceivePVPActive);
-        HttpHelper.HH.SendMsg(CSCmdType.CS_GET_ACTIVEINFO_REQ, new CSGetActiveInfoReq() { active_type = 2 }, true);
+        HttpHelper.HH.SendMsg(CSCmdType.CS_GET_ACTIVEINFO_REQ, new CSGetActiveInfoReq() { active_type = (int)EnmActiveType.EnmActiveType_PVPRank }, true);
     }
 
     private void ReceivePVPActive(Message msg)
@@ -1279,7 +1279,7 @@ public class UIMainMenu : UIBase
                 // Active types other than 2 and 10 are accepted without any action.
                 switch (res.active_type)
                 {
-                    case 2:
+                    case (int)EnmActiveType.EnmActiveType_PVPRank:
                         HallSys.Instance.SetPVPActiveInfo(res.pvp_rank_info);
                         RequestMyPVPRank();
                         break;
@@ -1310,8 +1310,8 @@ public class UIMainMenu : UIBase
         tf.CSQueryMyRankReq requestPVPDailyPromote = new tf.CSQueryMyRankReq();
         // Rank types 1 and 3 are both requested. The menu opens only after MatchDataMgr holds this
         // data.
-        requestPVPDailyPromote.rank_type.Add(1);
-        requestPVPDailyPromote.rank_type.Add(3);
+        requestPVPDailyPromote.rank_type.Add((int)EnmRankType.EnmRankPvp);
+        requestPVPDailyPromote.rank_type.Add((int)EnmRankType.EnmRankScuffle);
         HttpHelper.HH.SendMsg(CSCmdType.CS_QUERY_MYRANK_REQ, requestPVPDailyPromote);
     }
 

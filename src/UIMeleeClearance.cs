@@ -52,7 +52,7 @@ public class UIMeleeClearance : UIBase
 
             // Items of type 4 get a 64x64 icon, other TFire_Item goods 128x64, and everything else
             // 64x64.
-            if (dropGoods.GoodsType == GoodsFactory.Types.TFire_Item && DataCenter.Instance.ItemsDB[dropGoods.GoodsID].type == 4)
+            if (dropGoods.GoodsType == GoodsFactory.Types.TFire_Item && DataCenter.Instance.ItemsDB[dropGoods.GoodsID].type == (int)ItemMgr.ItemType.T4_Activity)
             {
                 awardArray[dropIndex].UpdateItem(dropGoods, 64, 64);
             }

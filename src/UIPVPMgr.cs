@@ -775,7 +775,7 @@ public class UIPVPMgr
 	{
 		tf.CSQueryRankReq pac = new tf.CSQueryRankReq();
 		// Rank type 3 is the only type OnQueryRankRes handles. It asks for ranks 1 to 100.
-		pac.rank_type = 3;
+		pac.rank_type = (int)EnmRankType.EnmRankScuffle;
 		pac.start = 1;
 		pac.end = 100;
 		Net.HttpHelper.HH.SendMsg(CSCmdType.CS_QUERY_RANK_REQ, pac, true);
@@ -796,7 +796,7 @@ public class UIPVPMgr
 					int type = packet.rank_type;
 					switch (type)
 					{
-						case 3:
+						case (int)EnmRankType.EnmRankScuffle:
 							MatchDataMgr.Instance.SetMatchType(MatchDataMgr.MatchType.Melee);
 							UIMeleeRankMgr.Instance.LoadUI(packet);
 							break;
