@@ -201,7 +201,7 @@ public class HallSys
     /// <summary>
     /// Rank type 1 asks for entries 1 to 100, any other type for entries 1 to 6.
     /// </summary>
-    private void OnNetJudge(int type)
+    private void RequestRank(int type)
     {
         HttpHelper.HH.AddListener(CSCmdType.CS_QUERY_RANK_RES, new HttpHelper.HandlerDelegate(OnQueryRankRes));
         CSQueryRankReq body = new CSQueryRankReq();
@@ -330,7 +330,7 @@ public class HallSys
                     }
                     else
                     {
-                        OnNetJudge(1);
+                        RequestRank(1);
                     }
                 }
                 else if (LevelMode == (int)LevelType.Level_Melee_type)
@@ -412,7 +412,7 @@ public class HallSys
                 {
                     case (int)LevelType.Level_Endless_Type:
                         ModeChallengeDataMgr.Instance.SetData(date);
-                        OnNetJudge(2);
+                        RequestRank(2);
                         break;
                     case (int)LevelType.Level_Boss_type:
                         UIChallengeModeSelectMgr.Instance.SetData(date);

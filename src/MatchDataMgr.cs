@@ -378,7 +378,7 @@ public class MatchDataMgr
                         for (int i = 0; i < listupperBound; i++)
                         {
                             MatchPlayer item = new MatchPlayer(res.police_ai_data_list[i], TeamType.Good);
-                            FaileProccess(item, defaultAIGunID, defaultGoodModelID);
+                            FixMissingGunAndModel(item, defaultAIGunID, defaultGoodModelID);
                             matchPlayerList.Add(item);
                         }
 
@@ -386,7 +386,7 @@ public class MatchDataMgr
                         for (int i = 0; i < listupperBound; i++)
                         {
                             MatchPlayer item = new MatchPlayer(res.bandit_ai_data_list[i], TeamType.Bad);
-                            FaileProccess(item, defaultAIGunID, defaultBadModelID);
+                            FixMissingGunAndModel(item, defaultAIGunID, defaultBadModelID);
                             matchPlayerList.Add(item);
                         }
 
@@ -402,14 +402,14 @@ public class MatchDataMgr
                         for (int i = 0; i < listupperBound; i++)
                         {
                             MatchPlayer item = new MatchPlayer(res.police_ai_data_list[i], TeamType.None);
-                            FaileProccess(item, defaultAIGunID, defaultBadModelID);
+                            FixMissingGunAndModel(item, defaultAIGunID, defaultBadModelID);
                             matchPlayerList.Add(item);
                         }
                         listupperBound = res.bandit_ai_data_list.Count;
                         for (int i = 0; i < listupperBound; i++)
                         {
                             MatchPlayer item = new MatchPlayer(res.bandit_ai_data_list[i], TeamType.None);
-                            FaileProccess(item, defaultAIGunID, defaultGoodModelID);
+                            FixMissingGunAndModel(item, defaultAIGunID, defaultGoodModelID);
                             matchPlayerList.Add(item);
                         }
 
@@ -424,7 +424,7 @@ public class MatchDataMgr
                         for (int i = 0; i < listupperBound; i++)
                         {
                             MatchPlayer item = new MatchPlayer(res.general_ai_data_list[i], TeamType.None);
-                            FaileProccess(item, defaultAIGunID, defaultBadModelID);
+                            FixMissingGunAndModel(item, defaultAIGunID, defaultBadModelID);
                             matchPlayerList.Add(item);
                         }
                         matchPlayerList.Insert(0, AddOwnerData(TeamType.None));
@@ -471,7 +471,7 @@ public class MatchDataMgr
     /// default. The icon is always taken from ModelResDB by the final model id, so that id must
     /// exist there.
     /// </summary>
-    void FaileProccess(MatchPlayer matchData, int defaultGunID, int defaultModelID)
+    void FixMissingGunAndModel(MatchPlayer matchData, int defaultGunID, int defaultModelID)
     {
         //对枪具和形象资源进行缺失验证          因为删除或者其他原因，有可能表里没有这个枪具的info
         if (!matchData.isOwn)
@@ -496,7 +496,7 @@ public class MatchDataMgr
     /// and pointUpAi 200 give 100 to 200 inclusive. aiId is a comma list from which one entry is
     /// picked uniformly. An unparsable entry leaves ai_id at 0.
     /// </summary>
-    public MatchPlayer CreateRobert(PVPMate mate,TeamType teamType)
+    public MatchPlayer CreateRobot(PVPMate mate,TeamType teamType)
     {
         MatchPlayer robot = new MatchPlayer();
         robot.score = UnityEngine.Random.Range(mate.pointDownAi, mate.pointUpAi+1);
@@ -517,7 +517,7 @@ public class MatchDataMgr
     public MatchPlayer CreateEnemy(PVPMate mate)
     {
         TeamType teamType = TeamType.Bad;
-        MatchPlayer robot = CreateRobert(mate,teamType);
+        MatchPlayer robot = CreateRobot(mate,teamType);
         robot.name = UIHelper.Random(robotName);
         string[] temp = mate.gun.Split(',');
         int[] gunIds = new int[temp.Length];
@@ -532,7 +532,7 @@ public class MatchDataMgr
         SplitTwoArray(roles, ref banditModelIds, ref banditModelWeights);
         robot.model_id = banditModelIds[GetIndexByWeight(banditModelWeights)];
 
-        FaileProccess(robot, defaultAIGunID, defaultBadModelID);
+        FixMissingGunAndModel(robot, defaultAIGunID, defaultBadModelID);
 
         return robot;
     }
@@ -614,7 +614,7 @@ public class MatchDataMgr
             curIndex = curIndex >= 0 ? curIndex : UnityEngine.Mathf.Abs(curIndex);
             curIndex = curIndex < copyList.Count ? curIndex : copyList.Count - 1;
             mate = copyList[curIndex];
-            robot = CreateRobert(mate, teamArray[i]);
+            robot = CreateRobot(mate, teamArray[i]);
             robot.name = nameArray[i];
             string[] temp = mate.gun.Split(',');
             int[] gunIds = new int[temp.Length];
@@ -631,7 +631,7 @@ public class MatchDataMgr
                 SplitTwoArray(temp, ref policeModelIds, ref policeModelWeights);
                 robot.model_id = policeModelIds[GetIndexByWeight(policeModelWeights)];
 
-                FaileProccess(robot, defaultAIGunID, defaultGoodModelID);
+                FixMissingGunAndModel(robot, defaultAIGunID, defaultGoodModelID);
 
             }
             else
@@ -642,7 +642,7 @@ public class MatchDataMgr
                 SplitTwoArray(temp, ref banditModelIds, ref banditModelWeights);
                 robot.model_id = banditModelIds[GetIndexByWeight(banditModelWeights)];
 
-                FaileProccess(robot, defaultAIGunID, defaultBadModelID);
+                FixMissingGunAndModel(robot, defaultAIGunID, defaultBadModelID);
             }
             matchPlayerList.Add(robot);
         }
@@ -688,19 +688,19 @@ public class MatchDataMgr
         int[] banditModelWeights = new int[temp.Length];
         SplitTwoArray(temp, ref banditModelIds, ref banditModelWeights);
 
-        MatchPlayer robot = CreateRobert(mate, type);
+        MatchPlayer robot = CreateRobot(mate, type);
         robot.gun_id = gunIds[GetIndexByWeight(gunWeights)];
 
         if (UnityEngine.Random.Range(0f, 1f) <= 0.5f)
         {
             robot.model_id = policeModelIds[GetIndexByWeight(policeModelWeights)];
-            FaileProccess(robot, defaultAIGunID, defaultGoodModelID);
+            FixMissingGunAndModel(robot, defaultAIGunID, defaultGoodModelID);
             robot.name = robotName[0];
         }
         else
         {
             robot.model_id = banditModelIds[GetIndexByWeight(banditModelWeights)];
-            FaileProccess(robot, defaultAIGunID, defaultBadModelID);
+            FixMissingGunAndModel(robot, defaultAIGunID, defaultBadModelID);
             robot.name = robotName[1];
         }
 

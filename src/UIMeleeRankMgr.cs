@@ -34,10 +34,10 @@ public class UIMeleeRankMgr
         this.netRes = res;
 		isExist = true;
 
-        UIManager.Instance.LoadUI("UI/Prefab/MeleeRank", OnLoadScoreRank);
+        UIManager.Instance.LoadUI("UI/Prefab/MeleeRank", OnLoadMeleeRank);
 	}
 
-    private void OnLoadScoreRank(UIBase obj)
+    private void OnLoadMeleeRank(UIBase obj)
     {
 		cacheUI = obj as UIMeleeRank;
 

@@ -36,10 +36,10 @@ public class UIPVPActiveRewardMgr
         this.activeRewardRes = res;
         isExist = true;
 
-        UIManager.Instance.LoadUI("UI/Prefab/PVPActiveReward", OnLoadScoreRank);
+        UIManager.Instance.LoadUI("UI/Prefab/PVPActiveReward", OnLoadActiveReward);
     }
 
-    private void OnLoadScoreRank(UIBase obj)
+    private void OnLoadActiveReward(UIBase obj)
     {
         uiPVPActiveReward = obj as UIPVPActiveReward;
 

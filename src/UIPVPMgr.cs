@@ -178,7 +178,7 @@ public class UIPVPMgr
 		}
 	}
 	/// <summary>
-	/// Runs after the common level panel has loaded. pvpMaps must be set before RamdomLevelID is
+	/// Runs after the common level panel has loaded. pvpMaps must be set before RandomLevelID is
 	/// called below. InitUI runs later from the mode panel's load callback.
 	/// </summary>
 	private void SetLevelType()
@@ -210,7 +210,7 @@ public class UIPVPMgr
 			LoadUIEscapeInfo();
 			break;
 		}
-		curLevelID = RamdomLevelID();
+		curLevelID = RandomLevelID();
 		UILevelCommonMgr.Instance.RefreshUIOfPVP(curLevelID);
 	}
 	/// <summary>
@@ -323,7 +323,7 @@ public class UIPVPMgr
     private int[] pvpMaps = null;
 	private int curLevelID = 160101;
 	private bool IsRamdom = false;
-	private int RamdomLevelID()
+	private int RandomLevelID()
 	{
 		// Random.Range with int arguments excludes the upper bound, so the index runs from 0 to
 		// Length-1. With the single Escape map it always yields 160204. pvpMaps is null until
@@ -444,7 +444,7 @@ public class UIPVPMgr
 		//强化
 		UIBagCommonItem.ClosePresentMainUI += CloseSelf;
 		//地图选择
-		UIEventListener.Get(cacheUIPVPLevel.btnRamdom.gameObject).onClick += SelectRamdomMap;
+		UIEventListener.Get(cacheUIPVPLevel.btnRamdom.gameObject).onClick += SelectRandomMap;
 		UIEventListener.Get(cacheUIPVPLevel.btnTen.gameObject).onClick += SelectTenMap;
 		UIEventListener.Get(cacheUIPVPLevel.btnDeath.gameObject).onClick += SelectDeathMap;
 		UIEventListener.Get(cacheUIPVPLevel.btnBoat.gameObject).onClick += SelectBoatMap;
@@ -507,7 +507,7 @@ public class UIPVPMgr
 			// only map choice. In Escape every map resolves to 160204.
 			cacheUIPVPLevel.gButtonCon.Reposition();
             UIEventListener.Get(cacheUIEscapeInfo.meleeBoxArray.gameObject).onClick += ShowEscaperTask;
-            UIEventListener.Get(cacheUIEscapeInfo.box2.gameObject).onClick += ShowEscaperShoop;
+            UIEventListener.Get(cacheUIEscapeInfo.box2.gameObject).onClick += ShowEscapeShop;
             break;
 
 		}
@@ -518,7 +518,7 @@ public class UIPVPMgr
 		UIBagCommonItem.ClosePresentMainUI -= CloseSelf;
 
 		//地图选择
-		UIEventListener.Get(cacheUIPVPLevel.btnRamdom.gameObject).onClick -= SelectRamdomMap;
+		UIEventListener.Get(cacheUIPVPLevel.btnRamdom.gameObject).onClick -= SelectRandomMap;
 		UIEventListener.Get(cacheUIPVPLevel.btnTen.gameObject).onClick -= SelectTenMap;
 		UIEventListener.Get(cacheUIPVPLevel.btnDeath.gameObject).onClick -= SelectDeathMap;
 		UIEventListener.Get(cacheUIPVPLevel.btnBoat.gameObject).onClick -= SelectBoatMap;
@@ -566,7 +566,7 @@ public class UIPVPMgr
 		case UIPVPType.Escape:
             UILevelCommon.GotoBattle -= GotoEscapeBattle;
             UIEventListener.Get(cacheUIEscapeInfo.meleeBoxArray.gameObject).onClick -= ShowEscaperTask;
-            UIEventListener.Get(cacheUIEscapeInfo.box2.gameObject).onClick -= ShowEscaperShoop;
+            UIEventListener.Get(cacheUIEscapeInfo.box2.gameObject).onClick -= ShowEscapeShop;
             break;
 
 		}
@@ -583,7 +583,7 @@ public class UIPVPMgr
         SoundMgr.Instance.PlayClip("Click");
         UIAchievementMgr.Instance.LoadUI(null, TaskType.Escape);
     }
-	private void ShowEscaperShoop(GameObject go)
+	private void ShowEscapeShop(GameObject go)
     {
         SoundMgr.Instance.PlayClip("Click");
 		ExchangeShopMag.Ins.Show();
@@ -592,9 +592,9 @@ public class UIPVPMgr
 	{
 		PVPMatchingMgr.Instance.LoadUI(CloseSelf,curLevelID);
 	}
-	private void SelectRamdomMap(GameObject go)
+	private void SelectRandomMap(GameObject go)
 	{
-		curLevelID = RamdomLevelID();
+		curLevelID = RandomLevelID();
 		UILevelCommonMgr.Instance.RefreshUIOfPVP(curLevelID);
 		cacheUIPVPLevel.SetMapName("随机地图");
 		cacheUIPVPLevel.SetMapTexture("UI/Texture/mapIconsuijiditu");
