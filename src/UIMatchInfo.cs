@@ -10,17 +10,17 @@ public class UIMatchInfo : UIBase
     public UIMatchInfoItem[] matchInfoItems;
     public GameObject btnClose;
 
-    private Transform caechTr;
+    private Transform cacheTr;
 
     void Awake()
     {
         base.Awake();
-        caechTr = transform;
+        cacheTr = transform;
 
-        lblMode = caechTr.Find("lblMode").GetComponent<UILabel>();
-        lblMapName = caechTr.Find("lblMapName").GetComponent<UILabel>();
-        matchInfoItems = caechTr.Find("Grid").GetComponentsInChildren<UIMatchInfoItem>();
+        lblMode = cacheTr.Find("lblMode").GetComponent<UILabel>();
+        lblMapName = cacheTr.Find("lblMapName").GetComponent<UILabel>();
+        matchInfoItems = cacheTr.Find("Grid").GetComponentsInChildren<UIMatchInfoItem>();
         // The mask behind the panel is used as the close button.
-        btnClose = caechTr.Find("sprMask").gameObject;
+        btnClose = cacheTr.Find("sprMask").gameObject;
     }
 }

@@ -10,15 +10,15 @@ public class UIMatchInfoItem : MonoBehaviour
     public UILabel lblKill;
     public UILabel lblDeath;
 
-    private Transform caechTr;
+    private Transform cacheTr;
 
     void Awake()
     {
-        caechTr = transform;
-        sprOwn = caechTr.Find("sprOwnBg").GetComponent<UISprite>();
-        lblName = caechTr.Find("lblName").GetComponent<UILabel>();
-        lblKill = caechTr.Find("lblKill").GetComponent<UILabel>();
-        lblDeath = caechTr.Find("lblDeath").GetComponent<UILabel>();
+        cacheTr = transform;
+        sprOwn = cacheTr.Find("sprOwnBg").GetComponent<UISprite>();
+        lblName = cacheTr.Find("lblName").GetComponent<UILabel>();
+        lblKill = cacheTr.Find("lblKill").GetComponent<UILabel>();
+        lblDeath = cacheTr.Find("lblDeath").GetComponent<UILabel>();
     }
 
     /// <summary>

@@ -12,22 +12,22 @@ public class UIMeleeRank : UIBase
 	{
 	}
 
-	Transform caechTr;
+	Transform cacheTr;
 
 	void Awake()
 	{
 		base.Awake();
 
-		caechTr = transform;
+		cacheTr = transform;
 
-        btnClose = caechTr.Find("btnClose").gameObject;
+        btnClose = cacheTr.Find("btnClose").gameObject;
 
         // The row template is itself a child of Grid, so it stays in the grid beside its clones.
-        ItemPrefab = caechTr.Find("LoopScrollView/Grid/RankItem").GetComponent<UIScoreRankItem>();
-        MyItem = caechTr.Find("MyRank").GetComponent<UIScoreRankItem>();
-        grid = caechTr.Find("LoopScrollView/Grid").GetComponent<UIGrid>();
+        ItemPrefab = cacheTr.Find("LoopScrollView/Grid/RankItem").GetComponent<UIScoreRankItem>();
+        MyItem = cacheTr.Find("MyRank").GetComponent<UIScoreRankItem>();
+        grid = cacheTr.Find("LoopScrollView/Grid").GetComponent<UIGrid>();
 
-        slvMgr = caechTr.Find("LoopScrollView").GetComponent<LoopScrollViewManager>();
+        slvMgr = cacheTr.Find("LoopScrollView").GetComponent<LoopScrollViewManager>();
 	}
 
 	public LoopScrollViewManager slvMgr;

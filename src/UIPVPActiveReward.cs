@@ -12,7 +12,7 @@ public class UIPVPActiveReward :UIBase
     public UIGrid Grid;
     public GameObject btnGet;
     public GameObject btnFinish;
-    Transform caechTr;
+    Transform cacheTr;
 
     public GameObject haveReward;
 
@@ -24,18 +24,18 @@ public class UIPVPActiveReward :UIBase
 	{
 		base.Awake();
 
-        caechTr = transform;
+        cacheTr = transform;
 
-        lblTitle = caechTr.Find("lblTitle").GetComponent<UILabel>();
-        lblRank = caechTr.Find("lblRank").GetComponent<UILabel>();
+        lblTitle = cacheTr.Find("lblTitle").GetComponent<UILabel>();
+        lblRank = cacheTr.Find("lblRank").GetComponent<UILabel>();
         // The item is a template inside Grid. The manager clones it once per reward and then hides
         // it.
-        itemPrefab = caechTr.Find("HaveReward/Grid/item").GetComponent<UIAwardItem>();
-        Grid = caechTr.Find("HaveReward/Grid").GetComponent<UIGrid>();
-        btnGet = caechTr.Find("HaveReward/btnGet").gameObject;
-        btnFinish = caechTr.Find("HaveReward/btnFinish").gameObject;
-        haveReward = caechTr.Find("HaveReward").gameObject;
-        noReward = caechTr.Find("NoReward").gameObject;
-        btnClose = caechTr.Find("btnClose").gameObject;
+        itemPrefab = cacheTr.Find("HaveReward/Grid/item").GetComponent<UIAwardItem>();
+        Grid = cacheTr.Find("HaveReward/Grid").GetComponent<UIGrid>();
+        btnGet = cacheTr.Find("HaveReward/btnGet").gameObject;
+        btnFinish = cacheTr.Find("HaveReward/btnFinish").gameObject;
+        haveReward = cacheTr.Find("HaveReward").gameObject;
+        noReward = cacheTr.Find("NoReward").gameObject;
+        btnClose = cacheTr.Find("btnClose").gameObject;
 	}
 }
