@@ -455,15 +455,15 @@ public class MatchDataMgr
     /// </summary>
     MatchPlayer AddOwnerData(TeamType teamType)
     {
-        MatchPlayer matchHere = new MatchPlayer();
-        matchHere.name = UserMgr.Instance.GetNickName();
-        matchHere.level = ExpLevelMgr.Instance.heroLevel;
-        matchHere.isOwn = true;
-        matchHere.icon = RoleMgr.Instance.GetEquipRole().GetPlayerConfigAttr().pic_pvp;
-        matchHere.teamType = teamType;
-        matchHere.score = Instance.saveMatchData.Score;
-        matchHere.model_id = RoleMgr.Instance.GetEquipRole().GetPlayerConfigAttr().heroModel;
-        return matchHere;
+        MatchPlayer owner = new MatchPlayer();
+        owner.name = UserMgr.Instance.GetNickName();
+        owner.level = ExpLevelMgr.Instance.heroLevel;
+        owner.isOwn = true;
+        owner.icon = RoleMgr.Instance.GetEquipRole().GetPlayerConfigAttr().pic_pvp;
+        owner.teamType = teamType;
+        owner.score = Instance.saveMatchData.Score;
+        owner.model_id = RoleMgr.Instance.GetEquipRole().GetPlayerConfigAttr().heroModel;
+        return owner;
     }
 
     /// <summary>

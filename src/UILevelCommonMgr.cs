@@ -81,7 +81,7 @@ public class UILevelCommonMgr
         int[] lockGunArray = GunMgr.Instance.GetLockGunArray((int)curType);
         // The slot index is backpack * 2 + place: backpack 1, place 0 gives slot 2. This order
         // must match the weaponType1..4 slot objects.
-        int yy = 0;
+        int slot = 0;
         for (int i = 0; i < 2; i++)
         {
             for (int j = 0; j < 2; j++)
@@ -89,12 +89,12 @@ public class UILevelCommonMgr
                 GunData gData = GunMgr.Instance.GetEquipBagGun((GunMgr.BackpackId)i, (GunMgr.GunpLace)j);
                 // Every marker is hidden first, so each state below turns on only its own markers
                 // over a clean slot.
-                common.forbidUsing[yy].SetActive(false);
-                common.subItems[yy].gameObject.SetActive(false);
-                common.forbidUsingTaboo[yy].SetActive(false);
-                common.forbidUsingHint[yy].gameObject.SetActive(false);
+                common.forbidUsing[slot].SetActive(false);
+                common.subItems[slot].gameObject.SetActive(false);
+                common.forbidUsingTaboo[slot].SetActive(false);
+                common.forbidUsingHint[slot].gameObject.SetActive(false);
 
-                common.changeItems[yy].SetActive(false);
+                common.changeItems[slot].SetActive(false);
                 string lockInfo;
                 // When the backpack is locked, only the lock text is shown and the equipped weapon
                 // is not drawn.
@@ -102,18 +102,18 @@ public class UILevelCommonMgr
                 {
                     if (gData.WeaponConfig != null)
                     {
-                        common.subItems[yy].gameObject.SetActive(true);
+                        common.subItems[slot].gameObject.SetActive(true);
 
                         // When isModelGunType returns true, the equipped weapon's type is barred
                         // in this mode. Otherwise the change marker is shown.
                         if (GunMgr.Instance.isModelGunType(curType, (GunMgr.GunType)gData.WeaponConfig.weaponType))
                         {
-                            common.forbidUsing[yy].SetActive(true);
-                            common.forbidUsingTaboo[yy].SetActive(true);
+                            common.forbidUsing[slot].SetActive(true);
+                            common.forbidUsingTaboo[slot].SetActive(true);
                         }
                         else
                         {
-                            common.changeItems[yy].SetActive(true);
+                            common.changeItems[slot].SetActive(true);
                         }
                     }
                     else
@@ -122,18 +122,18 @@ public class UILevelCommonMgr
                         // restricted in this mode.
                         if (GunMgr.Instance.isModelGunType(curType, GunMgr.GunType.Experiment))
                         {
-                            common.forbidUsing[yy].SetActive(true);
-                            common.forbidUsingTaboo[yy].SetActive(true);
+                            common.forbidUsing[slot].SetActive(true);
+                            common.forbidUsingTaboo[slot].SetActive(true);
                         }
                     }
                 }
                 else
                 {
-                    common.forbidUsing[yy].SetActive(true);
-                    common.forbidUsingHint[yy].gameObject.SetActive(true);
-                    common.forbidUsingHint[yy].text = lockInfo;
+                    common.forbidUsing[slot].SetActive(true);
+                    common.forbidUsingHint[slot].gameObject.SetActive(true);
+                    common.forbidUsingHint[slot].text = lockInfo;
                 }
-                yy += 1;
+                slot += 1;
             }
         }
     }

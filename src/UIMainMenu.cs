@@ -428,15 +428,15 @@ public class UIMainMenu : UIBase
         // matches an entry exactly. An empty list splits into one empty entry, so only an empty
         // channel ID would hide the label.
         string[] channels = hideQQchannels.Split(new char[] { '&' });
-        bool isHide = true;
+        bool showQQ = true;
         for (int i = 0; i < channels.Length; i++)
         {
             if (SdkSys.ChannelID == channels[i])
             {
-                isHide = false;
+                showQQ = false;
             }
         }
-        lblQQ.SetActive(isHide);
+        lblQQ.SetActive(showQQ);
     }
 
     //是否显示7日活动
@@ -476,9 +476,8 @@ public class UIMainMenu : UIBase
             newComerCanGetID = !string.IsNullOrEmpty(newComerCanGetIDModel.SaveValue) ?
                 int.Parse(newComerCanGetIDModel.SaveValue) : 1;
             StorageNewGiftData newComerData = newComerDataModel.GetLocalData(newComerCanGetID - 1);
-            DateTime lastTime = DateTime.Now;
-            long lastLongTime = UnGfx.GenerateTimeStamp(lastTime);
-            long delayTime = newComerData.NextDelay - (lastLongTime - newComerData.Time);
+            long nowTime = UnGfx.GenerateTimeStamp(DateTime.Now);
+            long delayTime = newComerData.NextDelay - (nowTime - newComerData.Time);
             CountDownMgr.Instance.InitDelayTime = delayTime;
             CountDownMgr.Instance.InitCountDown(lblNewComer, OnCountDownFinish);
         }
@@ -505,21 +504,21 @@ public class UIMainMenu : UIBase
     //是否显示红包
     public bool RedPacketCountShow()
     {
-        bool equip = false;
+        bool canDraw = false;
         if (OperateCenter.Instance.ActiveIsDuring(EnmActiveType.EnmActiveTypeNewCheckin))
         {
-            long LMinuteTime = long.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawTime));
-            int MinuteTime = int.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawNum));
-            int lDiff = UnGfx.DateDiffDay(DateTime.Now, UnGfx.ConvertIntDateTime(LMinuteTime));
+            long lastDrawTime = long.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawTime));
+            int drawCount = int.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawNum));
+            int lDiff = UnGfx.DateDiffDay(DateTime.Now, UnGfx.ConvertIntDateTime(lastDrawTime));
 
             // The red packet can be drawn when it has never been drawn (time 0) or was last drawn
             // on an earlier day, and only while fewer than 7 draws are used. Example: one draw
             // made yesterday gives lDiff 1 and count 1, so it shows. A seventh draw hides it for
             // good.
-            equip = ((LMinuteTime == 0) || (lDiff > 0)) && (MinuteTime < 7);
+            canDraw = ((lastDrawTime == 0) || (lDiff > 0)) && (drawCount < 7);
         }
 
-        return equip;
+        return canDraw;
     }
 
     //倒计时显示红包界面何时刷出
@@ -527,13 +526,13 @@ public class UIMainMenu : UIBase
     {
         if (OperateCenter.Instance.ActiveIsDuring(EnmActiveType.EnmActiveTypeNewCheckin))
         {
-            long LMinuteTime = long.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawTime));
-            int MinuteTime = int.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawNum));
+            long lastDrawTime = long.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawTime));
+            int drawCount = int.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawNum));
 
             // This is the opposite case to RedPacketCountShow: a draw was already made today and
             // draws remain. Only then does the label count down to the next drawable moment.
-            bool show = (LMinuteTime > 0) && (UnGfx.DateDiffDay(DateTime.Now, UnGfx.ConvertIntDateTime(LMinuteTime)) == 0)
-                && (MinuteTime < 7);
+            bool show = (lastDrawTime > 0) && (UnGfx.DateDiffDay(DateTime.Now, UnGfx.ConvertIntDateTime(lastDrawTime)) == 0)
+                && (drawCount < 7);
 
             if (show)
             {
@@ -658,10 +657,10 @@ public class UIMainMenu : UIBase
     //进入7日活动
     public void OnEnterActive()
     {
-        int lastTime = int.Parse(startTimeModel.SaveValue);
+        int startDate = int.Parse(startTimeModel.SaveValue);
         // Round-trips the stored yyyyMMdd number through a dashed string to get midnight of the
         // start day. This makes the difference with dt_Net count whole days from that midnight.
-        string timestamp = System.DateTime.ParseExact(lastTime.ToString(), "yyyyMMdd", null).ToString("yyyy-MM-dd");
+        string timestamp = System.DateTime.ParseExact(startDate.ToString(), "yyyyMMdd", null).ToString("yyyy-MM-dd");
         System.DateTime beginTime = Convert.ToDateTime(timestamp);
         // The seven-day window is measured on server time (dt_Net), never the device clock.
         // Example: a start stored for day D and a server time on D+7 give ts.Days == 7, which ends
@@ -1307,12 +1306,12 @@ public class UIMainMenu : UIBase
     private void RequestMyPVPRank()
     {
         HttpHelper.HH.AddListener(CSCmdType.CS_QUERY_MYRANK_RES, OnQueryMyRankRes);
-        tf.CSQueryMyRankReq requestPVPDailyPromote = new tf.CSQueryMyRankReq();
+        tf.CSQueryMyRankReq req = new tf.CSQueryMyRankReq();
         // Rank types 1 and 3 are both requested. The menu opens only after MatchDataMgr holds this
         // data.
-        requestPVPDailyPromote.rank_type.Add((int)EnmRankType.EnmRankPvp);
-        requestPVPDailyPromote.rank_type.Add((int)EnmRankType.EnmRankScuffle);
-        HttpHelper.HH.SendMsg(CSCmdType.CS_QUERY_MYRANK_REQ, requestPVPDailyPromote);
+        req.rank_type.Add((int)EnmRankType.EnmRankPvp);
+        req.rank_type.Add((int)EnmRankType.EnmRankScuffle);
+        HttpHelper.HH.SendMsg(CSCmdType.CS_QUERY_MYRANK_REQ, req);
     }
 
     //My Rank

@@ -218,14 +218,14 @@ public class UIPVPMgr
 	/// argument, not the first. For example, SelectTenMap gives 160101 in PVP and 220101 in Robot.
 	/// Any mode not listed keeps the current level.
 	/// </summary>
-	private int GetMapLevelID(int robotAndpvp,int melee,int gunking,int master,int robot,int escape)
+	private int GetMapLevelID(int pvp,int melee,int gunking,int master,int robot,int escape)
 	{
 		switch (curUIType)
 		{
 		case UIPVPType.Robot:
 			return robot;
 		case UIPVPType.PVP:
-			return robotAndpvp;
+			return pvp;
 		case UIPVPType.Melee:
 			return melee;
 		case UIPVPType.GunKing:
