@@ -272,8 +272,7 @@ public class HallSys
             CSGetActiveInfoRes response = msg.Body<CSGetActiveInfoRes>();
             if (response != null && response.RetCode == 0)
             {
-                int activeType = response.active_type;
-                switch (activeType)
+                switch (response.active_type)
                 {
                     // Only active type 2 is handled; any other type leaves the screen unchanged
                     // and the main menu is not shown.

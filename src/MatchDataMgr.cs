@@ -516,8 +516,7 @@ public class MatchDataMgr
     /// </summary>
     public MatchPlayer CreateEnemy(PVPMate mate)
     {
-        TeamType teamType = TeamType.Bad;
-        MatchPlayer robot = CreateRobot(mate,teamType);
+        MatchPlayer robot = CreateRobot(mate,TeamType.Bad);
         robot.name = UIHelper.Random(robotName);
         string[] temp = mate.gun.Split(',');
         int[] gunIds = new int[temp.Length];
@@ -525,8 +524,7 @@ public class MatchDataMgr
         SplitTwoArray(temp, ref gunIds, ref gunWeights);
         robot.gun_id = gunIds[GetIndexByWeight(gunWeights)];
 
-        string[] roles;
-        roles = mate.roleBandit.Split(',');
+        string[] roles = mate.roleBandit.Split(',');
         int[] banditModelIds = new int[roles.Length];
         int[] banditModelWeights = new int[roles.Length];
         SplitTwoArray(roles, ref banditModelIds, ref banditModelWeights);
@@ -661,7 +659,7 @@ public class MatchDataMgr
     private MatchPlayer TestCreateRobot(TeamType type)
     {
         List<PVPMate> copyList = DataCenter.Instance.PVPMateDB.GetAllList();
-        int integralIndex = 0;;
+        int integralIndex = 0;
         PVPMate mate = copyList[copyList.Count - 1];
         for (int i = 0; i < copyList.Count; i++)
         {

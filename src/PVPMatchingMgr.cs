@@ -13,10 +13,6 @@ public class PVPMatchingMgr
 	Action OnLoadFinish;
 
     public int m_levelID;
-	public PVPMatchingMgr()
-	{
-
-	}
 	public static PVPMatchingMgr Instance
 	{
 		get { if (instance == null) { instance = new PVPMatchingMgr(); } return instance; }

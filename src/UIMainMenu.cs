@@ -806,7 +806,7 @@ public class UIMainMenu : UIBase
                 }
 
                 // A next_delay of 0 from the server marks the last package in the chain.
-                isFinish = res.next_delay == 0 ? true : false;
+                isFinish = res.next_delay == 0;
             }
             else if (res != null)
             {
@@ -1010,7 +1010,7 @@ public class UIMainMenu : UIBase
                         s.Load("TFire_PVPGuide");
                         // Any stored value other than the exact string "false", including an empty
                         // one, counts as the first PvP click.
-                        bool ispvpShow = s.SaveValue == "false" ? false : true;
+                        bool ispvpShow = s.SaveValue != "false";
                         if (ispvpShow)
                         {
                             // The flag is saved before the guide starts. If the guide scene fails

@@ -122,8 +122,7 @@ public class UIMatching : UIBase
                 break;
         }
 
-        var result = UnityEngine.Random.Range(from, to);
-        return result;
+        return UnityEngine.Random.Range(from, to);
     }
 
     /// <summary>

@@ -8,10 +8,6 @@ public class UIMeleeRank : UIBase
     public UIScoreRankItem MyItem;
     public UIGrid grid;
 
-	public UIMeleeRank()
-	{
-	}
-
 	Transform cacheTr;
 
 	void Awake()
@@ -37,11 +33,7 @@ public class UIMeleeRank : UIBase
     /// </summary>
     public UIScoreRankItem CreateItem()
     {
-        UIScoreRankItem newItem = null;
-
         var obj = NGUITools.AddChild(grid.gameObject, ItemPrefab.gameObject);
-        newItem = obj.GetComponent<UIScoreRankItem>();
-
-        return newItem;
+        return obj.GetComponent<UIScoreRankItem>();
     }
 }

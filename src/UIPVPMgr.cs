@@ -793,8 +793,7 @@ public class UIPVPMgr
 					// data is stored.
 					MatchDataMgr.Instance.ServerTime = msg.Head.timestamp;
 					MatchDataMgr.Instance.SetNetBoard(packet);
-					int type = packet.rank_type;
-					switch (type)
+					switch (packet.rank_type)
 					{
 						case (int)EnmRankType.EnmRankScuffle:
 							MatchDataMgr.Instance.SetMatchType(MatchDataMgr.MatchType.Melee);
@@ -833,8 +832,7 @@ public class UIPVPMgr
 		CSQueryScuffleBoxRes r = MatchDataMgr.Instance.ScuffleBoxRes;
 		if (r != null)
 		{
-			int num = r.box_info_list.Count;
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < r.box_info_list.Count; i++)
 			{
 				cacheUIMeleeInfo.meleeBoxArray[i].ID = i;
 				// State 1 marks a box already claimed.
