@@ -1235,9 +1235,9 @@ public class UIMainMenu : UIBase
 
         int guideGun = 1401;
         int guideID = 1101;
-        GunData needDelGun = GunMgr.Instance.GetGunByWeaponID(guideID);
+        GunData gun = GunMgr.Instance.GetGunByWeaponID(guideID);
 
-        GunMgr.Instance.ReplaceGun(needDelGun.UniqueID);
+        GunMgr.Instance.ReplaceGun(gun.UniqueID);
 
         // The guide gun is granted only when the player lacks it, so repeating this never
         // duplicates it.
@@ -1247,9 +1247,9 @@ public class UIMainMenu : UIBase
             GunMgr.Instance.AddGun(guideGun, 1, weaponCfg.weaponOrder, weaponCfg.weaponQuality);
         }
 
-        needDelGun = GunMgr.Instance.GetGunByWeaponID(guideGun);
+        gun = GunMgr.Instance.GetGunByWeaponID(guideGun);
 
-        GunMgr.Instance.ReplaceGun(needDelGun.UniqueID);
+        GunMgr.Instance.ReplaceGun(gun.UniqueID);
 
         StorageModel s = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_LastBattleUseGun);
         s.SaveValue = "1";

@@ -53,16 +53,16 @@ public class UIPVPActiveRewardMgr
         uiPVPActiveReward.btnFinish.SetActive(localData.State == 3);
 
 
-        var time = new StringBuilder();
-        time.Append("恭喜你在");
+        var title = new StringBuilder();
+        title.Append("恭喜你在");
         // Convert.ToDateTime parses with the current culture and throws FormatException on a
         // string it cannot read.
-        time.Append(Convert.ToDateTime(activeRewardRes.start_date).ToString("yyyy/MM/dd"));
-        time.Append("-");
-        time.Append(Convert.ToDateTime(activeRewardRes.end_date).ToString("yyyy/MM/dd"));
-        time.Append("排位挑战赛期间获得如下奖励");
+        title.Append(Convert.ToDateTime(activeRewardRes.start_date).ToString("yyyy/MM/dd"));
+        title.Append("-");
+        title.Append(Convert.ToDateTime(activeRewardRes.end_date).ToString("yyyy/MM/dd"));
+        title.Append("排位挑战赛期间获得如下奖励");
 
-        uiPVPActiveReward.lblTitle.text = time.ToString();
+        uiPVPActiveReward.lblTitle.text = title.ToString();
 
         // A rank_num of zero or less shows the no-rank text. A positive one shows its place, for
         // example 3 becomes 第3名.
