@@ -207,7 +207,7 @@ public class HallSys
         CSQueryRankReq body = new CSQueryRankReq();
         body.rank_type = type;
         body.start = 1;
-        body.end = type == 1 ? 100 : 6;
+        body.end = type == (int)EnmRankType.EnmRankPvp ? 100 : 6;
         HttpHelper.HH.SendMsg(CSCmdType.CS_QUERY_RANK_REQ, body);
     }
 
@@ -329,7 +329,7 @@ public class HallSys
                     }
                     else
                     {
-                        RequestRank(1);
+                        RequestRank((int)EnmRankType.EnmRankPvp);
                     }
                 }
                 else if (LevelMode == (int)LevelType.Level_Melee_type)

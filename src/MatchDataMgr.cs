@@ -77,7 +77,7 @@ public class MatchDataMgr
         netRankBoard = res;
         switch (res.rank_type)
         {
-            case 1:
+            case (int)tf.EnmRankType.EnmRankPvp:
                 StorageAthleticsData localData = athleticsModel.GetLocalData(StorageAthleticsModel.AthleticsMode.ScoreMode);
                 if (localData != null)
                 {
