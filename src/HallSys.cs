@@ -162,31 +162,31 @@ public class HallSys
 
         switch (LevelMode)
         {
-            case 1:
+            case (int)LevelType.Level_Normal_Type:
                 UIStoryLevelMgr.Instance.LoadUI();
                 DataStatistics.StatisticsChapterState(ChapterState.ExiteFinish, LevelSys.Instance.GetCurLevelID());
                 break;
-            case 2:
+            case (int)LevelType.Level_Endless_Type:
                 DataStatistics.StatisticsEndlessEnter(ChapterState.ExiteFinish);
                 RequestServerTime();
                 break;
-            case 7:
+            case (int)LevelType.Level_Boss_type:
                 RequestServerTime();
                 break;
-            case 4:
+            case (int)LevelType.Level_PVP_Type:
                 DataStatistics.StatisticsPvpEnter(ChapterState.ExiteFinish);
                 RequestPVPActive();
                 break;
-            case 6:
+            case (int)LevelType.Level_Melee_type:
                 RequestPVPActive();
                 break;
-            case 5:
+            case (int)LevelType.Level_Treasure_Type:
                 UIArderMgr.Instance.LoadUI(null, UIArderMgr.UIArderType.Treasure);
                 break;
-            case 9:
+            case (int)LevelType.Level_Weapon_Master:
                 UIPVPMgr.Instance.LoadUI(null, UIPVPMgr.UIPVPType.Master);
                 break;
-            case 11:
+            case (int)LevelType.Level_Escape_Type:
                 MatchDataMgr.Instance.SetMatchType(MatchDataMgr.MatchType.Escape);
                 UIPVPMgr.Instance.LoadUI(null, UIPVPMgr.UIPVPType.Escape);
                 break;
@@ -201,13 +201,13 @@ public class HallSys
     /// <summary>
     /// Rank type 1 asks for entries 1 to 100, any other type for entries 1 to 6.
     /// </summary>
-    private void OnNetJudge(int type)
+    private void RequestRank(int type)
     {
         HttpHelper.HH.AddListener(CSCmdType.CS_QUERY_RANK_RES, new HttpHelper.HandlerDelegate(OnQueryRankRes));
         CSQueryRankReq body = new CSQueryRankReq();
         body.rank_type = type;
         body.start = 1;
-        body.end = type == 1 ? 100 : 6;
+        body.end = type == (int)EnmRankType.EnmRankPvp ? 100 : 6;
         HttpHelper.HH.SendMsg(CSCmdType.CS_QUERY_RANK_REQ, body);
     }
 
@@ -261,7 +261,7 @@ public class HallSys
     {
         HttpHelper.HH.AddListener(CSCmdType.CS_GET_ACTIVEINFO_RES, new HttpHelper.HandlerDelegate(ReceivePVPActive));
         CSGetActiveInfoReq body = new CSGetActiveInfoReq();
-        body.active_type = 2;
+        body.active_type = (int)EnmActiveType.EnmActiveType_PVPRank;
         HttpHelper.HH.SendMsg(CSCmdType.CS_GET_ACTIVEINFO_REQ, body);
     }
 
@@ -272,12 +272,11 @@ public class HallSys
             CSGetActiveInfoRes response = msg.Body<CSGetActiveInfoRes>();
             if (response != null && response.RetCode == 0)
             {
-                int activeType = response.active_type;
-                switch (activeType)
+                switch (response.active_type)
                 {
                     // Only active type 2 is handled; any other type leaves the screen unchanged
                     // and the main menu is not shown.
-                    case 2:
+                    case (int)EnmActiveType.EnmActiveType_PVPRank:
                         SetPVPActiveInfo(response.pvp_rank_info);
                         RequestMyPVPRank();
                         break;
@@ -306,8 +305,8 @@ public class HallSys
         HttpHelper.HH.AddListener(CSCmdType.CS_QUERY_MYRANK_RES, new HttpHelper.HandlerDelegate(OnQueryMyRankRes));
         CSQueryMyRankReq body = new CSQueryMyRankReq();
         // Asks for rank types 1 and 3 in one request.
-        body.rank_type.Add(1);
-        body.rank_type.Add(3);
+        body.rank_type.Add((int)EnmRankType.EnmRankPvp);
+        body.rank_type.Add((int)EnmRankType.EnmRankScuffle);
         HttpHelper.HH.SendMsg(CSCmdType.CS_QUERY_MYRANK_REQ, body);
     }
 
@@ -319,7 +318,7 @@ public class HallSys
             if (response != null && response.RetCode == 0)
             {
                 MatchDataMgr.Instance.SetNetData(response.my_rank_info);
-                if (LevelMode == 4)
+                if (LevelMode == (int)LevelType.Level_PVP_Type)
                 {
                     // A match type still at its default value is treated as a robot match; any
                     // other type goes on to fetch the rank list.
@@ -330,10 +329,10 @@ public class HallSys
                     }
                     else
                     {
-                        OnNetJudge(1);
+                        RequestRank((int)EnmRankType.EnmRankPvp);
                     }
                 }
-                else if (LevelMode == 6)
+                else if (LevelMode == (int)LevelType.Level_Melee_type)
                 {
                     HttpHelper.HH.AddListener(CSCmdType.CS_QUERY_SCUFFLE_BOX_RES, new HttpHelper.HandlerDelegate(OnQueryScuffleBoxRes));
                     CSQueryScuffleBoxReq sendData = new CSQueryScuffleBoxReq();
@@ -410,11 +409,11 @@ public class HallSys
                 int date = Int32.Parse(dateTime.ToString("yyyyMMdd"));
                 switch (LevelMode)
                 {
-                    case 2:
+                    case (int)LevelType.Level_Endless_Type:
                         ModeChallengeDataMgr.Instance.SetData(date);
-                        OnNetJudge(2);
+                        RequestRank(2);
                         break;
-                    case 7:
+                    case (int)LevelType.Level_Boss_type:
                         UIChallengeModeSelectMgr.Instance.SetData(date);
                         UIBossChallengeMgr.Instance.LoadUI(() =>
                         {

@@ -77,11 +77,11 @@ public class MatchDataMgr
         netRankBoard = res;
         switch (res.rank_type)
         {
-            case 1:
+            case (int)tf.EnmRankType.EnmRankPvp:
                 StorageAthleticsData localData = athleticsModel.GetLocalData(StorageAthleticsModel.AthleticsMode.ScoreMode);
                 if (localData != null)
                 {
-                    if ((int)localData.HistoryHighestScore < res.my_rank.score)
+                    if (localData.HistoryHighestScore < res.my_rank.score)
                     {
                         localData.HistoryHighestScore = res.my_rank.score;
                         localData.Score = res.my_rank.score;
@@ -347,7 +347,7 @@ public class MatchDataMgr
     {
         tf.CSMatchReq req = new tf.CSMatchReq();
         req.match_type = matchType;
-        req.role_attack = (int)GunMgr.Instance.GetEquipGunByType(GunMgr.GunType.Regula).curAttr.firePower;
+        req.role_attack = GunMgr.Instance.GetEquipGunByType(GunMgr.GunType.Regula).curAttr.firePower;
         PlayerAttr heroAttr = RoleMgr.Instance.GetEquipRole().GetPlayerConfigAttr();
         // HP grows by hpExtra per level above 1, plus the equipment bonus. For example heroHp 500,
         // hpExtra 20, level 6 and extra 30 give 500 + 5 * 20 + 30 = 630.
@@ -378,7 +378,7 @@ public class MatchDataMgr
                         for (int i = 0; i < listupperBound; i++)
                         {
                             MatchPlayer item = new MatchPlayer(res.police_ai_data_list[i], TeamType.Good);
-                            FaileProccess(item, defaultAIGunID, defaultGoodModelID);
+                            FixMissingGunAndModel(item, defaultAIGunID, defaultGoodModelID);
                             matchPlayerList.Add(item);
                         }
 
@@ -386,7 +386,7 @@ public class MatchDataMgr
                         for (int i = 0; i < listupperBound; i++)
                         {
                             MatchPlayer item = new MatchPlayer(res.bandit_ai_data_list[i], TeamType.Bad);
-                            FaileProccess(item, defaultAIGunID, defaultBadModelID);
+                            FixMissingGunAndModel(item, defaultAIGunID, defaultBadModelID);
                             matchPlayerList.Add(item);
                         }
 
@@ -402,14 +402,14 @@ public class MatchDataMgr
                         for (int i = 0; i < listupperBound; i++)
                         {
                             MatchPlayer item = new MatchPlayer(res.police_ai_data_list[i], TeamType.None);
-                            FaileProccess(item, defaultAIGunID, defaultBadModelID);
+                            FixMissingGunAndModel(item, defaultAIGunID, defaultBadModelID);
                             matchPlayerList.Add(item);
                         }
                         listupperBound = res.bandit_ai_data_list.Count;
                         for (int i = 0; i < listupperBound; i++)
                         {
                             MatchPlayer item = new MatchPlayer(res.bandit_ai_data_list[i], TeamType.None);
-                            FaileProccess(item, defaultAIGunID, defaultGoodModelID);
+                            FixMissingGunAndModel(item, defaultAIGunID, defaultGoodModelID);
                             matchPlayerList.Add(item);
                         }
 
@@ -424,7 +424,7 @@ public class MatchDataMgr
                         for (int i = 0; i < listupperBound; i++)
                         {
                             MatchPlayer item = new MatchPlayer(res.general_ai_data_list[i], TeamType.None);
-                            FaileProccess(item, defaultAIGunID, defaultBadModelID);
+                            FixMissingGunAndModel(item, defaultAIGunID, defaultBadModelID);
                             matchPlayerList.Add(item);
                         }
                         matchPlayerList.Insert(0, AddOwnerData(TeamType.None));
@@ -455,15 +455,15 @@ public class MatchDataMgr
     /// </summary>
     MatchPlayer AddOwnerData(TeamType teamType)
     {
-        MatchPlayer matchHere = new MatchPlayer();
-        matchHere.name = UserMgr.Instance.GetNickName();
-        matchHere.level = ExpLevelMgr.Instance.heroLevel;
-        matchHere.isOwn = true;
-        matchHere.icon = RoleMgr.Instance.GetEquipRole().GetPlayerConfigAttr().pic_pvp;
-        matchHere.teamType = teamType;
-        matchHere.score = Instance.saveMatchData.Score;
-        matchHere.model_id = RoleMgr.Instance.GetEquipRole().GetPlayerConfigAttr().heroModel;
-        return matchHere;
+        MatchPlayer owner = new MatchPlayer();
+        owner.name = UserMgr.Instance.GetNickName();
+        owner.level = ExpLevelMgr.Instance.heroLevel;
+        owner.isOwn = true;
+        owner.icon = RoleMgr.Instance.GetEquipRole().GetPlayerConfigAttr().pic_pvp;
+        owner.teamType = teamType;
+        owner.score = Instance.saveMatchData.Score;
+        owner.model_id = RoleMgr.Instance.GetEquipRole().GetPlayerConfigAttr().heroModel;
+        return owner;
     }
 
     /// <summary>
@@ -471,7 +471,7 @@ public class MatchDataMgr
     /// default. The icon is always taken from ModelResDB by the final model id, so that id must
     /// exist there.
     /// </summary>
-    void FaileProccess(MatchPlayer matchData, int defaultGunID, int defaultModelID)
+    void FixMissingGunAndModel(MatchPlayer matchData, int defaultGunID, int defaultModelID)
     {
         //对枪具和形象资源进行缺失验证          因为删除或者其他原因，有可能表里没有这个枪具的info
         if (!matchData.isOwn)
@@ -496,7 +496,7 @@ public class MatchDataMgr
     /// and pointUpAi 200 give 100 to 200 inclusive. aiId is a comma list from which one entry is
     /// picked uniformly. An unparsable entry leaves ai_id at 0.
     /// </summary>
-    public MatchPlayer CreateRobert(PVPMate mate,TeamType teamType)
+    public MatchPlayer CreateRobot(PVPMate mate,TeamType teamType)
     {
         MatchPlayer robot = new MatchPlayer();
         robot.score = UnityEngine.Random.Range(mate.pointDownAi, mate.pointUpAi+1);
@@ -516,8 +516,7 @@ public class MatchDataMgr
     /// </summary>
     public MatchPlayer CreateEnemy(PVPMate mate)
     {
-        TeamType teamType = TeamType.Bad;
-        MatchPlayer robot = CreateRobert(mate,teamType);
+        MatchPlayer robot = CreateRobot(mate,TeamType.Bad);
         robot.name = UIHelper.Random(robotName);
         string[] temp = mate.gun.Split(',');
         int[] gunIds = new int[temp.Length];
@@ -525,14 +524,13 @@ public class MatchDataMgr
         SplitTwoArray(temp, ref gunIds, ref gunWeights);
         robot.gun_id = gunIds[GetIndexByWeight(gunWeights)];
 
-        string[] roles;
-        roles = mate.roleBandit.Split(',');
+        string[] roles = mate.roleBandit.Split(',');
         int[] banditModelIds = new int[roles.Length];
         int[] banditModelWeights = new int[roles.Length];
         SplitTwoArray(roles, ref banditModelIds, ref banditModelWeights);
         robot.model_id = banditModelIds[GetIndexByWeight(banditModelWeights)];
 
-        FaileProccess(robot, defaultAIGunID, defaultBadModelID);
+        FixMissingGunAndModel(robot, defaultAIGunID, defaultBadModelID);
 
         return robot;
     }
@@ -614,7 +612,7 @@ public class MatchDataMgr
             curIndex = curIndex >= 0 ? curIndex : UnityEngine.Mathf.Abs(curIndex);
             curIndex = curIndex < copyList.Count ? curIndex : copyList.Count - 1;
             mate = copyList[curIndex];
-            robot = CreateRobert(mate, teamArray[i]);
+            robot = CreateRobot(mate, teamArray[i]);
             robot.name = nameArray[i];
             string[] temp = mate.gun.Split(',');
             int[] gunIds = new int[temp.Length];
@@ -631,7 +629,7 @@ public class MatchDataMgr
                 SplitTwoArray(temp, ref policeModelIds, ref policeModelWeights);
                 robot.model_id = policeModelIds[GetIndexByWeight(policeModelWeights)];
 
-                FaileProccess(robot, defaultAIGunID, defaultGoodModelID);
+                FixMissingGunAndModel(robot, defaultAIGunID, defaultGoodModelID);
 
             }
             else
@@ -642,7 +640,7 @@ public class MatchDataMgr
                 SplitTwoArray(temp, ref banditModelIds, ref banditModelWeights);
                 robot.model_id = banditModelIds[GetIndexByWeight(banditModelWeights)];
 
-                FaileProccess(robot, defaultAIGunID, defaultBadModelID);
+                FixMissingGunAndModel(robot, defaultAIGunID, defaultBadModelID);
             }
             matchPlayerList.Add(robot);
         }
@@ -661,7 +659,7 @@ public class MatchDataMgr
     private MatchPlayer TestCreateRobot(TeamType type)
     {
         List<PVPMate> copyList = DataCenter.Instance.PVPMateDB.GetAllList();
-        int integralIndex = 0;;
+        int integralIndex = 0;
         PVPMate mate = copyList[copyList.Count - 1];
         for (int i = 0; i < copyList.Count; i++)
         {
@@ -688,19 +686,19 @@ public class MatchDataMgr
         int[] banditModelWeights = new int[temp.Length];
         SplitTwoArray(temp, ref banditModelIds, ref banditModelWeights);
 
-        MatchPlayer robot = CreateRobert(mate, type);
+        MatchPlayer robot = CreateRobot(mate, type);
         robot.gun_id = gunIds[GetIndexByWeight(gunWeights)];
 
         if (UnityEngine.Random.Range(0f, 1f) <= 0.5f)
         {
             robot.model_id = policeModelIds[GetIndexByWeight(policeModelWeights)];
-            FaileProccess(robot, defaultAIGunID, defaultGoodModelID);
+            FixMissingGunAndModel(robot, defaultAIGunID, defaultGoodModelID);
             robot.name = robotName[0];
         }
         else
         {
             robot.model_id = banditModelIds[GetIndexByWeight(banditModelWeights)];
-            FaileProccess(robot, defaultAIGunID, defaultBadModelID);
+            FixMissingGunAndModel(robot, defaultAIGunID, defaultBadModelID);
             robot.name = robotName[1];
         }
 

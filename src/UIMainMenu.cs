@@ -374,7 +374,7 @@ public class UIMainMenu : UIBase
                 // State 0 means today is already signed and state 1 means the sign-in window
                 // should pop. The comparison uses the culture-dependent short date pattern "d", so
                 // SignTime must be saved with that same pattern on the same device culture.
-                if (string.Equals((string)lastSignTime.SaveValue, DateTime.Today.ToString("d")))
+                if (string.Equals(lastSignTime.SaveValue, DateTime.Today.ToString("d")))
                 {
                     signModel.SetLocalData(key, 0);
                 }
@@ -388,7 +388,7 @@ public class UIMainMenu : UIBase
             {
                 // An existing record is only ever lowered to 0 here, never raised. Once today is
                 // signed, the window stops popping for the rest of the day.
-                if (string.Equals((string)lastSignTime.SaveValue, DateTime.Today.ToString("d")))
+                if (string.Equals(lastSignTime.SaveValue, DateTime.Today.ToString("d")))
                 {
                     signModel.SetLocalData(key, 0);
                 }
@@ -396,7 +396,7 @@ public class UIMainMenu : UIBase
             }
             // State 1 opens sign-in through the same path as tapping the button, which asks the
             // server for its time first.
-            if ((int)data.State == 1)
+            if (data.State == 1)
             {
                 OnClickOther(sign.gameObject);
             }
@@ -428,25 +428,25 @@ public class UIMainMenu : UIBase
         // matches an entry exactly. An empty list splits into one empty entry, so only an empty
         // channel ID would hide the label.
         string[] channels = hideQQchannels.Split(new char[] { '&' });
-        bool isHide = true;
+        bool showQQ = true;
         for (int i = 0; i < channels.Length; i++)
         {
             if (SdkSys.ChannelID == channels[i])
             {
-                isHide = false;
+                showQQ = false;
             }
         }
-        lblQQ.SetActive(isHide);
+        lblQQ.SetActive(showQQ);
     }
 
     //是否显示7日活动
     private void Days7Challenge()
     {
-        if (string.IsNullOrEmpty((string)startTimeModel.SaveValue))
+        if (string.IsNullOrEmpty(startTimeModel.SaveValue))
         {
             btnSevenDay.SetActive(true);
         }
-        else if (int.Parse((string)startTimeModel.SaveValue) == -1)
+        else if (int.Parse(startTimeModel.SaveValue) == -1)
         {
             btnSevenDay.SetActive(false);
         }
@@ -460,7 +460,7 @@ public class UIMainMenu : UIBase
     {
         // No stored claim id means no package has been claimed yet. The button then shows as
         // claimable immediately with no countdown.
-        if (string.IsNullOrEmpty((string)newComerCanGetIDModel.SaveValue))
+        if (string.IsNullOrEmpty(newComerCanGetIDModel.SaveValue))
         {
             InitNewComer();
         }
@@ -473,19 +473,18 @@ public class UIMainMenu : UIBase
         {
             // The claim id defaults to 1 when nothing is stored. Record id-1 holds the time and
             // next delay of the previous claim.
-            newComerCanGetID = !string.IsNullOrEmpty((string)newComerCanGetIDModel.SaveValue) ?
-                int.Parse((string)newComerCanGetIDModel.SaveValue) : 1;
+            newComerCanGetID = !string.IsNullOrEmpty(newComerCanGetIDModel.SaveValue) ?
+                int.Parse(newComerCanGetIDModel.SaveValue) : 1;
             StorageNewGiftData newComerData = newComerDataModel.GetLocalData(newComerCanGetID - 1);
-            DateTime lastTime = DateTime.Now;
-            long lastLongTime = UnGfx.GenerateTimeStamp(lastTime);
-            long delayTime = (int)newComerData.NextDelay - (lastLongTime - (long)newComerData.Time);
+            long nowTime = UnGfx.GenerateTimeStamp(DateTime.Now);
+            long delayTime = newComerData.NextDelay - (nowTime - newComerData.Time);
             CountDownMgr.Instance.InitDelayTime = delayTime;
             CountDownMgr.Instance.InitCountDown(lblNewComer, OnCountDownFinish);
         }
         else if (CountDownMgr.Instance.GetRemainTime() == 0)
         {
             // No countdown runs (as after a restart): the saved claim tells when the next gift is due.
-            StorageNewGiftData newComerData = newComerDataModel.GetLocalData(int.Parse((string)newComerCanGetIDModel.SaveValue) - 1);
+            StorageNewGiftData newComerData = newComerDataModel.GetLocalData(int.Parse(newComerCanGetIDModel.SaveValue) - 1);
             CountDownMgr.Instance.InitDelayTime = newComerData.Time + newComerData.NextDelay - UnGfx.GenerateTimeStamp(DateTime.Now);
             CountDownMgr.Instance.InitCountDown(lblNewComer, OnCountDownFinish);
         }
@@ -505,21 +504,21 @@ public class UIMainMenu : UIBase
     //是否显示红包
     public bool RedPacketCountShow()
     {
-        bool equip = false;
+        bool canDraw = false;
         if (OperateCenter.Instance.ActiveIsDuring(EnmActiveType.EnmActiveTypeNewCheckin))
         {
-            long LMinuteTime = long.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawTime));
-            int MinuteTime = int.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawNum));
-            int lDiff = UnGfx.DateDiffDay(DateTime.Now, UnGfx.ConvertIntDateTime(LMinuteTime));
+            long lastDrawTime = long.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawTime));
+            int drawCount = int.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawNum));
+            int lDiff = UnGfx.DateDiffDay(DateTime.Now, UnGfx.ConvertIntDateTime(lastDrawTime));
 
             // The red packet can be drawn when it has never been drawn (time 0) or was last drawn
             // on an earlier day, and only while fewer than 7 draws are used. Example: one draw
             // made yesterday gives lDiff 1 and count 1, so it shows. A seventh draw hides it for
             // good.
-            equip = ((LMinuteTime == 0) || (lDiff > 0)) && (MinuteTime < 7);
+            canDraw = ((lastDrawTime == 0) || (lDiff > 0)) && (drawCount < 7);
         }
 
-        return equip;
+        return canDraw;
     }
 
     //倒计时显示红包界面何时刷出
@@ -527,13 +526,13 @@ public class UIMainMenu : UIBase
     {
         if (OperateCenter.Instance.ActiveIsDuring(EnmActiveType.EnmActiveTypeNewCheckin))
         {
-            long LMinuteTime = long.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawTime));
-            int MinuteTime = int.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawNum));
+            long lastDrawTime = long.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawTime));
+            int drawCount = int.Parse(StorageActiveModel.Ins.LoadInfo(EnmActiveType.EnmActiveTypeNewCheckin, ActiveSignInDrawMode.sSignInDrawNum));
 
             // This is the opposite case to RedPacketCountShow: a draw was already made today and
             // draws remain. Only then does the label count down to the next drawable moment.
-            bool show = (LMinuteTime > 0) && (UnGfx.DateDiffDay(DateTime.Now, UnGfx.ConvertIntDateTime(LMinuteTime)) == 0)
-                && (MinuteTime < 7);
+            bool show = (lastDrawTime > 0) && (UnGfx.DateDiffDay(DateTime.Now, UnGfx.ConvertIntDateTime(lastDrawTime)) == 0)
+                && (drawCount < 7);
 
             if (show)
             {
@@ -637,7 +636,7 @@ public class UIMainMenu : UIBase
     {
         // An empty start value means the player has never opened the challenge. The first
         // successful server-time reply then records today as the start day.
-        if (string.IsNullOrEmpty((string)startTimeModel.SaveValue))
+        if (string.IsNullOrEmpty(startTimeModel.SaveValue))
         {
             RequestSeverTimes(OnSetFirstTime);
         }
@@ -658,10 +657,10 @@ public class UIMainMenu : UIBase
     //进入7日活动
     public void OnEnterActive()
     {
-        int lastTime = int.Parse((string)startTimeModel.SaveValue);
+        int startDate = int.Parse(startTimeModel.SaveValue);
         // Round-trips the stored yyyyMMdd number through a dashed string to get midnight of the
         // start day. This makes the difference with dt_Net count whole days from that midnight.
-        string timestamp = System.DateTime.ParseExact(lastTime.ToString(), "yyyyMMdd", null).ToString("yyyy-MM-dd");
+        string timestamp = System.DateTime.ParseExact(startDate.ToString(), "yyyyMMdd", null).ToString("yyyy-MM-dd");
         System.DateTime beginTime = Convert.ToDateTime(timestamp);
         // The seven-day window is measured on server time (dt_Net), never the device clock.
         // Example: a start stored for day D and a server time on D+7 give ts.Days == 7, which ends
@@ -730,8 +729,8 @@ public class UIMainMenu : UIBase
     {
         // The id is clamped to start at 1, matching the server ids and the id-1 index used for the
         // previous-claim record.
-        newComerCanGetID = !string.IsNullOrEmpty((string)newComerCanGetIDModel.SaveValue) ?
-            int.Parse((string)newComerCanGetIDModel.SaveValue) : 1;
+        newComerCanGetID = !string.IsNullOrEmpty(newComerCanGetIDModel.SaveValue) ?
+            int.Parse(newComerCanGetIDModel.SaveValue) : 1;
 
         lblNewComer.text = "00:00:00";
         lblNewComer.gameObject.SetActive(false);
@@ -741,8 +740,8 @@ public class UIMainMenu : UIBase
     //领取新手礼包
     private void OnGetNewComer(GameObject go)
     {
-        newComerCanGetID = !string.IsNullOrEmpty((string)newComerCanGetIDModel.SaveValue) ?
-            int.Parse((string)newComerCanGetIDModel.SaveValue) : 1;
+        newComerCanGetID = !string.IsNullOrEmpty(newComerCanGetIDModel.SaveValue) ?
+            int.Parse(newComerCanGetIDModel.SaveValue) : 1;
         RequestNovice(OnGetNoviceSucc, newComerCanGetID);
     }
 
@@ -772,9 +771,9 @@ public class UIMainMenu : UIBase
                 {
                     GoodsFactory.GoodsStandard goodsStandard = new GoodsFactory.GoodsStandard();
 
-                    goodsStandard.GoodsID = (int)res.goods_list[i].goods_id;
+                    goodsStandard.GoodsID = res.goods_list[i].goods_id;
                     goodsStandard.GoodsType = (GoodsFactory.Types)res.goods_list[i].goods_type;
-                    goodsStandard.Number = (int)res.goods_list[i].goods_num;
+                    goodsStandard.Number = res.goods_list[i].goods_num;
                     goods[i] = goodsStandard;
                 }
 
@@ -782,7 +781,7 @@ public class UIMainMenu : UIBase
                 // record, lastTime is 0, so the elapsed time is the whole server timestamp and the
                 // first package is claimable at once.
                 StorageNewGiftData newComerData = newComerDataModel.GetLocalData(newComerCanGetID - 1);
-                long lastTime = newComerData == null ? 0L : (long)newComerData.Time;
+                long lastTime = newComerData == null ? 0L : newComerData.Time;
                 // Both values come from the server, in the units of msg.Head.timestamp. Example: a
                 // last claim at 1000, a reply at 1300 and a delay of 600 leave 300 remaining, so
                 // only a preview is shown.
@@ -807,7 +806,7 @@ public class UIMainMenu : UIBase
                 }
 
                 // A next_delay of 0 from the server marks the last package in the chain.
-                isFinish = res.next_delay == 0 ? true : false;
+                isFinish = res.next_delay == 0;
             }
             else if (res != null)
             {
@@ -888,7 +887,7 @@ public class UIMainMenu : UIBase
         // The chain counts as complete once the record at maxID (4) exists with a nonzero time. A
         // record saved with Time 0 still counts as unfinished.
         StorageNewGiftData lastNewComerData = newComerDataModel.GetLocalData(maxID);
-        if (lastNewComerData == null || (long)lastNewComerData.Time == 0L)
+        if (lastNewComerData == null || lastNewComerData.Time == 0L)
         {
             return false;
         }
@@ -1011,7 +1010,7 @@ public class UIMainMenu : UIBase
                         s.Load("TFire_PVPGuide");
                         // Any stored value other than the exact string "false", including an empty
                         // one, counts as the first PvP click.
-                        bool ispvpShow = s.SaveValue == "false" ? false : true;
+                        bool ispvpShow = s.SaveValue != "false";
                         if (ispvpShow)
                         {
                             // The flag is saved before the guide starts. If the guide scene fails
@@ -1194,7 +1193,7 @@ public class UIMainMenu : UIBase
             if (res != null && res.RetCode == 0)
             {
                 // Only rank type 1 opens the ranking screen. Other successful types are ignored.
-                if (res.rank_type == 1)
+                if (res.rank_type == (int)EnmRankType.EnmRankPvp)
                 {
                     curPlayer.UnInitialize();
                     UIManager.Instance.BlockInput(true);
@@ -1236,9 +1235,9 @@ public class UIMainMenu : UIBase
 
         int guideGun = 1401;
         int guideID = 1101;
-        GunData needDelGun = GunMgr.Instance.GetGunByWeaponID(guideID);
+        GunData gun = GunMgr.Instance.GetGunByWeaponID(guideID);
 
-        GunMgr.Instance.ReplaceGun((int)needDelGun.UniqueID);
+        GunMgr.Instance.ReplaceGun(gun.UniqueID);
 
         // The guide gun is granted only when the player lacks it, so repeating this never
         // duplicates it.
@@ -1248,9 +1247,9 @@ public class UIMainMenu : UIBase
             GunMgr.Instance.AddGun(guideGun, 1, weaponCfg.weaponOrder, weaponCfg.weaponQuality);
         }
 
-        needDelGun = GunMgr.Instance.GetGunByWeaponID(guideGun);
+        gun = GunMgr.Instance.GetGunByWeaponID(guideGun);
 
-        GunMgr.Instance.ReplaceGun((int)needDelGun.UniqueID);
+        GunMgr.Instance.ReplaceGun(gun.UniqueID);
 
         StorageModel s = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_LastBattleUseGun);
         s.SaveValue = "1";
@@ -1266,7 +1265,7 @@ public class UIMainMenu : UIBase
     private void RequestPVPActive()
     {
         HttpHelper.HH.AddListener(CSCmdType.CS_GET_ACTIVEINFO_RES, ReceivePVPActive);
-        HttpHelper.HH.SendMsg(CSCmdType.CS_GET_ACTIVEINFO_REQ, new CSGetActiveInfoReq() { active_type = 2 }, true);
+        HttpHelper.HH.SendMsg(CSCmdType.CS_GET_ACTIVEINFO_REQ, new CSGetActiveInfoReq() { active_type = (int)EnmActiveType.EnmActiveType_PVPRank }, true);
     }
 
     private void ReceivePVPActive(Message msg)
@@ -1279,7 +1278,7 @@ public class UIMainMenu : UIBase
                 // Active types other than 2 and 10 are accepted without any action.
                 switch (res.active_type)
                 {
-                    case 2:
+                    case (int)EnmActiveType.EnmActiveType_PVPRank:
                         HallSys.Instance.SetPVPActiveInfo(res.pvp_rank_info);
                         RequestMyPVPRank();
                         break;
@@ -1307,12 +1306,12 @@ public class UIMainMenu : UIBase
     private void RequestMyPVPRank()
     {
         HttpHelper.HH.AddListener(CSCmdType.CS_QUERY_MYRANK_RES, OnQueryMyRankRes);
-        tf.CSQueryMyRankReq requestPVPDailyPromote = new tf.CSQueryMyRankReq();
+        tf.CSQueryMyRankReq req = new tf.CSQueryMyRankReq();
         // Rank types 1 and 3 are both requested. The menu opens only after MatchDataMgr holds this
         // data.
-        requestPVPDailyPromote.rank_type.Add(1);
-        requestPVPDailyPromote.rank_type.Add(3);
-        HttpHelper.HH.SendMsg(CSCmdType.CS_QUERY_MYRANK_REQ, requestPVPDailyPromote);
+        req.rank_type.Add((int)EnmRankType.EnmRankPvp);
+        req.rank_type.Add((int)EnmRankType.EnmRankScuffle);
+        HttpHelper.HH.SendMsg(CSCmdType.CS_QUERY_MYRANK_REQ, req);
     }
 
     //My Rank

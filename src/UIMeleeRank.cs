@@ -8,26 +8,22 @@ public class UIMeleeRank : UIBase
     public UIScoreRankItem MyItem;
     public UIGrid grid;
 
-	public UIMeleeRank()
-	{
-	}
-
-	Transform caechTr;
+	Transform cacheTr;
 
 	void Awake()
 	{
 		base.Awake();
 
-		caechTr = transform;
+		cacheTr = transform;
 
-        btnClose = caechTr.Find("btnClose").gameObject;
+        btnClose = cacheTr.Find("btnClose").gameObject;
 
         // The row template is itself a child of Grid, so it stays in the grid beside its clones.
-        ItemPrefab = caechTr.Find("LoopScrollView/Grid/RankItem").GetComponent<UIScoreRankItem>();
-        MyItem = caechTr.Find("MyRank").GetComponent<UIScoreRankItem>();
-        grid = caechTr.Find("LoopScrollView/Grid").GetComponent<UIGrid>();
+        ItemPrefab = cacheTr.Find("LoopScrollView/Grid/RankItem").GetComponent<UIScoreRankItem>();
+        MyItem = cacheTr.Find("MyRank").GetComponent<UIScoreRankItem>();
+        grid = cacheTr.Find("LoopScrollView/Grid").GetComponent<UIGrid>();
 
-        slvMgr = caechTr.Find("LoopScrollView").GetComponent<LoopScrollViewManager>();
+        slvMgr = cacheTr.Find("LoopScrollView").GetComponent<LoopScrollViewManager>();
 	}
 
 	public LoopScrollViewManager slvMgr;
@@ -37,11 +33,7 @@ public class UIMeleeRank : UIBase
     /// </summary>
     public UIScoreRankItem CreateItem()
     {
-        UIScoreRankItem newItem = null;
-
         var obj = NGUITools.AddChild(grid.gameObject, ItemPrefab.gameObject);
-        newItem = obj.GetComponent<UIScoreRankItem>();
-
-        return newItem;
+        return obj.GetComponent<UIScoreRankItem>();
     }
 }

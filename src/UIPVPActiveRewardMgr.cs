@@ -36,10 +36,10 @@ public class UIPVPActiveRewardMgr
         this.activeRewardRes = res;
         isExist = true;
 
-        UIManager.Instance.LoadUI("UI/Prefab/PVPActiveReward", OnLoadScoreRank);
+        UIManager.Instance.LoadUI("UI/Prefab/PVPActiveReward", OnLoadActiveReward);
     }
 
-    private void OnLoadScoreRank(UIBase obj)
+    private void OnLoadActiveReward(UIBase obj)
     {
         uiPVPActiveReward = obj as UIPVPActiveReward;
 
@@ -49,20 +49,20 @@ public class UIPVPActiveRewardMgr
         uiPVPActiveReward.noReward.SetActive(activeRewardRes.reward_list.Count <= 0);
         // The claim button shows only at State 2 and the finished mark only at 3. Claiming sets
         // State to 3.
-        uiPVPActiveReward.btnGet.SetActive((int)localData.State == 2);
-        uiPVPActiveReward.btnFinish.SetActive((int)localData.State == 3);
+        uiPVPActiveReward.btnGet.SetActive(localData.State == 2);
+        uiPVPActiveReward.btnFinish.SetActive(localData.State == 3);
 
 
-        var time = new StringBuilder();
-        time.Append("恭喜你在");
+        var title = new StringBuilder();
+        title.Append("恭喜你在");
         // Convert.ToDateTime parses with the current culture and throws FormatException on a
         // string it cannot read.
-        time.Append(Convert.ToDateTime(activeRewardRes.start_date).ToString("yyyy/MM/dd"));
-        time.Append("-");
-        time.Append(Convert.ToDateTime(activeRewardRes.end_date).ToString("yyyy/MM/dd"));
-        time.Append("排位挑战赛期间获得如下奖励");
+        title.Append(Convert.ToDateTime(activeRewardRes.start_date).ToString("yyyy/MM/dd"));
+        title.Append("-");
+        title.Append(Convert.ToDateTime(activeRewardRes.end_date).ToString("yyyy/MM/dd"));
+        title.Append("排位挑战赛期间获得如下奖励");
 
-        uiPVPActiveReward.lblTitle.text = time.ToString();
+        uiPVPActiveReward.lblTitle.text = title.ToString();
 
         // A rank_num of zero or less shows the no-rank text. A positive one shows its place, for
         // example 3 becomes 第3名.
@@ -127,7 +127,7 @@ public class UIPVPActiveRewardMgr
         {
             // In this branch nothing is granted or saved here. State and goods change only when
             // the upload calls CallBackGet.
-            LevelRewardActionMgr.Instance.LoadUIUploadPhone("排位赛奖励", 2, (int)localData.ID, activeRewardRes.reward_list, CallBackGet);
+            LevelRewardActionMgr.Instance.LoadUIUploadPhone("排位赛奖励", 2, localData.ID, activeRewardRes.reward_list, CallBackGet);
         }
         else
         {            
@@ -136,8 +136,8 @@ public class UIPVPActiveRewardMgr
             localData.State = 3;
             localData.Save();
             GoodsFactory.AddGoods(goodsArray);
-            uiPVPActiveReward.btnGet.SetActive((int)localData.State == 2);
-            uiPVPActiveReward.btnFinish.SetActive((int)localData.State == 3);
+            uiPVPActiveReward.btnGet.SetActive(localData.State == 2);
+            uiPVPActiveReward.btnFinish.SetActive(localData.State == 3);
             TipMgr.Instance.setTipInfo("领取成功");
         }
     }
@@ -147,8 +147,8 @@ public class UIPVPActiveRewardMgr
         localData.State = 3;
         localData.Save();
         GoodsFactory.AddGoods(goodsArray);
-        uiPVPActiveReward.btnGet.SetActive((int)localData.State == 2);
-        uiPVPActiveReward.btnFinish.SetActive((int)localData.State == 3);
+        uiPVPActiveReward.btnGet.SetActive(localData.State == 2);
+        uiPVPActiveReward.btnFinish.SetActive(localData.State == 3);
         TipMgr.Instance.setTipInfo("领取成功");
     }
 

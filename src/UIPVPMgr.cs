@@ -178,7 +178,7 @@ public class UIPVPMgr
 		}
 	}
 	/// <summary>
-	/// Runs after the common level panel has loaded. pvpMaps must be set before RamdomLevelID is
+	/// Runs after the common level panel has loaded. pvpMaps must be set before RandomLevelID is
 	/// called below. InitUI runs later from the mode panel's load callback.
 	/// </summary>
 	private void SetLevelType()
@@ -210,7 +210,7 @@ public class UIPVPMgr
 			LoadUIEscapeInfo();
 			break;
 		}
-		curLevelID = RamdomLevelID();
+		curLevelID = RandomLevelID();
 		UILevelCommonMgr.Instance.RefreshUIOfPVP(curLevelID);
 	}
 	/// <summary>
@@ -218,14 +218,14 @@ public class UIPVPMgr
 	/// argument, not the first. For example, SelectTenMap gives 160101 in PVP and 220101 in Robot.
 	/// Any mode not listed keeps the current level.
 	/// </summary>
-	private int GetMapLevelID(int robotAndpvp,int melee,int gunking,int master,int robot,int escape)
+	private int GetMapLevelID(int pvp,int melee,int gunking,int master,int robot,int escape)
 	{
 		switch (curUIType)
 		{
 		case UIPVPType.Robot:
 			return robot;
 		case UIPVPType.PVP:
-			return robotAndpvp;
+			return pvp;
 		case UIPVPType.Melee:
 			return melee;
 		case UIPVPType.GunKing:
@@ -323,7 +323,7 @@ public class UIPVPMgr
     private int[] pvpMaps = null;
 	private int curLevelID = 160101;
 	private bool IsRamdom = false;
-	private int RamdomLevelID()
+	private int RandomLevelID()
 	{
 		// Random.Range with int arguments excludes the upper bound, so the index runs from 0 to
 		// Length-1. With the single Escape map it always yields 160204. pvpMaps is null until
@@ -444,7 +444,7 @@ public class UIPVPMgr
 		//强化
 		UIBagCommonItem.ClosePresentMainUI += CloseSelf;
 		//地图选择
-		UIEventListener.Get(cacheUIPVPLevel.btnRamdom.gameObject).onClick += SelectRamdomMap;
+		UIEventListener.Get(cacheUIPVPLevel.btnRamdom.gameObject).onClick += SelectRandomMap;
 		UIEventListener.Get(cacheUIPVPLevel.btnTen.gameObject).onClick += SelectTenMap;
 		UIEventListener.Get(cacheUIPVPLevel.btnDeath.gameObject).onClick += SelectDeathMap;
 		UIEventListener.Get(cacheUIPVPLevel.btnBoat.gameObject).onClick += SelectBoatMap;
@@ -507,7 +507,7 @@ public class UIPVPMgr
 			// only map choice. In Escape every map resolves to 160204.
 			cacheUIPVPLevel.gButtonCon.Reposition();
             UIEventListener.Get(cacheUIEscapeInfo.meleeBoxArray.gameObject).onClick += ShowEscaperTask;
-            UIEventListener.Get(cacheUIEscapeInfo.box2.gameObject).onClick += ShowEscaperShoop;
+            UIEventListener.Get(cacheUIEscapeInfo.box2.gameObject).onClick += ShowEscapeShop;
             break;
 
 		}
@@ -518,7 +518,7 @@ public class UIPVPMgr
 		UIBagCommonItem.ClosePresentMainUI -= CloseSelf;
 
 		//地图选择
-		UIEventListener.Get(cacheUIPVPLevel.btnRamdom.gameObject).onClick -= SelectRamdomMap;
+		UIEventListener.Get(cacheUIPVPLevel.btnRamdom.gameObject).onClick -= SelectRandomMap;
 		UIEventListener.Get(cacheUIPVPLevel.btnTen.gameObject).onClick -= SelectTenMap;
 		UIEventListener.Get(cacheUIPVPLevel.btnDeath.gameObject).onClick -= SelectDeathMap;
 		UIEventListener.Get(cacheUIPVPLevel.btnBoat.gameObject).onClick -= SelectBoatMap;
@@ -566,7 +566,7 @@ public class UIPVPMgr
 		case UIPVPType.Escape:
             UILevelCommon.GotoBattle -= GotoEscapeBattle;
             UIEventListener.Get(cacheUIEscapeInfo.meleeBoxArray.gameObject).onClick -= ShowEscaperTask;
-            UIEventListener.Get(cacheUIEscapeInfo.box2.gameObject).onClick -= ShowEscaperShoop;
+            UIEventListener.Get(cacheUIEscapeInfo.box2.gameObject).onClick -= ShowEscapeShop;
             break;
 
 		}
@@ -583,7 +583,7 @@ public class UIPVPMgr
         SoundMgr.Instance.PlayClip("Click");
         UIAchievementMgr.Instance.LoadUI(null, TaskType.Escape);
     }
-	private void ShowEscaperShoop(GameObject go)
+	private void ShowEscapeShop(GameObject go)
     {
         SoundMgr.Instance.PlayClip("Click");
 		ExchangeShopMag.Ins.Show();
@@ -592,9 +592,9 @@ public class UIPVPMgr
 	{
 		PVPMatchingMgr.Instance.LoadUI(CloseSelf,curLevelID);
 	}
-	private void SelectRamdomMap(GameObject go)
+	private void SelectRandomMap(GameObject go)
 	{
-		curLevelID = RamdomLevelID();
+		curLevelID = RandomLevelID();
 		UILevelCommonMgr.Instance.RefreshUIOfPVP(curLevelID);
 		cacheUIPVPLevel.SetMapName("随机地图");
 		cacheUIPVPLevel.SetMapTexture("UI/Texture/mapIconsuijiditu");
@@ -775,7 +775,7 @@ public class UIPVPMgr
 	{
 		tf.CSQueryRankReq pac = new tf.CSQueryRankReq();
 		// Rank type 3 is the only type OnQueryRankRes handles. It asks for ranks 1 to 100.
-		pac.rank_type = 3;
+		pac.rank_type = (int)EnmRankType.EnmRankScuffle;
 		pac.start = 1;
 		pac.end = 100;
 		Net.HttpHelper.HH.SendMsg(CSCmdType.CS_QUERY_RANK_REQ, pac, true);
@@ -793,10 +793,9 @@ public class UIPVPMgr
 					// data is stored.
 					MatchDataMgr.Instance.ServerTime = msg.Head.timestamp;
 					MatchDataMgr.Instance.SetNetBoard(packet);
-					int type = packet.rank_type;
-					switch (type)
+					switch (packet.rank_type)
 					{
-						case 3:
+						case (int)EnmRankType.EnmRankScuffle:
 							MatchDataMgr.Instance.SetMatchType(MatchDataMgr.MatchType.Melee);
 							UIMeleeRankMgr.Instance.LoadUI(packet);
 							break;
@@ -833,8 +832,7 @@ public class UIPVPMgr
 		CSQueryScuffleBoxRes r = MatchDataMgr.Instance.ScuffleBoxRes;
 		if (r != null)
 		{
-			int num = r.box_info_list.Count;
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < r.box_info_list.Count; i++)
 			{
 				cacheUIMeleeInfo.meleeBoxArray[i].ID = i;
 				// State 1 marks a box already claimed.
