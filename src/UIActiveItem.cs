@@ -12,19 +12,19 @@ public class UIActiveItem : MonoBehaviour
 
     private int activeType;
     private int activeID;
-    private Transform caechTr;
+    private Transform cacheTr;
     private UISprite sprHot;
     private UISprite sprNew;
     private UISprite sprLimit;
 
     void Awake()
     {
-        caechTr = transform;
-        tglSelf = caechTr.GetComponent<UIToggle>();
-        lblTitle = caechTr.Find("lblTitle").GetComponent<UILabel>();
-        sprHot = caechTr.Find("sprHot").GetComponent<UISprite>();
-        sprNew = caechTr.Find("sprNew").GetComponent<UISprite>();
-        sprLimit = caechTr.Find("sprLimit").GetComponent<UISprite>();
+        cacheTr = transform;
+        tglSelf = cacheTr.GetComponent<UIToggle>();
+        lblTitle = cacheTr.Find("lblTitle").GetComponent<UILabel>();
+        sprHot = cacheTr.Find("sprHot").GetComponent<UISprite>();
+        sprNew = cacheTr.Find("sprNew").GetComponent<UISprite>();
+        sprLimit = cacheTr.Find("sprLimit").GetComponent<UISprite>();
         // Added here and removed in OnDestroy so the shared listener does not keep calling a
         // destroyed tab.
         UIEventListener.Get(gameObject).onClick += ClickSelf;
