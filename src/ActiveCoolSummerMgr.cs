@@ -209,11 +209,11 @@ public class ActiveCoolSummerMgr
     public void GetServerTime(System.Action _CallBack)
     {
         CallBack = _CallBack;
-        HttpHelper.HH.AddListener(CSCmdType.GET_SERVER_TIME_RES, OnGetSeverTime);
+        HttpHelper.HH.AddListener(CSCmdType.GET_SERVER_TIME_RES, OnGetServerTime);
         HttpHelper.HH.SendMsg(CSCmdType.GET_SERVER_TIME_REQ, new GetServerTimeReq());
     }
 
-    public void OnGetSeverTime(Message msg)
+    public void OnGetServerTime(Message msg)
     {
         if (msg != null)
         {
@@ -232,7 +232,7 @@ public class ActiveCoolSummerMgr
             }
         }
 
-        HttpHelper.HH.RemoveListener(CSCmdType.GET_SERVER_TIME_RES, OnGetSeverTime);
+        HttpHelper.HH.RemoveListener(CSCmdType.GET_SERVER_TIME_RES, OnGetServerTime);
     }
 
     public void GetMyRankList(System.Action _CallBack)

@@ -52,9 +52,9 @@ public class OperateCenter
         // Only one callback is kept, so a second request before the reply replaces the first
         // caller's callback.
         CallBack = _CallBack;
-        Net.HttpHelper.HH.SendMsg(tf.CSCmdType.GET_SERVER_TIME_REQ, new tf.GetServerTimeReq(), OnGetSeverTime, false, 5f);
+        Net.HttpHelper.HH.SendMsg(tf.CSCmdType.GET_SERVER_TIME_REQ, new tf.GetServerTimeReq(), OnGetServerTime, false, 5f);
     }
-    void OnGetSeverTime(Net.Message msg)
+    void OnGetServerTime(Net.Message msg)
     {
         if (msg != null)
         {

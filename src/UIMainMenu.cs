@@ -638,11 +638,11 @@ public class UIMainMenu : UIBase
         // successful server-time reply then records today as the start day.
         if (string.IsNullOrEmpty(startTimeModel.SaveValue))
         {
-            RequestSeverTimes(OnSetFirstTime);
+            RequestServerTimes(OnSetFirstTime);
         }
         else
         {
-            RequestSeverTimes(OnEnterActive);
+            RequestServerTimes(OnEnterActive);
         }
     }
     //首次进入7日活动
@@ -682,15 +682,15 @@ public class UIMainMenu : UIBase
 
     }
     //服务器
-    private void RequestSeverTimes(System.Action callback)
+    private void RequestServerTimes(System.Action callback)
     {
         // Only one pending callback is kept. A second request before the reply arrives replaces
         // the first callback, so only the last caller is run.
         OnGetTimeSuccCall = callback;
-        Net.HttpHelper.HH.AddListener(CSCmdType.GET_SERVER_TIME_RES, OnGetSeverTime);
+        Net.HttpHelper.HH.AddListener(CSCmdType.GET_SERVER_TIME_RES, OnGetServerTime);
         Net.HttpHelper.HH.SendMsg(CSCmdType.GET_SERVER_TIME_REQ, new GetServerTimeReq());
     }
-    public void OnGetSeverTime(Message msg)
+    public void OnGetServerTime(Message msg)
     {
         bool succ = false;
 
@@ -721,7 +721,7 @@ public class UIMainMenu : UIBase
 
         // Removing the listener inside its own handler keeps each request to exactly one response.
         // Without it, later server-time replies meant for the sign-in flow would also land here.
-        Net.HttpHelper.HH.RemoveListener(CSCmdType.GET_SERVER_TIME_RES, OnGetSeverTime);
+        Net.HttpHelper.HH.RemoveListener(CSCmdType.GET_SERVER_TIME_RES, OnGetServerTime);
     }
 
     //新手礼包
@@ -1075,7 +1075,7 @@ public class UIMainMenu : UIBase
             SoundMgr.Instance.PlayClip("Click");
             DataStatistics.StatisticsActivityButton("sign");
             GetServerTimeReq time = new GetServerTimeReq();
-            // Sign-in uses a separate handler from RequestSeverTimes. While both are registered,
+            // Sign-in uses a separate handler from RequestServerTimes. While both are registered,
             // each server-time reply reaches both.
             HttpHelper.HH.AddListener(CSCmdType.GET_SERVER_TIME_RES, SeverTime);
             HttpHelper.HH.SendMsg(CSCmdType.GET_SERVER_TIME_REQ, time);
