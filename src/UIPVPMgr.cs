@@ -506,7 +506,7 @@ public class UIPVPMgr
 			// Lays out the grid again after three map buttons are hidden, leaving subway as the
 			// only map choice. In Escape every map resolves to 160204.
 			cacheUIPVPLevel.gButtonCon.Reposition();
-            UIEventListener.Get(cacheUIEscapeInfo.meleeBoxArray.gameObject).onClick += ShowEscaperTask;
+            UIEventListener.Get(cacheUIEscapeInfo.meleeBoxArray.gameObject).onClick += ShowEscapeTask;
             UIEventListener.Get(cacheUIEscapeInfo.box2.gameObject).onClick += ShowEscapeShop;
             break;
 
@@ -565,7 +565,7 @@ public class UIPVPMgr
 			break;
 		case UIPVPType.Escape:
             UILevelCommon.GotoBattle -= GotoEscapeBattle;
-            UIEventListener.Get(cacheUIEscapeInfo.meleeBoxArray.gameObject).onClick -= ShowEscaperTask;
+            UIEventListener.Get(cacheUIEscapeInfo.meleeBoxArray.gameObject).onClick -= ShowEscapeTask;
             UIEventListener.Get(cacheUIEscapeInfo.box2.gameObject).onClick -= ShowEscapeShop;
             break;
 
@@ -578,7 +578,7 @@ public class UIPVPMgr
         UIAchievementMgr.Instance.LoadUI(null, TaskType.MasterPVP);
     }
 
-	private void ShowEscaperTask(GameObject go)
+	private void ShowEscapeTask(GameObject go)
     {
         SoundMgr.Instance.PlayClip("Click");
         UIAchievementMgr.Instance.LoadUI(null, TaskType.Escape);
